@@ -1,0 +1,13 @@
+using System.Windows.Forms;
+
+namespace GalneVan.Tools.SysButton
+{
+    public class SysButton : Button
+    {
+        public SysButton()
+        {
+
+        }
+
+    }
+}

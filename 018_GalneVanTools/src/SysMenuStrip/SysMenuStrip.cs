@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+
+namespace GalneVan.Tools.SysMenuStrip
+{
+    public class  SysMenuStrip : MenuStrip
+    {
+        public  SysMenuStrip() { }
+          
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace GalneVan.Tools.SysTableLayout
+{
+    public class SysTableLayoutPanel : TableLayoutPanel
+    {
+        public SysTableLayoutPanel()
+        {
+        }
+    }
+}
