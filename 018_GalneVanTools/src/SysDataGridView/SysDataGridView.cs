@@ -25,6 +25,14 @@ namespace GalneVan.Tools.SysDataGridView
             set { m_PagingSize = value; }
         }
 
+        public bool AllowSort { get; set; } = true;
+
+        public bool AllowToolTipText
+        {
+            get { return ShowCellToolTips; }
+            set { ShowCellToolTips = value; }
+        }
+
         public SysDataGridView()
         {
             m_prevColName = "";
@@ -125,6 +133,7 @@ namespace GalneVan.Tools.SysDataGridView
         {
             try
             {
+                if (!AllowSort) return;
                 string l_strColName = Columns[e.ColumnIndex].HeaderText;
                 if (string.IsNullOrEmpty(l_strColName))
                 {

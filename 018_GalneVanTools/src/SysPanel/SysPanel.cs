@@ -35,7 +35,14 @@ namespace GalneVan.Tools.SysPanel
             Black,
             Red,
             Blue,
-            Green
+            Green,
+            None,
+            NONE,
+            Transparent,
+            FrameColor1,
+            BLACK,
+            GreyColor,
+            Show_Blue_Border_Around_Panel
         };
 
         //Initialize MyEnum

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace GalneVan.Tools.SysCheckBox
+{
+    public class SysCheckBox : CheckBox
+    {
+        public SysCheckBox()
+        {
+        }
+    }
+}

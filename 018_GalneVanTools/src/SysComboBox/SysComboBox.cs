@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace GalneVan.Tools.SysComboBox
+{
+    public class SysComboBox : ComboBox
+    {
+        public SysComboBox()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace GalneVan.Tools.SysLinkLabel
+{
+    public class SysLinkLabel : LinkLabel
+    {
+        public SysLinkLabel()
+        {
+        }
+    }
+}
