@@ -12,8 +12,7 @@ using System.Collections.Generic;
 using GalneVan.Tools;
 using GalneVan.Tools.SysLabel;
 
-using ADExchangeManager.AD;
-using ExportModule.Settings;
+using static ExportModule.Settings;
 using TORTEZA.DalvoNix;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.Writer.SysWriterCommon;
@@ -65,7 +64,7 @@ namespace ExportModule
         private bool m_blnMaintainFolderHirarchy = false;
         private bool m_blnMergeVcard = false;
 
-        private LogicNP.FolderViewControl.FolderBrowserDialog folderBrowserDialog = null;
+        private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog = null;
         private ToolTip SO = null;
 
         #endregion Variable Declaration
@@ -1089,12 +1088,12 @@ namespace ExportModule
                     if (p_ExpAs == ExportAs.EXCHANGE)
                     {
                         ctrlExchangeExport.explanationLabel.Text = "(Enter Mailbox (SMTP address) on next page)";
-                        ctrlExchangeExport.radioBtnLoadMbFrmCSV.Text = "Provide destination Mailbox(SMTP address) from CSV";
+                        ctrlExchangeExport.m_rdoBtnCsv.Text = "Provide destination Mailbox(SMTP address) from CSV";
                     }
                     else if (p_ExpAs == ExportAs.Office365)
                     {
                         ctrlExchangeExport.explanationLabel.Text = "(Enter Office 365 Account on next page)";
-                        ctrlExchangeExport.radioBtnLoadMbFrmCSV.Text = "Provide destination Office 365 Account from CSV";
+                        ctrlExchangeExport.m_rdoBtnCsv.Text = "Provide destination Office 365 Account from CSV";
                     }
                     ctrlExchangeExport.Location = new Point(12, 50);
                     sysBtnExport.Visible = false;
@@ -1672,9 +1671,9 @@ namespace ExportModule
             {
                 try
                 {
-                    // Print writes no files, and Office 365 writes to a mailbox, so these two skip
-                    // the local-path format check.
-                    if (ExpAs != ExportAs.PRINT && ExpAs != ExportAs.Office365)
+                    // Print writes no files, and Live Exchange and Office 365 write to a mailbox, so
+                    // these skip the local-path format check.
+                    if (ExpAs != ExportAs.PRINT && ExpAs != ExportAs.Office365 && ExpAs != ExportAs.EXCHANGE)
                     {
                         //To Check if Destination Path is Correct Or Not
                         Regex r = new Regex(@"^(([a-zA-Z]\:)|(\\))(\\{1}|((\\{1})[^\\]([^/:*?<>""|]*))+)$");

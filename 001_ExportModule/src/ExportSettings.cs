@@ -1,5 +1,4 @@
 #region Assemblies
-using LogicNP.FolderView;
 
 using System;
 using System.Collections.Generic;
@@ -21,7 +20,6 @@ using GalneVan.Tools.SysComboBox;
 using GalneVan.Tools.SysGroupBox;
 using GalneVan.Tools.SysLabel;
 using GalneVan.Tools.SysPanel;
-using GalneVan.Tools.SysRadioButton;
 using GalneVan.Tools.SysTableLayout;
 using GalneVan.Tools.SysTextBox;
 using System.ComponentModel.Design;
@@ -1685,7 +1683,7 @@ namespace ExportModule
                             child.ChildNodes[0].Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpBatesNumberControl.startNumberBox.Text;
                             child.ChildNodes[1].Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpBatesNumberControl.numericPositionBox.Text.ToString();
                             child.ChildNodes[2].Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpBatesNumberControl.IncrementBy.Value.ToString();
-                            child.Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpBatesNumberControl.enableBatesNumber.Checked.ToString();
+                            child.Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpBatesNumberControl.sysChkBatesNumber.Checked.ToString();
                         }
                         else if(child.Attributes[Settings.ExportConfigKeys.NameKey].Value == "DateStamp")
                         {
@@ -1995,7 +1993,7 @@ namespace ExportModule
                     {
                         if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == "PageSettings" && child.HasChildNodes)
                         {
-                            child.Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpPgSetControl.paperSizeComboBox.SelectedItem.ToString();
+                            child.Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpPgSetControl.cmBoxPageSize.SelectedItem.ToString();
                             
                             if (child.HasChildNodes)
                             {
@@ -2128,7 +2126,7 @@ namespace ExportModule
                                 {
                                     case "Mails":
                                         {
-                                            if (m_sysGrpCategoryControl.mailsCheckBox.Checked)
+                                            if (m_sysGrpCategoryControl.sysChkBxMail.Checked)
                                                 chlidCategory.Attributes[Settings.ExportConfigKeys.ValueKey].Value = "true";
                                             else
                                                 chlidCategory.Attributes[Settings.ExportConfigKeys.ValueKey].Value = "false";

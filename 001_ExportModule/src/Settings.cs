@@ -1,4 +1,3 @@
-using Exception_Msgs__;
 using log4net;
 using System;
 using System.Collections.Generic;
@@ -151,6 +150,9 @@ namespace ExportModule
             /// </summary>
             internal static XmlDocument SettingsDocument = null;
             internal static string ExportOptionUiKey = "ExportOptionUI";
+            internal static string TextKey = "text";
+            internal static string DIVISION = "text";
+            internal static string ControlNameKey = "text";
         }
 
 #pragma warning disable
@@ -181,7 +183,8 @@ namespace ExportModule
             CSV,
             MBOX,
             NSF,
-            ICS
+            ICS,
+            None
         }
 
         #endregion

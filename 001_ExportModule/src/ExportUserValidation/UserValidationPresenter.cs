@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using TORTEZA.Writer.SysWriterCommon;
 using TORTEZA.ADExchangeManager;
 using Logger;
-using ExportModule.Settings;
+using static ExportModule.Settings;
 using AsyncHelpers;
 
 
@@ -91,11 +91,10 @@ namespace ExportUserValidation
           if (!string.IsNullOrEmpty(ExchangeCredentials.UserSMTPAdd))
             GeneralSettings.m_dtMailboxInfo.Rows[objParam.RetryCount]["User SMTP Address"] = ExchangeCredentials.UserSMTPAdd;
           ExchangeCredentials.UserAdmin.UserName = strDomainName;
+          bRetVal = adOperations.ValidateExchangeEmailID(ExchangeCredentials.ExchangeServerIP, mailBoxNameWithoutAlias, strDomainName, ExchangeCredentials.UserAdmin.Password, ExportModule.Settings.GeneralSettings.m_useImpersonationExch);
         }
         else if (ExportModule.ExportOptionView.ExpAs == ExportModule.Settings.ExportAs.Office365)
         {
-          // The Exchange branch never sets bRetVal, so it always finishes as invalid and not
-          // cancelled.
           bRetVal = adOperations.ValidateOffice365EmailID(mailBoxNameWithoutAlias, Office365Credentials.UserAdmin.UserName, Office365Credentials.UserAdmin.Password, ExportModule.Settings.GeneralSettings.m_UseImpersonationO365);
           TokenInfo = adOperations.GetTokenInfo();
           if (ExportModule.ExportOptionView.ExpAs == ExportModule.Settings.ExportAs.Office365)

@@ -1,5 +1,5 @@
 using Logger;
-using ExportModule.Settings;
+using static ExportModule.Settings;
 using System;
 using GalneVan.Tools.SysComboBox;
 using GalneVan.Tools.SysGroupBox;

@@ -1,6 +1,6 @@
 namespace ExportModule.UserControls
 {
-    using Settings;
+    using static ExportModule.Settings;
     using System;
     using System.ComponentModel;
     using System.Drawing;

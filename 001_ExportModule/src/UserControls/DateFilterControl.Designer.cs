@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using log4net;
 using System.Xml;
-using GalneVan.Tools.SysDateTimePicker;
 using Logger;
 using GalneVan.Tools.SysLabel;
-using GalneVan.Tools.MessageBox;
 
 namespace ExportModule.UserControls
 {

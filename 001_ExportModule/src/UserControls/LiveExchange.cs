@@ -6,8 +6,7 @@ using System.Windows;
 using MessageBox = System.Windows.Forms.MessageBox;
 using Logger;
 using System.Text.RegularExpressions;
-using ExportModule.Settings;
-using MailExaminerCommon;
+using static ExportModule.Settings;
 using System.Drawing.Imaging;
 using ExportModule.Properties;
 
@@ -357,7 +356,7 @@ namespace ExportModule.UserControls
 
         private void ExchangeVersion_SelectedIndexChanged(object e, EventArgs m)
         {
-            // Index 0 is treated as no valid version. Index 1 turns on ExportToExchangServer2003
+            // Index 0 is treated as no valid version. Index 5 turns on ExportToExchangServer2003
             // and shows a blue note. Any other index turns it off and hides the label.
             if (ExchangeVersionBox.SelectedIndex == 0)
             {
@@ -370,7 +369,7 @@ namespace ExportModule.UserControls
             }
             else
             {
-                if (ExchangeVersionBox.SelectedIndex == 1)
+                if (ExchangeVersionBox.SelectedIndex == 5)
                 {
                     ServerVersionError.Location = new System.Drawing.Point(329, 95);
                     ServerVersionError.Text = "Outlook needs to be configured with Exchange server.";

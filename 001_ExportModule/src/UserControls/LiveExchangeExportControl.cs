@@ -8,7 +8,7 @@ namespace ExportModule.UserControls
     using System.Drawing;
     using System.Windows.Forms;
     using System.Xml;
-    using ExportModule.Settings;
+    using static ExportModule.Settings;
 
     #endregion
 

@@ -656,7 +656,7 @@ namespace ExportModule.UserControls
         }
         /// <summary>
         /// Creates a new presenter from the given per-row credentials, which replaces the shared
-        /// one. The result comes from ADOperations.ValidateOffice365EmailID, and true means valid.
+        /// one, and validates on this thread through it; true means valid.
         /// </summary>
         private bool ValidateMailboxWithCredentials(string p_strMailboxName, string m_strSelectedExportType, ExchangeUserCredentials p_objIWUserCredentialsO365)
         {
@@ -682,7 +682,7 @@ namespace ExportModule.UserControls
                 l_objMBval.IsCancelled = false;
                 l_objMBval.CompletedEvent = new ManualResetEvent(false);
                 ADOperations l_objADOps = new ADOperations();
-                l_objMBval.IsCancelled = l_objADOps.ValidateOffice365EmailID();
+                _objAutomater.ValidateUser(l_objMBval);
                 return l_objMBval.IsCancelled;
             }
             catch (Exception ex)

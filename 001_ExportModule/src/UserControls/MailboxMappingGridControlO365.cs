@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using TORTEZA.Writer.SysWriterCommon;
-using Settings;
+using static ExportModule.Settings;
 using System.Data;
 using Logger;
 using System.Threading;
@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using ExportModule.Properties;
 using System.Drawing;
-using MailExaminerCommon;
 using AsyncHelpers;
 using ExportUserValidation;
 

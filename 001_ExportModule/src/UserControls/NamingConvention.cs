@@ -1,4 +1,3 @@
-using GalneVan.Tools.PrinoVex;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
-using ExportModule.Settings;
+using static ExportModule.Settings;
 using GalneVan.Tools.SysButton;
 using GalneVan.Tools.SysPanel;
 using GalneVan.Tools.SysTableLayout;

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
-using ExportModule.Settings;
+using static ExportModule.Settings;
 using GalneVan.Tools.SysLabel;
 using GalneVan.Tools.SysPanel;
 using Logger;

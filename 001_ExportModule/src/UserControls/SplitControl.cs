@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Xml;
-using ExportModule.Settings;
+using static ExportModule.Settings;
 
 namespace ExportModule.UserControls
 {

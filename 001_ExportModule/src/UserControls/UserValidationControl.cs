@@ -1,10 +1,8 @@
-using ADExchangeManager;
 using TORTEZA.Writer.SysWriterCommon;
 using ExportModule.Properties;
 using ExportUserValidation;
 using log4net.Layout;
 using Logger;
-using MailExaminerCommon.Settings;
 using GalneVan.Tools.SysTextBox;
 using System;
 using System.ComponentModel;
