@@ -2807,6 +2807,7 @@ namespace ExportModule
         /// </summary>
         private void GetDateFilterSettings(XmlNode chldNode)
         {
+            Settings.GeneralSettings.m_bApplyDateFilter = chldNode.Attributes[Settings.ExportConfigKeys.ValueKey].Value.ToLower() == "true";
             if (chldNode.Attributes[Settings.ExportConfigKeys.ValueKey].Value.ToLower() == "true")
             {
                 string[] fromDATE = chldNode.ChildNodes[0].Attributes[Settings.ExportConfigKeys.ValueKey].Value.ToString().Split(new Char[] { '-' });

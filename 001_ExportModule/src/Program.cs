@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using GalneVan.Tools;
 
 namespace ExportModule
 {
@@ -22,7 +23,23 @@ namespace ExportModule
             }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // The opened file's folder tree goes here once the reader is in; until then it is empty.
+            ShowExportDialog(new TreeView().Nodes);
             return 0;
+        }
+
+        /// <summary>
+        /// Shows the export dialog (ExportOptionView) with the given folder tree; Adv. Settings opens
+        /// from it. True when the user pressed Export: the choices are then in ExportOptionView.ExpAs,
+        /// Settings.GeneralSettings (destination, options, filters, credentials, mailbox mapping) and
+        /// Settings.GeneralSettings.m_TreeNodeView (the dialog's tree with the ticked folders).
+        /// </summary>
+        public static bool ShowExportDialog(TreeNodeCollection nodes, ImageList images = null)
+        {
+            ExportOptionView dialog = new ExportOptionView(true, SysUtil.IsFullVersion());
+            dialog.ShowFolderSelTreeView(nodes, images);
+            dialog.ShowDialog();
+            return !dialog.ExportCanceled;
         }
     }
 }
