@@ -1,0 +1,31 @@
+using System;
+
+namespace TORTEZA.DalvoNix
+{
+    [Serializable]
+    public class Mail : GenericMessageItem
+    {
+        public string TransportMessageHeader { get; set; }
+        public string FlagRequest { get; set; }
+        public string InternetMessageID { get; set; }
+        public string BodyPrefix { get; set; }
+        public string MD5 { get; set; }
+        public DateTime ReceivedDateTime { get; set; }
+        public int FlagStatus { get; set; }
+        public int Flags { get; set; }
+        public int AttachmentCount { get; set; }
+        public byte[] ByteArrHtmlBody { get; set; }
+        public MailID m_objMailID;
+        public MailID m_objMail_ID;
+        public string m_strEMLFilePath;
+        public string m_strFolderPath;
+
+        /// <summary>Values as Outlook's OlBodyFormat (BodyFormat holds them as int).</summary>
+        public enum MailBodyFormat
+        {
+            olFormatPlain = 1,
+            olFormatHTML = 2,
+            olFormatRichText = 3
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using TORTEZA.DalvoNix;
+
+namespace TORTEZA.Reader
+{
+    public delegate void AttachmentFound(Attachment p_objAttachment);
+}

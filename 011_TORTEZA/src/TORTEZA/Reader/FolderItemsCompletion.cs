@@ -1,0 +1,6 @@
+using TORTEZA.MailExaminerCommon;
+
+namespace TORTEZA.Reader
+{
+    public delegate void FolderItemsCompletion(ClsFolderCompletion p_objFolderCompletion);
+}

@@ -1,0 +1,4 @@
+namespace TORTEZA.Reader
+{
+    public delegate void UpdatePercentage(int p_iPercentage);
+}
