@@ -26,6 +26,11 @@ namespace Logger
             m_objLog.Error(Format(p_strClassName, p_strMethodName, null), p_objException);
         }
 
+        public void LogInfo(string p_strClassName, string p_strMethodName, string p_strMessage)
+        {
+            m_objLog.Info(Format(p_strClassName, p_strMethodName, p_strMessage));
+        }
+
         public void LogDebug(string p_strMessage)
         {
             m_objLog.Debug(p_strMessage);
