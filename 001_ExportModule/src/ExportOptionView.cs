@@ -491,10 +491,10 @@ namespace ExportModule
                         // Image paths in the XML are relative to the directory of the executing
                         // assembly.
                         String strHeaderBG = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + node.Attributes["Background"].Value.ToString();
-                        img = Image.FromFile(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + node.Attributes["Background"].Value.ToString());
+                        img = Image.FromFile((Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + node.Attributes["Background"].Value.ToString()).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                         sysPnl_Title.BackgroundImage = img;
 
-                        img = Image.FromFile(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + node.Attributes["Icon"].Value.ToString());
+                        img = Image.FromFile((Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + node.Attributes["Icon"].Value.ToString()).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                         sysTitleIcon.BackgroundImage = img;
                         sysTitleIcon.Size = new System.Drawing.Size(15, 15);
 
@@ -561,7 +561,7 @@ namespace ExportModule
                     {
                         if (node.HasChildNodes)
                         {
-                            img = Image.FromFile(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + node.ChildNodes[0].Attributes["Background"].Value.ToString());
+                            img = Image.FromFile((Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + node.ChildNodes[0].Attributes["Background"].Value.ToString()).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                             sysPnl_Bottom.BackgroundImage = img;
 
                             String strButtonsBGStyle = node.ChildNodes[0].Attributes["ImageStyle"].Value.ToString();
@@ -629,7 +629,7 @@ namespace ExportModule
             try
             {
                 //Radio button overwriting
-                if (e.ColumnIndex == sysDataGridViewExportOptionHolder.Columns["EXPORT AS"].Index)
+                if (e.ColumnIndex == sysDataGridViewExportOptionHolder.Columns["Export AS"].Index)
                 {
                     // Header cells have a row index of -1 and keep the default painting.
                     if ((e.RowIndex < 0)) return;

@@ -766,9 +766,9 @@ namespace ExportModule
                         // Image paths are relative to the folder of the executing assembly.
                         // Image.FromFile throws for a missing or unreadable file, which skips the
                         // rest of this element.
-                        headerbackgroundImage = System.Drawing.Image.FromFile(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.Attributes["Background"].Value.ToString());
+                        headerbackgroundImage = System.Drawing.Image.FromFile((System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.Attributes["Background"].Value.ToString()).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                         pnlTitle.BackgroundImage = headerbackgroundImage;
-                        headerbackgroundImage = System.Drawing.Image.FromFile(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.Attributes["Icon"].Value.ToString());
+                        headerbackgroundImage = System.Drawing.Image.FromFile((System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.Attributes["Icon"].Value.ToString()).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                         sysTitleIcon.BackgroundImage = headerbackgroundImage;
                         sysTitleIcon.Size = new System.Drawing.Size(15, 15);
                         // The style is matched case-insensitively. Unknown values fall back to
@@ -833,7 +833,7 @@ namespace ExportModule
                 {
                     try
                     {
-                        System.Drawing.Image footerImage = System.Drawing.Image.FromFile(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.ChildNodes[0].Attributes["Background"].Value.ToString());
+                        System.Drawing.Image footerImage = System.Drawing.Image.FromFile((System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.ChildNodes[0].Attributes["Background"].Value.ToString()).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                         pnlBottom.BackgroundImage = footerImage;
                         string sStyle = child.ChildNodes[0].Attributes["ImageStyle"].Value.ToString();
                         switch (sStyle.ToLower())

@@ -396,7 +396,7 @@ namespace ExportModule.UserControls
                 // The password column exists only when impersonation is off. This shifts Validate
                 // from index 3 to index 4.
                 if (!GeneralSettings.m_UseImpersonationO365)
-                    dtTable.Columns.Add("Account Password", typeof(TextBox2));
+                    dtTable.Columns.Add("Account Password", typeof(string));
                 oCol = dtTable.Columns.Add("Validate", typeof(System.Drawing.Image));
             }
             catch (Exception exception)
