@@ -8,7 +8,9 @@ namespace Security.Tests.Helpers
     /// Makes a small Exchange mailbox database of one version ("2003", "2007", "2010", "2013")
     /// with the tables and columns its reader (PrinoVex.Recovery.Edb.Edb2003/2007/2010/2013)
     /// looks for: the Mailbox table and the folder table(s) of one mailbox "John Smith" holding
-    /// "Top of Information Store" with the folders "Inbox" and "Items".
+    /// "Top of Information Store" with the folders "Inbox" (three mails, the last with an
+    /// attachment) and "Items" (a contact, an appointment, a task, a note, a journal entry and a
+    /// distribution list), with the folder view and message tables the readers look items up in.
     /// </summary>
     internal static class EdbMaker
     {
@@ -41,25 +43,83 @@ namespace Security.Tests.Helpers
             return path;
         }
 
+        /// <summary>The mails each database holds (subject, body, sent date), for the readers and the logs.</summary>
+        internal static readonly Tuple<string, string, DateTime>[] Mails =
+        {
+            Tuple.Create("Budget review", "Please find the figures for next year.", new DateTime(2019, 3, 15, 9, 30, 0, DateTimeKind.Utc)),
+            Tuple.Create("Team lunch", "Friday at noon, usual place.", new DateTime(2020, 7, 1, 12, 0, 0, DateTimeKind.Utc)),
+            Tuple.Create("Signed contract", "The signed contract is attached.", new DateTime(2021, 11, 20, 16, 45, 0, DateTimeKind.Utc)),
+        };
+
+        /// <summary>One item of each other kind: message class and subject (or display name).</summary>
+        internal static readonly string[][] Items =
+        {
+            new[] { "IPM.Contact", "Mary Major" }, new[] { "IPM.Appointment", "Quarterly planning" },
+            new[] { "IPM.Task", "Send the report" }, new[] { "IPM.StickyNote", "Call the bank" },
+            new[] { "IPM.Journal", "Phone call with Mary" }, new[] { "IPM.DistList", "Sales team" },
+        };
+
+        internal const string AttachmentName = "contract.txt";
+        internal static readonly byte[] AttachmentData = System.Text.Encoding.ASCII.GetBytes("Contract text, signed.");
+
+        /// <summary>The mail table of the made database and the data records of its mails
+        /// (as the transaction logs hold them), set by the last Make.</summary>
+        internal static Table MailTable;
+        internal static byte[][] MailKeys, MailRecords;
+
         static void MakeClassic(EseWriter w, string version)
         {
             var mbx = w.AddTable("Mailbox", "T9 Q6764", "T10 S3001", "F4 L3602");
             w.Row(mbx, null, "Q6764", Hex(MailboxId), "S3001", MailboxName, "L3602", 0);
-            // 2010 keeps one folder table per mailbox, named after the formatted mailbox id.
-            var folders = w.AddTable(version == "2010" ? "Folders-1-123" : "Folders",
+            // 2010 keeps its folder, view and body tables per mailbox, named after the formatted mailbox id.
+            string sfx = version == "2010" ? "-1-123" : "";
+            var folders = w.AddTable("Folders" + sfx,
                 "F4 L3601", "F4 L3602", "T9 Q6748", "T9 Q6749", "T9 Q6764", "T10 S3001", "T10 S3613");
-            Folder(w, folders, RootId, MailboxId, FolderNames[0], null);
-            Folder(w, folders, InboxId, RootId, FolderNames[1], "IPF.Note");
-            Folder(w, folders, ItemsId, RootId, FolderNames[2], "IPF.Note");
+            Folder(w, folders, RootId, MailboxId, FolderNames[0], null, 0);
+            Folder(w, folders, InboxId, RootId, FolderNames[1], "IPF.Note", Mails.Length);
+            Folder(w, folders, ItemsId, RootId, FolderNames[2], "IPF.Note", Items.Length);
+            // Folder view rows: one table per folder (2003/2007, named replica-counter) or per mailbox (2010).
+            string[] view = { "F5 T39", "F4 Le08", "T9 N67b0", "T9 Q6748", "T10 S1a", "T10 S3d", "T10 S42", "T1 Be1b" };
+            Table inboxView = w.AddTable(version == "2010" ? "MsgHeader" + sfx : "1-A02", view);
+            Table itemsView = version == "2010" ? inboxView : w.AddTable("1-A03", view);
+            // The message table, keyed 7F + N67b0 (the readers look records up by that key).
+            var msg = w.AddTable(version == "2010" ? "Body" + sfx : "Msg",
+                "F5 T39", "F4 Le08", "F4 L3705", "T9 N67b0", "T9 Q6748", "T10 S1a", "T10 S70", "T12 S1000", "T10 S42", "T1 Be1b");
+            var att = w.AddTable("1-23", "F4 L3705", "F4 Le08", "T9 N67b0", "T10 S3704", "T10 S3707", "T11 N3701");
+            MailTable = msg;
+            MailKeys = new byte[Mails.Length][];
+            MailRecords = new byte[Mails.Length][];
+            for (int i = 0; i < Mails.Length + Items.Length; i++)
+            {
+                bool mail = i < Mails.Length;
+                var id = BE(i + 1);
+                string cls = mail ? "IPM.Note" : Items[i - Mails.Length][0], subject = mail ? Mails[i].Item1 : Items[i - Mails.Length][1];
+                string folder = mail ? InboxId : ItemsId, body = mail ? Mails[i].Item2 : null;
+                long sent = (mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc)).ToFileTimeUtc();
+                bool hasAtt = i == Mails.Length - 1;
+                w.Row(mail ? inboxView : itemsView, null, "T39", sent, "Le08", 100 + i, "N67b0", id, "Q6748", Hex(folder),
+                    "S1a", cls, "S3d", subject, "S42", "Alan Adams", "Be1b", hasAtt);
+                var key = Cat(new byte[] { 0x7F }, id);
+                object[] row = { "T39", sent, "Le08", 100 + i, "N67b0", id, "Q6748", Hex(folder), "S1a", cls,
+                    "S70", subject, "S1000", i == 0 ? (object)new Lv(body) : body, "S42", "Alan Adams", "Be1b", hasAtt };
+                w.Row(msg, key, row);
+                if (!mail) continue;
+                row[13] = body;
+                MailKeys[i] = key;
+                MailRecords[i] = w.Record(msg, row);
+                if (hasAtt)
+                    w.Row(att, null, "L3705", 1, "Le08", AttachmentData.Length, "N67b0", id, "S3704", AttachmentName,
+                        "S3707", AttachmentName, "N3701", AttachmentData);
+            }
         }
 
-        static void Folder(EseWriter w, Table t, string id, string parent, string name, string cls)
+        static void Folder(EseWriter w, Table t, string id, string parent, string name, string cls, int count)
         {
-            w.Row(t, null, "L3601", 1, "L3602", 0, "Q6748", Hex(id), "Q6749", Hex(parent), "Q6764", Hex(MailboxId),
+            w.Row(t, null, "L3601", 1, "L3602", count, "Q6748", Hex(id), "Q6749", Hex(parent), "Q6764", Hex(MailboxId),
                 "S3001", name, "S3613", cls);
         }
 
-        // 2013: Mailbox(MailboxNumber, DisplayName) and Folder_<MailboxNumber>; the root folder
+        // 2013: Mailbox(MailboxNumber, DisplayName), Folder_<n> and Message_<n>; the root folder
         // (no name, special number 1) is its own parent, the IPM subtree id holds 0000000A00000100.
         const string Root13 = "0000000100000100", Ipm13 = "0000000A00000100", Inbox13 = "0000000B00000100",
             Items13 = "0000000C00000100";
@@ -72,8 +132,31 @@ namespace Security.Tests.Helpers
                 "T9 FolderId", "T9 ParentFolderId", "T10 DisplayName", "T10 ContainerClass");
             w.Row(f, null, "SpecialFolderNumber", 1, "MessageCount", 0, "FolderId", Hex(Root13), "ParentFolderId", Hex(Root13), "DisplayName", "");
             w.Row(f, null, "SpecialFolderNumber", 9, "MessageCount", 0, "FolderId", Hex(Ipm13), "ParentFolderId", Hex(Root13), "DisplayName", FolderNames[0]);
-            w.Row(f, null, "SpecialFolderNumber", 10, "MessageCount", 0, "FolderId", Hex(Inbox13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[1], "ContainerClass", "IPF.Note");
-            w.Row(f, null, "SpecialFolderNumber", 0, "MessageCount", 0, "FolderId", Hex(Items13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[2], "ContainerClass", "IPF.Note");
+            w.Row(f, null, "SpecialFolderNumber", 10, "MessageCount", Mails.Length, "FolderId", Hex(Inbox13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[1], "ContainerClass", "IPF.Note");
+            w.Row(f, null, "SpecialFolderNumber", 0, "MessageCount", Items.Length, "FolderId", Hex(Items13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[2], "ContainerClass", "IPF.Note");
+            var msg = w.AddTable("Message_" + MailboxNumber, "F4 MessageId", "F8 DateSent", "F8 DateReceived", "F1 IsRead",
+                "F4 Size", "T9 FolderId", "T10 MessageClass", "T10 SubjectPrefix");
+            var att = w.AddTable("Attachment_" + MailboxNumber, "F4 Inid", "F4 Size", "F1 IsEmbeddedMessage", "T9 MessageId",
+                "T10 Name", "T11 Content");
+            MailTable = msg;
+            MailKeys = new byte[Mails.Length][];
+            MailRecords = new byte[Mails.Length][];
+            for (int i = 0; i < Mails.Length + Items.Length; i++)
+            {
+                bool mail = i < Mails.Length;
+                object[] row = { "MessageId", i + 1, "DateSent", mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc),
+                    "DateReceived", mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc), "IsRead", true,
+                    "Size", 100 + i, "FolderId", Hex(mail ? Inbox13 : Items13), "MessageClass", mail ? "IPM.Note" : Items[i - Mails.Length][0],
+                    "SubjectPrefix", mail ? Mails[i].Item1 : Items[i - Mails.Length][1] };
+                var key = Cat(new byte[] { 0x7F }, BE(i + 1));
+                w.Row(msg, key, row);
+                if (!mail) continue;
+                MailKeys[i] = key;
+                MailRecords[i] = w.Record(msg, row);
+                if (i == Mails.Length - 1)
+                    w.Row(att, null, "Inid", 1, "Size", AttachmentData.Length, "IsEmbeddedMessage", false,
+                        "MessageId", BE(i + 1), "Name", AttachmentName, "Content", AttachmentData);
+            }
         }
     }
 }

@@ -84,11 +84,8 @@ namespace Security.Tests.Helpers
         /// <summary>Adds a record; key null gives 7F + the big-endian row number.</summary>
         internal void Row(Table t, byte[] key, params object[] nameValues)
         {
-            var vals = new Dictionary<string, object>();
-            for (int i = 0; i < nameValues.Length; i += 2)
-                if (nameValues[i + 1] != null) vals[(string)nameValues[i]] = nameValues[i + 1];
             key = key ?? Cat(new byte[] { 0x7F }, BE(t.Records.Count + 1));
-            t.Records.Add(new KeyValuePair<byte[], byte[]>(key, Record(t, vals)));
+            t.Records.Add(new KeyValuePair<byte[], byte[]>(key, Record(t, nameValues)));
         }
 
         byte[] Encode(object v, int type)
@@ -101,6 +98,15 @@ namespace Security.Tests.Helpers
             if (type == Short) return BitConverter.GetBytes(Convert.ToInt16(v));
             if (type == Currency || type == LongLong) return BitConverter.GetBytes(Convert.ToInt64(v));
             return BitConverter.GetBytes(Convert.ToInt32(v));
+        }
+
+        /// <summary>The data record (after the key) of a row, as a page or a log holds it.</summary>
+        internal byte[] Record(Table t, params object[] nameValues)
+        {
+            var vals = new Dictionary<string, object>();
+            for (int i = 0; i < nameValues.Length; i += 2)
+                if (nameValues[i + 1] != null) vals[(string)nameValues[i]] = nameValues[i + 1];
+            return Record(t, vals);
         }
 
         byte[] Record(Table t, Dictionary<string, object> vals)

@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+
+namespace Security.Tests.Helpers
+{
+    /// <summary>
+    /// Writes a transaction log (E00.log) beside a database made by EdbMaker, holding the mail
+    /// records of its mail table (Msg, Body-&lt;mailbox&gt; or Message_&lt;n&gt;) as the log readers
+    /// (EdbLog2003/2010/2013) search for them: the page number (4 bytes) and the scattered-data
+    /// key (8) 32 bytes before the record marker (root page + table id, 4 bytes LE each), then the
+    /// key's prefix and suffix sizes (2 + 2), the record size (2), the key (starting 7F) and the
+    /// data record as EdbTable.GetLogRecord decodes it.
+    /// </summary>
+    internal static class EdbLogMaker
+    {
+        internal static string Make(string edbPath)
+        {
+            var path = Path.Combine(Path.GetDirectoryName(edbPath), "E00.log");
+            var t = EdbMaker.MailTable;
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(new byte[4096]);
+                for (int i = 0; i < EdbMaker.MailRecords.Length; i++)
+                {
+                    byte[] key = EdbMaker.MailKeys[i], rec = EdbMaker.MailRecords[i];
+                    w.Write(t.Root); w.Write(new byte[8]);
+                    w.Write(new byte[20]);
+                    w.Write(t.Root); w.Write(t.ObjId);
+                    w.Write((short)0); w.Write((short)key.Length); w.Write((short)rec.Length);
+                    w.Write(key); w.Write(rec);
+                    w.Write(new byte[64]);
+                }
+            }
+            return path;
+        }
+    }
+}
