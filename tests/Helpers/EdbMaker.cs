@@ -39,7 +39,7 @@ namespace Security.Tests.Helpers
             var w = new EseWriter(PageSize(version), Revision(version));
             if (version == "2013") Make2013(w); else MakeClassic(w, version);
             w.Save(path);
-            if (version == "2003") File.WriteAllBytes(Path.ChangeExtension(path, ".stm"), new byte[4096]);
+            if (version == "2003") File.WriteAllBytes(Path.ChangeExtension(path, ".stm"), Cat(new byte[StmOffset], AttachmentData));
             return path;
         }
 
@@ -58,6 +58,16 @@ namespace Security.Tests.Helpers
             new[] { "IPM.Task", "Send the report" }, new[] { "IPM.StickyNote", "Call the bank" },
             new[] { "IPM.Journal", "Phone call with Mary" }, new[] { "IPM.DistList", "Sales team" },
         };
+
+        const string AttachmentId = "0100000000000B01";
+        const int StmOffset = 4096;
+
+        // F3701: total size, fragment count, unknown, then per fragment its end size, .stm offset and 8 spare bytes.
+        static byte[] StmPointer()
+        {
+            var n = BitConverter.GetBytes((long)AttachmentData.Length);
+            return Cat(n, BitConverter.GetBytes(1L), new byte[8], n, BitConverter.GetBytes((long)StmOffset), new byte[8]);
+        }
 
         internal const string AttachmentName = "contract.txt";
         internal static readonly byte[] AttachmentData = System.Text.Encoding.ASCII.GetBytes("Contract text, signed.");
@@ -83,9 +93,11 @@ namespace Security.Tests.Helpers
             Table inboxView = w.AddTable(version == "2010" ? "MsgHeader" + sfx : "1-A02", view);
             Table itemsView = version == "2010" ? inboxView : w.AddTable("1-A03", view);
             // The message table, keyed 7F + N67b0 (the readers look records up by that key).
-            var msg = w.AddTable(version == "2010" ? "Body" + sfx : "Msg",
-                "F5 T39", "F4 Le08", "F4 L3705", "T9 N67b0", "T9 Q6748", "T10 S1a", "T10 S70", "T12 S1000", "T10 S42", "T1 Be1b");
-            var att = w.AddTable("1-23", "F4 L3705", "F4 Le08", "T9 N67b0", "T10 S3704", "T10 S3707", "T11 N3701");
+            var msg = w.AddTable(version == "2010" ? "Body" + sfx : "Msg", "F5 T39", "F4 Le08", "F4 L3705", "T9 N67b0",
+                "T9 Q6748", "T10 S1a", "T10 S70", "T12 S1000", "T10 S42", "T1 Be1b", "T9 N67b3", "T9 Q674a", "T10 S3001", "T10 S3707", "T11 N3701");
+            // Attachments: 2003/2007 keep them in table 1-23 (2003 with the content in the .stm, found
+            // through the F3701 fragment list), 2010 in the body table; the mail's N67b3 lists their keys.
+            var att = version == "2010" ? msg : w.AddTable("1-23", "F4 L3705", "F4 Le08", "T9 Q3f88", "T10 S3707", "T9 F3701", "T11 N3701");
             MailTable = msg;
             MailKeys = new byte[Mails.Length][];
             MailRecords = new byte[Mails.Length][];
@@ -101,15 +113,16 @@ namespace Security.Tests.Helpers
                     "S1a", cls, "S3d", subject, "S42", "Alan Adams", "Be1b", hasAtt);
                 var key = Cat(new byte[] { 0x7F }, id);
                 object[] row = { "T39", sent, "Le08", 100 + i, "N67b0", id, "Q6748", Hex(folder), "S1a", cls,
-                    "S70", subject, "S1000", i == 0 ? (object)new Lv(body) : body, "S42", "Alan Adams", "Be1b", hasAtt };
+                    "S70", subject, "S1000", i == 0 ? (object)new Lv(body) : body, "S42", "Alan Adams", "Be1b", hasAtt,
+                    "N67b3", hasAtt ? Cat(Hex(AttachmentId), new byte[4]) : null };
                 w.Row(msg, key, row);
                 if (!mail) continue;
                 row[13] = body;
                 MailKeys[i] = key;
                 MailRecords[i] = w.Record(msg, row);
                 if (hasAtt)
-                    w.Row(att, null, "L3705", 1, "Le08", AttachmentData.Length, "N67b0", id, "S3704", AttachmentName,
-                        "S3707", AttachmentName, "N3701", AttachmentData);
+                    w.Row(att, Cat(new byte[] { 0x7F }, Hex(AttachmentId)), "L3705", 1, "Le08", AttachmentData.Length,
+                        "Q3f88", Hex(AttachmentId), "Q674a", Hex(AttachmentId), "S3001", AttachmentName, "S3707", AttachmentName, version == "2003" ? "F3701" : "N3701", version == "2003" ? StmPointer() : AttachmentData);
             }
         }
 
