@@ -23,6 +23,9 @@ namespace Security.Tests.Helpers
                 for (int i = 0; i < EdbMaker.MailRecords.Length; i++)
                 {
                     byte[] key = EdbMaker.MailKeys[i], rec = EdbMaker.MailRecords[i];
+                    // The log readers take a record only behind a key that starts 7F (a present key
+                    // segment); the 2013 database keys lack it, as Edb2013 looks them up.
+                    if (key[0] != 0x7F) key = EseWriter.Cat(new byte[] { 0x7F }, key);
                     w.Write(t.Root); w.Write(new byte[8]);
                     w.Write(new byte[20]);
                     w.Write(t.Root); w.Write(t.ObjId);

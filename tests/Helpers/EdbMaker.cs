@@ -147,8 +147,8 @@ namespace Security.Tests.Helpers
             w.Row(f, null, "SpecialFolderNumber", 9, "MessageCount", 0, "FolderId", Hex(Ipm13), "ParentFolderId", Hex(Root13), "DisplayName", FolderNames[0]);
             w.Row(f, null, "SpecialFolderNumber", 10, "MessageCount", Mails.Length, "FolderId", Hex(Inbox13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[1], "ContainerClass", "IPF.Note");
             w.Row(f, null, "SpecialFolderNumber", 0, "MessageCount", Items.Length, "FolderId", Hex(Items13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[2], "ContainerClass", "IPF.Note");
-            var msg = w.AddTable("Message_" + MailboxNumber, "F4 MessageId", "F8 DateSent", "F8 DateReceived", "F1 IsRead",
-                "F4 Size", "T9 FolderId", "T10 MessageClass", "T10 SubjectPrefix");
+            var msg = w.AddTable("Message_" + MailboxNumber, "F4 MessageDocumentId", "F4 MessageId", "F8 DateSent", "F8 DateReceived", "F1 IsRead",
+                "F4 Size", "F9.8 FolderId", "T10 MessageClass", "T10 SubjectPrefix", "T11 Content");
             var att = w.AddTable("Attachment_" + MailboxNumber, "F4 Inid", "F4 Size", "F1 IsEmbeddedMessage", "T9 MessageId",
                 "T10 Name", "T11 Content");
             MailTable = msg;
@@ -157,11 +157,13 @@ namespace Security.Tests.Helpers
             for (int i = 0; i < Mails.Length + Items.Length; i++)
             {
                 bool mail = i < Mails.Length;
-                object[] row = { "MessageId", i + 1, "DateSent", mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc),
+                object[] row = { "MessageDocumentId", i + 1, "MessageId", i + 1, "DateSent", mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc),
                     "DateReceived", mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc), "IsRead", true,
                     "Size", 100 + i, "FolderId", Hex(mail ? Inbox13 : Items13), "MessageClass", mail ? "IPM.Note" : Items[i - Mails.Length][0],
-                    "SubjectPrefix", mail ? Mails[i].Item1 : Items[i - Mails.Length][1] };
-                var key = Cat(new byte[] { 0x7F }, BE(i + 1));
+                    "SubjectPrefix", mail ? Mails[i].Item1 : Items[i - Mails.Length][1],
+                    "Content", mail ? System.Text.Encoding.Unicode.GetBytes(Mails[i].Item2) : null };
+                // 2013 keys a message by its document id, sign bit flipped, big-endian.
+                var key = BE((i + 1) ^ int.MinValue);
                 w.Row(msg, key, row);
                 if (!mail) continue;
                 MailKeys[i] = key;
