@@ -16,6 +16,12 @@ namespace TORTEZA.DalvoNix
         public string TimeZone { get; set; }
         public string StartTimeZone { get; set; }
         public string EndTimeZone { get; set; }
+        public string StartTimeZoneOffset { get; set; }
+        public string EndTimeZoneOffset { get; set; }
+        public string ICSPath { get; set; }
+        public string MD5 { get; set; }
+        public string SHA1 { get; set; }
+        public string ReminderSoundFile { get; set; }
         public DateTime Start { get; set; }
         public DateTime End { get; set; }
         public DateTime ClipStart { get; set; }
@@ -30,6 +36,8 @@ namespace TORTEZA.DalvoNix
         public bool IsPrivate { get; set; }
         public bool ReminderSet { get; set; }
         public bool ResponseRequested { get; set; }
+        public bool ReminderOverrideDefault { get; set; }
+        public bool ReminderPlaySound { get; set; }
         public int BusyStatus { get; set; }
         public int Duration { get; set; }
         public int Flags { get; set; }
@@ -37,7 +45,9 @@ namespace TORTEZA.DalvoNix
         public int RecurrenceType { get; set; }
         public int ReminderMinutesBeforeStart { get; set; }
         public int ResponseStatus { get; set; }
+        public int FlagStatus { get; set; }
         public ArrayList Recipients { get; set; }
         public AppointmentID Appointment_ID { get; set; }
+        public Recurrence RecurrenceObject { get; set; }
     }
 }

@@ -23,9 +23,11 @@ namespace TORTEZA.DalvoNix
         public int FileSize { get; set; }
         public int Type { get; set; }
         public int AttachmentLinkID { get; set; }
+        public int Position { get; set; }
         public object EmbeddedMessage { get; set; }
         public DateTime CreationTime { get; set; }
         public DateTime LastModificationTime { get; set; }
         public DateTime ExceptionStartTime { get; set; }
+        public DateTime ExceptionEndTime { get; set; }
     }
 }

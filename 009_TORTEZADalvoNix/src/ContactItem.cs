@@ -49,6 +49,7 @@ namespace TORTEZA.DalvoNix
         public string WebPage { get; set; }
         public string PersonalHomePage { get; set; }
         public string InternetFreeBusyAddress { get; set; }
+        public string BusinessHomePage { get; set; }
         public string BusinessAddress { get; set; }
         public string BusinessAddressStreet { get; set; }
         public string BusinessAddressCity { get; set; }
@@ -70,6 +71,7 @@ namespace TORTEZA.DalvoNix
         public string OtherAddressPostalCode { get; set; }
         public string OtherAddressCountry { get; set; }
         public string OtherAddressPostOfficeBox { get; set; }
+        public string OtherAddress { get; set; }
         public string BusinessTelephoneNumber { get; set; }
         public string Business2TelephoneNumber { get; set; }
         public string BusinessFaxNumber { get; set; }
@@ -90,7 +92,10 @@ namespace TORTEZA.DalvoNix
         public string TTYTDDTelephoneNumber { get; set; }
         public DateTime Birthday { get; set; }
         public DateTime Anniversary { get; set; }
+        public DateTime FlagDueBy { get; set; }
         public int Gender { get; set; }
+        public int FlagStatus { get; set; }
+        public int SelectedMailingAddress { get; set; }
         public bool HasPicture { get; set; }
         public ContactID Contact_ID { get; set; }
     }

@@ -8,7 +8,7 @@ namespace TORTEZA.DalvoNix
         Mail = 4,
         Note = 5,
         Task = 6,
-        Contact = 7,
+        Contacts = 7,
         Other = 9
     }
 }

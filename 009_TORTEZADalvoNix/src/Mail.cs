@@ -10,6 +10,8 @@ namespace TORTEZA.DalvoNix
         public string InternetMessageID { get; set; }
         public string BodyPrefix { get; set; }
         public string MD5 { get; set; }
+        public string SHA1 { get; set; }
+        public string SentOnBehalfOfEmailAddress { get; set; }
         public DateTime ReceivedDateTime { get; set; }
         public int FlagStatus { get; set; }
         public int Flags { get; set; }

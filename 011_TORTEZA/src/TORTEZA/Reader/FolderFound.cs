@@ -1,6 +1,5 @@
-using TORTEZA.DalvoNix;
-
 namespace TORTEZA.Reader
 {
-    public delegate void FolderFound(Folder p_objFolder);
+    /// <summary>A folder found (a TORTEZA.DalvoNix.Folder); some readers forward it as they got it, untyped.</summary>
+    public delegate void FolderFound(object p_objFolder);
 }

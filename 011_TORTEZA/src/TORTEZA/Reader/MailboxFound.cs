@@ -1,6 +1,5 @@
-using TORTEZA.DalvoNix;
-
 namespace TORTEZA.Reader
 {
-    public delegate void MailboxFound(Mailbox p_objMailbox);
+    /// <summary>A mailbox found (a TORTEZA.DalvoNix.Mailbox); some readers forward it as they got it, untyped.</summary>
+    public delegate void MailboxFound(object p_objMailbox);
 }
