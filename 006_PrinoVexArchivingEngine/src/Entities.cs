@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.ComponentModel;
-using System.Data.OracleClient;
 using log4net;
 
 namespace PrinoVex.Archiving.Engine

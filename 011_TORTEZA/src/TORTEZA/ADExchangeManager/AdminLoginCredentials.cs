@@ -1,9 +1,7 @@
 using System.Diagnostics;
-using System.IdentityModel.Tokens.Jwt;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
-using Microsoft.Graph;
 using Microsoft.Identity.Client;
 using Task=System.Threading.Tasks.Task;
 
