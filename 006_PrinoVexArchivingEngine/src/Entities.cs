@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
+using Mono.Data.Sqlite;
 
 using System.Data.OleDb;
 using System.Data.SqlClient;

@@ -1,9 +1,13 @@
+#if E01_VMDK_DD_STREAMS // the E01/VMDK/DD stream holders: nothing creates them, and their libraries are not here
 using TORTEZA.DDStreamReader;
+#endif
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.DalvoNix;
 using TORTEZA.SysReader2Helper;
+#if E01_VMDK_DD_STREAMS
 using NPS.Libewfcs;
 using NPS.Libewfcs.StreamService;
+#endif
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -12,7 +16,9 @@ using System.Data;
 using System.Data.OleDb;
 using System.Runtime.CompilerServices;
 using PrinoVex.Recovery.Edb;
+#if E01_VMDK_DD_STREAMS
 using VMDKStreamReader;
+#endif
 
 namespace EdbEngine
 {
@@ -60,6 +66,7 @@ namespace EdbEngine
         }
     }
 
+#if E01_VMDK_DD_STREAMS
     /// <summary>
     ///  object to hold E01StreamReader
     /// </summary>
@@ -122,6 +129,7 @@ namespace EdbEngine
         }
     }
 
+#endif
     /// <summary>
     /// Shared state for one scan. As it is marked Serializable, every field it holds must itself be
     /// serializable for an instance to be saved.

@@ -3,7 +3,6 @@ using PrinoVex.Recovery.Edb;
 using log4net;
 using System.Runtime.CompilerServices;
 using PrinoVex.Recovery;
-using S = PrinoVex.Recovery.SortAlgo;
 
 namespace EdbEngine
 {

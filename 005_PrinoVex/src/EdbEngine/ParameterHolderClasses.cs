@@ -478,7 +478,7 @@ namespace EdbEngine
         /// <param name="p_hshTableIDs">Hash containor to store all key with respect to FDP if</param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool AddToCollection(Int32 p_intPageNumber, Int32 p_intFDPNo, IntX p_ixFinalKey, ref Hashtable p_hshTableIDs)
+        internal bool AddToCollection(Int32 p_intPageNumber, Int32 p_intFDPNo, IntX p_ixFinalKey, ref Hashtable p_hshTableIDs)
         {
             // Runs under ObjectHolder_locker, the same lock that CommitTransaction and
             // SortAllKeysArrayLists take, so adding keys, committing and sorting never overlap.

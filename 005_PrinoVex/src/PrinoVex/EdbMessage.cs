@@ -1,5 +1,4 @@
 using System;
-using Reader2;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;

@@ -12,7 +12,7 @@ using TORTEZA.Reader;
 using TORTEZA.DalvoNix;
 using TORTEZA.MessagingHelper;
 using PrinoVex.Recovery.Edb;
-using PrinoVex.Archiving.Engine.DataAccessLayer;
+using static PrinoVex.Archiving.Engine.DataAccessLayer;
 using TORTEZA.FileSystemItems;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.SysReader2Helper;

@@ -12,9 +12,6 @@ using TORTEZA.MailExaminerCommon;
 using TORTEZA.MessagingHelper;
 using TORTEZA.FileSystemItems;
 using TORTEZA.DalvoNix;
-using TORTEZA.StreamReader.DDStreamReader;
-using TORTEZA.StreamReader.VMDKStreamReader;
-using TORTEZA.StreamReader.EWFReader;
 using TORTEZA.SysReader2Helper;
 
 namespace PrinoVex.Recovery.Edb

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Oyster.Math;
-using PrinoVex.Recovery.SysMessaging;
 using TORTEZA.DalvoNix;
 using System.Globalization;
 using EdbEngine;

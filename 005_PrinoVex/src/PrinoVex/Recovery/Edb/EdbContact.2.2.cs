@@ -7,8 +7,6 @@ using System.Collections.Generic;
 
 using log4net;
 using TORTEZA.DalvoNix;
-using Oyster.IntX;
-using PrinoVex.Outlook;
 using System.IO;
 using EdbEngine;
 

@@ -1,5 +1,4 @@
 using EdbEngine;
-using PrinoVex.Recovery.EdbExMerge;
 using System;
 using System.Collections;
 using System.Collections.Generic;

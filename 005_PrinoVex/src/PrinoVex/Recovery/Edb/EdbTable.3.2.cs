@@ -1,17 +1,7 @@
-using TORTEZA.GenericOperations;
 using TORTEZA.DalvoNix;
 using TORTEZA.SysReader2Helper;
-using EDBQuickSieveEngine;
-using IO.FileSystemItems;
 using log4net;
-using MailExaminer.CommonEntities;
 using Oyster.Math;
-using SysExceptionHolder.EDBEngineExceptions;
-using SysExceptionHolder.EDBRecoveryExceptions;
-using SysReaderEDBCall;
-using PrinoVex.FileTypeIdentifier;
-using PrinoVex.MessagingHelper;
-using PrinoVex.DalvoNixCall;
 using System;
 using System.Collections;
 using System.Collections.Generic;

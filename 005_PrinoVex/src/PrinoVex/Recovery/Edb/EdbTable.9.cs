@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Text;
-using MessagingItems;
 using log4net;
 using System.Diagnostics;
 using log4net.Config;

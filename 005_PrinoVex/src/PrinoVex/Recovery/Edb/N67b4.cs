@@ -6,9 +6,7 @@ using System.IO;
 using TORTEZA.DalvoNix;
 using System.Data;
 using log4net;
-using TORTEZA.SysObject;
 using Oyster.Math;
-using TORTEZA.ExchangeLogDecryption;
 namespace PrinoVex.Recovery.Edb
 {
     #region Recepient editing

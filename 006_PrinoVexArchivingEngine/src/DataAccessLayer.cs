@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Text;
+using Mono.Data.Sqlite;
+using log4net;
+
+namespace PrinoVex.Archiving.Engine
+{
+    /// <summary>
+    /// The local store behind the EDB reader's offset and folder tables: one SQLite file, opened
+    /// for each call (so the object stays serializable with the reader's state). Every store type
+    /// is kept in SQLite. The password is kept but not applied: plain SQLite has no encryption.
+    /// </summary>
+    [Serializable]
+    public class DataAccessLayer
+    {
+        public enum StoreType
+        {
+            SQLite,
+            SQLLite,
+            SQLITE,
+            LITE,
+            EDB,
+            NoSQLDB
+        }
+
+        private static readonly ILog m_objLog = LogManager.GetLogger("");
+
+        private string m_strDbPath;
+        private string m_strPassword;
+        private StoreType m_objStoreType;
+
+        public DataAccessLayer()
+        {
+        }
+
+        public DataAccessLayer(string p_strDbPath, string p_strPassword, StoreType p_objStoreType)
+        {
+            m_strDbPath = p_strDbPath;
+            m_strPassword = p_strPassword;
+            m_objStoreType = p_objStoreType;
+        }
+
+        /// <summary>Creates the database file (and its folder) and uses it from now on.</summary>
+        public bool createDatabase(string p_strDbPath, string p_strPassword, StoreType p_objStoreType)
+        {
+            try
+            {
+                string dir = Path.GetDirectoryName(p_strDbPath);
+                if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
+                    Directory.CreateDirectory(dir);
+                if (!File.Exists(p_strDbPath))
+                    SqliteConnection.CreateFile(p_strDbPath);
+                m_strDbPath = p_strDbPath;
+                m_strPassword = p_strPassword;
+                m_objStoreType = p_objStoreType;
+                return true;
+            }
+            catch (Exception ex)
+            {
+                m_objLog.Error(ex.Message);
+                m_objLog.Error(ex.StackTrace);
+                return false;
+            }
+        }
+
+        private SqliteConnection Open()
+        {
+            SqliteConnection connection = new SqliteConnection("Data Source=" + m_strDbPath + ";Version=3;");
+            connection.Open();
+            return connection;
+        }
+
+        /// <summary>Runs one statement. False when it fails.</summary>
+        public bool ExecuteQuery(StringBuilder p_sbQuery)
+        {
+            try
+            {
+                using (SqliteConnection connection = Open())
+                using (SqliteCommand command = new SqliteCommand(p_sbQuery.ToString(), connection))
+                {
+                    command.ExecuteNonQuery();
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                m_objLog.Error(ex.Message);
+                return false;
+            }
+        }
+
+        /// <summary>Runs a query and returns its rows as the first table of a DataSet (null on failure).</summary>
+        public DataSet ExecuteRead(StringBuilder p_sbQuery)
+        {
+            try
+            {
+                DataSet result = new DataSet();
+                using (SqliteConnection connection = Open())
+                using (SqliteDataAdapter adapter = new SqliteDataAdapter(p_sbQuery.ToString(), connection))
+                {
+                    adapter.Fill(result);
+                }
+                return result;
+            }
+            catch (Exception ex)
+            {
+                m_objLog.Error(ex.Message);
+                return null;
+            }
+        }
+
+        /// <summary>Runs the statements in one transaction; on a failure none of them stays.</summary>
+        public bool Run_TransAction(List<string> p_lstQueries)
+        {
+            try
+            {
+                using (SqliteConnection connection = Open())
+                using (SqliteTransaction transaction = connection.BeginTransaction())
+                {
+                    try
+                    {
+                        foreach (string query in p_lstQueries)
+                        {
+                            using (SqliteCommand command = new SqliteCommand(query, connection, transaction))
+                            {
+                                command.ExecuteNonQuery();
+                            }
+                        }
+                        transaction.Commit();
+                        return true;
+                    }
+                    catch (Exception)
+                    {
+                        transaction.Rollback();
+                        throw;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLog.Error(ex.Message);
+                return false;
+            }
+        }
+    }
+}
