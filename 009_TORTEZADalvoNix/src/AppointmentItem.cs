@@ -14,6 +14,11 @@ namespace TORTEZA.DalvoNix
         public string RecurrenceString { get; set; }
         public string RecurrenceState { get; set; }
         public string TimeZone { get; set; }
+        public string StartTimeZoneOffset { get; set; }
+        public string EndTimeZoneOffset { get; set; }
+        public Recurrence RecurrenceObject { get; set; }
+        /// <summary>The .ics file written for this item, if any.</summary>
+        public string ICSPath { get; set; }
         public string StartTimeZone { get; set; }
         public string EndTimeZone { get; set; }
         public DateTime Start { get; set; }

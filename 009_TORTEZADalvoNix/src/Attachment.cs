@@ -27,5 +27,7 @@ namespace TORTEZA.DalvoNix
         public DateTime CreationTime { get; set; }
         public DateTime LastModificationTime { get; set; }
         public DateTime ExceptionStartTime { get; set; }
+        public DateTime ExceptionEndTime { get; set; }
+        public int Position { get; set; }
     }
 }

@@ -9,6 +9,8 @@ namespace TORTEZA.DalvoNix
         Note = 5,
         Task = 6,
         Contact = 7,
-        Other = 9
+        Other = 9,
+        // The same values as the 2003 and 2010 readers spell them.
+        Contacts = Contact, Tasks = Task, Notes = Note, Journals = Journal, Default = Mail
     }
 }

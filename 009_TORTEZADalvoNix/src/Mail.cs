@@ -16,7 +16,8 @@ namespace TORTEZA.DalvoNix
         public int AttachmentCount { get; set; }
         public byte[] ByteArrHtmlBody { get; set; }
         public MailID m_objMailID;
-        public MailID m_objMail_ID;
+        /// <summary>The same ID as m_objMailID, under the name the EDB readers read it by.</summary>
+        public MailID m_objMail_ID { get { return m_objMailID; } set { m_objMailID = value; } }
         public string m_strEMLFilePath;
         public string m_strFolderPath;
 

@@ -6,6 +6,10 @@ namespace TORTEZA.DalvoNix
         Daily,
         Weekly,
         Monthly,
-        Yearly
+        Yearly,
+        // The same four values as the readers and helpers spell them.
+        daily = Daily, weekly = Weekly, monthly = Monthly, yearly = Yearly,
+        DAILY = Daily, WEEKLY = Weekly, MONTHLY = Monthly, YEARLY = Yearly,
+        DailyRecurrence = Daily, WeeklyRecurrence = Weekly, MonthlyRecurrence = Monthly, YearlyRecurrence = Yearly
     }
 }

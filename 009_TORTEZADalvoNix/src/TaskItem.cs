@@ -10,6 +10,7 @@ namespace TORTEZA.DalvoNix
         public string BillingInformation { get; set; }
         public string Companies { get; set; }
         public string RecurrenceState { get; set; }
+        public Recurrence ObjectRecurrence { get; set; }
         public string FlagRequest { get; set; }
         public DateTime StartDate { get; set; }
         public DateTime DueDate { get; set; }

@@ -1,6 +1,7 @@
 using Chilkat;
 using System;
 using System.Text;
+using EdbEngine;
 
 namespace PrinoVex.Recovery.Edb
 {

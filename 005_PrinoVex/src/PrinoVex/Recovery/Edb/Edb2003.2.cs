@@ -2977,7 +2977,7 @@ namespace PrinoVex.Recovery.Edb
 				bool flag = this.eGetFolder != null;
 				if (flag)
 				{
-					this.eGetFolder(p_obj);
+					this.eGetFolder((Folder)p_obj);
 				}
 			}
 			catch (Exception ex)
@@ -2997,7 +2997,7 @@ namespace PrinoVex.Recovery.Edb
 					bool flag = this.eGetMailbox != null;
 					if (flag)
 					{
-						this.eGetMailbox(p_obj);
+						this.eGetMailbox((Mailbox)p_obj);
 					}
 				}
 			}

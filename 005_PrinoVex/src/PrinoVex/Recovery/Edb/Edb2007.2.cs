@@ -2475,7 +2475,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 if (eGetFolder != null)
-                    eGetFolder(p_obj);
+                    eGetFolder((Folder)p_obj);
             }
             catch (System.Exception fex)
             {
@@ -2490,7 +2490,7 @@ namespace PrinoVex.Recovery.Edb
             {
                 if (m_appVariables.isStopEventRaised) return;
                 if (eGetMailbox != null)
-                    eGetMailbox(p_obj);
+                    eGetMailbox((Mailbox)p_obj);
             }
             catch (System.Exception mex)
             {

@@ -3169,7 +3169,7 @@ namespace PrinoVex.Recovery.Edb
             {
                 if (null != m_folderFound)
                 {
-                    m_folderFound(p_obj);
+                    m_folderFound((Folder)p_obj);
                 }
             }
             catch (Exception e)
@@ -3190,7 +3190,7 @@ namespace PrinoVex.Recovery.Edb
                 }
                 if (null != m_mailboxFound)
                 {
-                    m_mailboxFound(p_obj);
+                    m_mailboxFound((Mailbox)p_obj);
                 }
             }
             catch (Exception e)

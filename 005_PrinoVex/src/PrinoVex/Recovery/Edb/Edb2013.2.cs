@@ -19,7 +19,7 @@ namespace PrinoVex.Recovery.Edb
     [Serializable]
     public class Edb2013 : IEDBEngine, IReader2, IReader, ICloneable
     {
-        private const string m_strEngineKey = "{00000000-0000-0000-0000-000000000000}";
+        private const string m_strEngineKey = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
 
         private ApplicationVariables m_appVariables = null;
         internal bool m_PreviewAll;
@@ -2565,7 +2565,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 if (eGetFolder != null)
-                    eGetFolder(p_obj);
+                    eGetFolder((Folder)p_obj);
             }
             catch (Exception ex)
             {
@@ -2582,7 +2582,7 @@ namespace PrinoVex.Recovery.Edb
                 if (m_appVariables.isStopEventRaised)
                     return;
                 if (eGetMailbox != null)
-                    eGetMailbox(p_obj);
+                    eGetMailbox((Mailbox)p_obj);
             }
             catch (Exception ex)
             {

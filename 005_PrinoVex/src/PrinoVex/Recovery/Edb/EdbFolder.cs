@@ -9,6 +9,7 @@ using System.Text;
 using TORTEZA.DalvoNix;
 using TORTEZA.SysReader2Helper;
 using TORTEZA.MessagingHelper;
+using EdbEngine;
 using System.Globalization;
 
 namespace PrinoVex.Recovery.Edb
