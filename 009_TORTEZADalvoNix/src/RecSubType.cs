@@ -1,12 +1,9 @@
 namespace TORTEZA.DalvoNix
 {
-    /// <summary>How a monthly or yearly recurrence picks its day: a day number, or a week and weekday.</summary>
+    /// <summary>Whether a monthly or yearly recurrence falls on a day of the month or on the nth weekday.</summary>
     public enum RecSubType
     {
         day,
-        week,
-        Monthly,
-        AbsoluteMonthly,
-        Yearly
+        week
     }
 }

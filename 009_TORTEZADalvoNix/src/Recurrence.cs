@@ -2,16 +2,14 @@ using System;
 
 namespace TORTEZA.DalvoNix
 {
-    /// <summary>The recurrence of an appointment or task: its pattern and range.</summary>
+    /// <summary>How an appointment or task recurs: the pattern, its dates and the pattern's own details.</summary>
     [Serializable]
     public class Recurrence
     {
         public RecType RecurrencePattern { get; set; }
-        /// <summary>The item's recurrence type as text.</summary>
         public string RecurreneType { get; set; }
         public DateTime RecurrenceStartDate { get; set; }
         public DateTime RecurrenceEndDate { get; set; }
-        /// <summary>Length of each occurrence in minutes.</summary>
         public int Duration { get; set; }
         public Daily DailyRecurrence { get; set; }
         public Weekly WeeklyRecurrence { get; set; }

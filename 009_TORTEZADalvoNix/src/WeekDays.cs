@@ -1,6 +1,6 @@
 namespace TORTEZA.DalvoNix
 {
-    /// <summary>The day (or kind of day) a recurrence falls on.</summary>
+    /// <summary>A day of the week, or weekdays, weekend days, or every day (Weekday_day).</summary>
     public enum WeekDays
     {
         Sunday,

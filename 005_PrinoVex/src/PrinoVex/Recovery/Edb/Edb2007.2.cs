@@ -2475,7 +2475,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 if (eGetFolder != null)
-                    eGetFolder((Folder)p_obj);
+                    eGetFolder(p_obj);
             }
             catch (System.Exception fex)
             {
@@ -2490,7 +2490,7 @@ namespace PrinoVex.Recovery.Edb
             {
                 if (m_appVariables.isStopEventRaised) return;
                 if (eGetMailbox != null)
-                    eGetMailbox((Mailbox)p_obj);
+                    eGetMailbox(p_obj);
             }
             catch (System.Exception mex)
             {

@@ -2565,7 +2565,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 if (eGetFolder != null)
-                    eGetFolder((Folder)p_obj);
+                    eGetFolder(p_obj);
             }
             catch (Exception ex)
             {
@@ -2582,7 +2582,7 @@ namespace PrinoVex.Recovery.Edb
                 if (m_appVariables.isStopEventRaised)
                     return;
                 if (eGetMailbox != null)
-                    eGetMailbox((Mailbox)p_obj);
+                    eGetMailbox(p_obj);
             }
             catch (Exception ex)
             {
