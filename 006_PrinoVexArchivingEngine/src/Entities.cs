@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using Mono.Data.Sqlite;
 
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.ComponentModel;
+using System.Data.OracleClient;
 using log4net;
 
 namespace PrinoVex.Archiving.Engine
