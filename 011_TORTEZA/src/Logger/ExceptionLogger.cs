@@ -31,6 +31,11 @@ namespace Logger
             m_objLog.Info(Format(p_strClassName, p_strMethodName, p_strMessage));
         }
 
+        public void LogInformation(string p_strMessage)
+        {
+            m_objLog.Info(p_strMessage);
+        }
+
         public void LogDebug(string p_strMessage)
         {
             m_objLog.Debug(p_strMessage);
