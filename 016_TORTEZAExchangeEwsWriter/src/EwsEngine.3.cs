@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using TORTEZA.Logger;
 using TORTEZA.ADExchangeManager;
 using Itenso.Rtf.Converter.Html;
 using Chilkat;

@@ -6,11 +6,11 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using Independentsoft.Exchange;
 using TORTEZA.ADExchangeManager;
-using TORTEZA.Logger;
 using TORTEZA.MessagingHelper;
 using TORTEZA.DalvoNix;
 using Task = Independentsoft.Exchange.Task;
 using DayOfWeek = Independentsoft.Exchange.DayOfWeek;
+using Folder = Independentsoft.Exchange.Folder;
 
 namespace TORTEZA.ExchangeEwsWriter
 {

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Linq;
 using TORTEZA.DalvoNix;
-using IWriter;
+using Message = Independentsoft.Exchange.Message;
 using System.DirectoryServices;
 using MessagingHelper = TORTEZA.MessagingHelper;
 using Independentsoft.Exchange;
