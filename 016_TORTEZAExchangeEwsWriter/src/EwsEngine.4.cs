@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Itenso.Rtf;
 using Independentsoft.Exchange;
-using PhysicalFile = TORTEZA.DalvoNix.PhysicalFile;
 using DayOfWeek = Independentsoft.Exchange.DayOfWeek;
 using TORTEZA.MessagingHelper;
 

@@ -643,7 +643,7 @@ namespace TORTEZA.ExchangeEwsWriter
             FileAttachment attachment = null;
             try
             {
-                foreach (var fileCont in f_genMsgItem.Attachments)
+                foreach (TORTEZA.DalvoNix.Attachment fileCont in f_genMsgItem.Attachments)
                 {
                     var fileExt = fileCont.FileName;
 

@@ -10,7 +10,6 @@ using Message = Independentsoft.Exchange.Message;
 using System.DirectoryServices;
 using MessagingHelper = TORTEZA.MessagingHelper;
 using Independentsoft.Exchange;
-using Exceptions = TORTEZA.MessagingHelper.Exceptions;
 using Chilkat;
 using System.Runtime.InteropServices;
 
