@@ -1,6 +1,6 @@
 namespace TORTEZA.DalvoNix
 {
-    /// <summary>Week of the month of a monthly/yearly recurrence (instance 1 to 4, 5 = last).</summary>
+    /// <summary>Which week of the month; the numbers are those of the recurrence blob.</summary>
     public enum Weeks
     {
         First = 1,
