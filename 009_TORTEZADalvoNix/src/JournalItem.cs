@@ -8,6 +8,12 @@ namespace TORTEZA.DalvoNix
         public string EntryID { get; set; }
         public string Type { get; set; }
         public string Companies { get; set; }
+        public string TypeDescription { get; set; }
+        public string Contacts { get; set; }
+        public DateTime FlagDueBy { get; set; }
+        public int FlagStatus { get; set; }
+        public int ReminderMinutesBeforeStart { get; set; }
+        public bool ReminderSet { get; set; }
         public DateTime Start { get; set; }
         public DateTime End { get; set; }
         public DateTime CommonStart { get; set; }

@@ -13,6 +13,8 @@ namespace TORTEZA.DalvoNix
         public string SHA1 { get; set; }
         public string SentOnBehalfOfEmailAddress { get; set; }
         public DateTime ReceivedDateTime { get; set; }
+        public DateTime FlagDueBy { get; set; }
+        public int FlagIcon { get; set; }
         public int FlagStatus { get; set; }
         public int Flags { get; set; }
         public int AttachmentCount { get; set; }

@@ -6,6 +6,8 @@ namespace TORTEZA.DalvoNix
     public class NoteItem : GenericMessageItem
     {
         public DateTime CreationTime { get; set; }
+        public DateTime FlagDueBy { get; set; }
+        public int FlagStatus { get; set; }
         public int Color { get; set; }
         public int Height { get; set; }
         public int Left { get; set; }

@@ -440,7 +440,7 @@ namespace TORTEZA.ExchangeEwsWriter
                 IList<global::Independentsoft.Exchange.DayOfWeek> weekDaysString;
                 // Only Daily, Weekly, Monthly and Yearly are handled. Any other value leaves both
                 // Pattern and Range null, so the caller drops the recurrence.
-                switch (p_sysAppointmentItem.RecurrenceObject.m_RecurrencePattern)
+                switch (p_sysAppointmentItem.RecurrenceObject.RecurrencePattern)
                 {
                     #region Daily Recurrence
 
@@ -542,7 +542,7 @@ namespace TORTEZA.ExchangeEwsWriter
                     #region Monthly Recurrence
 
                     case RecType.Monthly:
-                        if (p_sysAppointmentItem.RecurrenceObject.MonthlyRecurrence.RecSubType == RecSubType.AbsoluteMonthly)
+                        if (p_sysAppointmentItem.RecurrenceObject.MonthlyRecurrence.RecSubType == RecSubType.day)
                         {
                             // DayOfMonth is a string and int.Parse throws on empty or non-numeric
                             // text. The exception ends this method with Pattern still null.
@@ -698,7 +698,7 @@ namespace TORTEZA.ExchangeEwsWriter
                         // Yearly uses the same subtype enum as monthly: AbsoluteMonthly means a
                         // fixed day of a month, and anything else means a relative weekday in the
                         // month.
-                        if (p_sysAppointmentItem.RecurrenceObject.YearlyRecurrence.RecSubType == RecSubType.AbsoluteMonthly)
+                        if (p_sysAppointmentItem.RecurrenceObject.YearlyRecurrence.RecSubType == RecSubType.day)
                         {
                             month = setMonthForAppointment(p_sysAppointmentItem, month);
 

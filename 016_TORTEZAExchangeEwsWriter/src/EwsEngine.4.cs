@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using Itenso.Rtf;
 using Independentsoft.Exchange;
 using DayOfWeek = Independentsoft.Exchange.DayOfWeek;
+using Recurrence = TORTEZA.DalvoNix.Recurrence;
 using TORTEZA.MessagingHelper;
 
 namespace TORTEZA.ExchangeEwsWriter
@@ -76,7 +77,7 @@ namespace TORTEZA.ExchangeEwsWriter
                     // Yearly patterns take one grouped value when the day count is 7, 5 or 2. For
                     // example "1;2;3;4;5" gives Weekday, and any two days give WeekendDay, even
                     // "1;3".
-                    if (p_recurrence.m_RecurrencePattern == RecType.Yearly)
+                    if (p_recurrence.RecurrencePattern == RecType.Yearly)
                     {
                         if (iNoOfDays == 7)
                         {

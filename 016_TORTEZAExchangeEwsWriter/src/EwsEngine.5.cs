@@ -108,7 +108,7 @@ namespace TORTEZA.ExchangeEwsWriter
                     case DalvoNix.Status.InProgress:
                         tskItem.Status = Independentsoft.Exchange.TaskStatus.InProgress;
                         break;
-                    case DalvoNix.Status.WaitingForIssues:
+                    case DalvoNix.Status.Waiting:
                         tskItem.Status = Independentsoft.Exchange.TaskStatus.WaitingForSomeoneElse;
                         break;
                     case DalvoNix.Status.NotStarted:
@@ -236,7 +236,7 @@ namespace TORTEZA.ExchangeEwsWriter
                 // Range precedence is the same for every pattern type: first NoEndDate (numbered
                 // when Occurrence > 0, otherwise open-ended), then EndAfter, then an explicit end
                 // date. Types without a matching case get no pattern or range.
-                switch (p_sysTaskItem.ObjectRecurrence.m_RecurrencePattern)
+                switch (p_sysTaskItem.ObjectRecurrence.RecurrencePattern)
                 {
                     case TORTEZA.DalvoNix.RecType.Daily:
                         tasRec.Pattern = new DailyRecurrencePattern(p_sysTaskItem.ObjectRecurrence.DailyRecurrence.Interval);
@@ -292,7 +292,7 @@ namespace TORTEZA.ExchangeEwsWriter
                         }
                         break;
                     case TORTEZA.DalvoNix.RecType.Monthly:
-                        if (p_sysTaskItem.ObjectRecurrence.MonthlyRecurrence.RecSubType == TORTEZA.DalvoNix.RecSubType.Monthly)
+                        if (p_sysTaskItem.ObjectRecurrence.MonthlyRecurrence.RecSubType == TORTEZA.DalvoNix.RecSubType.day)
                         {
                             // DayOfMonth is a string. int.Parse throws on non-numeric text, which
                             // leaves the recurrence without a pattern.
@@ -372,7 +372,7 @@ namespace TORTEZA.ExchangeEwsWriter
                         }
                         break;
                     case TORTEZA.DalvoNix.RecType.Yearly:
-                        if (p_sysTaskItem.ObjectRecurrence.YearlyRecurrence.RecSubType == TORTEZA.DalvoNix.RecSubType.Yearly)
+                        if (p_sysTaskItem.ObjectRecurrence.YearlyRecurrence.RecSubType == TORTEZA.DalvoNix.RecSubType.day)
                         {
                             month = setMonthForTask(p_sysTaskItem, month);
                             tasRec.Pattern = new AbsoluteYearlyRecurrencePattern(month, int.Parse(p_sysTaskItem.ObjectRecurrence.YearlyRecurrence.DayOfMonth));

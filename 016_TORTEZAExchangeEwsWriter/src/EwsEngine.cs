@@ -472,7 +472,7 @@ namespace TORTEZA.ExchangeEwsWriter
                         {
                             switch (p_objFolder.m_FolderType)
                             {
-                                case DalvoNix.FolderType.m_Calendar:
+                                case DalvoNix.FolderType.Calendar:
 
                                     m_FolderName = subfolders[j];
                                     foreach (char c in System.IO.Path.GetInvalidPathChars())
@@ -494,8 +494,7 @@ namespace TORTEZA.ExchangeEwsWriter
                                         }
                                     }
                                     break;
-                                case DalvoNix.FolderType.m_Contacts:
-                                case DalvoNix.FolderType.m_ContactsDistributionList:
+                                case DalvoNix.FolderType.Contacts:
                                     m_FolderName = subfolders[j];
                                     foreach (char c in System.IO.Path.GetInvalidPathChars())
                                     {
@@ -517,7 +516,7 @@ namespace TORTEZA.ExchangeEwsWriter
                                         }
                                     }
                                     break;
-                                case DalvoNix.FolderType.m_Journal:
+                                case DalvoNix.FolderType.Journal:
                                     m_FolderName = subfolders[j];
                                     foreach (char c in System.IO.Path.GetInvalidPathChars())
                                     {
@@ -538,9 +537,9 @@ namespace TORTEZA.ExchangeEwsWriter
                                         }
                                     }
                                     break;
-                                case DalvoNix.FolderType.m_Notes:
-                                case DalvoNix.FolderType.m_Inbox:
-                                    if (p_objFolder.m_FolderType != DalvoNix.FolderType.m_Inbox)
+                                case DalvoNix.FolderType.Note:
+                                case DalvoNix.FolderType.Mail:
+                                    if (p_objFolder.m_FolderType != DalvoNix.FolderType.Mail)
                                     {
                                         m_FolderName = subfolders[j];
                                         foreach (char c in System.IO.Path.GetInvalidPathChars())
@@ -589,7 +588,7 @@ namespace TORTEZA.ExchangeEwsWriter
                                         }
                                     }
                                     break;
-                                case DalvoNix.FolderType.m_Tasks:
+                                case DalvoNix.FolderType.Task:
                                     m_FolderName = subfolders[j];
                                     foreach (char c in System.IO.Path.GetInvalidPathChars())
                                     {
@@ -609,7 +608,7 @@ namespace TORTEZA.ExchangeEwsWriter
                                         }
                                     }
                                     break;
-                                case DalvoNix.FolderType.m_Unknown:
+                                case DalvoNix.FolderType.Other:
                                     if (m_Id != null)
                                     {
                                         break;

@@ -1,6 +1,8 @@
 using System;
 using System.Configuration;
+using System.DirectoryServices;
 using System.IO;
+using TORTEZA.Writer.SysWriterCommon;
 
 namespace TORTEZA.ADExchangeManager;
 
@@ -36,6 +38,31 @@ public class ADOperations
     public bool ValidateExchangeEmailID(string p_strServer, string p_strMailbox, string p_strUserName, string p_strPassword, bool p_blnImpersonation)
     {
         return ValidateEmailID(p_strServer, p_strMailbox, p_strUserName, p_strPassword, p_blnImpersonation);
+    }
+
+    /// <summary>
+    /// Creates the directory user p_objUserMailbox.UserObj names in the Users container of its
+    /// domain (serverless binding, as p_objUserMailbox.UserAdmin); p_objUser is the new entry.
+    /// </summary>
+    public bool AddUser(CreateExchUserAndMailbox p_objUserMailbox, out DirectoryEntry p_objUser)
+    {
+        p_objUser = null;
+        try
+        {
+            ExchangeUser l_objUser = p_objUserMailbox.UserObj;
+            string l_strDomainDN = "DC=" + l_objUser.domainName.Replace(".", ",DC=");
+            DirectoryEntry l_objUsers = new DirectoryEntry("LDAP://CN=Users," + l_strDomainDN, p_objUserMailbox.UserAdmin.UserName, p_objUserMailbox.UserAdmin.Password);
+            DirectoryEntry l_objEntry = l_objUsers.Children.Add("CN=" + l_objUser.SamAccountName, "user");
+            l_objEntry.Properties["sAMAccountName"].Value = l_objUser.SamAccountName;
+            l_objEntry.Properties["userPrincipalName"].Value = l_objUser.SamAccountName + "@" + l_objUser.domainName;
+            l_objEntry.CommitChanges();
+            p_objUser = l_objEntry;
+            return true;
+        }
+        catch (Exception)
+        {
+            return false;
+        }
     }
 
     public string GetTokenInfo()
