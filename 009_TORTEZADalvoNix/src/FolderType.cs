@@ -8,7 +8,9 @@ namespace TORTEZA.DalvoNix
         Mail = 4,
         Note = 5,
         Task = 6,
-        Contacts = 7,
-        Other = 9
+        Contact = 7,
+        Other = 9,
+        // The same values as the 2003 and 2010 readers spell them.
+        Contacts = Contact, Tasks = Task, Notes = Note, Journals = Journal, Default = Mail
     }
 }
