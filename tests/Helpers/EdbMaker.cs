@@ -5,7 +5,8 @@ using static Security.Tests.Helpers.EseWriter;
 namespace Security.Tests.Helpers
 {
     /// <summary>
-    /// Makes a small Exchange mailbox database of one version ("2003", "2007", "2010", "2013")
+    /// Makes a small Exchange mailbox database of one version ("2003", "2007", "2010", "2013", or
+    /// "2016": the 2013 layout with format revision 0x3c)
     /// with the tables and columns its reader (PrinoVex.Recovery.Edb.Edb2003/2007/2010/2013)
     /// looks for: the Mailbox table and the folder table(s) of one mailbox "John Smith" holding
     /// "Top of Information Store" with the folders "Inbox" (three mails, the last with an
@@ -28,7 +29,7 @@ namespace Security.Tests.Helpers
 
         static int Revision(string version)
         {
-            return version == "2003" ? 0x0b : version == "2007" ? 0x0c : version == "2010" ? 0x11 : 0x14;
+            return version == "2003" ? 0x0b : version == "2007" ? 0x0c : version == "2010" ? 0x11 : version == "2013" ? 0x14 : 0x3c;
         }
 
         /// <summary>Writes the database (and for 2003 its .stm beside it) and returns its path.</summary>
@@ -37,7 +38,7 @@ namespace Security.Tests.Helpers
             Directory.CreateDirectory(folder);
             var path = Path.Combine(folder, "Mailbox" + version + ".edb");
             var w = new EseWriter(PageSize(version), Revision(version));
-            if (version == "2013") Make2013(w); else MakeClassic(w, version);
+            if (version == "2013" || version == "2016") Make2013(w); else MakeClassic(w, version);
             w.Save(path);
             if (version == "2003") File.WriteAllBytes(Path.ChangeExtension(path, ".stm"), Cat(new byte[StmOffset], AttachmentData));
             return path;
