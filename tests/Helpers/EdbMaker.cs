@@ -149,8 +149,8 @@ namespace Security.Tests.Helpers
             w.Row(f, null, "SpecialFolderNumber", 10, "MessageCount", Mails.Length, "FolderId", Hex(Inbox13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[1], "ContainerClass", "IPF.Note");
             w.Row(f, null, "SpecialFolderNumber", 0, "MessageCount", Items.Length, "FolderId", Hex(Items13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[2], "ContainerClass", "IPF.Note");
             var msg = w.AddTable("Message_" + MailboxNumber, "F4 MessageDocumentId", "F4 MessageId", "F8 DateSent", "F8 DateReceived", "F1 IsRead",
-                "F4 Size", "F9.8 FolderId", "T10 MessageClass", "T10 SubjectPrefix", "T11 Content");
-            var att = w.AddTable("Attachment_" + MailboxNumber, "F4 Inid", "F4 Size", "F1 IsEmbeddedMessage", "T9 MessageId",
+                "F4 Size", "F9.8 FolderId", "T10 MessageClass", "T10 SubjectPrefix", "T11 Content", "T11 SubobjectsBlob");
+            var att = w.AddTable("Attachment_" + MailboxNumber, "F4 Inid", "F4 Size", "F4 AttachmentMethod", "F1 IsEmbeddedMessage",
                 "T10 Name", "T11 Content");
             MailTable = msg;
             MailKeys = new byte[Mails.Length][];
@@ -162,7 +162,9 @@ namespace Security.Tests.Helpers
                     "DateReceived", mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc), "IsRead", true,
                     "Size", 100 + i, "FolderId", Hex(mail ? Inbox13 : Items13), "MessageClass", mail ? "IPM.Note" : Items[i - Mails.Length][0],
                     "SubjectPrefix", mail ? Mails[i].Item1 : Items[i - Mails.Length][1],
-                    "Content", mail ? System.Text.Encoding.Unicode.GetBytes(Mails[i].Item2) : null };
+                    "Content", mail ? System.Text.Encoding.Unicode.GetBytes(Mails[i].Item2) : null,
+                    // The attachment list: count 1, then 0x18 and a width nibble (1 byte) before attachment Inid 1.
+                    "SubobjectsBlob", i == Mails.Length - 1 ? new byte[] { 0, 0, 1, 0x18, 0x21, 1 } : null };
                 // 2013 keys a message by its document id, sign bit flipped, big-endian.
                 var key = BE((i + 1) ^ int.MinValue);
                 w.Row(msg, key, row);
@@ -170,8 +172,8 @@ namespace Security.Tests.Helpers
                 MailKeys[i] = key;
                 MailRecords[i] = w.Record(msg, row);
                 if (i == Mails.Length - 1)
-                    w.Row(att, null, "Inid", 1, "Size", AttachmentData.Length, "IsEmbeddedMessage", false,
-                        "MessageId", BE(i + 1), "Name", AttachmentName, "Content", AttachmentData);
+                    w.Row(att, Cat(new byte[] { 0x7F }, BE(1 ^ int.MinValue)), "Inid", 1, "Size", AttachmentData.Length,
+                        "AttachmentMethod", 1, "IsEmbeddedMessage", false, "Name", AttachmentName, "Content", AttachmentData);
             }
         }
     }
