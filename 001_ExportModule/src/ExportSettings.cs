@@ -1,5 +1,4 @@
 #region Assemblies
-using LogicNP.FolderView;
 
 using System;
 using System.Collections.Generic;
@@ -21,7 +20,6 @@ using GalneVan.Tools.SysComboBox;
 using GalneVan.Tools.SysGroupBox;
 using GalneVan.Tools.SysLabel;
 using GalneVan.Tools.SysPanel;
-using GalneVan.Tools.SysRadioButton;
 using GalneVan.Tools.SysTableLayout;
 using GalneVan.Tools.SysTextBox;
 using System.ComponentModel.Design;
@@ -768,9 +766,9 @@ namespace ExportModule
                         // Image paths are relative to the folder of the executing assembly.
                         // Image.FromFile throws for a missing or unreadable file, which skips the
                         // rest of this element.
-                        headerbackgroundImage = System.Drawing.Image.FromFile(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.Attributes["Background"].Value.ToString());
+                        headerbackgroundImage = System.Drawing.Image.FromFile((System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.Attributes["Background"].Value.ToString()).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                         pnlTitle.BackgroundImage = headerbackgroundImage;
-                        headerbackgroundImage = System.Drawing.Image.FromFile(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.Attributes["Icon"].Value.ToString());
+                        headerbackgroundImage = System.Drawing.Image.FromFile((System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.Attributes["Icon"].Value.ToString()).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                         sysTitleIcon.BackgroundImage = headerbackgroundImage;
                         sysTitleIcon.Size = new System.Drawing.Size(15, 15);
                         // The style is matched case-insensitively. Unknown values fall back to
@@ -835,7 +833,7 @@ namespace ExportModule
                 {
                     try
                     {
-                        System.Drawing.Image footerImage = System.Drawing.Image.FromFile(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.ChildNodes[0].Attributes["Background"].Value.ToString());
+                        System.Drawing.Image footerImage = System.Drawing.Image.FromFile((System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + child.ChildNodes[0].Attributes["Background"].Value.ToString()).Replace('\\', System.IO.Path.DirectorySeparatorChar));
                         pnlBottom.BackgroundImage = footerImage;
                         string sStyle = child.ChildNodes[0].Attributes["ImageStyle"].Value.ToString();
                         switch (sStyle.ToLower())
@@ -1685,7 +1683,7 @@ namespace ExportModule
                             child.ChildNodes[0].Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpBatesNumberControl.startNumberBox.Text;
                             child.ChildNodes[1].Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpBatesNumberControl.numericPositionBox.Text.ToString();
                             child.ChildNodes[2].Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpBatesNumberControl.IncrementBy.Value.ToString();
-                            child.Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpBatesNumberControl.enableBatesNumber.Checked.ToString();
+                            child.Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpBatesNumberControl.sysChkBatesNumber.Checked.ToString();
                         }
                         else if(child.Attributes[Settings.ExportConfigKeys.NameKey].Value == "DateStamp")
                         {
@@ -1995,7 +1993,7 @@ namespace ExportModule
                     {
                         if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == "PageSettings" && child.HasChildNodes)
                         {
-                            child.Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpPgSetControl.paperSizeComboBox.SelectedItem.ToString();
+                            child.Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpPgSetControl.cmBoxPageSize.SelectedItem.ToString();
                             
                             if (child.HasChildNodes)
                             {
@@ -2128,7 +2126,7 @@ namespace ExportModule
                                 {
                                     case "Mails":
                                         {
-                                            if (m_sysGrpCategoryControl.mailsCheckBox.Checked)
+                                            if (m_sysGrpCategoryControl.sysChkBxMail.Checked)
                                                 chlidCategory.Attributes[Settings.ExportConfigKeys.ValueKey].Value = "true";
                                             else
                                                 chlidCategory.Attributes[Settings.ExportConfigKeys.ValueKey].Value = "false";
@@ -2809,6 +2807,7 @@ namespace ExportModule
         /// </summary>
         private void GetDateFilterSettings(XmlNode chldNode)
         {
+            Settings.GeneralSettings.m_bApplyDateFilter = chldNode.Attributes[Settings.ExportConfigKeys.ValueKey].Value.ToLower() == "true";
             if (chldNode.Attributes[Settings.ExportConfigKeys.ValueKey].Value.ToLower() == "true")
             {
                 string[] fromDATE = chldNode.ChildNodes[0].Attributes[Settings.ExportConfigKeys.ValueKey].Value.ToString().Split(new Char[] { '-' });

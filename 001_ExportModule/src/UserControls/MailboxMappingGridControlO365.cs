@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using TORTEZA.Writer.SysWriterCommon;
-using Settings;
+using static ExportModule.Settings;
 using System.Data;
 using Logger;
 using System.Threading;
@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using ExportModule.Properties;
 using System.Drawing;
-using MailExaminerCommon;
 using AsyncHelpers;
 using ExportUserValidation;
 
@@ -397,7 +396,7 @@ namespace ExportModule.UserControls
                 // The password column exists only when impersonation is off. This shifts Validate
                 // from index 3 to index 4.
                 if (!GeneralSettings.m_UseImpersonationO365)
-                    dtTable.Columns.Add("Account Password", typeof(TextBox2));
+                    dtTable.Columns.Add("Account Password", typeof(string));
                 oCol = dtTable.Columns.Add("Validate", typeof(System.Drawing.Image));
             }
             catch (Exception exception)
