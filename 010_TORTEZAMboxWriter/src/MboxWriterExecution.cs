@@ -124,7 +124,6 @@ namespace TORTEZA.MboxWriter
                 // New mode starts the file afresh; Append mode adds to an mbox left by an earlier run.
                 objMbox = new FileStream(strPath, m_objWriterParams.objMode == Mode.Append ? FileMode.Append : FileMode.Create, FileAccess.Write);
                 m_dictMboxFiles.Add(strPath, objMbox);
-                RaiseOnFileNameChanged(new ExportFileInfo { OriginalFilePath = strPath, SavedFilePath = strPath });
             }
             return objMbox;
         }

@@ -107,8 +107,8 @@ namespace CSVExport
         }
 
         /// <summary>
-        /// Opens the current path for appending, without a UTF-8 writer, and leaves the stream open
-        /// for the caller.
+        /// Opens the current path for appending (creating it when missing), without a UTF-8 writer,
+        /// and closes it again so that AddEntry can open it.
         /// </summary>
         public void appendCSVFile()
         {
@@ -121,6 +121,7 @@ namespace CSVExport
                 m_DestinationFilePath = m_csvFilePath;
                 m_file_stream = new FileStream(m_DestinationFilePath, FileMode.Append, FileAccess.Write);
                 m_common_stream_writer = new StreamWriter(m_file_stream);
+                m_common_stream_writer.Close();
             }
             catch (Exception ex)
             {

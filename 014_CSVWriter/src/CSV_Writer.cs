@@ -151,6 +151,7 @@ namespace CSVWriter
             // across calls gains the suffix again on each call.
             p_objParams.TempStorageFolderPath = p_objParams.TempStorageFolderPath + "\\CSV_Export";
             temp_storage = p_objParams.TempStorageFolderPath;
+            System.IO.Directory.CreateDirectory(temp_storage);
             // Fresh GUID names on every call keep one item's conversion temp files separate from
             // the next item's.
             m_source_html_file = temp_storage + "\\" + Guid.NewGuid().ToString() + ".html";
@@ -161,6 +162,7 @@ namespace CSVWriter
             // item's folder.
             _object_WriterParams.p_strPath = p_objParams.DestinationFolderPath;
             object temp_data = null;
+            m_item_bool = false;
             try
             {
                 if (p_objParams.objGenericMsgItem != null)
@@ -405,9 +407,8 @@ namespace CSVWriter
                             break;
                         #endregion SMI.IPMClassType.Contact:
 
-                        // Unknown class types are only logged. No row is written and no instance
-                        // is selected for this item, so the export that follows uses the instance
-                        // left from the previous item.
+                        // Unknown class types are only logged. No row is written and the item
+                        // fails.
                         default:
                             m_objLogFile.LogError("", "", "Default: Type not found: " + p_objParams.objGenericMsgItem.m_objIPMClassType.ToString() + "Type : " + classType.FullName);
                             if (classType.FullName.Contains("Mail"))
@@ -421,20 +422,16 @@ namespace CSVWriter
                                 m_objLogFile.LogError("", "", "source path: " + ((SMI.GenericMessageItem)msg).SourceFilePath + " Folder path : " + msg.FolderPath + " md5 : " + msg.MD5);
                             }
 
-                            break;
+                            return false;
                     }
 
-                    // The row is written only when DiskFullContinue is true. Otherwise m_item_bool
-                    // keeps the value from the previous call, and that value decides which event
-                    // fires.
+                    // The row is written only when DiskFullContinue is true. Otherwise the item
+                    // fails.
                     if (m_blDiskFullContinue)
                     {
                         // The size check runs before the add, so the new row lands in a fresh file
                         // once the limit has been reached.
                         m_add_item_csv_export.split_csv_ifMaxSize_exceed(m_CSV_Size);
-                        // The target path is set after the split and before the add. It is named
-                        // after the folder, for example "<dest>\Inbox.csv".
-                        m_add_item_csv_export.m_DestinationFilePath = p_objParams.DestinationFolderPath + @"\" + p_objFolder.m_strFolderName + @".csv";
                         m_item_bool = m_add_item_csv_export.AddEntry(tmpMessageTableDictionary);
                         itemInfo.SavedFilePath = m_add_item_csv_export.m_DestinationFilePath;
                         itemInfo.OriginalFilePath = m_add_item_csv_export.m_DestinationFilePath;
@@ -457,8 +454,8 @@ namespace CSVWriter
                 {
                     temp_data = null;
                 }
-                // m_item_bool is a field that is not reset per call, so an item that throws before
-                // any add reports the previous item's outcome.
+                // m_item_bool is reset at the start of each call, so an item that throws before
+                // any add fails.
                 if (m_item_bool)
                 {
                     RaiseOnExportSuccess(itemInfo);

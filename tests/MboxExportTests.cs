@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MimeKit;
+using TORTEZA.DalvoNix;
+using TORTEZA.MboxWriter;
+using TORTEZA.Writer;
+using TORTEZA.Writer.SysWriterCommon;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>The MBOX writer (010): one mbox per folder, read back by MimeKit's mbox parser.</summary>
+    public class MboxExportTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "mboxtest_" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        }
+
+        Mail Eml(string subject, string body)
+        {
+            Directory.CreateDirectory(dir);
+            var path = Path.Combine(dir, subject + ".eml");
+            File.WriteAllText(path, "From: a@example.com\r\nTo: b@example.com\r\nSubject: " + subject +
+                "\r\nDate: Mon, 1 Jan 2024 10:00:00 +0000\r\nMIME-Version: 1.0\r\nContent-Type: text/plain\r\n\r\n" + body + "\r\n");
+            return new Mail { Subject = subject, SenderEmailAddress = "a@example.com", m_strEMLFilePath = path,
+                SentOn = new DateTime(2024, 1, 1, 10, 0, 0), m_objMailID = new MailID("r", "m", "f", subject) };
+        }
+
+        static List<MimeMessage> ReadMbox(string path)
+        {
+            var messages = new List<MimeMessage>();
+            using (var stream = File.OpenRead(path))
+            {
+                var parser = new MimeParser(stream, MimeFormat.Mbox);
+                while (!parser.IsEndOfStream)
+                {
+                    messages.Add(parser.ParseMessage());
+                    Assert.StartsWith("From a@example.com Mon Jan  1 10:00:00 2024", parser.MboxMarker);
+                }
+            }
+            return messages;
+        }
+
+        [Fact]
+        public void EachFolderGetsItsMboxWithItsMailsAndFromLinesQuoted()
+        {
+            var outDir = Path.Combine(dir, "out");
+            var writer = new MboxWriterFactory().CreateInstance(new CreateWriterParams { p_strPath = outDir });
+            var done = new List<ItemInfo>();
+            writer.OnExportSuccess += done.Add;
+            var inbox = new Folder(new FolderID("r", "m", "1"), "John Smith", "0", "Inbox", false);
+            var sent = new Folder(new FolderID("r", "m", "2"), "John Smith", "0", "Sent Items", false);
+            var item = new CreateParams { DestinationFolderPath = outDir };
+
+            Assert.True(writer.AddFolder(inbox));
+            item.objGenericMsgItem = Eml("One", "Hello\r\nFrom here on it is quoted.\r\nBye");
+            Assert.True(writer.AddItem(inbox, item));
+            item.objGenericMsgItem = Eml("Two", "Second");
+            Assert.True(writer.AddItem(inbox, item));
+            Assert.True(writer.AddFolder(sent));
+            item.objGenericMsgItem = Eml("Three", "Third");
+            Assert.True(writer.AddItem(sent, item));
+            item.objGenericMsgItem = new Mail { Subject = "No MIME" };
+            Assert.False(writer.AddItem(sent, item));
+            writer.Release();
+
+            var inboxMails = ReadMbox(Path.Combine(outDir, "Inbox.mbox"));
+            Assert.Equal(new[] { "One", "Two" }, inboxMails.Select(m => m.Subject));
+            Assert.Contains("\n>From here on it is quoted.\n", inboxMails[0].TextBody.Replace("\r\n", "\n"));
+            Assert.Equal("Three", ReadMbox(Path.Combine(outDir, "Sent Items.mbox")).Single().Subject);
+            Assert.Equal(3, done.Count);
+        }
+    }
+}
