@@ -13,9 +13,12 @@ namespace Security.Tests.Helpers
     /// </summary>
     internal static class EdbLogMaker
     {
-        internal static string Make(string edbPath)
+        /// <summary>Makes the database of the version with EdbMaker, writes E00.log beside it and
+        /// returns the database's path.</summary>
+        internal static string Make(string folder, string version)
         {
-            var path = Path.Combine(Path.GetDirectoryName(edbPath), "E00.log");
+            var edbPath = EdbMaker.Make(folder, version);
+            var path = Path.Combine(folder, "E00.log");
             var t = EdbMaker.MailTable;
             using (var w = new BinaryWriter(File.Create(path)))
             {
@@ -34,7 +37,7 @@ namespace Security.Tests.Helpers
                     w.Write(new byte[64]);
                 }
             }
-            return path;
+            return edbPath;
         }
     }
 }
