@@ -223,6 +223,7 @@ namespace Security.Tests.Helpers
             w.Seek(4, SeekOrigin.Begin); w.Write(0x89abcdef); w.Write(0x620); w.Write(0);
             w.Write(1L);
             w.Seek(52, SeekOrigin.Begin); w.Write(3);
+            w.Seek(340, SeekOrigin.Begin); w.Write(0x620); w.Write(Revision);
             w.Seek(232, SeekOrigin.Begin); w.Write(Revision); w.Write(PageSize);
             BitConverter.GetBytes(Xor(h, 4, 668)).CopyTo(h, 0);
             return h;
