@@ -40,9 +40,19 @@ namespace Chilkat
             {
                 m_message.From.Clear();
                 if (string.IsNullOrEmpty(value)) return;
-                MailboxAddress address;
-                if (MailboxAddress.TryParse(value, out address)) m_message.From.Add(address);
-                else m_message.From.Add(new MailboxAddress(value, ""));
+                string name = value, address = "";
+                int lt = value.IndexOf('<'), gt = value.LastIndexOf('>');
+                if (lt >= 0 && gt > lt)
+                {
+                    name = value.Substring(0, lt).Trim().Trim('"').Trim();
+                    address = value.Substring(lt + 1, gt - lt - 1).Trim();
+                }
+                else if (value.Contains("@"))
+                {
+                    name = "";
+                    address = value.Trim();
+                }
+                m_message.From.Add(new MailboxAddress(name, address));
             }
         }
 
