@@ -165,6 +165,16 @@ namespace Chilkat
             return m_message;
         }
 
+        /// <summary>The whole message as MIME text.</summary>
+        public string GetMime()
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                Build().WriteTo(stream);
+                return Encoding.UTF8.GetString(stream.ToArray());
+            }
+        }
+
         public bool SaveEml(string path)
         {
             try
