@@ -98,10 +98,27 @@ namespace PrinoVex.Archiving.Engine
             try
             {
                 DataSet result = new DataSet();
+                DataTable table = result.Tables.Add("Table");
                 using (SqliteConnection connection = Open())
-                using (SqliteDataAdapter adapter = new SqliteDataAdapter(p_sbQuery.ToString(), connection))
+                using (SqliteCommand command = new SqliteCommand(p_sbQuery.ToString(), connection))
+                using (SqliteDataReader reader = command.ExecuteReader())
                 {
-                    adapter.Fill(result);
+                    // Whole numbers come back as SQLite holds them, Int64, whatever the column was
+                    // declared as.
+                    bool[] whole = new bool[reader.FieldCount];
+                    for (int i = 0; i < reader.FieldCount; i++)
+                    {
+                        Type type = reader.GetFieldType(i);
+                        whole[i] = type == typeof(int) || type == typeof(long) || type == typeof(short) || type == typeof(byte);
+                        table.Columns.Add(reader.GetName(i), whole[i] ? typeof(long) : type);
+                    }
+                    while (reader.Read())
+                    {
+                        object[] values = new object[reader.FieldCount];
+                        for (int i = 0; i < values.Length; i++)
+                            values[i] = reader.IsDBNull(i) ? (object)DBNull.Value : whole[i] ? reader.GetInt64(i) : reader.GetValue(i);
+                        table.Rows.Add(values);
+                    }
                 }
                 return result;
             }

@@ -139,7 +139,10 @@ namespace EdbEngine
     {     
         #region fields and properties
         //To allow all possible flags
-        public bool isReaderDemo = false;
+        public bool isReaderDemo = DemoReader;
+
+        /// <summary>Whether new readers read in demo mode; the start sets it from the licence check (SysUtil.IsFullVersion).</summary>
+        public static bool DemoReader = true;
         
         //To store the leaf pages read
         public Hashtable m_hshLeafPages = new Hashtable();
