@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using EdbEngine;
+using ExportModule;
+using Security.Tests.Helpers;
+using TORTEZA.DalvoNix;
+using TORTEZA.MailExaminerCommon;
+using TORTEZA.Reader.Reader2;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// The EDB reader (005 EdbEngine.EDBFactory and PrinoVex.Recovery.Edb) on databases made by
+    /// EdbMaker: open, scan, mailboxes, folders, items of each kind, .eml files, save and resume,
+    /// the advance scan, the start's join to the export dialog's tree, and the factory's refusals.
+    /// </summary>
+    public class EdbReaderTests
+    {
+        const string Key = Program.EdbReaderKey;
+
+        static string NewDir(string name)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "EdbReaderTests", name + "-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        static IReader2 Open(string edb, string version, string dest, string key = Key)
+        {
+            var param = new EDBCreateParam { m_strSourcePath = edb, m_strDestinationPath = dest, m_strFileType = version };
+            if (File.Exists(Path.ChangeExtension(edb, ".stm"))) param.m_stmFilePath = Path.ChangeExtension(edb, ".stm");
+            return new EDBFactory().CreateInstance(param, key);
+        }
+
+        static ScanParams Scan(ScanType type = 0)
+        {
+            return new ScanParams { m_ObjScanObjectList = new CheckItemType { bChkAll = true }, m_iNumOfThreadsInPool = 1, m_objMode = Mode.Preview, m_objScanType = type };
+        }
+
+        /// <summary>Everything a reader reports for its mailboxes, their folders and the folders' items.</summary>
+        sealed class Read
+        {
+            internal readonly List<Mailbox> Mailboxes = new List<Mailbox>();
+            internal readonly List<Folder> Folders = new List<Folder>();
+            internal readonly List<GenericMessageItem> Items = new List<GenericMessageItem>();
+
+            internal Read(IReader2 reader)
+            {
+                reader.eGetMailbox += m => Mailboxes.Add((Mailbox)m);
+                reader.eGetFolder += f => Folders.Add((Folder)f);
+                reader.eGetMail += Items.Add;
+                reader.eventCalendarFound += Items.Add;
+                reader.eventContactFound += Items.Add;
+                reader.eventTaskFound += Items.Add;
+                reader.eventNoteFound += Items.Add;
+                reader.eventJournalFound += Items.Add;
+                reader.eventDistListFound += Items.Add;
+                reader.GetAllMailBoxes();
+                foreach (Mailbox m in Mailboxes.ToArray()) reader.GetAllFolders(m.m_objMailboxID);
+                foreach (Folder f in Folders.ToArray()) reader.GetFolderItems(new GetParams { EnumMode = Mode.Preview }, f.m_objFolderID);
+            }
+
+            internal IEnumerable<Mail> Mails => Items.OfType<Mail>();
+        }
+
+        [Theory]
+        [InlineData("2003")]
+        [InlineData("2007")]
+        [InlineData("2010")]
+        [InlineData("2013")]
+        public void ReadsMailboxFoldersAndItemsOfEachKind(string version)
+        {
+            string dir = NewDir(version), dest = Path.Combine(dir, "out");
+            IReader2 reader = Open(EdbMaker.Make(dir, version), version, dest);
+            Assert.NotNull(reader);
+            Assert.True(reader.Scan(Scan()));
+            var read = new Read(reader);
+
+            Assert.Equal(new[] { EdbMaker.MailboxName }, read.Mailboxes.Select(m => m.m_strMailboxName));
+            Assert.Equal(EdbMaker.FolderNames.OrderBy(n => n), read.Folders.Select(f => f.m_strFolderName).OrderBy(n => n));
+            Assert.Equal(EdbMaker.Mails.Length, read.Mails.Count());
+            foreach (var mail in EdbMaker.Mails)
+                Assert.Contains(read.Mails, m => m.Subject.StartsWith(mail.Item1.Split(' ')[0]) && m.SentOn == mail.Item3);
+            foreach (Type kind in new[] { typeof(ContactItem), typeof(AppointmentItem), typeof(TaskItem), typeof(NoteItem), typeof(JournalItem), typeof(DistListItem) })
+                Assert.Single(read.Items, i => i.GetType() == kind);
+            // Each mail is written out as <reader guid>_<id>.eml in the destination.
+            Assert.Equal(EdbMaker.Mails.Length, Directory.GetFiles(dest, reader.GetReaderGuid() + "_*.eml").Length);
+        }
+
+        [Fact]
+        public void MailWithAttachmentComesWithItAndIntoItsEml()
+        {
+            string dir = NewDir("att"), dest = Path.Combine(dir, "out");
+            IReader2 reader = Open(EdbMaker.Make(dir, "2010"), "2010", dest);
+            Assert.True(reader.Scan(Scan()));
+            Mail mail = new Read(reader).Mails.Single(m => m.Attachments != null && m.Attachments.Count > 0);
+            Attachment att = (Attachment)mail.Attachments[0];
+            Assert.Equal(EdbMaker.AttachmentName, att.FileName);
+            Assert.Equal(EdbMaker.AttachmentData, att.AsArray);
+
+            string eml = Directory.GetFiles(dest, "*.eml").Single(f => File.ReadAllText(f).Contains(EdbMaker.AttachmentName));
+            var email = new Chilkat.Email();
+            Assert.True(email.LoadEml(eml));
+            Assert.Equal(1, email.NumAttachments);
+            Assert.Equal(EdbMaker.AttachmentData, email.GetAttachmentData(0));
+            Assert.Equal(mail.Subject, email.Subject);
+        }
+
+        [Fact]
+        public void SavedScanResumesWithTheSameMailboxesFoldersAndMails()
+        {
+            string dir = NewDir("resume"), dest = Path.Combine(dir, "out");
+            string edb = EdbMaker.Make(dir, "2013"), session = Path.Combine(dir, "scan.ses");
+            IReader2 reader = Open(edb, "2013", dest);
+            Assert.True(reader.Scan(Scan()));
+            Assert.True(reader.Serialize(session));
+
+            var resumed = new EDBFactory().CreateInstance(new DeSerialiseParams { m_strDeserialiseFilePath = session, m_strDestinationPath = dest, m_strSourcePath = edb }, Key) as IReader2;
+            Assert.NotNull(resumed);
+            Assert.Equal(reader.GetReaderGuid(), resumed.GetReaderGuid());
+            var read = new Read(resumed);
+            Assert.Equal(EdbMaker.MailboxName, read.Mailboxes.Single().m_strMailboxName);
+            Assert.Equal(EdbMaker.FolderNames.Length, read.Folders.Count);
+            Assert.Equal(EdbMaker.Mails.Length, read.Mails.Count());
+        }
+
+        [Fact]
+        public void AdvanceScanFindsTablesByTheirLeafPages()
+        {
+            string dir = NewDir("advance"), dest = Path.Combine(dir, "out");
+            IReader2 reader = Open(EdbMaker.Make(dir, "2007"), "2007", dest);
+            Assert.True(reader.Scan(Scan(ScanType.ADVANCE)));
+            var read = new Read(reader);
+            Assert.Equal(EdbMaker.MailboxName, read.Mailboxes.Single().m_strMailboxName);
+            Assert.Equal(EdbMaker.FolderNames.Length, read.Folders.Count);
+            Assert.Equal(EdbMaker.Mails.Length, read.Mails.Count());
+        }
+
+        [Theory]
+        [InlineData("2003", "Edb2003")]
+        [InlineData("2007", "Edb2007")]
+        [InlineData("2010", "Edb2010")]
+        [InlineData("2013", "Edb2013")]
+        public void WithoutAVersionTheHeaderPicksTheReader(string version, string reader)
+        {
+            string dir = NewDir("header");
+            Assert.Equal(reader, Open(EdbMaker.Make(dir, version), null, Path.Combine(dir, "out")).GetType().Name);
+        }
+
+        [Fact]
+        public void FactoryRefusesWrongKeyUnknownVersionAndNonEdbFiles()
+        {
+            string dir = NewDir("refuse"), dest = Path.Combine(dir, "out");
+            string edb = EdbMaker.Make(dir, "2007"), text = Path.Combine(dir, "notes.edb");
+            File.WriteAllText(text, new string('x', 8192));
+            Assert.Null(Open(edb, "2007", dest, "{00000000-0000-0000-0000-000000000000}"));
+            Assert.Null(Open(edb, "2005", dest));
+            Assert.Null(Open(text, null, dest));
+            // 2016 databases are read by the 2013 reader.
+            Assert.Equal("Edb2013", Open(EdbMaker.Make(dir, "2013"), "2016", dest).GetType().Name);
+        }
+
+        [Fact]
+        public void StartOpensTheFileAndFillsTheExportTreeInDemoMode()
+        {
+            string dir = NewDir("start"), edb = EdbMaker.Make(dir, "2003");
+            IReader2 reader = Program.OpenSource(edb, null);
+            Assert.NotNull(reader);
+            var tree = new TreeView();
+            TreeNode file = Program.FillTree(tree.Nodes, reader, edb);
+
+            Assert.Equal(NodeType.File_ExportFileNode, ((NodeInfo)file.Tag).Nodetype);
+            TreeNode mailbox = file.Nodes.Cast<TreeNode>().Single();
+            var store = (NodeInfo)mailbox.Tag;
+            Assert.Equal(NodeType.Folder_ExportFolderStoreNode, store.Nodetype);
+            Assert.Equal(EdbMaker.MailboxName, ((Folder)store.Fldr).m_strMailboxName);
+            Assert.Equal(edb, store.FilePath);
+            TreeNode top = mailbox.Nodes.Cast<TreeNode>().Single();
+            Assert.Equal(EdbMaker.FolderNames[0], top.Text);
+            Assert.Equal(new[] { "Inbox", "Items" }, top.Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(n => n));
+            var inbox = (NodeInfo)top.Nodes.Cast<TreeNode>().Single(n => n.Text == "Inbox").Tag;
+            Assert.Equal(NodeType.Folder_ExportFolderNode, inbox.Nodetype);
+
+            // No licence here, so the reader marks text as the demo reader does.
+            var mails = new List<Mail>();
+            reader.eGetMail += mails.Add;
+            reader.GetFolderItems(new GetParams { EnumMode = Mode.Preview }, ((Folder)inbox.Fldr).m_objFolderID);
+            Assert.Contains(mails, m => m.Subject == "Budget review".Replace(" ", "PrinoVex_Demo") + reader.GetReaderGuid());
+        }
+    }
+}
