@@ -8,6 +8,7 @@ using ExportModule;
 using TORTEZA.DalvoNix;
 using TORTEZA.Writer;
 using TORTEZA.Writer.SysWriterCommon;
+using Security.Tests.Helpers;
 using Xunit;
 
 namespace Security.Tests
@@ -57,6 +58,73 @@ namespace Security.Tests
         string[] Lines(string name)
         {
             return File.ReadAllLines(Path.Combine(dir, name)).Where(l => l.Length > 0).ToArray();
+        }
+
+        [Fact]
+        public void MadeEdbExportsToCsvFilesThroughTheExportRun()
+        {
+            var folders = new List<Folder>();
+            var reader = ExportSource.Open(dir, "2010", folders);
+            var outDir = Path.Combine(dir, "out");
+            Directory.CreateDirectory(outDir);
+            Settings.GeneralSettings.m_strDestinationFolderPath = outDir;
+            Settings.GeneralSettings.m_bMaintainFolderHirarchy = true;
+            Settings.GeneralSettings.m_bRemoveEmptyFolders = Settings.GeneralSettings.m_bSkipSystemFolder = false;
+            Settings.GeneralSettings.m_bApplyCategories = Settings.GeneralSettings.m_bApplyDateFilter = Settings.GeneralSettings.m_bApplySplitLimit = false;
+
+            var run = ExportRun.Run(reader, folders, Settings.ExportAs.CSV, false);
+
+            var folder = Path.Combine(outDir, "John Smith", "Top of Information Store");
+            var mails = File.ReadAllLines(Path.Combine(folder, "Inbox", "Inbox.csv"));
+            Assert.StartsWith("Subject,Body,", mails[0]);
+            Assert.Equal(EdbMaker.Mails.Length + 1, mails.Length);
+            for (int i = 0; i < EdbMaker.Mails.Length; i++)
+            {
+                Assert.StartsWith(EdbMaker.Mails[i].Item1 + ",", mails[i + 1]);
+                Assert.Contains(EdbMaker.Mails[i].Item2, mails[i + 1]);
+            }
+            Assert.EndsWith("," + EdbMaker.AttachmentName + ",", mails[3]);
+            // The contact and the appointment each get a file of their own columns in the Items folder.
+            var items = Directory.GetFiles(Path.Combine(folder, "Items")).Select(File.ReadAllLines).ToArray();
+            Assert.Equal(2, items.Length);
+            Assert.Contains(items, f => f.Length == 2 && f[1].StartsWith("Quarterly planning,"));
+            Assert.Contains(items, f => f.Length == 2 && f[0].Contains(",FullName,") && f[1].Contains(",IPM.Contact,"));
+            // Tasks, notes, journal entries and distribution lists have no CSV columns in the writer.
+            Assert.Equal(5, run.SuccessCount);
+            Assert.Equal(4, run.FailureCount);
+        }
+
+        [Fact]
+        public void CategoriesAndDateFilterLimitWhatTheRunExports()
+        {
+            var folders = new List<Folder>();
+            var reader = ExportSource.Open(dir, "2007", folders);
+            var outDir = Path.Combine(dir, "out");
+            Directory.CreateDirectory(outDir);
+            Settings.GeneralSettings.m_strDestinationFolderPath = outDir;
+            Settings.GeneralSettings.m_bMaintainFolderHirarchy = Settings.GeneralSettings.m_bApplySplitLimit = false;
+            Settings.GeneralSettings.m_bRemoveEmptyFolders = Settings.GeneralSettings.m_bApplyCategories = Settings.GeneralSettings.m_bApplyDateFilter = true;
+            Settings.GeneralSettings.ExportMails = true;
+            Settings.GeneralSettings.ExportCalenders = Settings.GeneralSettings.ExportContacts = Settings.GeneralSettings.ExportTask = false;
+            Settings.GeneralSettings.ExportNotes = Settings.GeneralSettings.ExportJournals = false;
+            Settings.GeneralSettings.m_FromDate = new DateTime(2020, 1, 1);
+            Settings.GeneralSettings.m_ToDate = new DateTime(2020, 12, 31);
+            try
+            {
+                var run = ExportRun.Run(reader, folders, Settings.ExportAs.CSV, false);
+
+                Assert.Equal(new[] { "Inbox.csv" }, Directory.GetFiles(outDir).Select(Path.GetFileName));
+                var mails = Lines("out/Inbox.csv");
+                Assert.Equal(2, mails.Length);
+                Assert.StartsWith("Team lunch,", mails[1]);
+                Assert.Equal(1, run.SuccessCount + run.FailureCount);
+            }
+            finally
+            {
+                Settings.GeneralSettings.m_bApplyCategories = Settings.GeneralSettings.m_bApplyDateFilter = false;
+                Settings.GeneralSettings.ExportCalenders = Settings.GeneralSettings.ExportContacts = Settings.GeneralSettings.ExportTask = true;
+                Settings.GeneralSettings.ExportNotes = Settings.GeneralSettings.ExportJournals = true;
+            }
         }
 
         [Fact]

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using ExportModule;
 using MimeKit;
+using Security.Tests.Helpers;
 using TORTEZA.DalvoNix;
 using TORTEZA.MboxWriter;
 using TORTEZA.Writer;
@@ -40,10 +42,31 @@ namespace Security.Tests
                 while (!parser.IsEndOfStream)
                 {
                     messages.Add(parser.ParseMessage());
-                    Assert.StartsWith("From a@example.com Mon Jan  1 10:00:00 2024", parser.MboxMarker);
+                    Assert.StartsWith("From ", parser.MboxMarker);
                 }
             }
             return messages;
+        }
+
+        [Fact]
+        public void MadeEdbExportsToOneMboxPerFolderThroughTheExportRun()
+        {
+            var folders = new List<Folder>();
+            var reader = ExportSource.Open(dir, "2007", folders);
+            var outDir = Path.Combine(dir, "out");
+            Directory.CreateDirectory(outDir);
+            Settings.GeneralSettings.m_strDestinationFolderPath = outDir;
+            Settings.GeneralSettings.m_bMaintainFolderHirarchy = false;
+            Settings.GeneralSettings.m_bRemoveEmptyFolders = true;
+            Settings.GeneralSettings.m_bSkipSystemFolder = Settings.GeneralSettings.m_bApplyCategories = Settings.GeneralSettings.m_bApplyDateFilter = false;
+
+            var run = ExportRun.Run(reader, folders, Settings.ExportAs.MBOX, false);
+
+            var inbox = ReadMbox(Path.Combine(outDir, "Inbox.mbox"));
+            Assert.Equal(EdbMaker.Mails.Select(m => m.Item1), inbox.Select(m => m.Subject));
+            Assert.Equal(EdbMaker.Mails.Select(m => m.Item2), inbox.Select(m => m.TextBody.Trim()));
+            Assert.Equal(3, run.SuccessCount);
+            Assert.False(File.Exists(Path.Combine(outDir, "Top of Information Store.mbox")));
         }
 
         [Fact]

@@ -31,6 +31,7 @@ namespace ExportModule
         public bool WriterFound = true;
         public List<ItemInfo> Failures = new List<ItemInfo>();
 
+        private IWriterFactory m_objFactory;
         private IWriter m_objWriter;
         private Folder m_objCurrentFolder;
         private string m_strFolderDestination;
@@ -72,8 +73,8 @@ namespace ExportModule
             return strSummary;
         }
 
-        /// <summary>The writer of each type, through its factory.</summary>
-        private static IWriter createWriter(ExportAs p_expAs, CreateWriterParams p_objParams)
+        /// <summary>The factory of each type's writer; null when the type has no writer here.</summary>
+        private static IWriterFactory writerFactory(ExportAs p_expAs)
         {
             IWriterFactory objFactory = null;
             switch (p_expAs)
@@ -86,12 +87,19 @@ namespace ExportModule
                     break;
                 // EXCHANGE and Office365: their mailbox writers' factory (Office365Factory) goes here.
             }
-            return objFactory == null ? null : objFactory.CreateInstance(p_objParams);
+            return objFactory;
         }
 
         private void run(IReader2 p_objReader, IList<Folder> p_lstFolders, ExportAs p_expAs)
         {
             string strDestination = GeneralSettings.m_strDestinationFolderPath;
+            m_objFactory = writerFactory(p_expAs);
+            if (m_objFactory == null)
+            {
+                WriterFound = false;
+                m_objLogFile.LogError("ExportRun", "run", "No writer for " + p_expAs);
+                return;
+            }
             m_strTempPath = Path.Combine(Path.GetTempPath(), "Export_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(m_strTempPath);
             GetParams objGetParams = getParams();
@@ -106,25 +114,9 @@ namespace ExportModule
             {
                 foreach (Folder objFolder in p_lstFolders)
                 {
-                    if (DiskFull) break;
+                    if (DiskFull || !WriterFound) break;
                     if (GeneralSettings.m_bSkipSystemFolder && objFolder.m_isSystemFolder) continue;
                     m_strFolderDestination = folderDestination(strDestination, objFolder);
-                    if (m_objWriter == null)
-                    {
-                        m_objWriterParams = writerParams(objFolder);
-                        m_objWriter = createWriter(p_expAs, m_objWriterParams);
-                        if (m_objWriter == null)
-                        {
-                            WriterFound = false;
-                            m_objLogFile.LogError("ExportRun", "run", "No writer for " + p_expAs);
-                            return;
-                        }
-                        m_objWriter.DiskFullContinue = true;
-                        m_objWriter.OnExportSuccess += onSuccess;
-                        m_objWriter.OnExportFailure += onFailure;
-                        m_objWriter.OnExportDriveFull += onDriveFull;
-                    }
-                    m_objWriterParams.p_strPath = m_strFolderDestination;
                     m_objCurrentFolder = objFolder;
                     m_bFolderAdded = false;
                     m_bWriterKeepsFolders = true;
@@ -159,10 +151,29 @@ namespace ExportModule
             }
         }
 
-        /// <summary>Gives the current folder to the writer, and notes when the writer takes no folders.</summary>
+        /// <summary>
+        /// Gives the current folder to the writer, made first when there is none, and notes when the
+        /// writer takes no folders.
+        /// </summary>
         private void addFolder()
         {
             m_bFolderAdded = true;
+            if (m_objWriter == null)
+            {
+                m_objWriterParams = writerParams(m_objCurrentFolder);
+                m_objWriter = m_objFactory.CreateInstance(m_objWriterParams);
+                if (m_objWriter == null)
+                {
+                    WriterFound = false;
+                    m_objLogFile.LogError("ExportRun", "addFolder", "The writer could not be made");
+                    return;
+                }
+                m_objWriter.DiskFullContinue = true;
+                m_objWriter.OnExportSuccess += onSuccess;
+                m_objWriter.OnExportFailure += onFailure;
+                m_objWriter.OnExportDriveFull += onDriveFull;
+            }
+            m_objWriterParams.p_strPath = m_strFolderDestination;
             try
             {
                 m_objWriter.AddFolder(m_objCurrentFolder);
@@ -189,9 +200,10 @@ namespace ExportModule
 
         private void onItem(GenericMessageItem p_objItem)
         {
-            if (m_objCurrentFolder == null || m_objWriter == null || DiskFull || p_objItem == null) return;
+            if (m_objCurrentFolder == null || DiskFull || p_objItem == null) return;
             if (!m_bFolderAdded)
                 addFolder();
+            if (m_objWriter == null) return;
             TORTEZA.Writer.CreateParams objParams = new TORTEZA.Writer.CreateParams();
             objParams.objGenericMsgItem = p_objItem;
             objParams.DestinationFolderPath = m_strFolderDestination;
@@ -330,9 +342,10 @@ namespace ExportModule
             string strFolderPath = p_objFolder.m_folderPath;
             if (string.IsNullOrEmpty(strFolderPath))
                 strFolderPath = p_objFolder.m_strMailboxName + "\\" + p_objFolder.m_strFolderName;
-            string strPath = p_strDestination;
+            // Joined with backslashes, as the writers split and join their paths (CSV names the contact file after the last part).
+            string strPath = p_strDestination.TrimEnd('\\', '/');
             foreach (string strPart in strFolderPath.Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries))
-                strPath = Path.Combine(strPath, safeName(strPart));
+                strPath += "\\" + safeName(strPart);
             return strPath;
         }
 
@@ -349,7 +362,8 @@ namespace ExportModule
             foreach (TreeNode objNode in p_nodes)
             {
                 NodeInfo objInfo = objNode.Tag as NodeInfo;
-                if (objNode.Checked && objInfo != null && objInfo.Fldr is Folder)
+                // A store node stands for its mailbox; its folders are nodes of their own.
+                if (objNode.Checked && objInfo != null && objInfo.Fldr is Folder && objInfo.Nodetype != NodeType.Folder_ExportFolderStoreNode)
                     p_lstFolders.Add((Folder)objInfo.Fldr);
                 collectCheckedFolders(objNode.Nodes, p_lstFolders);
             }

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.IO;
+using EdbEngine;
+using TORTEZA.DalvoNix;
+using TORTEZA.MailExaminerCommon;
+using TORTEZA.Reader.Reader2;
+
+namespace Security.Tests.Helpers
+{
+    /// <summary>A made EDB opened with its reader, scanned, with the folders it reports, as the start opens it.</summary>
+    internal static class ExportSource
+    {
+        internal static IReader2 Open(string dir, string version, List<Folder> folders)
+        {
+            string edb = EdbMaker.Make(dir, version);
+            var param = new EDBCreateParam { m_strSourcePath = edb, m_strDestinationPath = Path.Combine(dir, "scan"), m_strFileType = version };
+            if (version == "2003") param.m_stmFilePath = Path.ChangeExtension(edb, ".stm");
+            Directory.CreateDirectory(param.m_strDestinationPath);
+            IReader2 reader = new EDBFactory().CreateInstance(param, "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}");
+            reader.Scan(new ScanParams { m_ObjScanObjectList = new CheckItemType { bChkAll = true }, m_iNumOfThreadsInPool = 1, m_objMode = Mode.Preview });
+            var mailboxes = new List<Mailbox>();
+            reader.eGetMailbox += m => mailboxes.Add((Mailbox)m);
+            reader.eGetFolder += f => folders.Add((Folder)f);
+            reader.GetAllMailBoxes();
+            foreach (Mailbox mailbox in mailboxes)
+                reader.GetAllFolders(mailbox.m_objMailboxID);
+            return reader;
+        }
+    }
+}
