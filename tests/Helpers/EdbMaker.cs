@@ -5,7 +5,8 @@ using static Security.Tests.Helpers.EseWriter;
 namespace Security.Tests.Helpers
 {
     /// <summary>
-    /// Makes a small Exchange mailbox database of one version ("2003", "2007", "2010", "2013")
+    /// Makes a small Exchange mailbox database of one version ("2003", "2007", "2010", "2013", or
+    /// "2016": the 2013 layout with format revision 0x3c)
     /// with the tables and columns its reader (PrinoVex.Recovery.Edb.Edb2003/2007/2010/2013)
     /// looks for: the Mailbox table and the folder table(s) of one mailbox "John Smith" holding
     /// "Top of Information Store" with the folders "Inbox" (three mails, the last with an
@@ -28,7 +29,7 @@ namespace Security.Tests.Helpers
 
         static int Revision(string version)
         {
-            return version == "2003" ? 0x0b : version == "2007" ? 0x0c : version == "2010" ? 0x11 : 0x14;
+            return version == "2003" ? 0x0b : version == "2007" ? 0x0c : version == "2010" ? 0x11 : version == "2013" ? 0x14 : 0x3c;
         }
 
         /// <summary>Writes the database (and for 2003 its .stm beside it) and returns its path.</summary>
@@ -37,7 +38,7 @@ namespace Security.Tests.Helpers
             Directory.CreateDirectory(folder);
             var path = Path.Combine(folder, "Mailbox" + version + ".edb");
             var w = new EseWriter(PageSize(version), Revision(version));
-            if (version == "2013") Make2013(w); else MakeClassic(w, version);
+            if (version == "2013" || version == "2016") Make2013(w); else MakeClassic(w, version);
             w.Save(path);
             if (version == "2003") File.WriteAllBytes(Path.ChangeExtension(path, ".stm"), Cat(new byte[StmOffset], AttachmentData));
             return path;
@@ -148,8 +149,8 @@ namespace Security.Tests.Helpers
             w.Row(f, null, "SpecialFolderNumber", 10, "MessageCount", Mails.Length, "FolderId", Hex(Inbox13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[1], "ContainerClass", "IPF.Note");
             w.Row(f, null, "SpecialFolderNumber", 0, "MessageCount", Items.Length, "FolderId", Hex(Items13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[2], "ContainerClass", "IPF.Note");
             var msg = w.AddTable("Message_" + MailboxNumber, "F4 MessageDocumentId", "F4 MessageId", "F8 DateSent", "F8 DateReceived", "F1 IsRead",
-                "F4 Size", "F9.8 FolderId", "T10 MessageClass", "T10 SubjectPrefix", "T11 Content");
-            var att = w.AddTable("Attachment_" + MailboxNumber, "F4 Inid", "F4 Size", "F1 IsEmbeddedMessage", "T9 MessageId",
+                "F4 Size", "F9.8 FolderId", "T10 MessageClass", "T10 SubjectPrefix", "T11 Content", "T11 SubobjectsBlob");
+            var att = w.AddTable("Attachment_" + MailboxNumber, "F4 Inid", "F4 Size", "F4 AttachmentMethod", "F1 IsEmbeddedMessage",
                 "T10 Name", "T11 Content");
             MailTable = msg;
             MailKeys = new byte[Mails.Length][];
@@ -161,7 +162,9 @@ namespace Security.Tests.Helpers
                     "DateReceived", mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc), "IsRead", true,
                     "Size", 100 + i, "FolderId", Hex(mail ? Inbox13 : Items13), "MessageClass", mail ? "IPM.Note" : Items[i - Mails.Length][0],
                     "SubjectPrefix", mail ? Mails[i].Item1 : Items[i - Mails.Length][1],
-                    "Content", mail ? System.Text.Encoding.Unicode.GetBytes(Mails[i].Item2) : null };
+                    "Content", mail ? System.Text.Encoding.Unicode.GetBytes(Mails[i].Item2) : null,
+                    // The attachment list: count 1, then 0x18 and a width nibble (1 byte) before attachment Inid 1.
+                    "SubobjectsBlob", i == Mails.Length - 1 ? new byte[] { 0, 0, 1, 0x18, 0x21, 1 } : null };
                 // 2013 keys a message by its document id, sign bit flipped, big-endian.
                 var key = BE((i + 1) ^ int.MinValue);
                 w.Row(msg, key, row);
@@ -169,8 +172,8 @@ namespace Security.Tests.Helpers
                 MailKeys[i] = key;
                 MailRecords[i] = w.Record(msg, row);
                 if (i == Mails.Length - 1)
-                    w.Row(att, null, "Inid", 1, "Size", AttachmentData.Length, "IsEmbeddedMessage", false,
-                        "MessageId", BE(i + 1), "Name", AttachmentName, "Content", AttachmentData);
+                    w.Row(att, Cat(new byte[] { 0x7F }, BE(1 ^ int.MinValue)), "Inid", 1, "Size", AttachmentData.Length,
+                        "AttachmentMethod", 1, "IsEmbeddedMessage", false, "Name", AttachmentName, "Content", AttachmentData);
             }
         }
     }
