@@ -80,8 +80,8 @@ namespace Security.Tests
             Assert.Equal(EdbMaker.Mails.Length + 1, mails.Length);
             for (int i = 0; i < EdbMaker.Mails.Length; i++)
             {
-                Assert.StartsWith(EdbMaker.Mails[i].Item1 + ",", mails[i + 1]);
-                Assert.Contains(EdbMaker.Mails[i].Item2, mails[i + 1]);
+                Assert.StartsWith(ExportSource.Demo(EdbMaker.Mails[i].Item1, reader) + ",", mails[i + 1]);
+                Assert.Contains(ExportSource.Demo(EdbMaker.Mails[i].Item2, reader), mails[i + 1]);
             }
             Assert.EndsWith("," + EdbMaker.AttachmentName + ",", mails[3]);
             // The contact and the appointment each get a file of their own columns in the Items folder.
@@ -116,7 +116,7 @@ namespace Security.Tests
                 Assert.Equal(new[] { "Inbox.csv" }, Directory.GetFiles(outDir).Select(Path.GetFileName));
                 var mails = Lines("out/Inbox.csv");
                 Assert.Equal(2, mails.Length);
-                Assert.StartsWith("Team lunch,", mails[1]);
+                Assert.StartsWith(ExportSource.Demo("Team lunch", reader) + ",", mails[1]);
                 Assert.Equal(1, run.SuccessCount + run.FailureCount);
             }
             finally

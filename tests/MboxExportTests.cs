@@ -63,8 +63,8 @@ namespace Security.Tests
             var run = ExportRun.Run(reader, folders, Settings.ExportAs.MBOX, false);
 
             var inbox = ReadMbox(Path.Combine(outDir, "Inbox.mbox"));
-            Assert.Equal(EdbMaker.Mails.Select(m => m.Item1), inbox.Select(m => m.Subject));
-            Assert.Equal(EdbMaker.Mails.Select(m => m.Item2), inbox.Select(m => m.TextBody.Trim()));
+            Assert.Equal(EdbMaker.Mails.Select(m => ExportSource.Demo(m.Item1, reader)), inbox.Select(m => m.Subject));
+            Assert.Equal(EdbMaker.Mails.Select(m => ExportSource.Demo(m.Item2, reader)), inbox.Select(m => m.TextBody.Trim()));
             Assert.Equal(3, run.SuccessCount);
             Assert.False(File.Exists(Path.Combine(outDir, "Top of Information Store.mbox")));
         }

@@ -26,5 +26,11 @@ namespace Security.Tests.Helpers
                 reader.GetAllFolders(mailbox.m_objMailboxID);
             return reader;
         }
+
+        /// <summary>Text as the reader gives it in demo mode (no licence here): spaces marked, the reader's id appended.</summary>
+        internal static string Demo(string text, IReader2 reader)
+        {
+            return text.Replace(" ", "PrinoVex_Demo") + reader.GetReaderGuid();
+        }
     }
 }
