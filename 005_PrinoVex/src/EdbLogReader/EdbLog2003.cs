@@ -25,9 +25,9 @@ using TORTEZA.FileSystemItems;
 
 namespace EdbLogReader
 {
-    public class EdbLog2003 : EdbLogReader, IReader2, IReader
+    public class EdbLog2003 : EdbLogReader, IReader2, IReader, ICloneable
     {
-        private const string ReaderKey = "<reader-key>";
+        private const string ReaderKey = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
 
         public string m_strEdbPath = "";
         internal Guid m_GUID;
@@ -1487,6 +1487,15 @@ namespace EdbLogReader
                 ObjectHolder.m_objLogFile.Error(exp.Message);
                 ObjectHolder.m_objLogFile.Error(exp.StackTrace);
             }
+        }
+
+        /// <summary>
+        /// Clones the objects
+        /// </summary>
+        /// <returns>Return the cloned object</returns>
+        public Object Clone()
+        {
+            return this.MemberwiseClone();
         }
     }
 }

@@ -16,7 +16,7 @@ using System.Data;
 
 namespace EdbLogReader
 {
-    public class EdbLog2010 : EdbLogReader, IReader2, ICloneable
+    public class EdbLog2010 : EdbLogReader, IReader2, IReader, ICloneable
     {
         private static int MailBoxindex;
         private static Mail tempBodyMail;
@@ -1264,9 +1264,8 @@ namespace EdbLogReader
                         objAtt.Attachment_ID.m_objItemID.m_strGenericID = p_objMail.m_objMailID.m_strMailID;
                     }
                 }
-                EmailProperties emailPro = p_objMail.ExtraMailProperties;
                 m_objDataTable.Rows.Add(new Object[] {p_objMail.m_objMailID.m_strMailID,
-                    emailPro,
+                    ((GenericMessageItem)p_objMail).ExtraMailProperties,
                 innerFolderDesired.m_objFolderID.m_strFolderID,innerFolderDesired.m_parentFolderID,p_objLogRecordParams.MSGTableName,p_objLogRecordParams.MailBoxID,p_objLogRecordParams});
             }
             catch (Exception ex)

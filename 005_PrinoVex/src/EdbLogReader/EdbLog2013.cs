@@ -33,7 +33,7 @@ namespace EdbLogReader
             m_ReaderGuid = Guid.NewGuid();
 
             //Assign Source file Path and Destination Path
-            m_appVariables.m_formatVersion = FormatVersion.EXCHANGE2003.GetHashCode();
+            m_appVariables.m_formatVersion = FormatVersion.EXCHANGE2013.GetHashCode();
             m_appVariables.m_ReaderGuid = m_ReaderGuid;
             m_appVariables.m_strDestFolderPath = p_strDestFolderPath;
 
@@ -42,10 +42,10 @@ namespace EdbLogReader
             m_strSrcFilePath = p_strEdbPath;
             m_appVariables.m_strEdbPath = p_strEdbPath;
             m_appVariables.m_intPageSize = p_edbPageSize;
-            m_appVariables.m_intHeaderSize = 40;
-            // Body size is the page size less the fixed 40-byte header, so a 4096-byte page leaves
-            // 4056 bytes of body. The page size must be set before this line, and a page size of
-            // 40 or less gives a body of zero or less.
+            m_appVariables.m_intHeaderSize = 80;
+            // Body size is the page size less the 80-byte header of 2013 pages, so a 32768-byte
+            // page leaves 32688 bytes of body. The page size must be set before this line, and a
+            // page size of 80 or less gives a body of zero or less.
             m_appVariables.m_intPgBodySize = m_appVariables.m_intPageSize - m_appVariables.m_intHeaderSize;
 
             //Configure Logging Path
@@ -84,7 +84,7 @@ namespace EdbLogReader
             m_ReaderGuid = Guid.NewGuid();
 
             //Assign Source file Path and Destination Path
-            m_appVariables.m_formatVersion = FormatVersion.EXCHANGE2003.GetHashCode();
+            m_appVariables.m_formatVersion = FormatVersion.EXCHANGE2013.GetHashCode();
             m_appVariables.m_ReaderGuid = m_ReaderGuid;
             m_appVariables.m_strDestFolderPath = p_objCreateParams.m_strDestinationPath;
 
@@ -106,9 +106,9 @@ namespace EdbLogReader
                 m_appVariables.strStmPath = p_objCreateParams.m_ExtraFilesPath[0] as string;
 
             m_appVariables.m_intPageSize = p_edbPageSize;
-            m_appVariables.m_intHeaderSize = 40;
+            m_appVariables.m_intHeaderSize = 80;
             // The body size is worked out from the page size just assigned, so this must follow
-            // it. For example, an 8192-byte page gives 8152 bytes of body.
+            // it. For example, a 32768-byte page gives 32688 bytes of body.
             m_appVariables.m_intPgBodySize = m_appVariables.m_intPageSize - m_appVariables.m_intHeaderSize;
 
             //Configure Logging Path
@@ -129,9 +129,9 @@ namespace EdbLogReader
             if (!"{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}".Equals(p_strkey))
                 throw new Exception();
 
-            m_appVariables.m_formatVersion = FormatVersion.EXCHANGE2003.GetHashCode();
+            m_appVariables.m_formatVersion = FormatVersion.EXCHANGE2013.GetHashCode();
             m_appVariables.m_intPageSize = p_edbPageSize;
-            m_appVariables.m_intHeaderSize = 40;
+            m_appVariables.m_intHeaderSize = 80;
             // The page values are set before deserialisation, so they are in place while the saved
             // state is read back.
             m_appVariables.m_intPgBodySize = m_appVariables.m_intPageSize - m_appVariables.m_intHeaderSize;
