@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using TORTEZA.DDStreamReader;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;

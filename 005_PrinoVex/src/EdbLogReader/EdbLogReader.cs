@@ -70,7 +70,6 @@ namespace EdbLogReader
         public virtual Guid GetReaderGuid() { return m_ReaderGuid; }
         public virtual string GetReaderSubType() { throw new NotImplementedException(); }
         public virtual void Reset() { throw new NotImplementedException(); }
-        public virtual void raiseStopEvent(bool p_raiseEvent) { throw new NotImplementedException(); }
         public virtual bool StopProcess() { throw new NotImplementedException(); }
         #endregion
 
