@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using EdbLogReader;
@@ -11,14 +12,59 @@ using Xunit;
 
 namespace Security.Tests
 {
+    /// <summary>Mails recovered from a made database's transaction log (EdbLogFactory, EdbLog2003/2010/2013).</summary>
     public class EdbLogReaderTests : IDisposable
     {
         const string Key = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
         readonly string dir = Path.Combine(Path.GetTempPath(), "edblog_" + Guid.NewGuid().ToString("N"));
+        readonly List<Mailbox> mailboxes = new List<Mailbox>();
+        readonly List<Folder> folders = new List<Folder>();
+        readonly List<Mail> mails = new List<Mail>();
 
         public void Dispose()
         {
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        }
+
+        IReader2 Reader(CreateParam param)
+        {
+            IReader2 reader = new EdbLogFactory().CreateInstance(param, Key);
+            if (reader != null)
+            {
+                reader.eGetMailbox += m => mailboxes.Add((Mailbox)m);
+                reader.eGetFolder += f => folders.Add((Folder)f);
+                reader.eGetMail += m => mails.Add((Mail)m);
+            }
+            return reader;
+        }
+
+        IReader2 Scanned(string edb, string version)
+        {
+            IReader2 reader = Reader(new CreateParam { m_strSourcePath = edb, m_strDestinationPath = dir, m_strFileType = version });
+            Assert.True(reader.Scan(new ScanParams()));
+            return reader;
+        }
+
+        static string MonthPath(DateTime sent)
+        {
+            DateTime local = sent.ToLocalTime();
+            return local.Year + "\\" + CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(local.Month);
+        }
+
+        /// <summary>Each made mail sits alone in the Year\Month folder of its sent date.</summary>
+        void AssertMailsFiled(IReader2 reader)
+        {
+            Assert.Single(mailboxes);
+            Assert.StartsWith("YearWise", mailboxes[0].m_strMailboxName);
+            foreach (var made in EdbMaker.Mails)
+            {
+                Folder month = folders.Single(f => f.m_folderPath == MonthPath(made.Item3));
+                Assert.Contains(folders, f => f.m_folderPath == month.m_folderPath.Split('\\')[0] && f.m_objFolderID.m_strFolderID == month.m_parentFolderID);
+                mails.Clear();
+                Assert.Equal(1u, reader.GetFolderItems(new GetParams(), month.m_objFolderID));
+                Assert.Equal(made.Item1, mails.Single().Subject.Trim());
+                Assert.EndsWith("\\" + month.m_folderPath, mails[0].m_strFolderPath);
+            }
         }
 
         [Theory]
@@ -26,21 +72,72 @@ namespace Security.Tests
         [InlineData("2007")]
         [InlineData("2010")]
         [InlineData("2013")]
-        public void Explore(string version)
+        public void LogOfEachVersionGivesItsMailsInYearMonthFolders(string version)
+        {
+            IReader2 reader = Scanned(EdbLogMaker.Make(dir, version), version);
+            Assert.Equal(version == "2007" ? "2003" : version, reader.GetReaderSubType());
+            AssertMailsFiled(reader);
+        }
+
+        [Theory]
+        [InlineData("2003")]
+        [InlineData("2010")]
+        [InlineData("2013")]
+        public void SavedScanIsResumedFromItsFile(string version)
+        {
+            string session = Path.Combine(dir, "scan.bin");
+            Assert.True(Scanned(EdbLogMaker.Make(dir, version), version).Serialize(session));
+            mailboxes.Clear();
+            folders.Clear();
+
+            IReader2 resumed = Reader(new CreateParam { m_strDeSerialiseFilePath = session, m_strDestinationPath = dir });
+            Assert.Equal(version, resumed.GetReaderSubType());
+            resumed.GetAllMailBoxes();
+            resumed.GetAllFolders(mailboxes.Single().m_objMailboxID);
+            AssertMailsFiled(resumed);
+        }
+
+        /// <summary>A marker hit whose key does not start 7F is no record: the copy of the first mail behind one is skipped.</summary>
+        [Theory]
+        [InlineData("2003")]
+        [InlineData("2013")]
+        public void MarkerHitWithoutRecordKeyIsSkipped(string version)
         {
             string edb = EdbLogMaker.Make(dir, version);
-            var p = new CreateParam { m_strSourcePath = edb, m_strDestinationPath = dir, m_strFileType = version };
-            IReader2 r = new EdbLogFactory().CreateInstance(p, Key);
-            Assert.NotNull(r);
-            var folders = new List<Folder>(); var boxes = new List<Mailbox>(); var mails = new List<Mail>();
-            r.eGetMailbox += m => boxes.Add((Mailbox)m);
-            r.eGetFolder += f => folders.Add((Folder)f);
-            r.eGetMail += m => mails.Add((Mail)m);
-            bool ok = r.Scan(new ScanParams());
-            foreach (var f in folders) Console.WriteLine(version + " folder " + f.m_folderPath);
-            foreach (var f in folders.ToList()) r.GetFolderItems(new GetParams(), f.m_objFolderID);
-            foreach (var m in mails) Console.WriteLine(version + " mail " + m.Subject + " " + m.SentOn + " " + m.m_strFolderPath);
-            Assert.True(ok);
+            var t = EdbMaker.MailTable;
+            using (var w = new BinaryWriter(File.Open(Path.Combine(dir, "E00.log"), FileMode.Append)))
+            {
+                byte[] key = EseWriter.Cat(new byte[] { 0x00 }, EdbMaker.MailKeys[0]), rec = EdbMaker.MailRecords[0];
+                w.Write(t.Root); w.Write(new byte[28]); w.Write(t.Root); w.Write(t.ObjId);
+                w.Write((short)0); w.Write((short)key.Length); w.Write((short)rec.Length);
+                w.Write(key); w.Write(rec); w.Write(new byte[64]);
+            }
+            AssertMailsFiled(Scanned(edb, version));
+        }
+
+        [Fact]
+        public void ScanWithoutLogsBesideTheDatabaseFails()
+        {
+            IReader2 reader = Reader(new CreateParam { m_strSourcePath = EdbMaker.Make(dir, "2013"), m_strDestinationPath = dir, m_strFileType = "2013" });
+            Assert.False(reader.Scan(new ScanParams()));
+            Assert.Empty(mailboxes);
+        }
+
+        [Fact]
+        public void ScanOfADatabaseWithoutTheMailTablesFails()
+        {
+            // A 2010 database keeps its mails in Body-/MsgHeader- tables: no Message_<n> table for EdbLog2013.
+            IReader2 reader = Reader(new CreateParam { m_strSourcePath = EdbLogMaker.Make(dir, "2010"), m_strDestinationPath = dir, m_strFileType = "2013" });
+            Assert.False(reader.Scan(new ScanParams()));
+            Assert.Empty(mailboxes);
+        }
+
+        [Fact]
+        public void FactoryGivesNoReaderForAWrongKeyOrAnUnknownVersion()
+        {
+            string edb = EdbLogMaker.Make(dir, "2013");
+            Assert.Null(new EdbLogFactory().CreateInstance(new CreateParam { m_strSourcePath = edb, m_strDestinationPath = dir, m_strFileType = "2013" }, "{00000000-0000-0000-0000-000000000000}"));
+            Assert.Null(Reader(new CreateParam { m_strSourcePath = edb, m_strDestinationPath = dir, m_strFileType = "2016" }));
         }
     }
 }
