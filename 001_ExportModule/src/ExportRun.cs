@@ -84,7 +84,10 @@ namespace ExportModule
                 case ExportAs.MBOX:
                     objFactory = new TORTEZA.MboxWriter.MboxWriterFactory();
                     break;
-                // EXCHANGE and Office365: their mailbox writers' factory (Office365Factory) goes here.
+                case ExportAs.EXCHANGE:
+                case ExportAs.Office365:
+                    // A mailbox writer (Office365Factory) for each mapped mailbox.
+                    return new MailboxExportWriter(p_expAs, Path.GetTempPath());
             }
             return objFactory == null ? null : objFactory.CreateInstance(p_objParams);
         }
