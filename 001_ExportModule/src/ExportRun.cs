@@ -88,7 +88,8 @@ namespace ExportModule
                 case ExportAs.EXCHANGE:
                 case ExportAs.Office365:
                     // A mailbox writer (Office365Factory) for each mapped mailbox.
-                    return new MailboxExportWriter(p_expAs, Path.GetTempPath());
+                    objFactory = new MailboxExportWriterFactory(p_expAs);
+                    break;
             }
             return objFactory;
         }
