@@ -165,7 +165,14 @@ namespace Independentsoft.Exchange
                 if ((DateTime)v != DateTime.MinValue)
                     w.WriteElementString(name, ((DateTime)v).ToString("yyyy-MM-ddTHH:mm:ss"));
             }
-            else if (t.IsEnum || t.IsPrimitive || v is decimal || v is TimeSpan)
+            else if (t.IsEnum)
+            {
+                // The first name declared for the value (the stand-in's enums declare aliases after it).
+                string text = Enum.GetNames(t).First(n => Enum.Parse(t, n).Equals(v));
+                if (!text.Equals("None", StringComparison.OrdinalIgnoreCase))
+                    w.WriteElementString(name, text);
+            }
+            else if (t.IsPrimitive || v is decimal || v is TimeSpan)
             {
                 if (v is bool || !v.Equals(Activator.CreateInstance(t)))
                     w.WriteElementString(name, Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture));
@@ -178,8 +185,10 @@ namespace Independentsoft.Exchange
                 w.WriteStartElement(name);
                 foreach (object e in entries)
                 {
-                    if (e is string || e != null && e.GetType().IsEnum)
-                        w.WriteElementString("Value", Clean(e.ToString()));
+                    if (e is string)
+                        w.WriteElementString("Value", Clean((string)e));
+                    else if (e != null && e.GetType().IsEnum)
+                        w.WriteElementString("Value", Enum.GetNames(e.GetType()).First(n => Enum.Parse(e.GetType(), n).Equals(e)));
                     else if (e != null)
                         WriteObject(w, e.GetType().Name, e);
                 }
