@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -103,7 +104,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void DatabaseGridPagesSortedRowsFromSqlite()
+        public void DatabaseGridPagesSortsAndFiltersSqliteRows()
         {
             string file = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid().ToString("N") + ".db");
             try
@@ -113,11 +114,11 @@ namespace Security.Tests
                     connection.Open();
                     using (var command = new SqliteCommand("CREATE TABLE Mails (Subject TEXT, Received DATETIME, Unread BOOLEAN)", connection))
                         command.ExecuteNonQuery();
-                    for (int i = 0; i < 40; i++)
+                    for (int i = 0; i < 41; i++)
                     {
                         using (var command = new SqliteCommand("INSERT INTO Mails VALUES (@s, @r, @u)", connection))
                         {
-                            command.Parameters.AddWithValue("@s", "Mail " + i.ToString("00"));
+                            command.Parameters.AddWithValue("@s", i < 40 ? "Mail " + i.ToString("00") : "Ann O'Brien");
                             command.Parameters.AddWithValue("@r", new DateTime(2023, 1, 1).AddDays(i));
                             command.Parameters.AddWithValue("@u", i % 2 == 0);
                             command.ExecuteNonQuery();
@@ -129,11 +130,12 @@ namespace Security.Tests
                 {
                     var grid = new SysDataGridView2 { Dock = DockStyle.Fill };
                     form.Controls.Add(grid);
+                    UseFormContext(form);
                     grid.InitializeDatabaseMode(StoreType.SQLITE, "Data Source=" + file, "Mails");
 
                     Assert.Equal(3, grid.PrimaryGrid.Columns.Count);
                     Assert.Equal(typeof(DateTime), grid.PrimaryGrid.Columns["Received"].DataType);
-                    Assert.Equal(40, grid.PrimaryGrid.VirtualRowCount);
+                    Assert.Equal(41, grid.PrimaryGrid.VirtualRowCount);
                     // Row 25 lies past the first page of 16.
                     Assert.Equal("Mail 25", grid.PrimaryGrid.VirtualRows[25].Cells[0].Value);
 
@@ -142,9 +144,20 @@ namespace Security.Tests
                     subject.SortDirection = DevComponents.DotNetBar.SuperGrid.SortDirection.Descending;
                     grid.PrimaryGrid.SortColumns.Add(subject);
                     grid.PrimaryGrid.VirtualRows.Clear();
+                    UseFormContext(form);
                     Assert.Equal("Mail 39", grid.PrimaryGrid.VirtualRows[0].Cells[0].Value);
                     Assert.Empty(grid.PrimaryGrid.SortColumns);
                     Assert.Equal("Mail 20", grid.PrimaryGrid.VirtualRows[19].Cells[0].Value);
+
+                    // Text typed in the Subject filter box (its quote doubled in the SQL) re-counts
+                    // the rows when the box is left.
+                    var box = grid.Controls.OfType<Panel>().First().Controls[0];
+                    box.Text = "'B";
+                    UseFormContext(form);
+                    // As the user tabbing out of the box (focus itself is not reliable under Xvfb).
+                    typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
+                    Assert.Equal(1, grid.PrimaryGrid.VirtualRowCount);
+                    Assert.Equal("Ann O'Brien", grid.PrimaryGrid.VirtualRows[0].Cells[0].Value);
                 });
             }
             finally
@@ -177,6 +190,34 @@ namespace Security.Tests
             }
         }
 
+        /// <summary>Has work posted from now on (a BackgroundWorker's completion) run on the form's
+        /// thread, as the program's UI context does. Mono's WindowsFormsSynchronizationContext, which
+        /// its controls install, posts to the first thread that used it, not this test's.</summary>
+        private static void UseFormContext(Form form)
+        {
+            SynchronizationContext.SetSynchronizationContext(new FormContext(form));
+        }
+
+        private sealed class FormContext : SynchronizationContext
+        {
+            private readonly Control m_control;
+
+            public FormContext(Control control)
+            {
+                m_control = control;
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                m_control.BeginInvoke(d, state);
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                m_control.Invoke(d, state);
+            }
+        }
+
         /// <summary>Runs body on a UI thread with a shown form, as under Application.Run; a timer
         /// closes any modal dialog left open after 30 s.</summary>
         private static void OnUiThread(Action<Form> body)
@@ -184,7 +225,6 @@ namespace Security.Tests
             ExceptionDispatchInfo error = null;
             var thread = new Thread(() =>
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 using (var form = new Form())
                 using (var timer = new System.Windows.Forms.Timer { Interval = 30000 })
                 {
