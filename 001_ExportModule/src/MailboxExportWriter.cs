@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using Logger;
 using TORTEZA.DalvoNix;
@@ -25,7 +24,8 @@ namespace ExportModule
         private readonly ExportAs m_expAs;
         private readonly string m_strTempPath;
         private readonly Guid m_writerGUID = Guid.NewGuid();
-        private readonly Dictionary<string, IMailboxWriter> m_dictWriters = new Dictionary<string, IMailboxWriter>();
+        private string m_strCurrentKey;
+        private IMailboxWriter m_objCurrentWriter;
 
         public event ExportDriveFull OnExportDriveFull;
         public event ExportFailure OnExportFailure;
@@ -60,15 +60,16 @@ namespace ExportModule
         }
 
         /// <summary>
-        /// The logged-on writer of the folder's mailbox, made on first use; null when the mailbox
-        /// is not mapped or its logon failed.
+        /// The logged-on writer of the folder's mailbox; null when the mailbox is not mapped or its
+        /// logon failed. EwsEngine keeps one session for all its instances, so a new writer logs on
+        /// whenever the mailbox changes.
         /// </summary>
         private IMailboxWriter getWriter(Folder p_objFolder)
         {
             string strKey = p_objFolder.m_objFolderID.m_objMailboxId.m_strReaderID + "_" + p_objFolder.m_objFolderID.m_objMailboxId.m_strMailboxID;
-            IMailboxWriter objWriter;
-            if (m_dictWriters.TryGetValue(strKey, out objWriter))
-                return objWriter;
+            if (strKey == m_strCurrentKey)
+                return m_objCurrentWriter;
+            IMailboxWriter objWriter = null;
             ExchangeUserCredentials objCredentials = mailboxCredentials(strKey);
             if (objCredentials != null)
             {
@@ -85,7 +86,8 @@ namespace ExportModule
                 objWriter.OnExportFailure += RaiseOnExportFailure;
                 objWriter.OnExportDriveFull += RaiseOnExportDriveFull;
             }
-            m_dictWriters[strKey] = objWriter;
+            m_strCurrentKey = strKey;
+            m_objCurrentWriter = objWriter;
             return objWriter;
         }
 
@@ -162,7 +164,8 @@ namespace ExportModule
 
         public void Release()
         {
-            m_dictWriters.Clear();
+            m_strCurrentKey = null;
+            m_objCurrentWriter = null;
         }
     }
 }
