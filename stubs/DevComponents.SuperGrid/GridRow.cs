@@ -67,10 +67,5 @@ namespace DevComponents.DotNetBar.SuperGrid
                 return _cells[index];
             }
         }
-
-        public int Count
-        {
-            get { return _cells.Count; }
-        }
     }
 }
