@@ -141,18 +141,18 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 switch (ExchangeVersion)
                 {
-                    case "Exchange_Server_2013":
+                    case "Exchange2013":
                         m_objLogFile.LogError("1 : Server Version 13", "", "");
                         m_services.RequestServerVersion = Independentsoft.Exchange.RequestServerVersion.Exchange2013;
                         break;
 
-                    case "Exchange_Server_2010":
+                    case "Exchange2010":
                         m_services.RequestServerVersion = Independentsoft.Exchange.RequestServerVersion.Exchange2010;
                         break;
-                    case "Exchange_Server_2007":
+                    case "Exchange2007":
                         m_services.RequestServerVersion = Independentsoft.Exchange.RequestServerVersion.Exchange2007SP1;
                         break;
-                    case "Exchange_Server_2016":
+                    case "Exchange2016":
                         m_objLogFile.LogError("Server Version 16", "", "");
                         m_services.RequestServerVersion = Independentsoft.Exchange.RequestServerVersion.Exchange2016;
                         break;

@@ -1383,6 +1383,7 @@ namespace ExportModule.UserControls
                             mailboxGrid[4, e.RowIndex].Tag = "Invalid";
                         }
                     }
+                    ExportBtnVisible1(m_blIsValidated);
                 }
                 else//if (ExportOptionView.ExpAs == Settings.ExportAs.Office365)
                 {
@@ -1404,8 +1405,8 @@ namespace ExportModule.UserControls
                                 mailboxGrid[3, e.RowIndex].Tag = "valid";
                             }
 
-                            // Only the Office 365 branches raise this event, so the export
-                            // button's visibility follows the most recently validated row.
+                            // The export button's state follows the most recently validated
+                            // row.
                             ExportBtnVisible1(true);
                         }
                         else
