@@ -12,9 +12,6 @@ using TORTEZA.MailExaminerCommon;
 using TORTEZA.MessagingHelper;
 using TORTEZA.FileSystemItems;
 using TORTEZA.DalvoNix;
-using TORTEZA.StreamReader.DDStreamReader;
-using TORTEZA.StreamReader.VMDKStreamReader;
-using TORTEZA.StreamReader.EWFReader;
 using TORTEZA.SysReader2Helper;
 
 namespace PrinoVex.Recovery.Edb
@@ -22,7 +19,7 @@ namespace PrinoVex.Recovery.Edb
     [Serializable]
     public class Edb2013 : IEDBEngine, IReader2, IReader, ICloneable
     {
-        private const string m_strEngineKey = "{00000000-0000-0000-0000-000000000000}";
+        private const string m_strEngineKey = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
 
         private ApplicationVariables m_appVariables = null;
         internal bool m_PreviewAll;
