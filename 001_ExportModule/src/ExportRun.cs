@@ -85,7 +85,11 @@ namespace ExportModule
                 case ExportAs.MBOX:
                     objFactory = new TORTEZA.MboxWriter.MboxWriterFactory();
                     break;
-                // EXCHANGE and Office365: their mailbox writers' factory (Office365Factory) goes here.
+                case ExportAs.EXCHANGE:
+                case ExportAs.Office365:
+                    // A mailbox writer (Office365Factory) for each mapped mailbox.
+                    objFactory = new MailboxExportWriterFactory(p_expAs);
+                    break;
             }
             return objFactory;
         }
