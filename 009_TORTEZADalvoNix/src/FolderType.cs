@@ -11,6 +11,8 @@ namespace TORTEZA.DalvoNix
         Contact = 7,
         Other = 9,
         // The same values as the 2003 and 2010 readers spell them.
-        Contacts = Contact, Tasks = Task, Notes = Note, Journals = Journal, Default = Mail
+        Contacts = Contact, Tasks = Task, Notes = Note, Journals = Journal, Default = Mail,
+        // The log readers' Year\Month mail folders (EdbLog2003 and EdbLog2010/2013 spellings).
+        C_MAILBOX = Mail, MAIL_FOLDER = Mail
     }
 }
