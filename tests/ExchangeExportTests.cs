@@ -5,11 +5,9 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using EdbEngine;
 using ExportModule;
 using Security.Tests.Helpers;
 using TORTEZA.DalvoNix;
-using TORTEZA.MailExaminerCommon;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.Writer.SysWriterCommon;
 using Xunit;
@@ -45,17 +43,8 @@ namespace Security.Tests
         /// <summary>The made 2010 database through the reader; its Inbox and Items folders.</summary>
         IReader2 Reader()
         {
-            string edb = EdbMaker.Make(dir, "2010");
-            var param = new EDBCreateParam { m_strSourcePath = edb, m_strDestinationPath = Path.Combine(dir, "out"), m_strFileType = "2010" };
-            Directory.CreateDirectory(param.m_strDestinationPath);
-            IReader2 reader = new EDBFactory().CreateInstance(param, "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}");
-            Assert.True(reader.Scan(new ScanParams { m_ObjScanObjectList = new CheckItemType { bChkAll = true }, m_iNumOfThreadsInPool = 1, m_objMode = TORTEZA.MailExaminerCommon.Mode.Preview }));
-            var mailboxes = new List<Mailbox>();
             folders = new List<Folder>();
-            reader.eGetMailbox += m => mailboxes.Add((Mailbox)m);
-            reader.eGetFolder += f => folders.Add((Folder)f);
-            reader.GetAllMailBoxes();
-            reader.GetAllFolders(mailboxes.Single().m_objMailboxID);
+            IReader2 reader = ExportSource.Open(dir, "2010", folders);
             folders.RemoveAll(f => f.m_strFolderName == "Top of Information Store");
             reader.eGetMail += read.Add;
             reader.eventContactFound += read.Add;
