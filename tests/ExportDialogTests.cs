@@ -21,7 +21,7 @@ namespace Security.Tests
         private static readonly string Xml = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), "XML", "BasicExportSettings2.xml");
         private readonly string m_xmlText = File.ReadAllText(Xml);
         private readonly string m_dest = Path.Combine(Path.GetTempPath(), "uitest_" + Guid.NewGuid().ToString("N"));
-        private readonly string m_store = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["MailboxStorePath"] ?? "MailboxStore", "127.0.0.1");
+        private static readonly string Store = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["MailboxStorePath"] ?? "MailboxStore");
 
         public ExportDialogTests()
         {
@@ -32,10 +32,11 @@ namespace Security.Tests
         {
             File.WriteAllText(Xml, m_xmlText);
             Directory.Delete(m_dest, true);
-            if (Directory.Exists(m_store))
-                Directory.Delete(m_store, true);
-            GeneralSettings.m_objExchangeUserCredentials = null;
-            GeneralSettings.m_useImpersonationExch = false;
+            foreach (string server in new[] { "127.0.0.1", "outlook.office365.com" })
+                if (Directory.Exists(Path.Combine(Store, server)))
+                    Directory.Delete(Path.Combine(Store, server), true);
+            GeneralSettings.m_objExchangeUserCredentials = GeneralSettings.m_objO365UserCredentials = null;
+            GeneralSettings.m_useImpersonationExch = GeneralSettings.m_UseImpersonationO365 = GeneralSettings.m_bIsvalidAdminCredentials = false;
         }
 
         /// <summary>The destination typed as the dialog's Windows path check wants it (\\tmp\...);
@@ -64,6 +65,22 @@ namespace Security.Tests
             typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(dialog, new object[] { null, new DataGridViewCellEventArgs(0, type) });
             return dialog;
+        }
+
+        /// <summary>A server of the local mailbox store (the stand-in ADOperations reads) with its accounts.</summary>
+        private static void Accounts(string server, string accounts)
+        {
+            Directory.CreateDirectory(Path.Combine(Store, server));
+            File.WriteAllText(Path.Combine(Store, server, "Accounts.txt"), accounts);
+        }
+
+        /// <summary>Types a destination account in the mapping grid's first row and ends the edit.</summary>
+        private static void MapMailbox(ExportOptionView dialog, string account)
+        {
+            var mapping = DialogRunner.Find<MailboxMappingGridControl>(dialog);
+            mapping.mailboxGrid[2, 0].Value = account;
+            typeof(MailboxMappingGridControl).GetMethod("sysDataGridMailbox_CellEnd_Edit", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(mapping, new object[] { mapping.mailboxGrid, new DataGridViewCellEventArgs(2, 0) });
         }
 
         private static void Click(Control form, string button)
@@ -126,8 +143,7 @@ namespace Security.Tests
         [Fact]
         public void LiveExchangeMappingRefusesAnUnknownMailboxAndExportsAKnownOne()
         {
-            Directory.CreateDirectory(m_store);
-            File.WriteAllText(Path.Combine(m_store, "Accounts.txt"), "admin@test.local\tsecret\njohn@test.local\tpw\n");
+            Accounts("127.0.0.1", "admin@test.local\tsecret\njohn@test.local\tpw\n");
             GeneralSettings.m_objExchangeUserCredentials = new ExchangeUserCredentials { UserAdmin = new Credentials("admin@test.local", "secret"), ExchangeServerIP = "127.0.0.1", UseImpersonation = true };
             GeneralSettings.m_useImpersonationExch = true;
             DialogRunner.Run(r =>
@@ -136,19 +152,15 @@ namespace Security.Tests
                 Assert.Equal(Settings.ExportAs.EXCHANGE, ExportOptionView.ExpAs);
                 dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
                 Click(dialog, "sysBtnNext");
-                var mapping = DialogRunner.Find<MailboxMappingGridControl>(dialog);
-                DataGridView grid = mapping.mailboxGrid;
-                MethodInfo endEdit = typeof(MailboxMappingGridControl).GetMethod("sysDataGridMailbox_CellEnd_Edit", BindingFlags.NonPublic | BindingFlags.Instance);
+                DataGridView grid = DialogRunner.Find<MailboxMappingGridControl>(dialog).mailboxGrid;
                 Button export = DialogRunner.Find<Button>(dialog, "sysBtnExport");
 
-                grid[2, 0].Value = "nobody@test.local";
-                endEdit.Invoke(mapping, new object[] { grid, new DataGridViewCellEventArgs(2, 0) });
+                MapMailbox(dialog, "nobody@test.local");
                 Assert.Equal("Invalid", grid[3, 0].Tag);
                 Assert.True(GeneralSettings.m_bIsMailboxNameInvalid);
                 Assert.False(export.Enabled);
 
-                grid[2, 0].Value = "John@test.local ";
-                endEdit.Invoke(mapping, new object[] { grid, new DataGridViewCellEventArgs(2, 0) });
+                MapMailbox(dialog, "John@test.local ");
                 Assert.Equal("Valid", grid[3, 0].Tag);
                 Assert.True(export.Enabled);
                 Click(dialog, "sysBtnExport");
@@ -157,6 +169,40 @@ namespace Security.Tests
                 Assert.False(dialog.Visible);
                 Assert.Equal("John@test.local", GeneralSettings.m_dtMailboxInfo.Rows[0]["Exchange Mailbox Name"]);
             });
+        }
+
+        [Fact]
+        public void Office365AdminIsCheckedInAdvSettingsAndItsImpersonationMapsTheMailbox()
+        {
+            Accounts("outlook.office365.com", "admin@test.onmicrosoft.com\tsecret\njohn@test.onmicrosoft.com\tpw\n");
+            var ui = DialogRunner.Run(r =>
+            {
+                var adv = new ExportSettings(false, "office365");
+                adv.Show();
+                DialogRunner.Pump();
+                var admin = DialogRunner.Find<O365ImpersonationControl>(adv);
+                DialogRunner.Find<CheckBox>(admin, "sysChkUseImpersonation").Checked = true;
+                DialogRunner.Find<TextBox>(admin, "sysTxtAdminName").Text = "ADMIN@test.onmicrosoft.com";
+                DialogRunner.Find<TextBox>(admin, "sysTxtAdminPass").Text = "secret";
+                typeof(O365ImpersonationControl).GetMethod("sysTxtAdminName_KeyPress1", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(admin, new object[] { null, new KeyPressEventArgs('\r') });
+                Assert.True(GeneralSettings.m_bIsvalidAdminCredentials);
+                Assert.Equal("admin@test.onmicrosoft.com", DialogRunner.Find<TextBox>(admin, "sysTxtAdminName").Text);
+                Click(adv, "sysBtnSave");
+
+                ExportOptionView dialog = ShowDialog(3);
+                Assert.Equal(Settings.ExportAs.Office365, ExportOptionView.ExpAs);
+                dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
+                Click(dialog, "sysBtnNext");
+                MapMailbox(dialog, "nobody@test.onmicrosoft.com");
+                Assert.False(DialogRunner.Find<Button>(dialog, "sysBtnExport").Enabled);
+                MapMailbox(dialog, "john@test.onmicrosoft.com");
+                Click(dialog, "sysBtnExport");
+                Assert.False(dialog.Visible);
+            });
+            Assert.Equal(new[] { "Settings saved successfully." }, ui.Alerts.Select(a => a.Contains("saved successfully") ? "Settings saved successfully." : a));
+            Assert.Equal("admin@test.onmicrosoft.com", GeneralSettings.m_objO365UserCredentials.UserAdmin.UserName);
+            Assert.True(GeneralSettings.m_UseImpersonationO365);
         }
 
         [Fact]

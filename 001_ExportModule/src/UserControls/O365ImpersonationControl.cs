@@ -324,7 +324,7 @@ namespace ExportModule.UserControls
             this.sysLblAdminPass.Size = new System.Drawing.Size(98, 13);
             this.sysLblAdminPass.TabIndex = 2;
             this.sysLblAdminPass.Text = "Admin Password :";
-            this.sysLblAdminPass.Visible = false;
+            this.sysLblAdminPass.Visible = true;
             // 
             // sysLblAdminName
             // 
@@ -347,7 +347,7 @@ namespace ExportModule.UserControls
             this.sysTxtAdminPass.Size = new System.Drawing.Size(329, 20);
             this.sysTxtAdminPass.TabIndex = 4;
             this.sysTxtAdminPass.Text = "test";
-            this.sysTxtAdminPass.Visible = false;
+            this.sysTxtAdminPass.Visible = true;
             this.sysTxtAdminPass.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.sysTxtAdminName_KeyPress);
             this.sysTxtAdminPass.Leave += new System.EventHandler(this.sysTxtAdminPass_Leave);
             this.sysTxtAdminPass.MouseLeave += new System.EventHandler(this.sysTxtAdminPassword_TextChanged);
