@@ -165,6 +165,32 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void StartShowsTheFilesMailboxesAndFoldersInTheExportDialog()
+        {
+            string edb = EdbMaker.Make(NewDir("main"), "2007");
+            var shown = new List<string>();
+            int result = -1;
+            DialogRunner.Run(r =>
+            {
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    ExportOptionView dialog = Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault();
+                    if (dialog == null) return;
+                    timer.Stop();
+                    Action<TreeNodeCollection> walk = null;
+                    walk = nodes => { foreach (TreeNode n in nodes) { shown.Add(n.Text); walk(n.Nodes); } };
+                    walk(dialog.sysTreeView_ExportList.Nodes);
+                    dialog.Close();
+                };
+                timer.Start();
+                result = Program.Main(new[] { edb });
+            });
+            Assert.Equal(0, result);
+            Assert.Equal(new[] { "Mailbox2007.edb", EdbMaker.MailboxName, "Top of Information Store", "Inbox", "Items" }, shown);
+        }
+
+        [Fact]
         public void StartOpensTheFileAndFillsTheExportTreeInDemoMode()
         {
             string dir = NewDir("start"), edb = EdbMaker.Make(dir, "2003");
