@@ -1,0 +1,242 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ExportModule;
+using ExportModule.UserControls;
+using Security.Tests.Helpers;
+using TORTEZA.DalvoNix;
+using TORTEZA.Writer.SysWriterCommon;
+using Xunit;
+using GeneralSettings = ExportModule.Settings.GeneralSettings;
+
+namespace Security.Tests
+{
+    /// <summary>The export dialog (ExportOptionView), Adv. Settings (ExportSettings) and the start's
+    /// Program.ShowExportDialog, on the settings file shipped beside the program.</summary>
+    public class ExportDialogTests : IDisposable
+    {
+        private static readonly string Xml = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), "XML", "BasicExportSettings2.xml");
+        private readonly string m_xmlText = File.ReadAllText(Xml);
+        private readonly string m_dest = Path.Combine(Path.GetTempPath(), "uitest_" + Guid.NewGuid().ToString("N"));
+        private static readonly string Store = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["MailboxStorePath"] ?? "MailboxStore");
+
+        public ExportDialogTests()
+        {
+            Directory.CreateDirectory(m_dest);
+        }
+
+        public void Dispose()
+        {
+            File.WriteAllText(Xml, m_xmlText);
+            Directory.Delete(m_dest, true);
+            foreach (string server in new[] { "127.0.0.1", "outlook.office365.com" })
+                if (Directory.Exists(Path.Combine(Store, server)))
+                    Directory.Delete(Path.Combine(Store, server), true);
+            GeneralSettings.m_objExchangeUserCredentials = GeneralSettings.m_objO365UserCredentials = null;
+            GeneralSettings.m_useImpersonationExch = GeneralSettings.m_UseImpersonationO365 = GeneralSettings.m_bIsvalidAdminCredentials = false;
+        }
+
+        /// <summary>The destination typed as the dialog's Windows path check wants it (\\tmp\...);
+        /// MONO_IOMAP maps it to /tmp/....</summary>
+        private string WindowsPath(string path) => "\\" + path.Replace('/', '\\');
+
+        private static TreeNodeCollection Tree()
+        {
+            TreeNode Node(string text, NodeType type) => new TreeNode(text)
+            {
+                Tag = new NodeInfo { Nodetype = type, FilePath = "a.edb", Fldr = new Folder(new FolderID("R1", "M1", text), "a.edb_john@test.local", null, text, false) }
+            };
+            TreeNode mailbox = Node("john@test.local", NodeType.Folder_ExportFolderStoreNode);
+            mailbox.Nodes.Add(Node("Inbox", NodeType.Folder_ExportFolderNode));
+            var tree = new TreeView();
+            tree.Nodes.Add(new TreeNode("a.edb", new[] { mailbox }));
+            return tree.Nodes;
+        }
+
+        private static ExportOptionView ShowDialog(int type)
+        {
+            var dialog = new ExportOptionView(true, false);
+            dialog.ShowFolderSelTreeView(Tree(), null);
+            dialog.Show();
+            DialogRunner.Pump();
+            typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(dialog, new object[] { null, new DataGridViewCellEventArgs(0, type) });
+            return dialog;
+        }
+
+        /// <summary>A server of the local mailbox store (the stand-in ADOperations reads) with its accounts.</summary>
+        private static void Accounts(string server, string accounts)
+        {
+            Directory.CreateDirectory(Path.Combine(Store, server));
+            File.WriteAllText(Path.Combine(Store, server, "Accounts.txt"), accounts);
+        }
+
+        /// <summary>Types a destination account in the mapping grid's first row and ends the edit.</summary>
+        private static void MapMailbox(ExportOptionView dialog, string account)
+        {
+            var mapping = DialogRunner.Find<MailboxMappingGridControl>(dialog);
+            mapping.mailboxGrid[2, 0].Value = account;
+            typeof(MailboxMappingGridControl).GetMethod("sysDataGridMailbox_CellEnd_Edit", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(mapping, new object[] { mapping.mailboxGrid, new DataGridViewCellEventArgs(2, 0) });
+        }
+
+        private static void Click(Control form, string button)
+        {
+            DialogRunner.Find<Button>(form, button).PerformClick();
+            DialogRunner.Pump();
+        }
+
+        [Fact]
+        public void AdvSettingsSavesTheFiltersAndTheNextRunReadsThemBack()
+        {
+            var from = new DateTime(2019, 3, 4, 10, 20, 30);
+            var to = new DateTime(2021, 5, 6, 7, 8, 9);
+            var ui = DialogRunner.Run(r =>
+            {
+                var adv = new ExportSettings(false, "CSV");
+                adv.Show();
+                DialogRunner.Pump();
+                DialogRunner.Find<CheckBox>(adv, "sysCheckBoxDateFilter").Checked = true;
+                DialogRunner.Find<DateTimePicker>(adv, "dateTimePickerFromDate").Value = from;
+                DialogRunner.Find<DateTimePicker>(adv, "dateTimePickerToDate").Value = to;
+                DialogRunner.Find<CheckBox>(adv, "sysChkFilterCategories").Checked = true;
+                DialogRunner.Find<CheckBox>(adv, "sysChkBxMail").Checked = false;
+                Click(adv, "sysBtnSave");
+                Assert.False(adv.Visible);
+            });
+            Assert.Contains(ui.Alerts, a => a.Contains("Settings saved successfully."));
+
+            GeneralSettings.m_bApplyDateFilter = GeneralSettings.m_bApplyCategories = false;
+            GeneralSettings.ExportMails = true;
+            new ExportSettings(true, null).GetAllExportSettings(Settings.ExportAs.CSV);
+            Assert.True(GeneralSettings.m_bApplyDateFilter);
+            Assert.Equal(from, GeneralSettings.m_FromDate);
+            Assert.Equal(to, GeneralSettings.m_ToDate);
+            Assert.True(GeneralSettings.m_bApplyCategories);
+            Assert.False(GeneralSettings.ExportMails);
+            Assert.True(GeneralSettings.ExportContacts);
+        }
+
+        [Fact]
+        public void ExportIsRefusedWithoutATickedFolderOrAnExistingDestination()
+        {
+            var ui = DialogRunner.Run(r =>
+            {
+                ExportOptionView dialog = ShowDialog(0);
+                TextBox destination = DialogRunner.Find<TextBox>(dialog, "txtbxDestinationPath");
+                destination.Text = WindowsPath(m_dest);
+                Click(dialog, "sysBtnExport");
+                dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
+                destination.Text = "";
+                Click(dialog, "sysBtnExport");
+                destination.Text = WindowsPath(m_dest) + "\\missing";
+                Click(dialog, "sysBtnExport");
+                Assert.True(dialog.Visible);
+                Assert.Equal(new[] { "There is no folder(s) selected", "Please select valid path.", "Path does not exist" },
+                    r.Alerts.Select(a => a.Contains("no folder(s)") ? "There is no folder(s) selected" : a.Contains("valid path") ? "Please select valid path." : a.Contains("does not exist") ? "Path does not exist" : a));
+            });
+        }
+
+        [Fact]
+        public void LiveExchangeMappingRefusesAnUnknownMailboxAndExportsAKnownOne()
+        {
+            Accounts("127.0.0.1", "admin@test.local\tsecret\njohn@test.local\tpw\n");
+            GeneralSettings.m_objExchangeUserCredentials = new ExchangeUserCredentials { UserAdmin = new Credentials("admin@test.local", "secret"), ExchangeServerIP = "127.0.0.1", UseImpersonation = true };
+            GeneralSettings.m_useImpersonationExch = true;
+            DialogRunner.Run(r =>
+            {
+                ExportOptionView dialog = ShowDialog(2);
+                Assert.Equal(Settings.ExportAs.EXCHANGE, ExportOptionView.ExpAs);
+                dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
+                Click(dialog, "sysBtnNext");
+                DataGridView grid = DialogRunner.Find<MailboxMappingGridControl>(dialog).mailboxGrid;
+                Button export = DialogRunner.Find<Button>(dialog, "sysBtnExport");
+
+                MapMailbox(dialog, "nobody@test.local");
+                Assert.Equal("Invalid", grid[3, 0].Tag);
+                Assert.True(GeneralSettings.m_bIsMailboxNameInvalid);
+                Assert.False(export.Enabled);
+
+                MapMailbox(dialog, "John@test.local ");
+                Assert.Equal("Valid", grid[3, 0].Tag);
+                Assert.True(export.Enabled);
+                Click(dialog, "sysBtnExport");
+                Assert.Empty(r.Alerts);
+                Assert.False(dialog.ExportCanceled);
+                Assert.False(dialog.Visible);
+                Assert.Equal("John@test.local", GeneralSettings.m_dtMailboxInfo.Rows[0]["Exchange Mailbox Name"]);
+            });
+        }
+
+        [Fact]
+        public void Office365AdminIsCheckedInAdvSettingsAndItsImpersonationMapsTheMailbox()
+        {
+            Accounts("outlook.office365.com", "admin@test.onmicrosoft.com\tsecret\njohn@test.onmicrosoft.com\tpw\n");
+            var ui = DialogRunner.Run(r =>
+            {
+                var adv = new ExportSettings(false, "office365");
+                adv.Show();
+                DialogRunner.Pump();
+                var admin = DialogRunner.Find<O365ImpersonationControl>(adv);
+                DialogRunner.Find<CheckBox>(admin, "sysChkUseImpersonation").Checked = true;
+                DialogRunner.Find<TextBox>(admin, "sysTxtAdminName").Text = "ADMIN@test.onmicrosoft.com";
+                DialogRunner.Find<TextBox>(admin, "sysTxtAdminPass").Text = "secret";
+                typeof(O365ImpersonationControl).GetMethod("sysTxtAdminName_KeyPress1", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(admin, new object[] { null, new KeyPressEventArgs('\r') });
+                Assert.True(GeneralSettings.m_bIsvalidAdminCredentials);
+                Assert.Equal("admin@test.onmicrosoft.com", DialogRunner.Find<TextBox>(admin, "sysTxtAdminName").Text);
+                Click(adv, "sysBtnSave");
+
+                ExportOptionView dialog = ShowDialog(3);
+                Assert.Equal(Settings.ExportAs.Office365, ExportOptionView.ExpAs);
+                dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
+                Click(dialog, "sysBtnNext");
+                MapMailbox(dialog, "nobody@test.onmicrosoft.com");
+                Assert.False(DialogRunner.Find<Button>(dialog, "sysBtnExport").Enabled);
+                MapMailbox(dialog, "john@test.onmicrosoft.com");
+                Click(dialog, "sysBtnExport");
+                Assert.False(dialog.Visible);
+            });
+            Assert.Equal(new[] { "Settings saved successfully." }, ui.Alerts.Select(a => a.Contains("saved successfully") ? "Settings saved successfully." : a));
+            Assert.Equal("admin@test.onmicrosoft.com", GeneralSettings.m_objO365UserCredentials.UserAdmin.UserName);
+            Assert.True(GeneralSettings.m_UseImpersonationO365);
+        }
+
+        [Fact]
+        public void TheStartGetsTheTickedFoldersTypeAndDestination()
+        {
+            TreeNodeCollection nodes = Tree();
+            bool exported = false;
+            DialogRunner.Run(r =>
+            {
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    ExportOptionView dialog = Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault(f => f.Visible);
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    dialog.sysTreeView_ExportList.Nodes[0].Nodes[0].Checked = true;
+                    DialogRunner.Find<TextBox>(dialog, "txtbxDestinationPath").Text = WindowsPath(m_dest);
+                    dialog.ValidateChildren();
+                    Click(dialog, "sysBtnExport");
+                    if (dialog.Visible)
+                        dialog.Close();
+                };
+                timer.Start();
+                exported = Program.ShowExportDialog(nodes);
+            });
+            Assert.True(exported);
+            Assert.Equal(Settings.ExportAs.CSV, ExportOptionView.ExpAs);
+            Assert.Equal(WindowsPath(m_dest), GeneralSettings.m_strDestinationFolderPath);
+            TreeNode mailbox = GeneralSettings.m_TreeNodeView.Nodes[0].Nodes[0];
+            Assert.True(mailbox.Checked && mailbox.Nodes[0].Checked);
+            Assert.Same(nodes[0].Nodes[0].Tag, mailbox.Tag);
+            var entry = (Settings.FolderNameEntry)GeneralSettings.m_mailboxName_ReaderID_MapHash["R1_M1"];
+            Assert.Equal("john@test.local", entry.SanitizedFolderName);
+        }
+    }
+}
