@@ -145,6 +145,7 @@ namespace Security.Tests
         [InlineData("2007", "Edb2007")]
         [InlineData("2010", "Edb2010")]
         [InlineData("2013", "Edb2013")]
+        [InlineData("2016", "Edb2013")]
         public void WithoutAVersionTheHeaderPicksTheReader(string version, string reader)
         {
             string dir = NewDir("header");
