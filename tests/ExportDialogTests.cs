@@ -221,7 +221,6 @@ namespace Security.Tests
                     timer.Stop();
                     dialog.sysTreeView_ExportList.Nodes[0].Nodes[0].Checked = true;
                     DialogRunner.Find<TextBox>(dialog, "txtbxDestinationPath").Text = WindowsPath(m_dest);
-                    dialog.ValidateChildren();
                     Click(dialog, "sysBtnExport");
                     if (dialog.Visible)
                         dialog.Close();

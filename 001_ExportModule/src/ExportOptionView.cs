@@ -1883,7 +1883,8 @@ namespace ExportModule
                 }
 
                 // The general settings are saved before the form closes, so the caller that reads
-                // them after closing sees this dialog's choices.
+                // them after closing sees this dialog's choices, the destination checked above too.
+                txtbxDestinationPath_Validated(txtbxDestinationPath, EventArgs.Empty);
                 m_objFrmEMLOption.SaveGeneralSettings();
                 // Reaching this line means every check above passed, and the settings have been
                 // saved before the form closes.
