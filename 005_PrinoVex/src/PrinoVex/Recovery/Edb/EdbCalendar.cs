@@ -367,7 +367,7 @@ namespace PrinoVex.Recovery.Edb
         /// offset 0 when forward and from two bytes before the end when backward. Returns true only
         /// when the last entry matches.
         /// </summary>
-        static bool searchSpecifiedChars(ref Stream p_memStrm, ref BinaryReader p_binRead, ref SearchCriteria p_searchParam)
+        internal static bool searchSpecifiedChars(ref Stream p_memStrm, ref BinaryReader p_binRead, ref SearchCriteria p_searchParam)
         {
             bool bRetVal = false;
             if (p_memStrm == null && p_binRead == null
