@@ -91,11 +91,13 @@ namespace Security.Tests
             Assert.Equal(EdbMaker.Mails.Length, Directory.GetFiles(dest, reader.GetReaderGuid() + "_*.eml").Length);
         }
 
-        [Fact]
-        public void MailWithAttachmentComesWithItAndIntoItsEml()
+        [Theory]
+        [InlineData("2010")]
+        [InlineData("2013")]
+        public void MailWithAttachmentComesWithItAndIntoItsEml(string version)
         {
             string dir = NewDir("att"), dest = Path.Combine(dir, "out");
-            IReader2 reader = Open(EdbMaker.Make(dir, "2010"), "2010", dest);
+            IReader2 reader = Open(EdbMaker.Make(dir, version), version, dest);
             Assert.True(reader.Scan(Scan()));
             Mail mail = new Read(reader).Mails.Single(m => m.Attachments != null && m.Attachments.Count > 0);
             Attachment att = (Attachment)mail.Attachments[0];
@@ -107,7 +109,10 @@ namespace Security.Tests
             Assert.True(email.LoadEml(eml));
             Assert.Equal(1, email.NumAttachments);
             Assert.Equal(EdbMaker.AttachmentData, email.GetAttachmentData(0));
-            Assert.Equal(mail.Subject, email.Subject);
+            Assert.Equal(mail.Subject.Trim(), email.Subject);
+            // The sender comes into the .eml: 2003-2010 the view's S42 name (demo-marked), 2013 the PropertyBlob's name and address.
+            Assert.Contains("From: " + EdbMaker.SenderName.Split(' ')[0], File.ReadAllText(eml));
+            if (version == "2013") Assert.Equal(EdbMaker.SenderName + EdbMaker.SenderAddress, email.FromName + email.FromAddress);
         }
 
         [Fact]

@@ -111,10 +111,10 @@ namespace Security.Tests.Helpers
                 long sent = (mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc)).ToFileTimeUtc();
                 bool hasAtt = i == Mails.Length - 1;
                 w.Row(mail ? inboxView : itemsView, null, "T39", sent, "Le08", 100 + i, "N67b0", id, "Q6748", Hex(folder),
-                    "S1a", cls, "S3d", subject, "S42", "Alan Adams", "Be1b", hasAtt);
+                    "S1a", cls, "S3d", subject, "S42", SenderName, "Be1b", hasAtt);
                 var key = Cat(new byte[] { 0x7F }, id);
                 object[] row = { "T39", sent, "Le08", 100 + i, "N67b0", id, "Q6748", Hex(folder), "S1a", cls,
-                    "S70", subject, "S1000", i == 0 ? (object)new Lv(body) : body, "S42", "Alan Adams", "Be1b", hasAtt,
+                    "S70", subject, "S1000", i == 0 ? (object)new Lv(body) : body, "S42", SenderName, "Be1b", hasAtt,
                     "N67b3", hasAtt ? Cat(Hex(AttachmentId), new byte[4]) : null };
                 w.Row(msg, key, row);
                 if (!mail) continue;
@@ -138,6 +138,26 @@ namespace Security.Tests.Helpers
         const string Root13 = "0000000100000100", Ipm13 = "0000000A00000100", Inbox13 = "0000000B00000100",
             Items13 = "0000000C00000100";
 
+        internal const string SenderName = "Alan Adams", SenderAddress = "alan.adams@example.com";
+
+        // A mail's PropertyBlob (2013 layout: byte 5 not 4): 6 bytes, the property count, per
+        // property its type (0x4848: text), id and offset; at each offset a type byte, the length
+        // and the text in the CodePage column's code page: here the sender's name and address. The
+        // subject stays in SubjectPrefix: the transaction-log reader has no mailbox to read blobs with.
+        static byte[] SenderBlob()
+        {
+            string[] texts = { SenderName, SenderAddress };
+            ushort[] ids = { 0x0C1A, 0x0C1F };
+            byte[] head = Cat(new byte[6], BitConverter.GetBytes((ushort)2)), data = new byte[0];
+            for (int i = 0; i < 2; i++)
+            {
+                var text = System.Text.Encoding.UTF8.GetBytes(texts[i]);
+                head = Cat(head, BitConverter.GetBytes((ushort)0x4848), BitConverter.GetBytes(ids[i]), BitConverter.GetBytes(24 + data.Length));
+                data = Cat(data, new byte[] { 0x48, (byte)text.Length }, text);
+            }
+            return Cat(head, data);
+        }
+
         static void Make2013(EseWriter w)
         {
             var mbx = w.AddTable("Mailbox", "F4 MailboxNumber", "T10 DisplayName");
@@ -149,7 +169,7 @@ namespace Security.Tests.Helpers
             w.Row(f, null, "SpecialFolderNumber", 10, "MessageCount", Mails.Length, "FolderId", Hex(Inbox13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[1], "ContainerClass", "IPF.Note");
             w.Row(f, null, "SpecialFolderNumber", 0, "MessageCount", Items.Length, "FolderId", Hex(Items13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[2], "ContainerClass", "IPF.Note");
             var msg = w.AddTable("Message_" + MailboxNumber, "F4 MessageDocumentId", "F4 MessageId", "F8 DateSent", "F8 DateReceived", "F1 IsRead",
-                "F4 Size", "F9.8 FolderId", "T10 MessageClass", "T10 SubjectPrefix", "T11 Content", "T11 SubobjectsBlob");
+                "F4 Size", "F9.8 FolderId", "F4 CodePage", "T10 MessageClass", "T10 SubjectPrefix", "T11 Content", "T11 SubobjectsBlob", "T11 PropertyBlob");
             var att = w.AddTable("Attachment_" + MailboxNumber, "F4 Inid", "F4 Size", "F4 AttachmentMethod", "F1 IsEmbeddedMessage",
                 "T10 Name", "T11 Content");
             MailTable = msg;
@@ -160,11 +180,12 @@ namespace Security.Tests.Helpers
                 bool mail = i < Mails.Length;
                 object[] row = { "MessageDocumentId", i + 1, "MessageId", i + 1, "DateSent", mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc),
                     "DateReceived", mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc), "IsRead", true,
-                    "Size", 100 + i, "FolderId", Hex(mail ? Inbox13 : Items13), "MessageClass", mail ? "IPM.Note" : Items[i - Mails.Length][0],
+                    "Size", 100 + i, "FolderId", Hex(mail ? Inbox13 : Items13), "CodePage", 65001, "MessageClass", mail ? "IPM.Note" : Items[i - Mails.Length][0],
                     "SubjectPrefix", mail ? Mails[i].Item1 : Items[i - Mails.Length][1],
                     "Content", mail ? System.Text.Encoding.Unicode.GetBytes(Mails[i].Item2) : null,
                     // The attachment list: count 1, then 0x18 and a width nibble (1 byte) before attachment Inid 1.
-                    "SubobjectsBlob", i == Mails.Length - 1 ? new byte[] { 0, 0, 1, 0x18, 0x21, 1 } : null };
+                    "SubobjectsBlob", i == Mails.Length - 1 ? new byte[] { 0, 0, 1, 0x18, 0x21, 1 } : null,
+                    "PropertyBlob", mail ? SenderBlob() : null };
                 // 2013 keys a message by its document id, sign bit flipped, big-endian.
                 var key = BE((i + 1) ^ int.MinValue);
                 w.Row(msg, key, row);
