@@ -37,6 +37,7 @@ namespace Security.Tests
                     Directory.Delete(Path.Combine(Store, server), true);
             GeneralSettings.m_objExchangeUserCredentials = GeneralSettings.m_objO365UserCredentials = null;
             GeneralSettings.m_useImpersonationExch = GeneralSettings.m_UseImpersonationO365 = GeneralSettings.m_bIsvalidAdminCredentials = false;
+            GeneralSettings.ExportToExchangServer2003 = false;
         }
 
         /// <summary>The destination typed as the dialog's Windows path check wants it (\\tmp\...);
@@ -118,6 +119,36 @@ namespace Security.Tests
             Assert.True(GeneralSettings.m_bApplyCategories);
             Assert.False(GeneralSettings.ExportMails);
             Assert.True(GeneralSettings.ExportContacts);
+        }
+
+        [Fact]
+        public void LiveExchangeAdvSettingsSavesTheServerAndTheVersionPicked()
+        {
+            var ui = DialogRunner.Run(r =>
+            {
+                var adv = new ExportSettings(false, "LIVE EXCHANGE");
+                adv.Show();
+                DialogRunner.Pump();
+                DialogRunner.Find<CheckBox>(adv, "sysChkUseAdminCredential").Checked = true;
+                DialogRunner.Find<TextBox>(adv, "sysTxtBxAdminName").Text = "admin@test.local";
+                DialogRunner.Find<TextBox>(adv, "sysTxtBxAdminPass").Text = "secret";
+                DialogRunner.Find<TextBox>(adv, "sysTxtServerIP").Text = "127.0.0.1";
+                DialogRunner.Find<TextBox>(adv, "sysTxtActDirIP").Text = "127.0.0.1";
+                var server = DialogRunner.Find<LiveExchange>(adv);
+                foreach (string leave in new[] { "ValidateServerIp", "ValidateActDirIp" })
+                    typeof(LiveExchange).GetMethod(leave, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(server, new object[] { null, EventArgs.Empty });
+                ComboBox version = DialogRunner.Find<ComboBox>(adv, "comBxExchangeVersion");
+                version.SelectedIndex = 5;
+                Assert.Equal("Exchange 2003", version.SelectedItem);
+                Click(adv, "sysBtnSave");
+            });
+            Assert.Contains(ui.Alerts, a => a.Contains("Settings saved successfully."));
+            ExchangeUserCredentials saved = GeneralSettings.m_objExchangeUserCredentials;
+            Assert.Equal("admin@test.local", saved.UserAdmin.UserName);
+            Assert.Equal("127.0.0.1", saved.ExchangeServerIP);
+            Assert.Equal(ExchangeVersion.Exchange2003, saved.ExchangeVersion);
+            Assert.True(GeneralSettings.ExportToExchangServer2003 && GeneralSettings.m_useImpersonationExch && saved.UseImpersonation);
+            Assert.Contains("value=\"Exchange 2003\"", File.ReadAllText(Xml));
         }
 
         [Fact]
