@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using EdbLogReader;
+using ExportModule;
 using TORTEZA.DalvoNix;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.Reader.Reader2;
@@ -12,7 +14,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    /// <summary>Mails recovered from a made database's transaction log (EdbLogFactory, EdbLog2003/2010/2013).</summary>
+    /// <summary>Mails recovered from a made database's transaction log (EdbLogFactory, EdbLog2003/2010/2013), from the start.</summary>
     public class EdbLogReaderTests : IDisposable
     {
         const string Key = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
@@ -68,16 +70,60 @@ namespace Security.Tests
             }
         }
 
+        /// <summary>The start opens E00.log with the database of its folder; the export tree shows
+        /// the YearWise mailbox with the Year\Month folders, each giving its mail.</summary>
         [Theory]
         [InlineData("2003")]
         [InlineData("2007")]
         [InlineData("2010")]
         [InlineData("2013")]
-        public void LogOfEachVersionGivesItsMailsInYearMonthFolders(string version)
+        public void LogOfEachVersionGivesItsMailsInYearMonthFoldersFromTheStart(string version)
         {
-            IReader2 reader = Scanned(EdbLogMaker.Make(dir, version), version);
+            EdbLogMaker.Make(dir, version);
+            string log = Path.Combine(dir, "E00.log");
+            IReader2 reader = Program.OpenSource(log, version);
             Assert.Equal(version == "2007" ? "2003" : version, reader.GetReaderSubType());
-            AssertMailsFiled(reader);
+            reader.eGetMail += m => mails.Add((Mail)m);
+            TreeNode mailbox = Program.FillTree(new TreeView().Nodes, reader, log).Nodes.Cast<TreeNode>().Single();
+            Assert.StartsWith("YearWise", mailbox.Text);
+            foreach (var made in EdbMaker.Mails)
+            {
+                string[] path = MonthPath(made.Item3).Split('\\');
+                TreeNode month = mailbox.Nodes.Cast<TreeNode>().Single(n => n.Text == path[0]).Nodes.Cast<TreeNode>().Single(n => n.Text == path[1]);
+                mails.Clear();
+                reader.GetFolderItems(new GetParams(), ((Folder)((NodeInfo)month.Tag).Fldr).m_objFolderID);
+                Assert.Contains(mails.Single().Subject.Trim(), new[] { made.Item1, ExportSource.Demo(made.Item1, reader) });
+            }
+        }
+
+        /// <summary>Without a version the log reader is picked from the database header; the dialog shows its tree.</summary>
+        [Fact]
+        public void StartShowsTheLogsMailboxAndFoldersInTheExportDialog()
+        {
+            EdbLogMaker.Make(dir, "2003");
+            var shown = new List<string>();
+            int result = -1;
+            DialogRunner.Run(r =>
+            {
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    ExportOptionView dialog = Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault();
+                    if (dialog == null) return;
+                    timer.Stop();
+                    Action<TreeNodeCollection> walk = null;
+                    walk = nodes => { foreach (TreeNode n in nodes) { shown.Add(n.Text); walk(n.Nodes); } };
+                    walk(dialog.sysTreeView_ExportList.Nodes);
+                    dialog.Close();
+                };
+                timer.Start();
+                result = Program.Main(new[] { Path.Combine(dir, "E00.log") });
+            });
+            Assert.Equal(0, result);
+            var expected = new List<string> { "E00.log", "YearWise", "All" };
+            foreach (var made in EdbMaker.Mails)
+                expected.AddRange(MonthPath(made.Item3).Split('\\'));
+            Assert.Equal(expected, shown);
         }
 
         [Theory]

@@ -58,10 +58,25 @@ namespace ExportModule
             if (File.Exists(Path.ChangeExtension(param.m_strSourcePath, ".stm")))
                 param.m_stmFilePath = Path.ChangeExtension(param.m_strSourcePath, ".stm");
             Directory.CreateDirectory(param.m_strDestinationPath);
-            IReader2 reader = new EdbEngine.EDBFactory().CreateInstance(param, EdbReaderKey);
+            IReader2 reader = Path.GetExtension(path).Equals(".log", StringComparison.OrdinalIgnoreCase) ? OpenLog(param)
+                : new EdbEngine.EDBFactory().CreateInstance(param, EdbReaderKey);
             if (reader == null || !reader.Scan(new ScanParams { m_ObjScanObjectList = new CheckItemType { bChkAll = true }, m_iNumOfThreadsInPool = 1, m_objMode = Mode.Preview }))
                 return null;
             return reader;
+        }
+
+        /// <summary>
+        /// A transaction log (E*.log) goes to the log reader (EdbLogFactory) with the .edb of its
+        /// folder as source: the mails the folder's logs still hold come in a "YearWise" mailbox,
+        /// under Year\Month folders. Null when the folder holds no .edb.
+        /// </summary>
+        private static IReader2 OpenLog(EDBCreateParam param)
+        {
+            string[] edbs = Directory.GetFiles(Path.GetDirectoryName(param.m_strSourcePath), "*.edb");
+            if (edbs.Length == 0)
+                return null;
+            param.m_strSourcePath = edbs[0];
+            return new EdbLogReader.EdbLogFactory().CreateInstance(param, EdbReaderKey);
         }
 
         /// <summary>

@@ -671,7 +671,7 @@ namespace EdbLogReader
             Mailbox f_objMailbox = new Mailbox();
             f_objMailbox.m_objMailboxID = new MailboxID(m_ReaderGuid.ToString(), Guid.NewGuid().ToString());
             f_objMailbox.m_strMailboxName = "YearWise";
-            eGetMailbox(f_objMailbox);
+            eGetMailbox?.Invoke(f_objMailbox);
             m_objMailBoxIDList.Add(f_objMailbox.m_strMailboxName, f_objMailbox.m_objMailboxID);
             m_objMailBoxObjList.Add(f_objMailbox.m_objMailboxID, f_objMailbox);
             Folder f_objTopFolder = new Folder();
@@ -687,7 +687,7 @@ namespace EdbLogReader
             f_objFolderList.Add(f_objTopFolder);
             m_objMailBoxFolderList.Add(f_objMailbox.m_objMailboxID, f_objFolderList);
             m_objFolderObjList.Add(f_objTopFolder.m_objFolderID.m_strFolderID, f_objTopFolder);
-            eGetFolder(f_objTopFolder);
+            eGetFolder?.Invoke(f_objTopFolder);
         }
 
 
@@ -1174,7 +1174,7 @@ namespace EdbLogReader
                         m_objFolderObjList.Add(f_objInnerFolder.m_objFolderID.m_strFolderID, f_objInnerFolder);
                         f_objLocalInnerFolderList.Add(f_objInnerFolder);
                         m_objInnerFolderlist[f_objFolder.m_objFolderID.m_strFolderID] = f_objLocalInnerFolderList;
-                        eGetFolder(f_objInnerFolder);
+                        eGetFolder?.Invoke(f_objInnerFolder);
                         break;
                     }
                 }
@@ -1197,7 +1197,7 @@ namespace EdbLogReader
                     {
                         m_objInnerFolderlist.Add(f_objFolder.m_objFolderID.m_strFolderID, new List<Folder>());
                     }
-                    eGetFolder(f_objFolder);
+                    eGetFolder?.Invoke(f_objFolder);
                     List<Folder> p_objChildFolderList = null;
                     if (m_objInnerFolderlist.ContainsKey(f_objFolder.m_objFolderID.m_strFolderID))
                     {
@@ -1219,7 +1219,7 @@ namespace EdbLogReader
                         m_objFolderObjList.Add(f_objInnerFolder.m_objFolderID.m_strFolderID, f_objInnerFolder);
                         p_objChildFolderList.Add(f_objInnerFolder);
                         m_objInnerFolderlist[f_objFolder.m_objFolderID.m_strFolderID] = p_objChildFolderList;
-                        eGetFolder(f_objInnerFolder);
+                        eGetFolder?.Invoke(f_objInnerFolder);
                     }
                     m_objMailBoxFolderList[f_objMailboxId] = f_objFolderList;
                 }

@@ -709,7 +709,7 @@ namespace EdbLogReader
             Mailbox newMbox = new Mailbox();
             newMbox.m_objMailboxID = new MailboxID(this.m_ReaderGuid.ToString(), Guid.NewGuid().ToString());
             newMbox.m_strMailboxName = "YearWise(" + MailBoxindex++ + ")";
-            eGetMailbox(newMbox);
+            eGetMailbox?.Invoke(newMbox);
             m_objMailBoxIDList.Add(newMbox.m_strMailboxName, newMbox.m_objMailboxID);
             m_objMailBoxObjList.Add(newMbox.m_objMailboxID, newMbox);
 
@@ -729,7 +729,7 @@ namespace EdbLogReader
             m_objFolderObjList.Add(folder.m_objFolderID.m_strFolderID, folder);
 
 
-            eGetFolder(folder);
+            eGetFolder?.Invoke(folder);
         }
         private void DeSerializeDataSet(string filename)
         {
@@ -1197,7 +1197,7 @@ namespace EdbLogReader
 
                             m_objInnerFolderlist[desiredFolder.m_objFolderID.m_strFolderID] = InnerFolders;
 
-                            eGetFolder(innerFolderDesired);
+                            eGetFolder?.Invoke(innerFolderDesired);
 
                         }
 
@@ -1223,7 +1223,7 @@ namespace EdbLogReader
                         m_objInnerFolderlist.Add(desiredFolder.m_objFolderID.m_strFolderID, new List<Folder>());
 
 
-                    eGetFolder(desiredFolder);
+                    eGetFolder?.Invoke(desiredFolder);
 
                     List<Folder> InnerFolders = null;
                     if (m_objInnerFolderlist.ContainsKey(desiredFolder.m_objFolderID.m_strFolderID))
@@ -1248,7 +1248,7 @@ namespace EdbLogReader
 
                         m_objInnerFolderlist[desiredFolder.m_objFolderID.m_strFolderID] = InnerFolders;
 
-                        eGetFolder(innerFolderDesired);
+                        eGetFolder?.Invoke(innerFolderDesired);
 
                     }
                     m_objMailBoxFolderList[desiredMailBoxId] = getFolders;
@@ -1289,7 +1289,7 @@ namespace EdbLogReader
                 if (p_iPerce > 0)
                 {
                     m_iPerc += p_iPerce;
-                    eGetPercentage((int)m_iPerc);
+                    eGetPercentage?.Invoke((int)m_iPerc);
                 }
             }
             catch (Exception ex)
