@@ -19,25 +19,34 @@ namespace Security.Tests.Helpers
         {
             var edbPath = EdbMaker.Make(folder, version);
             var path = Path.Combine(folder, "E00.log");
-            var t = EdbMaker.MailTable;
             using (var w = new BinaryWriter(File.Create(path)))
             {
                 w.Write(new byte[4096]);
                 for (int i = 0; i < EdbMaker.MailRecords.Length; i++)
                 {
-                    byte[] key = EdbMaker.MailKeys[i], rec = EdbMaker.MailRecords[i];
+                    byte[] key = EdbMaker.MailKeys[i];
                     // The log readers take a record only behind a key that starts 7F (a present key
                     // segment); the 2013 database keys lack it, as Edb2013 looks them up.
                     if (key[0] != 0x7F) key = EseWriter.Cat(new byte[] { 0x7F }, key);
-                    w.Write(t.Root); w.Write(new byte[8]);
-                    w.Write(new byte[20]);
-                    w.Write(t.Root); w.Write(t.ObjId);
-                    w.Write((short)0); w.Write((short)key.Length); w.Write((short)rec.Length);
-                    w.Write(key); w.Write(rec);
-                    w.Write(new byte[64]);
+                    Write(w, EdbMaker.MailTable, key, EdbMaker.MailRecords[i]);
                 }
+                // The attachment record, keyed as EdbAttachment.GetLogAttachment searches it: 7F, the
+                // attachment id and, on pages below 32 KB, 08.
+                if (EdbMaker.AttachmentTable != null)
+                    Write(w, EdbMaker.AttachmentTable, EseWriter.Cat(new byte[] { 0x7F }, EseWriter.Hex(EdbMaker.AttachmentId),
+                        EdbMaker.PageSize(version) == 32768 ? new byte[0] : new byte[] { 8 }), EdbMaker.AttachmentRecord);
             }
             return edbPath;
+        }
+
+        static void Write(BinaryWriter w, EseWriter.Table t, byte[] key, byte[] rec)
+        {
+            w.Write(t.Root); w.Write(new byte[8]);
+            w.Write(new byte[20]);
+            w.Write(t.Root); w.Write(t.ObjId);
+            w.Write((short)0); w.Write((short)key.Length); w.Write((short)rec.Length);
+            w.Write(key); w.Write(rec);
+            w.Write(new byte[64]);
         }
     }
 }

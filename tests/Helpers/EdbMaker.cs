@@ -38,6 +38,7 @@ namespace Security.Tests.Helpers
             Directory.CreateDirectory(folder);
             var path = Path.Combine(folder, "Mailbox" + version + ".edb");
             var w = new EseWriter(PageSize(version), Revision(version));
+            AttachmentTable = null;
             if (version == "2013" || version == "2016") Make2013(w); else MakeClassic(w, version);
             w.Save(path);
             if (version == "2003") File.WriteAllBytes(Path.ChangeExtension(path, ".stm"), Cat(new byte[StmOffset], AttachmentData));
@@ -60,7 +61,7 @@ namespace Security.Tests.Helpers
             new[] { "IPM.Journal", "Phone call with Mary" }, new[] { "IPM.DistList", "Sales team" },
         };
 
-        const string AttachmentId = "0100000000000B01";
+        internal const string AttachmentId = "0100000000000B01";
         const int StmOffset = 4096;
 
         // F3701: total size, fragment count, unknown, then per fragment its end size, .stm offset and 8 spare bytes.
@@ -77,6 +78,9 @@ namespace Security.Tests.Helpers
         /// (as the transaction logs hold them), set by the last Make.</summary>
         internal static Table MailTable;
         internal static byte[][] MailKeys, MailRecords;
+        /// <summary>The attachment's table and data record (2003-2010), set by the last Make.</summary>
+        internal static Table AttachmentTable;
+        internal static byte[] AttachmentRecord;
 
         static void MakeClassic(EseWriter w, string version)
         {
@@ -121,9 +125,12 @@ namespace Security.Tests.Helpers
                 row[13] = body;
                 MailKeys[i] = key;
                 MailRecords[i] = w.Record(msg, row);
-                if (hasAtt)
-                    w.Row(att, Cat(new byte[] { 0x7F }, Hex(AttachmentId)), "L3705", 1, "Le08", AttachmentData.Length,
-                        "Q3f88", Hex(AttachmentId), "Q674a", Hex(AttachmentId), "S3001", AttachmentName, "S3707", AttachmentName, version == "2003" ? "F3701" : "N3701", version == "2003" ? StmPointer() : AttachmentData);
+                if (!hasAtt) continue;
+                object[] attRow = { "L3705", 1, "Le08", AttachmentData.Length, "Q3f88", Hex(AttachmentId), "Q674a", Hex(AttachmentId),
+                    "S3001", AttachmentName, "S3707", AttachmentName, version == "2003" ? "F3701" : "N3701", version == "2003" ? StmPointer() : AttachmentData };
+                w.Row(att, Cat(new byte[] { 0x7F }, Hex(AttachmentId)), attRow);
+                AttachmentTable = att;
+                AttachmentRecord = w.Record(att, attRow);
             }
         }
 
