@@ -49,24 +49,43 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void MadeEdbExportsToOneMboxPerFolderThroughTheExportRun()
+        public void TheStartExportsTheTickedFoldersOfAMadeEdbToMbox()
         {
-            var folders = new List<Folder>();
-            var reader = ExportSource.Open(dir, "2007", folders);
-            var outDir = Path.Combine(dir, "out");
+            Directory.CreateDirectory(dir);
+            string edb = EdbMaker.Make(dir, "2007"), outDir = Path.Combine(dir, "out");
             Directory.CreateDirectory(outDir);
-            Settings.GeneralSettings.m_strDestinationFolderPath = outDir;
-            Settings.GeneralSettings.m_bMaintainFolderHirarchy = false;
-            Settings.GeneralSettings.m_bRemoveEmptyFolders = true;
-            Settings.GeneralSettings.m_bSkipSystemFolder = Settings.GeneralSettings.m_bApplyCategories = Settings.GeneralSettings.m_bApplyDateFilter = false;
+            string xml = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), "XML", "BasicExportSettings2.xml");
+            string xmlText = File.ReadAllText(xml);
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = System.Windows.Forms.Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault(f => f.Visible);
+                if (dialog == null) return;
+                timer.Stop();
+                typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(dialog, new object[] { null, new System.Windows.Forms.DataGridViewCellEventArgs(0, 1) });
+                dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
+                DialogRunner.Find<System.Windows.Forms.TextBox>(dialog, "txtbxDestinationPath").Text = "\\" + outDir.Replace('/', '\\'); // as \\tmp\...: the dialog takes a drive or UNC path
+                dialog.ValidateChildren();
+                DialogRunner.Find<System.Windows.Forms.Button>(dialog, "sysBtnExport").PerformClick();
+                DialogRunner.Pump();
+                if (dialog.Visible) dialog.Close(); // export refused: end rather than wait
+            };
+            DialogRunner runner;
+            try
+            {
+                runner = DialogRunner.Run(r => { timer.Start(); Assert.Equal(0, Program.Main(new[] { edb })); });
+            }
+            finally
+            {
+                File.WriteAllText(xml, xmlText);
+            }
 
-            var run = ExportRun.Run(reader, folders, Settings.ExportAs.MBOX, false);
-
-            var inbox = ReadMbox(Path.Combine(outDir, "Inbox.mbox"));
-            Assert.Equal(EdbMaker.Mails.Select(m => ExportSource.Demo(m.Item1, reader)), inbox.Select(m => m.Subject));
-            Assert.Equal(EdbMaker.Mails.Select(m => ExportSource.Demo(m.Item2, reader)), inbox.Select(m => m.TextBody.Trim()));
-            Assert.Equal(3, run.SuccessCount);
-            Assert.False(File.Exists(Path.Combine(outDir, "Top of Information Store.mbox")));
+            Assert.Equal(Settings.ExportAs.MBOX, ExportOptionView.ExpAs);
+            var inbox = ReadMbox(Path.Combine(outDir, "John Smith", "Top of Information Store", "Inbox", "Inbox.mbox"));
+            Assert.Equal(EdbMaker.Mails.Select(m => m.Item1.Replace(" ", "PrinoVex_Demo")), inbox.Select(m => m.Subject.Substring(0, m.Subject.Length - 36)));
+            Assert.Equal(EdbMaker.Mails.Select(m => m.Item2.Replace(" ", "PrinoVex_Demo")), inbox.Select(m => m.TextBody.Trim().Substring(0, m.TextBody.Trim().Length - 36)));
+            Assert.Contains(runner.Alerts, a => a.Contains("Export completed. 3 item(s) exported"));
         }
 
         [Fact]
