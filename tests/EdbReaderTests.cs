@@ -91,11 +91,13 @@ namespace Security.Tests
             Assert.Equal(EdbMaker.Mails.Length, Directory.GetFiles(dest, reader.GetReaderGuid() + "_*.eml").Length);
         }
 
-        [Fact]
-        public void MailWithAttachmentComesWithItAndIntoItsEml()
+        [Theory]
+        [InlineData("2010")]
+        [InlineData("2013")]
+        public void MailWithAttachmentComesWithItAndIntoItsEml(string version)
         {
             string dir = NewDir("att"), dest = Path.Combine(dir, "out");
-            IReader2 reader = Open(EdbMaker.Make(dir, "2010"), "2010", dest);
+            IReader2 reader = Open(EdbMaker.Make(dir, version), version, dest);
             Assert.True(reader.Scan(Scan()));
             Mail mail = new Read(reader).Mails.Single(m => m.Attachments != null && m.Attachments.Count > 0);
             Attachment att = (Attachment)mail.Attachments[0];
@@ -107,7 +109,10 @@ namespace Security.Tests
             Assert.True(email.LoadEml(eml));
             Assert.Equal(1, email.NumAttachments);
             Assert.Equal(EdbMaker.AttachmentData, email.GetAttachmentData(0));
-            Assert.Equal(mail.Subject, email.Subject);
+            Assert.Equal(mail.Subject.Trim(), email.Subject);
+            // The sender comes into the .eml: 2003-2010 the view's S42 name (demo-marked), 2013 the PropertyBlob's name and address.
+            Assert.Contains("From: " + EdbMaker.SenderName.Split(' ')[0], File.ReadAllText(eml));
+            if (version == "2013") Assert.Equal(EdbMaker.SenderName + EdbMaker.SenderAddress, email.FromName + email.FromAddress);
         }
 
         [Fact]
@@ -145,6 +150,7 @@ namespace Security.Tests
         [InlineData("2007", "Edb2007")]
         [InlineData("2010", "Edb2010")]
         [InlineData("2013", "Edb2013")]
+        [InlineData("2016", "Edb2013")]
         public void WithoutAVersionTheHeaderPicksTheReader(string version, string reader)
         {
             string dir = NewDir("header");
@@ -162,6 +168,32 @@ namespace Security.Tests
             Assert.Null(Open(text, null, dest));
             // 2016 databases are read by the 2013 reader.
             Assert.Equal("Edb2013", Open(EdbMaker.Make(dir, "2013"), "2016", dest).GetType().Name);
+        }
+
+        [Fact]
+        public void StartShowsTheFilesMailboxesAndFoldersInTheExportDialog()
+        {
+            string edb = EdbMaker.Make(NewDir("main"), "2007");
+            var shown = new List<string>();
+            int result = -1;
+            DialogRunner.Run(r =>
+            {
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    ExportOptionView dialog = Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault();
+                    if (dialog == null) return;
+                    timer.Stop();
+                    Action<TreeNodeCollection> walk = null;
+                    walk = nodes => { foreach (TreeNode n in nodes) { shown.Add(n.Text); walk(n.Nodes); } };
+                    walk(dialog.sysTreeView_ExportList.Nodes);
+                    dialog.Close();
+                };
+                timer.Start();
+                result = Program.Main(new[] { edb });
+            });
+            Assert.Equal(0, result);
+            Assert.Equal(new[] { "Mailbox2007.edb", EdbMaker.MailboxName, "Top of Information Store", "Inbox", "Items" }, shown);
         }
 
         [Fact]
