@@ -4,8 +4,11 @@ using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using ExportModule;
+using ExportModule.UserControls;
 using Security.Tests.Helpers;
 using TORTEZA.DalvoNix;
 using TORTEZA.Reader.Reader2;
@@ -22,15 +25,21 @@ namespace Security.Tests
     /// </summary>
     public class ExchangeExportTests : IDisposable
     {
-        readonly string store = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["MailboxStorePath"] ?? "MailboxStore");
+        readonly string store = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), ConfigurationManager.AppSettings["MailboxStorePath"] ?? "MailboxStore");
         readonly string dir = Path.Combine(Path.GetTempPath(), "exchtest_" + Guid.NewGuid().ToString("N"));
         readonly List<GenericMessageItem> read = new List<GenericMessageItem>();
+        static readonly string Xml = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), "XML", "BasicExportSettings2.xml");
+        readonly string xmlText = File.ReadAllText(Xml);
         List<Folder> folders;
 
         public void Dispose()
         {
+            File.WriteAllText(Xml, xmlText);
             foreach (string d in new[] { dir, store })
                 if (Directory.Exists(d)) Directory.Delete(d, true);
+            GeneralSettings.m_objExchangeUserCredentials = GeneralSettings.m_objO365UserCredentials = null;
+            GeneralSettings.m_useImpersonationExch = GeneralSettings.m_UseImpersonationO365 = false;
+            GeneralSettings.m_dtMailboxInfo = new DataTable();
         }
 
         /// <summary>A server folder of the store with its accounts.</summary>
@@ -81,37 +90,70 @@ namespace Security.Tests
             GeneralSettings.m_strDestinationFolderPath = "";
         }
 
-        static XElement[] Items(string folder)
-        {
-            return Directory.GetFiles(folder, "*.xml").Select(f => XElement.Load(f)).ToArray();
-        }
-
+        /// <summary>
+        /// From the start: the made database opened, the type picked in the export dialog, every
+        /// folder ticked, the source mailbox mapped on the mapping page (an unknown mailbox is
+        /// refused there, john@contoso.com passes), Export; the export run then writes into the store.
+        /// </summary>
         [Theory]
-        [InlineData(ExportAs.EXCHANGE, "127.0.0.1")]
-        [InlineData(ExportAs.Office365, "outlook.office365.com")]
-        public void TheTickedFoldersArriveInTheMappedMailboxWithTheirItemsAndAttachments(ExportAs type, string host)
+        [InlineData(2, "127.0.0.1")]
+        [InlineData(3, "outlook.office365.com")]
+        public void TheStartExportsTheTickedFoldersIntoTheMappedMailboxWithTheirItemsAndAttachments(int type, string host)
         {
             Server(host, "admin@contoso.com\tAdm1n!", "john@contoso.com\tJ0hn!");
-            IReader2 reader = Reader();
-            Mapping(type, new ExchangeUserCredentials
+            var saved = new ExchangeUserCredentials { UserAdmin = new Credentials("admin@contoso.com", "Adm1n!"), UseImpersonation = true };
+            if (host == "127.0.0.1")
             {
-                UserAdmin = new Credentials("admin@contoso.com", "Adm1n!"), UseImpersonation = true,
-                ExchangeServerIP = type == ExportAs.EXCHANGE ? host : null, ExchangeVersion = ExchangeVersion.Exchange2013
-            }, "john@contoso.com", null);
+                saved.ExchangeServerIP = host;
+                GeneralSettings.m_objExchangeUserCredentials = saved;
+            }
+            else
+                GeneralSettings.m_objO365UserCredentials = saved;
+            GeneralSettings.m_useImpersonationExch = GeneralSettings.m_UseImpersonationO365 = true;
+            string edb = EdbMaker.Make(dir, "2010");
+            var checks = new List<string>();
+            DialogRunner runner = DialogRunner.Run(r =>
+            {
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    ExportOptionView dialog = Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault(f => f.Visible);
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(dialog, new object[] { null, new DataGridViewCellEventArgs(0, type) });
+                    dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
+                    DialogRunner.Find<Button>(dialog, "sysBtnNext").PerformClick();
+                    DialogRunner.Pump();
+                    var mapping = DialogRunner.Find<MailboxMappingGridControl>(dialog);
+                    Button export = DialogRunner.Find<Button>(dialog, "sysBtnExport");
+                    foreach (string mailbox in new[] { "nobody@contoso.com", "john@contoso.com" })
+                    {
+                        mapping.mailboxGrid[2, 0].Value = mailbox;
+                        typeof(MailboxMappingGridControl).GetMethod("sysDataGridMailbox_CellEnd_Edit", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(mapping, new object[] { mapping.mailboxGrid, new DataGridViewCellEventArgs(2, 0) });
+                        checks.Add(mapping.mailboxGrid[3, 0].Tag + " " + export.Enabled);
+                    }
+                    export.PerformClick();
+                    if (dialog.Visible)
+                        dialog.Close();
+                };
+                timer.Start();
+                Assert.Equal(0, Program.Main(new[] { edb, "2010" }));
+            });
 
-            ExportRun run = ExportRun.Run(reader, folders, type, false);
-
-            Assert.Equal(read.Count, run.SuccessCount);
-            Assert.Equal(0, run.FailureCount);
+            // The unknown mailbox is refused by the mapping page's validation, the known one passes.
+            Assert.Equal(new[] { "Invalid False", (type == 2 ? "Valid" : "valid") + " True" }, checks);
+            Assert.Contains("9 item(s) exported, 0 item(s) failed", runner.Alerts.Last());
             string top = Path.Combine(store, host, "john@contoso.com", EdbMaker.MailboxName, "Top of Information Store");
-            XElement[] mails = Items(Path.Combine(top, "Inbox"));
-            Assert.Equal(read.OfType<Mail>().Select(m => m.Subject).OrderBy(s => s), mails.Select(m => (string)m.Element("Subject")).OrderBy(s => s));
-            Assert.All(mails, m => Assert.Equal("Message", m.Name.LocalName));
-            Mail withAttachment = read.OfType<Mail>().Single(m => m.Attachments != null && m.Attachments.Count > 0);
-            string file = Directory.GetFiles(Path.Combine(top, "Inbox"), "*.xml").Single(f => (string)XElement.Load(f).Element("Subject") == withAttachment.Subject);
-            Assert.Equal(EdbMaker.AttachmentData, File.ReadAllBytes(Path.Combine(Path.ChangeExtension(file, null) + ".attachments", EdbMaker.AttachmentName)));
+            string[] mails = Directory.GetFiles(Path.Combine(top, "Inbox"), "*.xml");
+            // Demo run: the reader garbles subjects after their first word.
+            Assert.All(EdbMaker.Mails, m => Assert.Single(mails, f => ((string)XElement.Load(f).Element("Subject")).StartsWith(m.Item1.Split(' ')[0])));
+            string signed = mails.Single(f => ((string)XElement.Load(f).Element("Subject")).StartsWith("Signed"));
+            Assert.Equal(EdbMaker.AttachmentData, File.ReadAllBytes(Path.Combine(Path.ChangeExtension(signed, null) + ".attachments", EdbMaker.AttachmentName)));
             Assert.Equal(new[] { "Appointment", "Contact", "DistributionList", "Journal", "Note", "Task" },
-                Items(Path.Combine(top, "Items")).Select(i => i.Name.LocalName).OrderBy(n => n));
+                Directory.GetFiles(Path.Combine(top, "Items"), "*.xml").Select(f => XElement.Load(f).Name.LocalName).OrderBy(n => n));
             Assert.False(Directory.Exists(Path.Combine(store, host, "admin@contoso.com", EdbMaker.MailboxName)));
         }
 

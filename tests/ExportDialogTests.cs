@@ -21,7 +21,7 @@ namespace Security.Tests
         private static readonly string Xml = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), "XML", "BasicExportSettings2.xml");
         private readonly string m_xmlText = File.ReadAllText(Xml);
         private readonly string m_dest = Path.Combine(Path.GetTempPath(), "uitest_" + Guid.NewGuid().ToString("N"));
-        private static readonly string Store = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["MailboxStorePath"] ?? "MailboxStore");
+        private static readonly string Store = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), ConfigurationManager.AppSettings["MailboxStorePath"] ?? "MailboxStore");
 
         public ExportDialogTests()
         {

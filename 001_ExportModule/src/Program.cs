@@ -36,7 +36,8 @@ namespace ExportModule
             }
             TreeView tree = new TreeView();
             FillTree(tree.Nodes, reader, args[0]);
-            ShowExportDialog(tree.Nodes);
+            if (ShowExportDialog(tree.Nodes))
+                ExportRun.Run(reader, Settings.GeneralSettings.m_TreeNodeView);
             return 0;
         }
 

@@ -29,7 +29,7 @@ namespace Independentsoft.Exchange
                 string path = ConfigurationManager.AppSettings["MailboxStorePath"];
                 if (string.IsNullOrEmpty(path))
                     path = "MailboxStore";
-                return Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path));
+                return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(MailboxStore).Assembly.Location), path));
             }
         }
 

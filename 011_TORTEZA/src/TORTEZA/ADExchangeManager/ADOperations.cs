@@ -103,6 +103,6 @@ public class ADOperations
         string l_strPath = ConfigurationManager.AppSettings["MailboxStorePath"];
         if (string.IsNullOrEmpty(l_strPath))
             l_strPath = "MailboxStore";
-        return Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, l_strPath));
+        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(ADOperations).Assembly.Location), l_strPath));
     }
 }
