@@ -89,6 +89,29 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void AFullDiskStopsTheRunAndIsReported()
+        {
+            var folders = new List<Folder>();
+            var reader = ExportSource.Open(dir, "2007", folders);
+            var outDir = Path.Combine(dir, "out");
+            Directory.CreateDirectory(outDir);
+            // Inbox.mbox leads to /dev/full, where every write ends with "disk full" (ENOSPC).
+            System.Diagnostics.Process.Start("ln", "-s /dev/full \"" + Path.Combine(outDir, "Inbox.mbox") + "\"").WaitForExit();
+            Settings.GeneralSettings.m_strDestinationFolderPath = outDir;
+            Settings.GeneralSettings.m_bMaintainFolderHirarchy = Settings.GeneralSettings.m_bSkipSystemFolder = false;
+            Settings.GeneralSettings.m_bRemoveEmptyFolders = true;
+            Settings.GeneralSettings.m_bApplyCategories = Settings.GeneralSettings.m_bApplyDateFilter = false;
+
+            var run = ExportRun.Run(reader, folders, Settings.ExportAs.MBOX, false);
+
+            Assert.True(run.DiskFull);
+            Assert.Equal(0, run.SuccessCount);
+            Assert.Equal(1, run.FailureCount);
+            Assert.False(File.Exists(Path.Combine(outDir, "Items.mbox")));
+            Assert.Contains("disk is full", run.GetSummary());
+        }
+
+        [Fact]
         public void EachFolderGetsItsMboxWithItsMailsAndFromLinesQuoted()
         {
             var outDir = Path.Combine(dir, "out");

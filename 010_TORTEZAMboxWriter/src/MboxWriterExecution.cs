@@ -122,7 +122,8 @@ namespace TORTEZA.MboxWriter
             {
                 Directory.CreateDirectory(p_strDestination);
                 // New mode starts the file afresh; Append mode adds to an mbox left by an earlier run.
-                objMbox = new FileStream(strPath, m_objWriterParams.objMode == Mode.Append ? FileMode.Append : FileMode.Create, FileAccess.Write);
+                // Unbuffered: a write that fails (disk full) leaves nothing behind to fail again on close.
+                objMbox = new FileStream(strPath, m_objWriterParams.objMode == Mode.Append ? FileMode.Append : FileMode.Create, FileAccess.Write, FileShare.Read, 1);
                 m_dictMboxFiles.Add(strPath, objMbox);
             }
             return objMbox;
