@@ -65,31 +65,6 @@ namespace Security.Tests
             return reader;
         }
 
-        /// <summary>The mailbox table and credentials as the dialog leaves them: the source mailbox mapped to p_strMailbox.</summary>
-        void Mapping(ExportAs type, ExchangeUserCredentials saved, string mailbox, string password)
-        {
-            bool exchange = type == ExportAs.EXCHANGE;
-            GeneralSettings.m_strSelectedExportType = exchange ? "LIVE EXCHANGE" : "office365";
-            GeneralSettings.m_objExchangeUserCredentials = exchange ? saved : null;
-            GeneralSettings.m_objO365UserCredentials = exchange ? null : saved;
-            GeneralSettings.m_useImpersonationExch = exchange && saved.UseImpersonation;
-            GeneralSettings.m_UseImpersonationO365 = !exchange && saved.UseImpersonation;
-            var table = new DataTable();
-            foreach (string column in new[] { "File Path", "Selected Mailbox Name", exchange ? "Exchange Mailbox Name" : "Office 365 Account Name" })
-                table.Columns.Add(column);
-            if (password != null) table.Columns.Add("Account Password");
-            table.Columns.Add("Validate", typeof(System.Drawing.Image));
-            table.Columns.Add("ReaderId_MailboxId");
-            var id = folders[0].m_objFolderID.m_objMailboxId;
-            DataRow row = table.NewRow();
-            row[0] = dir; row[1] = EdbMaker.MailboxName; row[2] = mailbox;
-            if (password != null) row["Account Password"] = password;
-            row["ReaderId_MailboxId"] = id.m_strReaderID + "_" + id.m_strMailboxID;
-            table.Rows.Add(row);
-            GeneralSettings.m_dtMailboxInfo = table;
-            GeneralSettings.m_strDestinationFolderPath = "";
-        }
-
         /// <summary>
         /// From the start: the made database opened, the type picked in the export dialog, every
         /// folder ticked, the source mailbox mapped on the mapping page (an unknown mailbox is
@@ -162,10 +137,15 @@ namespace Security.Tests
         {
             Server("127.0.0.1", "john@contoso.com\tJ0hn!");
             IReader2 reader = Reader();
-            Mapping(ExportAs.EXCHANGE, new ExchangeUserCredentials
-            {
-                UserAdmin = new Credentials("john@contoso.com", "wrong"), ExchangeServerIP = "127.0.0.1"
-            }, "john@contoso.com", "wrong");
+            // The mailbox table and credentials as the dialog leaves them: no impersonation, the
+            // mailbox signs in with the password typed in its row.
+            GeneralSettings.m_objExchangeUserCredentials = new ExchangeUserCredentials { UserAdmin = new Credentials("john@contoso.com", "wrong"), ExchangeServerIP = "127.0.0.1" };
+            var table = new DataTable();
+            foreach (string column in new[] { "File Path", "Selected Mailbox Name", "Exchange Mailbox Name", "Account Password", "ReaderId_MailboxId" })
+                table.Columns.Add(column);
+            var id = folders[0].m_objFolderID.m_objMailboxId;
+            table.Rows.Add(dir, EdbMaker.MailboxName, "john@contoso.com", "wrong", id.m_strReaderID + "_" + id.m_strMailboxID);
+            GeneralSettings.m_dtMailboxInfo = table;
 
             ExportRun run = ExportRun.Run(reader, folders, ExportAs.EXCHANGE, false);
 
