@@ -130,6 +130,8 @@ namespace Security.Tests
             Assert.True(writer.AddFolder(sent));
             item.objGenericMsgItem = Eml("Three", "Third");
             Assert.True(writer.AddItem(sent, item));
+            item.objGenericMsgItem = new Mail { Subject = "Made", m_strEMLFilePath = Path.Combine(dir, "made.eml") };
+            Assert.True(writer.AddItem(sent, item));
             item.objGenericMsgItem = new Mail { Subject = "No MIME" };
             Assert.False(writer.AddItem(sent, item));
             writer.Release();
@@ -137,8 +139,8 @@ namespace Security.Tests
             var inboxMails = ReadMbox(Path.Combine(outDir, "Inbox.mbox"));
             Assert.Equal(new[] { "One", "Two" }, inboxMails.Select(m => m.Subject));
             Assert.Contains("\n>From here on it is quoted.\n", inboxMails[0].TextBody.Replace("\r\n", "\n"));
-            Assert.Equal("Three", ReadMbox(Path.Combine(outDir, "Sent Items.mbox")).Single().Subject);
-            Assert.Equal(3, done.Count);
+            Assert.Equal(new[] { "Three", "Made" }, ReadMbox(Path.Combine(outDir, "Sent Items.mbox")).Select(m => m.Subject));
+            Assert.Equal(4, done.Count);
         }
     }
 }

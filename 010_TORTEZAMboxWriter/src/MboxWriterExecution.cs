@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using Logger;
+using TORTEZA.MessagingHelper;
 using TORTEZA.Writer;
 using TORTEZA.Writer.SysWriterCommon;
 using SMI = TORTEZA.DalvoNix;
@@ -83,6 +84,10 @@ namespace TORTEZA.MboxWriter
                         itemInfo.ReaderID = objMail.m_objMailID.m_objFolderID.m_objMailboxId.m_strReaderID;
                         itemInfo.ExportedEntryID = objMail.m_objMailID.GetUniqueID();
                     }
+                    // A reader that names the .eml without writing it (the log readers) leaves the
+                    // file to the writer, as the mailbox writers make it from the mail.
+                    if (!string.IsNullOrEmpty(objMail.m_strEMLFilePath) && !File.Exists(objMail.m_strEMLFilePath))
+                        new MailManipulator().convertEmailItemToEml(ref objMail, objMail.m_strEMLFilePath, Path.GetTempPath());
                     if (string.IsNullOrEmpty(objMail.m_strEMLFilePath) || !File.Exists(objMail.m_strEMLFilePath))
                     {
                         itemInfo.ErrorMsg = "MIME file not found";
