@@ -49,24 +49,66 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void MadeEdbExportsToOneMboxPerFolderThroughTheExportRun()
+        public void TheStartExportsTheTickedFoldersOfAMadeEdbToMbox()
+        {
+            Directory.CreateDirectory(dir);
+            string edb = EdbMaker.Make(dir, "2007"), outDir = Path.Combine(dir, "out");
+            Directory.CreateDirectory(outDir);
+            string xml = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), "XML", "BasicExportSettings2.xml");
+            string xmlText = File.ReadAllText(xml);
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = System.Windows.Forms.Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault(f => f.Visible);
+                if (dialog == null) return;
+                timer.Stop();
+                typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(dialog, new object[] { null, new System.Windows.Forms.DataGridViewCellEventArgs(0, 1) });
+                dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
+                DialogRunner.Find<System.Windows.Forms.TextBox>(dialog, "txtbxDestinationPath").Text = "\\" + outDir.Replace('/', '\\'); // as \\tmp\...: the dialog takes a drive or UNC path
+                dialog.ValidateChildren();
+                DialogRunner.Find<System.Windows.Forms.Button>(dialog, "sysBtnExport").PerformClick();
+                DialogRunner.Pump();
+                if (dialog.Visible) dialog.Close(); // export refused: end rather than wait
+            };
+            DialogRunner runner;
+            try
+            {
+                runner = DialogRunner.Run(r => { timer.Start(); Assert.Equal(0, Program.Main(new[] { edb })); });
+            }
+            finally
+            {
+                File.WriteAllText(xml, xmlText);
+            }
+
+            Assert.Equal(Settings.ExportAs.MBOX, ExportOptionView.ExpAs);
+            var inbox = ReadMbox(Path.Combine(outDir, "John Smith", "Top of Information Store", "Inbox", "Inbox.mbox"));
+            Assert.Equal(EdbMaker.Mails.Select(m => m.Item1.Replace(" ", "PrinoVex_Demo")), inbox.Select(m => m.Subject.Substring(0, m.Subject.Length - 36)));
+            Assert.Equal(EdbMaker.Mails.Select(m => m.Item2.Replace(" ", "PrinoVex_Demo")), inbox.Select(m => m.TextBody.Trim().Substring(0, m.TextBody.Trim().Length - 36)));
+            Assert.Contains(runner.Alerts, a => a.Contains("Export completed. 3 item(s) exported"));
+        }
+
+        [Fact]
+        public void AFullDiskStopsTheRunAndIsReported()
         {
             var folders = new List<Folder>();
             var reader = ExportSource.Open(dir, "2007", folders);
             var outDir = Path.Combine(dir, "out");
             Directory.CreateDirectory(outDir);
+            // Inbox.mbox leads to /dev/full, where every write ends with "disk full" (ENOSPC).
+            System.Diagnostics.Process.Start("ln", "-s /dev/full \"" + Path.Combine(outDir, "Inbox.mbox") + "\"").WaitForExit();
             Settings.GeneralSettings.m_strDestinationFolderPath = outDir;
-            Settings.GeneralSettings.m_bMaintainFolderHirarchy = false;
+            Settings.GeneralSettings.m_bMaintainFolderHirarchy = Settings.GeneralSettings.m_bSkipSystemFolder = false;
             Settings.GeneralSettings.m_bRemoveEmptyFolders = true;
-            Settings.GeneralSettings.m_bSkipSystemFolder = Settings.GeneralSettings.m_bApplyCategories = Settings.GeneralSettings.m_bApplyDateFilter = false;
+            Settings.GeneralSettings.m_bApplyCategories = Settings.GeneralSettings.m_bApplyDateFilter = false;
 
             var run = ExportRun.Run(reader, folders, Settings.ExportAs.MBOX, false);
 
-            var inbox = ReadMbox(Path.Combine(outDir, "Inbox.mbox"));
-            Assert.Equal(EdbMaker.Mails.Select(m => ExportSource.Demo(m.Item1, reader)), inbox.Select(m => m.Subject));
-            Assert.Equal(EdbMaker.Mails.Select(m => ExportSource.Demo(m.Item2, reader)), inbox.Select(m => m.TextBody.Trim()));
-            Assert.Equal(3, run.SuccessCount);
-            Assert.False(File.Exists(Path.Combine(outDir, "Top of Information Store.mbox")));
+            Assert.True(run.DiskFull);
+            Assert.Equal(0, run.SuccessCount);
+            Assert.Equal(1, run.FailureCount);
+            Assert.False(File.Exists(Path.Combine(outDir, "Items.mbox")));
+            Assert.Contains("disk is full", run.GetSummary());
         }
 
         [Fact]
@@ -88,6 +130,8 @@ namespace Security.Tests
             Assert.True(writer.AddFolder(sent));
             item.objGenericMsgItem = Eml("Three", "Third");
             Assert.True(writer.AddItem(sent, item));
+            item.objGenericMsgItem = new Mail { Subject = "Made", m_strEMLFilePath = Path.Combine(dir, "made.eml") };
+            Assert.True(writer.AddItem(sent, item));
             item.objGenericMsgItem = new Mail { Subject = "No MIME" };
             Assert.False(writer.AddItem(sent, item));
             writer.Release();
@@ -95,8 +139,8 @@ namespace Security.Tests
             var inboxMails = ReadMbox(Path.Combine(outDir, "Inbox.mbox"));
             Assert.Equal(new[] { "One", "Two" }, inboxMails.Select(m => m.Subject));
             Assert.Contains("\n>From here on it is quoted.\n", inboxMails[0].TextBody.Replace("\r\n", "\n"));
-            Assert.Equal("Three", ReadMbox(Path.Combine(outDir, "Sent Items.mbox")).Single().Subject);
-            Assert.Equal(3, done.Count);
+            Assert.Equal(new[] { "Three", "Made" }, ReadMbox(Path.Combine(outDir, "Sent Items.mbox")).Select(m => m.Subject));
+            Assert.Equal(4, done.Count);
         }
     }
 }
