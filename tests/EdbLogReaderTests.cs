@@ -94,11 +94,10 @@ namespace Security.Tests
                 reader.GetFolderItems(new GetParams(), ((Folder)((NodeInfo)month.Tag).Fldr).m_objFolderID);
                 Assert.Contains(mails.Single().Subject.Trim(), new[] { made.Item1, ExportSource.Demo(made.Item1, reader) });
             }
-            // The last mail's attachment comes with it (the 2003 content sits in the .stm, which the log reader does not open).
+            // The last mail's attachment comes with it (the 2003 content from the .stm beside the database).
             Attachment att = mails.Single().Attachments.Cast<Attachment>().Single();
             Assert.Equal(EdbMaker.AttachmentName, att.FileName);
-            if (version != "2003")
-                Assert.Equal(EdbMaker.AttachmentData, att.AsArray);
+            Assert.Equal(EdbMaker.AttachmentData, att.AsArray);
         }
 
         /// <summary>Without a version the log reader is picked from the database header; the dialog shows its tree.</summary>

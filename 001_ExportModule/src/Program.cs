@@ -69,7 +69,8 @@ namespace ExportModule
         /// <summary>
         /// A transaction log (E*.log) goes to the log reader (EdbLogFactory) with the .edb of its
         /// folder as source: the mails the folder's logs still hold come in a "YearWise" mailbox,
-        /// under Year\Month folders. Null when the folder holds no .edb.
+        /// under Year\Month folders; a 2003 database's .stm goes with it (the attachments' content).
+        /// Null when the folder holds no .edb.
         /// </summary>
         private static IReader2 OpenLog(EDBCreateParam param)
         {
@@ -77,6 +78,8 @@ namespace ExportModule
             if (edbs.Length == 0)
                 return null;
             param.m_strSourcePath = edbs[0];
+            if (File.Exists(Path.ChangeExtension(edbs[0], ".stm")))
+                param.m_ExtraFilesPath = new System.Collections.ArrayList { Path.ChangeExtension(edbs[0], ".stm") };
             return new EdbLogReader.EdbLogFactory().CreateInstance(param, EdbReaderKey);
         }
 

@@ -142,11 +142,12 @@ namespace EdbLogReader
                             // 2003 and 2007 share EdbLog2003 and differ only in page size, 4096
                             // against 8192. 2010 and 2013 both use 32768 but separate classes. An
                             // unknown version throws, the inner catch logs it, and null is
-                            // returned.
+                            // returned. 2003 is built from the create params, which name its .stm
+                            // (m_ExtraFilesPath), the attachments' content.
                             switch (p_oInstanceParams.m_strFileType.ToUpper())
                             {
                                 case "2003":
-                                    objOutInstance = new EdbLog2003(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, 4096, p_oInstanceParams.m_strkey);
+                                    objOutInstance = new EdbLog2003(p_oInstanceParams.m_objCreateParams, 4096, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2003");
                                     break;
 
