@@ -149,6 +149,15 @@ namespace Security.Tests
             Assert.Equal(ExchangeVersion.Exchange2003, saved.ExchangeVersion);
             Assert.True(GeneralSettings.ExportToExchangServer2003 && GeneralSettings.m_useImpersonationExch && saved.UseImpersonation);
             Assert.Contains("value=\"Exchange 2003\"", File.ReadAllText(Xml));
+
+            // A later session reads the saved server back on the type click (the password is not).
+            GeneralSettings.m_objExchangeUserCredentials = null;
+            GeneralSettings.ExportToExchangServer2003 = GeneralSettings.m_useImpersonationExch = false;
+            new ExportSettings(true, null).GetAllExportSettings(Settings.ExportAs.EXCHANGE);
+            ExchangeUserCredentials read = GeneralSettings.m_objExchangeUserCredentials;
+            Assert.Equal(new[] { "admin@test.local", "127.0.0.1", "127.0.0.1" }, new[] { read.UserAdmin.UserName, read.ExchangeServerIP, read.ExchangeActDirIP });
+            Assert.Equal(ExchangeVersion.Exchange2003, read.ExchangeVersion);
+            Assert.True(GeneralSettings.ExportToExchangServer2003 && GeneralSettings.m_useImpersonationExch && read.UseImpersonation);
         }
 
         [Fact]

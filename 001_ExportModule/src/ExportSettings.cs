@@ -2763,6 +2763,34 @@ namespace ExportModule
 
         private void GetExchangeServerSettings(XmlNode chldNode)
         {
+            try
+            {
+                ExchangeUserCredentials objCredentials = new ExchangeUserCredentials();
+                foreach (XmlNode control in chldNode.ChildNodes)
+                {
+                    string strValue = control.Attributes[Settings.ExportConfigKeys.ValueKey].Value;
+                    switch (control.Attributes[Settings.ExportConfigKeys.NameKey].Value)
+                    {
+                        // The password is saved encrypted and the program has no decrypt for it: the user enters it again.
+                        case "Admin SMTP": objCredentials.UserAdmin = new Credentials(strValue, string.Empty); break;
+                        case "Server IP": objCredentials.ExchangeServerIP = strValue; break;
+                        case "Active Directory IP": objCredentials.ExchangeActDirIP = strValue; break;
+                        case "Server Version": objCredentials.ExchangeVersion = (ExchangeVersion)Enum.Parse(typeof(ExchangeVersion), strValue.Replace(" ", "")); break;
+                    }
+                }
+                if (string.IsNullOrEmpty(objCredentials.ExchangeServerIP))
+                    return;
+                Settings.GeneralSettings.m_useImpersonationExch = objCredentials.UseImpersonation = Boolean.Parse(chldNode.Attributes[Settings.ExportConfigKeys.ValueKey].Value);
+                if (!objCredentials.UseImpersonation)
+                    objCredentials.UserAdmin = null;
+                objCredentials.SearchInSubDomain = Settings.GeneralSettings.m_boolSearchInSubdomain;
+                Settings.GeneralSettings.ExportToExchangServer2003 = objCredentials.ExchangeVersion == ExchangeVersion.Exchange2003;
+                Settings.GeneralSettings.m_objExchangeUserCredentials = objCredentials;
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError("ExportOptionView", "GetExchangeServerSettings", ex.Message);
+            }
         }
 
         private void GetNamingConventionSettings(XmlNode chldNode)
