@@ -23,14 +23,12 @@ namespace ExportModule
 
         private readonly ExportAs m_expAs;
         private readonly string m_strTempPath;
-        private readonly Guid m_writerGUID = Guid.NewGuid();
         private string m_strCurrentKey;
         private IMailboxWriter m_objCurrentWriter;
 
         public event ExportDriveFull OnExportDriveFull;
         public event ExportFailure OnExportFailure;
         public event ExportSuccess OnExportSuccess;
-        public event ExportFileNameChanged onExportFileNameChanged;
 
         public MailboxExportWriter(ExportAs p_expAs, string p_strTempPath)
         {
@@ -125,21 +123,6 @@ namespace ExportModule
             return null;
         }
 
-        public bool AddFolderItems(Folder p_objFolder, CreateParams[] p_objParams)
-        {
-            throw new NotSupportedException();
-        }
-
-        public bool AddFolderItems(Folder p_objFolder, GenericMessageItem[] p_objItems)
-        {
-            throw new NotSupportedException();
-        }
-
-        public Guid GetWriterID()
-        {
-            return m_writerGUID;
-        }
-
         public void RaiseOnExportDriveFull()
         {
             if (OnExportDriveFull != null)
@@ -156,10 +139,6 @@ namespace ExportModule
         {
             if (OnExportSuccess != null)
                 OnExportSuccess(p_Info);
-        }
-
-        public void RaiseOnFileNameChanged(ExportFileInfo p_Info)
-        {
         }
 
         public void Release()

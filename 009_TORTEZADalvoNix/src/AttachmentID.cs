@@ -7,7 +7,6 @@ namespace TORTEZA.DalvoNix
     {
         public GenericItemID m_objItemID;
         public string m_strAttachmentID;
-        public IPMClassType m_objIPMClassType;
 
         public AttachmentID(string p_strReaderID, string p_strMailboxID, string p_strFolderID, string p_strItemID, string p_strAttachmentID)
         {
@@ -18,14 +17,12 @@ namespace TORTEZA.DalvoNix
         public AttachmentID(string p_strReaderID, string p_strMailboxID, string p_strFolderID, string p_strItemID, string p_strAttachmentID, IPMClassType p_objIPMClassType)
             : this(p_strReaderID, p_strMailboxID, p_strFolderID, p_strItemID, p_strAttachmentID)
         {
-            m_objIPMClassType = p_objIPMClassType;
         }
 
         public AttachmentID(AttachmentID p_objAttachmentID)
         {
             m_objItemID = p_objAttachmentID.m_objItemID;
             m_strAttachmentID = p_objAttachmentID.m_strAttachmentID;
-            m_objIPMClassType = p_objAttachmentID.m_objIPMClassType;
         }
     }
 }

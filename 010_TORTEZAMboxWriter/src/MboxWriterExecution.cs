@@ -23,7 +23,6 @@ namespace TORTEZA.MboxWriter
         public static ExceptionLogger m_objLogFile = new ExceptionLogger("MboxWriter");
 
         private readonly CreateWriterParams m_objWriterParams;
-        private readonly Guid m_writerID = Guid.NewGuid();
         // Open mbox files, keyed by their full path; the last one opened or written is current.
         private readonly Dictionary<string, FileStream> m_dictMboxFiles = new Dictionary<string, FileStream>();
         private bool m_blDiskFullContinue = true;
@@ -36,7 +35,6 @@ namespace TORTEZA.MboxWriter
         public event ExportDriveFull OnExportDriveFull;
         public event ExportFailure OnExportFailure;
         public event ExportSuccess OnExportSuccess;
-        public event ExportFileNameChanged onExportFileNameChanged;
 
         public bool DiskFullContinue
         {
@@ -172,27 +170,6 @@ namespace TORTEZA.MboxWriter
         {
             int code = p_ex.HResult & 0xFFFF;
             return p_ex is IOException && (code == 39 || code == 112);
-        }
-
-        public Guid GetWriterID()
-        {
-            return m_writerID;
-        }
-
-        public bool AddFolderItems(SMI.Folder p_objFolder, CreateParams[] p_objParams)
-        {
-            throw new NotSupportedException();
-        }
-
-        public bool AddFolderItems(SMI.Folder p_objFolder, SMI.GenericMessageItem[] p_objItems)
-        {
-            throw new NotSupportedException();
-        }
-
-        public void RaiseOnFileNameChanged(ExportFileInfo p_objEptFileInfo)
-        {
-            if (onExportFileNameChanged != null)
-                onExportFileNameChanged(p_objEptFileInfo);
         }
 
         public void RaiseOnExportDriveFull()

@@ -113,27 +113,6 @@ namespace TORTEZA.ExchangeEwsWriter
             return bFlag;
         }
 
-        public bool AddFolderItems(TORTEZA.DalvoNix.Folder p_objFolder, CreateParams[] p_objParams)
-        {
-            throw new NotSupportedException();
-        }
-
-        public bool AddFolderItems(TORTEZA.DalvoNix.Folder p_objFolder, GenericMessageItem[] p_objItems)
-        {
-            throw new NotSupportedException();
-        }
-
-        public bool DiskFullContinue
-        {
-            get { throw new NotSupportedException(); }
-            set { throw new NotSupportedException(); }
-        }
-
-        public Guid GetWriterID()
-        {
-            return m_writerGUID;
-        }
-
         public void RaiseOnExportDriveFull()
         {
             if (OnExportDriveFull != null)
@@ -150,10 +129,6 @@ namespace TORTEZA.ExchangeEwsWriter
         {
             if (OnExportSuccess != null)
                 OnExportSuccess(p_Info);
-        }
-
-        public void RaiseOnFileNameChanged(ExportFileInfo p_objEptFileInfo)
-        {
         }
 
         #endregion

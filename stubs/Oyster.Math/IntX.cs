@@ -13,7 +13,7 @@ namespace Oyster.Math
     {
         private readonly BigInteger m_value;
 
-        public IntX(BigInteger value)
+        private IntX(BigInteger value)
         {
             m_value = value;
         }

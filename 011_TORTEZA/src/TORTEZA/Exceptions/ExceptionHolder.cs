@@ -2,10 +2,9 @@ using System;
 
 namespace TORTEZA.Exceptions
 {
-    /// <summary>Holds the exceptions a reader met (Edb2010 makes one when it resumes).</summary>
+    /// <summary>What Edb2010 makes when it resumes; nothing reads it, so it holds nothing.</summary>
     [Serializable]
     public class ExceptionHolder
     {
-        public System.Collections.Generic.List<Exception> Exceptions = new System.Collections.Generic.List<Exception>();
     }
 }

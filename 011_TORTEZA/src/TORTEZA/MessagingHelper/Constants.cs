@@ -23,7 +23,6 @@ namespace TORTEZA.MessagingHelper
 
         public enum FlagStatus
         {
-            NOTFLAGGED = 0,
             COMPLETE = 1,
             MARKED = 2
         }
@@ -34,7 +33,6 @@ namespace TORTEZA.MessagingHelper
             PURPLE = 1,
             ORANGE = 2,
             GREEN = 3,
-            YELLOW = 4,
             BLUE = 5,
             RED = 6,
             PINK = 7

@@ -9,8 +9,5 @@ namespace TORTEZA.Writer
         public GenericEntity objGenericItem;
         public string TempStorageFolderPath;
         public string DestinationFolderPath;
-        public string DestinationFileNameWithoutExtension;
-        public string ShortFolderPath;
-        public string HtmlContent;
     }
 }

@@ -1,10 +1,9 @@
 namespace TORTEZA.Writer.SysWriterCommon
 {
-    /// <summary>How a writer opens its output: a new file, appending to one, or plain writing.</summary>
+    /// <summary>How a writer opens its output: a new file or appending to one.</summary>
     public enum Mode
     {
         New,
-        Append,
-        WriteMode
+        Append
     }
 }
