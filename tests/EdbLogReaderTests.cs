@@ -166,6 +166,21 @@ namespace Security.Tests
             AssertMailsFiled(Scanned(edb, version));
         }
 
+        /// <summary>A mail date filter gives only the mails sent in its range (the 2003 reader filters its mails as mails).</summary>
+        [Fact]
+        public void MailDateFilterGivesOnlyTheMailsInItsRange()
+        {
+            IReader2 reader = Scanned(EdbLogMaker.Make(dir, "2003"), "2003");
+            DateTime sent = EdbMaker.Mails[1].Item3;
+            var filter = new GetParams { ObjectFilter = new ObjectFilter { bIsEmailFilter = true, ObjDateMailFrom = sent.AddDays(-1), ObjDateMailTo = sent.AddDays(1) } };
+            foreach (var made in EdbMaker.Mails)
+            {
+                mails.Clear();
+                reader.GetFolderItems(filter, folders.Single(f => f.m_folderPath == MonthPath(made.Item3)).m_objFolderID);
+                Assert.Equal(made == EdbMaker.Mails[1] ? 1 : 0, mails.Count);
+            }
+        }
+
         [Fact]
         public void ScanWithoutLogsBesideTheDatabaseFails()
         {

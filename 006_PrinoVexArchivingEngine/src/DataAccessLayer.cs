@@ -11,7 +11,7 @@ namespace PrinoVex.Archiving.Engine
     /// <summary>
     /// The local store behind the EDB reader's offset and folder tables: one SQLite file, opened
     /// for each call (so the object stays serializable with the reader's state). Every store type
-    /// is kept in SQLite. The password is kept but not applied: plain SQLite has no encryption.
+    /// is kept in SQLite. The password is not applied: plain SQLite has no encryption.
     /// </summary>
     [Serializable]
     public class DataAccessLayer
@@ -22,15 +22,12 @@ namespace PrinoVex.Archiving.Engine
             SQLLite,
             SQLITE,
             LITE,
-            EDB,
-            NoSQLDB
+            EDB
         }
 
         private static readonly ILog m_objLog = LogManager.GetLogger("");
 
         private string m_strDbPath;
-        private string m_strPassword;
-        private StoreType m_objStoreType;
 
         public DataAccessLayer()
         {
@@ -39,8 +36,6 @@ namespace PrinoVex.Archiving.Engine
         public DataAccessLayer(string p_strDbPath, string p_strPassword, StoreType p_objStoreType)
         {
             m_strDbPath = p_strDbPath;
-            m_strPassword = p_strPassword;
-            m_objStoreType = p_objStoreType;
         }
 
         /// <summary>Creates the database file (and its folder) and uses it from now on.</summary>
@@ -54,8 +49,6 @@ namespace PrinoVex.Archiving.Engine
                 if (!File.Exists(p_strDbPath))
                     SqliteConnection.CreateFile(p_strDbPath);
                 m_strDbPath = p_strDbPath;
-                m_strPassword = p_strPassword;
-                m_objStoreType = p_objStoreType;
                 return true;
             }
             catch (Exception ex)

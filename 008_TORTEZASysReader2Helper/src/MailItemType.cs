@@ -2,15 +2,15 @@ namespace TORTEZA.SysReader2Helper
 {
     /// <summary>
     /// The kind of item SysReader2CommanMethods.applyFilter checks. Its mail case is named Note
-    /// (an IPM.Note); the readers name the same value Mail, EMAIL or MAIL, and the calendar case
-    /// Appointment, Calendar or CALENDAR.
+    /// (an IPM.Note); the readers name the same value Mail, EMAIL or Edb (a mail of an EDB's
+    /// logs), and the calendar case Appointment, Calendar or CALENDAR.
     /// </summary>
     public enum MailItemType
     {
         Note = 0,
         Mail = Note,
-        MAIL = Note,
         EMAIL = Note,
+        Edb = Note,
         Appointment = 1,
         Calendar = Appointment,
         CALENDAR = Appointment,
@@ -18,9 +18,6 @@ namespace TORTEZA.SysReader2Helper
         TASK = Task,
         Journal = 3,
         DistList = 4,
-        StickyNote = 5,
-        Contact = 6,
-        Edb = 7,
-        EdbFile = 8
+        StickyNote = 5
     }
 }

@@ -25,7 +25,7 @@ using TORTEZA.FileSystemItems;
 
 namespace EdbLogReader
 {
-    public class EdbLog2003 : EdbLogReader, IReader2, IReader, ICloneable
+    public class EdbLog2003 : EdbLogReader, IReader2, IReader
     {
         private const string ReaderKey = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
 
@@ -1487,15 +1487,6 @@ namespace EdbLogReader
                 ObjectHolder.m_objLogFile.Error(exp.Message);
                 ObjectHolder.m_objLogFile.Error(exp.StackTrace);
             }
-        }
-
-        /// <summary>
-        /// Clones the objects
-        /// </summary>
-        /// <returns>Return the cloned object</returns>
-        public Object Clone()
-        {
-            return this.MemberwiseClone();
         }
     }
 }

@@ -326,11 +326,6 @@ namespace EdbLogReader
             }
         }
 
-        public Guid GetReaderGuid()
-        {
-            return m_ReaderGuid;
-        }
-
         public string GetReaderSubType()
         {
             return "2013";

@@ -13,7 +13,8 @@ namespace EdbLogReader
     /// distribution-list items, the MailID-only getters), which throw NotImplementedException.
     /// The scan, mailbox, folder, mail and attachment calls and the session calls are the
     /// derived reader's own: each reader lists IReader2/IReader again, so its members answer
-    /// for the interfaces and the bodies below are never reached through them.
+    /// for the interfaces and the bodies below are never reached through them (but GetReaderGuid,
+    /// which EdbLog2013 takes from here).
     /// </summary>
     public abstract class EdbLogReader : IReader2, IReader
     {

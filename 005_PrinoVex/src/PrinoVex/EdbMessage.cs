@@ -1192,7 +1192,7 @@ namespace PrinoVex
                 /// Decodes the same compressed RTF layout without checking the magic or the CRC, so
                 /// any input is decoded as compressed.
                 /// </summary>
-                unsafe private bool lzfuDecoder(byte[] p_InBufferArr, out string p_StrValue) // Pass output and input array as Parameters.
+                unsafe internal static bool lzfuDecoder(byte[] p_InBufferArr, out string p_StrValue) // Pass output and input array as Parameters.
                 {
                     p_StrValue = null;
                     byte[] dict = new byte[4096];

@@ -1230,7 +1230,7 @@ namespace PrinoVex.Recovery.Edb
         /// number of entries. For example, offsets 4 and 10 give two categories: bytes 4–9 and
         /// bytes 10 to the end, each followed by "; ".
         /// </summary>
-        private string ParseCategoryString(string p_strCategory)
+        internal static string ParseCategoryString(string p_strCategory)
         {
             string strCategory = string.Empty;
             System.Collections.Generic.List<int> lstIndex = null;
@@ -3011,7 +3011,7 @@ namespace PrinoVex.Recovery.Edb
         /// compressed; the MELA magic means plain data follows the header. Returns false for any
         /// other magic, or when reading the header throws, and p_StrValue then stays null.
         /// </summary>
-        private bool LzfuDecoderVersion2(byte[] p_InBufferArr, out string p_StrValue)
+        internal static bool LzfuDecoderVersion2(byte[] p_InBufferArr, out string p_StrValue)
         {
             p_StrValue = null;
             //default rtf dictionary prebuffer

@@ -4,7 +4,6 @@ namespace PrinoVex.Recovery.Edb
     enum MessageType
     {
         Text = 1,
-        HTML = 2,
         RTF = 3
     }
 }

@@ -420,7 +420,7 @@ namespace PrinoVex.Recovery.Edb
         /// <param name="p_objData"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool IsUnicode(byte[] p_objData)
+        internal static bool IsUnicode(byte[] p_objData)
         {
             // Heuristic for UTF-16 text. An odd length always gives false. For an even length, the
             // odd-index bytes among the first 15 bytes must be 0 or 1. If one is not, the result
