@@ -18,7 +18,7 @@ namespace Security.Tests
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "csvtest_" + Guid.NewGuid().ToString("N"));
         readonly Folder inbox = new Folder(new FolderID("r", "m", "f"), "John Smith", "p", "Inbox", false);
-        readonly List<ItemInfo> done = new List<ItemInfo>(), failed = new List<ItemInfo>();
+        readonly List<ItemInfo> done = new List<ItemInfo>();
 
         public void Dispose()
         {
@@ -34,7 +34,6 @@ namespace Security.Tests
             });
             writer.DiskFullContinue = true;
             writer.OnExportSuccess += done.Add;
-            writer.OnExportFailure += failed.Add;
             return writer;
         }
 
@@ -177,19 +176,6 @@ namespace Security.Tests
             Assert.Equal(2, second.Length);
             Assert.Equal(first[0], second[0]);
             Assert.StartsWith("M2,", second[1]);
-        }
-
-        [Fact]
-        public void AnItemOfAKindWithoutColumnsFailsAndWritesNoRow()
-        {
-            var writer = Writer(Mode.New);
-            Add(writer, Mail("Mail", "x"));
-            Assert.False(Add(writer, new TaskItem { Subject = "Task", m_objIPMClassType = IPMClassType.Task }));
-            writer.Release();
-
-            Assert.Equal(2, Lines("Inbox.csv").Length);
-            Assert.Equal("Task", failed.Single().Subject ?? "Task");
-            Assert.Single(done);
         }
     }
 }

@@ -17,7 +17,6 @@ namespace Security.Tests
     /// <summary>Mails recovered from a made database's transaction log (EdbLogFactory, EdbLog2003/2010/2013), from the start.</summary>
     public class EdbLogReaderTests : IDisposable
     {
-        const string Key = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
         readonly string dir = Path.Combine(Path.GetTempPath(), "edblog_" + Guid.NewGuid().ToString("N"));
         readonly List<Mailbox> mailboxes = new List<Mailbox>();
         readonly List<Folder> folders = new List<Folder>();
@@ -30,7 +29,7 @@ namespace Security.Tests
 
         IReader2 Reader(CreateParam param)
         {
-            IReader2 reader = new EdbLogFactory().CreateInstance(param, Key);
+            IReader2 reader = new EdbLogFactory().CreateInstance(param, Program.EdbReaderKey);
             if (reader != null)
             {
                 reader.eGetMailbox += m => mailboxes.Add((Mailbox)m);
@@ -105,29 +104,10 @@ namespace Security.Tests
         public void StartShowsTheLogsMailboxAndFoldersInTheExportDialog()
         {
             EdbLogMaker.Make(dir, "2003");
-            var shown = new List<string>();
-            int result = -1;
-            DialogRunner.Run(r =>
-            {
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
-                {
-                    ExportOptionView dialog = Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault();
-                    if (dialog == null) return;
-                    timer.Stop();
-                    Action<TreeNodeCollection> walk = null;
-                    walk = nodes => { foreach (TreeNode n in nodes) { shown.Add(n.Text); walk(n.Nodes); } };
-                    walk(dialog.sysTreeView_ExportList.Nodes);
-                    dialog.Close();
-                };
-                timer.Start();
-                result = Program.Main(new[] { Path.Combine(dir, "E00.log") });
-            });
-            Assert.Equal(0, result);
             var expected = new List<string> { "E00.log", "YearWise", "All" };
             foreach (var made in EdbMaker.Mails)
                 expected.AddRange(MonthPath(made.Item3).Split('\\'));
-            Assert.Equal(expected, shown);
+            Assert.Equal(expected, DialogRunner.StartTree(Path.Combine(dir, "E00.log")));
         }
 
         [Theory]
@@ -155,13 +135,9 @@ namespace Security.Tests
         public void MarkerHitWithoutRecordKeyIsSkipped(string version)
         {
             string edb = EdbLogMaker.Make(dir, version);
-            var t = EdbMaker.MailTable;
             using (var w = new BinaryWriter(File.Open(Path.Combine(dir, "E00.log"), FileMode.Append)))
             {
-                byte[] key = EseWriter.Cat(new byte[] { 0x00 }, EdbMaker.MailKeys[0]), rec = EdbMaker.MailRecords[0];
-                w.Write(t.Root); w.Write(new byte[28]); w.Write(t.Root); w.Write(t.ObjId);
-                w.Write((short)0); w.Write((short)key.Length); w.Write((short)rec.Length);
-                w.Write(key); w.Write(rec); w.Write(new byte[64]);
+                EdbLogMaker.Write(w, EdbMaker.MailTable, EseWriter.Cat(new byte[] { 0x00 }, EdbMaker.MailKeys[0]), EdbMaker.MailRecords[0]);
             }
             AssertMailsFiled(Scanned(edb, version));
         }

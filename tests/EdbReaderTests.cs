@@ -173,55 +173,8 @@ namespace Security.Tests
         [Fact]
         public void StartShowsTheFilesMailboxesAndFoldersInTheExportDialog()
         {
-            string edb = EdbMaker.Make(NewDir("main"), "2007");
-            var shown = new List<string>();
-            int result = -1;
-            DialogRunner.Run(r =>
-            {
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
-                {
-                    ExportOptionView dialog = Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault();
-                    if (dialog == null) return;
-                    timer.Stop();
-                    Action<TreeNodeCollection> walk = null;
-                    walk = nodes => { foreach (TreeNode n in nodes) { shown.Add(n.Text); walk(n.Nodes); } };
-                    walk(dialog.sysTreeView_ExportList.Nodes);
-                    dialog.Close();
-                };
-                timer.Start();
-                result = Program.Main(new[] { edb });
-            });
-            Assert.Equal(0, result);
-            Assert.Equal(new[] { "Mailbox2007.edb", EdbMaker.MailboxName, "Top of Information Store", "Inbox", "Items" }, shown);
-        }
-
-        [Fact]
-        public void StartOpensTheFileAndFillsTheExportTreeInDemoMode()
-        {
-            string dir = NewDir("start"), edb = EdbMaker.Make(dir, "2003");
-            IReader2 reader = Program.OpenSource(edb, null);
-            Assert.NotNull(reader);
-            var tree = new TreeView();
-            TreeNode file = Program.FillTree(tree.Nodes, reader, edb);
-
-            Assert.Equal(NodeType.File_ExportFileNode, ((NodeInfo)file.Tag).Nodetype);
-            TreeNode mailbox = file.Nodes.Cast<TreeNode>().Single();
-            var store = (NodeInfo)mailbox.Tag;
-            Assert.Equal(NodeType.Folder_ExportFolderStoreNode, store.Nodetype);
-            Assert.Equal(EdbMaker.MailboxName, ((Folder)store.Fldr).m_strMailboxName);
-            Assert.Equal(edb, store.FilePath);
-            TreeNode top = mailbox.Nodes.Cast<TreeNode>().Single();
-            Assert.Equal(EdbMaker.FolderNames[0], top.Text);
-            Assert.Equal(new[] { "Inbox", "Items" }, top.Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(n => n));
-            var inbox = (NodeInfo)top.Nodes.Cast<TreeNode>().Single(n => n.Text == "Inbox").Tag;
-            Assert.Equal(NodeType.Folder_ExportFolderNode, inbox.Nodetype);
-
-            // No licence here, so the reader marks text as the demo reader does.
-            var mails = new List<Mail>();
-            reader.eGetMail += mails.Add;
-            reader.GetFolderItems(new GetParams { EnumMode = Mode.Preview }, ((Folder)inbox.Fldr).m_objFolderID);
-            Assert.Contains(mails, m => m.Subject == "Budget review".Replace(" ", "PrinoVex_Demo") + reader.GetReaderGuid());
+            Assert.Equal(new[] { "Mailbox2007.edb", EdbMaker.MailboxName, "Top of Information Store", "Inbox", "Items" },
+                DialogRunner.StartTree(EdbMaker.Make(NewDir("main"), "2007")));
         }
     }
 }

@@ -27,10 +27,8 @@ namespace Security.Tests
     {
         readonly string store = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), ConfigurationManager.AppSettings["MailboxStorePath"] ?? "MailboxStore");
         readonly string dir = Path.Combine(Path.GetTempPath(), "exchtest_" + Guid.NewGuid().ToString("N"));
-        readonly List<GenericMessageItem> read = new List<GenericMessageItem>();
         static readonly string Xml = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), "XML", "BasicExportSettings2.xml");
         readonly string xmlText = File.ReadAllText(Xml);
-        List<Folder> folders;
 
         public void Dispose()
         {
@@ -47,22 +45,6 @@ namespace Security.Tests
         {
             Directory.CreateDirectory(Path.Combine(store, host));
             File.WriteAllLines(Path.Combine(store, host, "Accounts.txt"), accounts);
-        }
-
-        /// <summary>The made 2010 database through the reader; its Inbox and Items folders.</summary>
-        IReader2 Reader()
-        {
-            folders = new List<Folder>();
-            IReader2 reader = ExportSource.Open(dir, "2010", folders);
-            folders.RemoveAll(f => f.m_strFolderName == "Top of Information Store");
-            reader.eGetMail += read.Add;
-            reader.eventContactFound += read.Add;
-            reader.eventCalendarFound += read.Add;
-            reader.eventTaskFound += read.Add;
-            reader.eventNoteFound += read.Add;
-            reader.eventJournalFound += read.Add;
-            reader.eventDistListFound += read.Add;
-            return reader;
         }
 
         /// <summary>
@@ -89,13 +71,8 @@ namespace Security.Tests
             var checks = new List<string>();
             DialogRunner runner = DialogRunner.Run(r =>
             {
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
+                DialogRunner.When<ExportOptionView>(dialog =>
                 {
-                    ExportOptionView dialog = Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault(f => f.Visible);
-                    if (dialog == null)
-                        return;
-                    timer.Stop();
                     typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
                         .Invoke(dialog, new object[] { null, new DataGridViewCellEventArgs(0, type) });
                     dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
@@ -111,10 +88,7 @@ namespace Security.Tests
                         checks.Add(mapping.mailboxGrid[3, 0].Tag + " " + export.Enabled);
                     }
                     export.PerformClick();
-                    if (dialog.Visible)
-                        dialog.Close();
-                };
-                timer.Start();
+                });
                 Assert.Equal(0, Program.Main(new[] { edb, "2010" }));
             });
 
@@ -136,7 +110,9 @@ namespace Security.Tests
         public void AWrongMailboxPasswordFailsTheLogonAndEveryItemOfTheMailbox()
         {
             Server("127.0.0.1", "john@contoso.com\tJ0hn!");
-            IReader2 reader = Reader();
+            var folders = new List<Folder>();
+            IReader2 reader = ExportSource.Open(dir, "2010", folders);
+            folders.RemoveAll(f => f.m_strFolderName == "Top of Information Store");
             // The mailbox table and credentials as the dialog leaves them: no impersonation, the
             // mailbox signs in with the password typed in its row.
             GeneralSettings.m_objExchangeUserCredentials = new ExchangeUserCredentials { UserAdmin = new Credentials("john@contoso.com", "wrong"), ExchangeServerIP = "127.0.0.1" };
@@ -150,7 +126,8 @@ namespace Security.Tests
             ExportRun run = ExportRun.Run(reader, folders, ExportAs.EXCHANGE, false);
 
             Assert.Equal(0, run.SuccessCount);
-            Assert.Equal(read.Count, run.FailureCount);
+            // The three mails and the Items folder's six items.
+            Assert.Equal(9, run.FailureCount);
             Assert.Contains("logged on", run.Failures[0].ErrorMsg);
             Assert.False(Directory.Exists(Path.Combine(store, "127.0.0.1", "john@contoso.com")));
         }

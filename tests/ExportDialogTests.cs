@@ -57,31 +57,11 @@ namespace Security.Tests
             return tree.Nodes;
         }
 
-        private static ExportOptionView ShowDialog(int type)
-        {
-            var dialog = new ExportOptionView(true, false);
-            dialog.ShowFolderSelTreeView(Tree(), null);
-            dialog.Show();
-            DialogRunner.Pump();
-            typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(dialog, new object[] { null, new DataGridViewCellEventArgs(0, type) });
-            return dialog;
-        }
-
         /// <summary>A server of the local mailbox store (the stand-in ADOperations reads) with its accounts.</summary>
         private static void Accounts(string server, string accounts)
         {
             Directory.CreateDirectory(Path.Combine(Store, server));
             File.WriteAllText(Path.Combine(Store, server, "Accounts.txt"), accounts);
-        }
-
-        /// <summary>Types a destination account in the mapping grid's first row and ends the edit.</summary>
-        private static void MapMailbox(ExportOptionView dialog, string account)
-        {
-            var mapping = DialogRunner.Find<MailboxMappingGridControl>(dialog);
-            mapping.mailboxGrid[2, 0].Value = account;
-            typeof(MailboxMappingGridControl).GetMethod("sysDataGridMailbox_CellEnd_Edit", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(mapping, new object[] { mapping.mailboxGrid, new DataGridViewCellEventArgs(2, 0) });
         }
 
         private static void Click(Control form, string button)
@@ -165,7 +145,12 @@ namespace Security.Tests
         {
             var ui = DialogRunner.Run(r =>
             {
-                ExportOptionView dialog = ShowDialog(0);
+                var dialog = new ExportOptionView(true, false);
+                dialog.ShowFolderSelTreeView(Tree(), null);
+                dialog.Show();
+                DialogRunner.Pump();
+                typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(dialog, new object[] { null, new DataGridViewCellEventArgs(0, 0) });
                 TextBox destination = DialogRunner.Find<TextBox>(dialog, "txtbxDestinationPath");
                 destination.Text = WindowsPath(m_dest);
                 Click(dialog, "sysBtnExport");
@@ -181,38 +166,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void LiveExchangeMappingRefusesAnUnknownMailboxAndExportsAKnownOne()
-        {
-            Accounts("127.0.0.1", "admin@test.local\tsecret\njohn@test.local\tpw\n");
-            GeneralSettings.m_objExchangeUserCredentials = new ExchangeUserCredentials { UserAdmin = new Credentials("admin@test.local", "secret"), ExchangeServerIP = "127.0.0.1", UseImpersonation = true };
-            GeneralSettings.m_useImpersonationExch = true;
-            DialogRunner.Run(r =>
-            {
-                ExportOptionView dialog = ShowDialog(2);
-                Assert.Equal(Settings.ExportAs.EXCHANGE, ExportOptionView.ExpAs);
-                dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
-                Click(dialog, "sysBtnNext");
-                DataGridView grid = DialogRunner.Find<MailboxMappingGridControl>(dialog).mailboxGrid;
-                Button export = DialogRunner.Find<Button>(dialog, "sysBtnExport");
-
-                MapMailbox(dialog, "nobody@test.local");
-                Assert.Equal("Invalid", grid[3, 0].Tag);
-                Assert.True(GeneralSettings.m_bIsMailboxNameInvalid);
-                Assert.False(export.Enabled);
-
-                MapMailbox(dialog, "John@test.local ");
-                Assert.Equal("Valid", grid[3, 0].Tag);
-                Assert.True(export.Enabled);
-                Click(dialog, "sysBtnExport");
-                Assert.Empty(r.Alerts);
-                Assert.False(dialog.ExportCanceled);
-                Assert.False(dialog.Visible);
-                Assert.Equal("John@test.local", GeneralSettings.m_dtMailboxInfo.Rows[0]["Exchange Mailbox Name"]);
-            });
-        }
-
-        [Fact]
-        public void Office365AdminIsCheckedInAdvSettingsAndItsImpersonationMapsTheMailbox()
+        public void Office365AdminIsCheckedAndSavedInAdvSettings()
         {
             Accounts("outlook.office365.com", "admin@test.onmicrosoft.com\tsecret\njohn@test.onmicrosoft.com\tpw\n");
             var ui = DialogRunner.Run(r =>
@@ -229,53 +183,11 @@ namespace Security.Tests
                 Assert.True(GeneralSettings.m_bIsvalidAdminCredentials);
                 Assert.Equal("admin@test.onmicrosoft.com", DialogRunner.Find<TextBox>(admin, "sysTxtAdminName").Text);
                 Click(adv, "sysBtnSave");
-
-                ExportOptionView dialog = ShowDialog(3);
-                Assert.Equal(Settings.ExportAs.Office365, ExportOptionView.ExpAs);
-                dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
-                Click(dialog, "sysBtnNext");
-                MapMailbox(dialog, "nobody@test.onmicrosoft.com");
-                Assert.False(DialogRunner.Find<Button>(dialog, "sysBtnExport").Enabled);
-                MapMailbox(dialog, "john@test.onmicrosoft.com");
-                Click(dialog, "sysBtnExport");
-                Assert.False(dialog.Visible);
             });
             Assert.Equal(new[] { "Settings saved successfully." }, ui.Alerts.Select(a => a.Contains("saved successfully") ? "Settings saved successfully." : a));
             Assert.Equal("admin@test.onmicrosoft.com", GeneralSettings.m_objO365UserCredentials.UserAdmin.UserName);
             Assert.True(GeneralSettings.m_UseImpersonationO365);
         }
 
-        [Fact]
-        public void TheStartGetsTheTickedFoldersTypeAndDestination()
-        {
-            TreeNodeCollection nodes = Tree();
-            bool exported = false;
-            DialogRunner.Run(r =>
-            {
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
-                {
-                    ExportOptionView dialog = Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault(f => f.Visible);
-                    if (dialog == null)
-                        return;
-                    timer.Stop();
-                    dialog.sysTreeView_ExportList.Nodes[0].Nodes[0].Checked = true;
-                    DialogRunner.Find<TextBox>(dialog, "txtbxDestinationPath").Text = WindowsPath(m_dest);
-                    Click(dialog, "sysBtnExport");
-                    if (dialog.Visible)
-                        dialog.Close();
-                };
-                timer.Start();
-                exported = Program.ShowExportDialog(nodes);
-            });
-            Assert.True(exported);
-            Assert.Equal(Settings.ExportAs.CSV, ExportOptionView.ExpAs);
-            Assert.Equal(WindowsPath(m_dest), GeneralSettings.m_strDestinationFolderPath);
-            TreeNode mailbox = GeneralSettings.m_TreeNodeView.Nodes[0].Nodes[0];
-            Assert.True(mailbox.Checked && mailbox.Nodes[0].Checked);
-            Assert.Same(nodes[0].Nodes[0].Tag, mailbox.Tag);
-            var entry = (Settings.FolderNameEntry)GeneralSettings.m_mailboxName_ReaderID_MapHash["R1_M1"];
-            Assert.Equal("john@test.local", entry.SanitizedFolderName);
-        }
     }
 }

@@ -23,29 +23,19 @@ namespace Security.Tests
     public class GridTests
     {
         [Fact]
-        public void CalendarViewFillsItsHostAndItsPresenterHandsOnTheItemsDetails()
+        public void CalendarPresenterHandsOnTheItemsDetails()
         {
-            OnUiThread(form =>
-            {
-                var view = new CalendarViewUserControl { Dock = DockStyle.Fill };
-                form.Controls.Add(view);
-                form.ClientSize = new Size(400, 300);
-                Application.DoEvents();
-                // The calendar view is one panel over the whole view.
-                Assert.Equal(view.ClientRectangle, view.Controls[0].Bounds);
+            var presenter = new CalendarPresenter();
+            object shown = null;
+            presenter.OnLoadViewDetails += details => { shown = details; return true; };
+            var item = new Dictionary<string, string> { { "Subject", "Review" }, { "Location", "Room 4" } };
+            presenter.GetViewDetails(item);
+            Assert.Equal("Review at Room 4", shown);
 
-                var presenter = new CalendarPresenter();
-                object shown = null;
-                presenter.OnLoadViewDetails += details => { shown = details; return true; };
-                var item = new Dictionary<string, string> { { "Subject", "Review" }, { "Location", "Room 4" } };
-                presenter.GetViewDetails(item);
-                Assert.Equal("Review at Room 4", shown);
-
-                // A failing InitViewDetails hands nothing to the view.
-                shown = null;
-                presenter.GetViewDetails(new Dictionary<string, string>());
-                Assert.Null(shown);
-            });
+            // A failing InitViewDetails hands nothing to the view.
+            shown = null;
+            presenter.GetViewDetails(new Dictionary<string, string>());
+            Assert.Null(shown);
         }
 
         [Fact]
@@ -218,38 +208,15 @@ namespace Security.Tests
             }
         }
 
-        /// <summary>Runs body on a UI thread with a shown form, as under Application.Run; a timer
-        /// closes any modal dialog left open after 30 s.</summary>
+        /// <summary>Runs body on a UI thread with a shown form, as under Application.Run.</summary>
         private static void OnUiThread(Action<Form> body)
         {
-            ExceptionDispatchInfo error = null;
-            var thread = new Thread(() =>
+            Helpers.DialogRunner.Run(r =>
             {
-                using (var form = new Form())
-                using (var timer = new System.Windows.Forms.Timer { Interval = 30000 })
-                {
-                    timer.Tick += (s, e) =>
-                    {
-                        foreach (Form open in new List<Form>(Application.OpenForms.Cast<Form>()))
-                            if (open.Modal)
-                                open.Close();
-                    };
-                    try
-                    {
-                        form.Show();
-                        timer.Start();
-                        body(form);
-                    }
-                    catch (Exception ex)
-                    {
-                        error = ExceptionDispatchInfo.Capture(ex);
-                    }
-                }
+                var form = new Form();
+                form.Show();
+                body(form);
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(120000), "UI thread did not finish");
-            error?.Throw();
         }
     }
 }

@@ -56,25 +56,22 @@ namespace Security.Tests
             Directory.CreateDirectory(outDir);
             string xml = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), "XML", "BasicExportSettings2.xml");
             string xmlText = File.ReadAllText(xml);
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                var dialog = System.Windows.Forms.Application.OpenForms.OfType<ExportOptionView>().FirstOrDefault(f => f.Visible);
-                if (dialog == null) return;
-                timer.Stop();
-                typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(dialog, new object[] { null, new System.Windows.Forms.DataGridViewCellEventArgs(0, 1) });
-                dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
-                DialogRunner.Find<System.Windows.Forms.TextBox>(dialog, "txtbxDestinationPath").Text = "\\" + outDir.Replace('/', '\\'); // as \\tmp\...: the dialog takes a drive or UNC path
-                dialog.ValidateChildren();
-                DialogRunner.Find<System.Windows.Forms.Button>(dialog, "sysBtnExport").PerformClick();
-                DialogRunner.Pump();
-                if (dialog.Visible) dialog.Close(); // export refused: end rather than wait
-            };
             DialogRunner runner;
             try
             {
-                runner = DialogRunner.Run(r => { timer.Start(); Assert.Equal(0, Program.Main(new[] { edb })); });
+                runner = DialogRunner.Run(r =>
+                {
+                    DialogRunner.When<ExportOptionView>(dialog =>
+                    {
+                        typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                            .Invoke(dialog, new object[] { null, new System.Windows.Forms.DataGridViewCellEventArgs(0, 1) });
+                        dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
+                        DialogRunner.Find<System.Windows.Forms.TextBox>(dialog, "txtbxDestinationPath").Text = "\\" + outDir.Replace('/', '\\'); // as \\tmp\...: the dialog takes a drive or UNC path
+                        dialog.ValidateChildren();
+                        DialogRunner.Find<System.Windows.Forms.Button>(dialog, "sysBtnExport").PerformClick();
+                    });
+                    Assert.Equal(0, Program.Main(new[] { edb }));
+                });
             }
             finally
             {

@@ -60,6 +60,38 @@ namespace Security.Tests.Helpers
             return null;
         }
 
+        /// <summary>Starts a timer (on the Run thread) that hands the first shown form T to act,
+        /// then closes the form if it is still open.</summary>
+        public static void When<T>(Action<T> act) where T : Form
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null)
+                    return;
+                timer.Stop();
+                act(form);
+                if (form.Visible)
+                    form.Close();
+            };
+            timer.Start();
+        }
+
+        /// <summary>The texts of the export dialog's tree, depth first, as the start shows it for args.</summary>
+        public static List<string> StartTree(params string[] args)
+        {
+            var shown = new List<string>();
+            Action<TreeNodeCollection> walk = null;
+            walk = nodes => { foreach (TreeNode n in nodes) { shown.Add(n.Text); walk(n.Nodes); } };
+            Run(r =>
+            {
+                When<ExportModule.ExportOptionView>(dialog => walk(dialog.sysTreeView_ExportList.Nodes));
+                Assert.Equal(0, ExportModule.Program.Main(args));
+            });
+            return shown;
+        }
+
         /// <summary>Lets the forms handle their pending messages.</summary>
         public static void Pump()
         {

@@ -39,7 +39,7 @@ namespace Security.Tests.Helpers
             return edbPath;
         }
 
-        static void Write(BinaryWriter w, EseWriter.Table t, byte[] key, byte[] rec)
+        internal static void Write(BinaryWriter w, EseWriter.Table t, byte[] key, byte[] rec)
         {
             w.Write(t.Root); w.Write(new byte[8]);
             w.Write(new byte[20]);

@@ -16,7 +16,7 @@ namespace Security.Tests.Helpers
             var param = new EDBCreateParam { m_strSourcePath = edb, m_strDestinationPath = Path.Combine(dir, "scan"), m_strFileType = version };
             if (version == "2003") param.m_stmFilePath = Path.ChangeExtension(edb, ".stm");
             Directory.CreateDirectory(param.m_strDestinationPath);
-            IReader2 reader = new EDBFactory().CreateInstance(param, "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}");
+            IReader2 reader = new EDBFactory().CreateInstance(param, ExportModule.Program.EdbReaderKey);
             reader.Scan(new ScanParams { m_ObjScanObjectList = new CheckItemType { bChkAll = true }, m_iNumOfThreadsInPool = 1, m_objMode = Mode.Preview });
             var mailboxes = new List<Mailbox>();
             reader.eGetMailbox += m => mailboxes.Add((Mailbox)m);
