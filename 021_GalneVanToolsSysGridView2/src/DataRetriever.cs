@@ -69,7 +69,7 @@ namespace GalneVan.Tools.SysGridView2
 			FilterParams query = filterParams ?? m_filterParams;
 			string orderBy = string.Empty;
 
-			if (query.Sort_Columns != null && !string.IsNullOrEmpty(query.Sort_Columns.ColumnName))
+			if (!string.IsNullOrEmpty(query.Sort_Columns.ColumnName))
 			{
 				orderBy = " ORDER BY " + Quote(query.Sort_Columns.ColumnName) + (query.Sort_Columns.sortorder == SortOrder.desc ? " DESC" : " ASC");
 			}

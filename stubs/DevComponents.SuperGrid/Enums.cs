@@ -4,21 +4,21 @@ using System.Windows.Forms;
 
 namespace DevComponents.DotNetBar.SuperGrid
 {
-    public enum ColumnSortMode { Single, Multiple, Never }
+    public enum ColumnSortMode { Single, Never }
 
     public enum SortDirection { None, Ascending, Descending }
 
-    public enum SortIndicator { Auto, None, Ascending, Descending }
+    public enum SortIndicator { Auto }
 
-    public enum SortCycle { NotSet, AscDesc, AscDescNone }
+    public enum SortCycle { NotSet }
 
-    public enum ColumnAutoSizeMode { NotSet, None, ColumnHeader }
+    public enum ColumnAutoSizeMode { ColumnHeader }
 
-    public enum ColumnResizeMode { NotSet, TemporaryFixedWidth, PermanentFixedWidth }
+    public enum ColumnResizeMode { TemporaryFixedWidth, PermanentFixedWidth }
 
-    public enum FilterEditType { Auto, None, TextBox, CheckBoxList, DateTime }
+    public enum FilterEditType { CheckBoxList, DateTime }
 
-    public enum ImageSizeMode { Normal, Zoom }
+    public enum ImageSizeMode { Zoom }
 
     public class GridCheckBoxXEditControl : CheckBox
     {
@@ -40,9 +40,9 @@ namespace DevComponents.DotNetBar.SuperGrid.Style
 {
     using System.Drawing;
 
-    public enum Tbool { NotSet, True, False }
+    public enum Tbool { NotSet, False }
 
-    public enum Alignment { NotSet, MiddleLeft, MiddleCenter, MiddleRight }
+    public enum Alignment { MiddleCenter, MiddleRight }
 
     public class ColumnHeaderVisualStyles
     {

@@ -67,7 +67,7 @@ namespace DevComponents.DotNetBar.SuperGrid
 
         public GridRow FirstSelectableRow
         {
-            get { return VirtualMode && _virtualRowCount > 0 ? VirtualRows[0] : (Rows.Count > 0 ? Rows[0] : null); }
+            get { return VirtualMode && _virtualRowCount > 0 ? VirtualRows[0] : null; }
         }
 
         public GridRow ActiveRow

@@ -60,8 +60,6 @@ namespace DevComponents.DotNetBar.SuperGrid
         {
             get
             {
-                if (index < 0)
-                    throw new System.ArgumentOutOfRangeException(nameof(index));
                 while (_cells.Count <= index)
                     _cells.Add(new GridCell());
                 return _cells[index];

@@ -32,8 +32,6 @@ namespace ExportModule.UserControls
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
             base.OnDrawItem(e);
-            if (e.Index < 0 || e.Index >= TabPages.Count)
-                return;
             bool l_blnSelected = e.Index == SelectedIndex;
             using (SolidBrush l_objBack = new SolidBrush(l_blnSelected ? Color.White : m_myBackColor))
             {
