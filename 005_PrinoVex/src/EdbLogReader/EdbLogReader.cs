@@ -11,7 +11,7 @@ namespace EdbLogReader
     /// EdbLogFactory hands out as IReader and IReader2. It holds the reader's identity and paths.
     /// The scan, mailbox, folder and session calls are the derived reader's own: each reader lists
     /// IReader2/IReader again, so its members answer for the interfaces and the bodies below are
-    /// never reached through them.
+    /// never reached through them (but GetReaderGuid, which EdbLog2013 takes from here).
     /// </summary>
     public abstract class EdbLogReader : IReader2, IReader
     {
