@@ -1871,7 +1871,7 @@ namespace PrinoVex.Recovery.Edb
                         }
                         else
                         {
-                            throw new EdbException(((uint)ErrorCodes.MAILBOX_NOT_AVAILABLE), "Could find Mailbox repository");
+                            throw new EdbException(((uint)EdbErrorCodes.MAILBOX_TABLE_NOT_FOUND), "Could find Mailbox repository");
                         }
                         if (m_appVariables.hshMailbox.Count == 0)
                         {
@@ -1938,7 +1938,7 @@ namespace PrinoVex.Recovery.Edb
                     }
                     else
                     {
-                        throw new EdbException(((uint)ErrorCodes.FOLDER_NOT_AVAILABLE), "Could find Folder repository");
+                        throw new EdbException(((uint)EdbErrorCodes.FOLDER_TABLE_NOT_FOUND), "Could find Folder repository");
                     }
                     m_appVariables.m_objHelper.RemoveEmptyMailbox();
 
