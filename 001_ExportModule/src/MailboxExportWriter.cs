@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Logger;
 using TORTEZA.DalvoNix;
 using TORTEZA.ExchangeEwsWriter;
 using TORTEZA.Writer;
@@ -19,8 +18,6 @@ namespace ExportModule
     /// </summary>
     public class MailboxExportWriter : IWriter
     {
-        public static ExceptionLogger m_objLogFile = new ExceptionLogger("MailboxExportWriter");
-
         private readonly ExportAs m_expAs;
         private readonly string m_strTempPath;
         private readonly Guid m_writerGUID = Guid.NewGuid();
@@ -77,8 +74,6 @@ namespace ExportModule
                 objParams.tempPath = m_strTempPath;
                 objParams.userInfo = objCredentials;
                 objWriter = new Office365Factory().CreateInstance(objParams);
-                if (objWriter == null)
-                    m_objLogFile.LogError("MailboxExportWriter", "getWriter", "Logon failed for " + objCredentials.SamAccountName);
             }
             if (objWriter != null)
             {

@@ -129,10 +129,10 @@ namespace ExportModule
         /// Settings.GeneralSettings (destination, options, filters, credentials, mailbox mapping) and
         /// Settings.GeneralSettings.m_TreeNodeView (the dialog's tree with the ticked folders).
         /// </summary>
-        public static bool ShowExportDialog(TreeNodeCollection nodes, ImageList images = null)
+        public static bool ShowExportDialog(TreeNodeCollection nodes)
         {
             ExportOptionView dialog = new ExportOptionView(true, SysUtil.IsFullVersion());
-            dialog.ShowFolderSelTreeView(nodes, images);
+            dialog.ShowFolderSelTreeView(nodes, null);
             dialog.ShowDialog();
             return !dialog.ExportCanceled;
         }

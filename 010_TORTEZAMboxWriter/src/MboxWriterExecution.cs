@@ -19,7 +19,6 @@ namespace TORTEZA.MboxWriter
     public class MboxWriterExecution : IWriter
     {
         private static readonly Encoding m_Latin1 = Encoding.GetEncoding(28591);
-        private static readonly byte[] m_FromBytes = Encoding.ASCII.GetBytes("From ");
         public static ExceptionLogger m_objLogFile = new ExceptionLogger("MboxWriter");
 
         private readonly CreateWriterParams m_objWriterParams;

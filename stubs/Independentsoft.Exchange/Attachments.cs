@@ -1,7 +1,5 @@
 // Stand-in for the attachment types of Independentsoft.Exchange (EWS), only the members the project
 // calls. Service.CreateAttachment writes them into the mailbox store beside their item.
-using System.IO;
-
 namespace Independentsoft.Exchange
 {
     public class Attachment
@@ -15,12 +13,6 @@ namespace Independentsoft.Exchange
         {
             Content = content;
             Name = name;
-        }
-
-        public FileAttachment(string filePath)
-        {
-            Content = File.ReadAllBytes(filePath);
-            Name = Path.GetFileName(filePath);
         }
 
         public byte[] Content { get; set; }

@@ -14,7 +14,6 @@ namespace Independentsoft.Exchange.Autodiscover
 
         public AutodiscoverService(string url, NetworkCredential credential)
         {
-            new System.Uri(url);
             m_credential = credential;
         }
 
@@ -29,7 +28,7 @@ namespace Independentsoft.Exchange.Autodiscover
                 MailboxStore.CheckCredential(serverDir, m_credential);
                 foreach (UserSettingName name in settings)
                 {
-                    if (name == UserSettingName.InternalEwsUrl || name == UserSettingName.ExternalEwsUrl)
+                    if (name == UserSettingName.InternalEwsUrl)
                         userResponse.UserSettings[name] = "https://" + Path.GetFileName(serverDir) + "/EWS/Exchange.asmx";
                 }
                 break;
@@ -63,7 +62,6 @@ namespace Independentsoft.Exchange.Autodiscover
 
     public enum UserSettingName
     {
-        InternalEwsUrl,
-        ExternalEwsUrl
+        InternalEwsUrl
     }
 }

@@ -61,7 +61,6 @@ namespace Independentsoft.Exchange
 
     public enum MapiPropertyType
     {
-        PT_STRING8,
         PT_UNICODE,
         PT_SYSTIME
     }

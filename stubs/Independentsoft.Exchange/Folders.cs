@@ -60,7 +60,6 @@ namespace Independentsoft.Exchange
     {
         MailboxRoot,
         MsgFolderRoot,
-        Inbox,
         Calendar,
         Contacts,
         Journal,

@@ -263,8 +263,6 @@ namespace Independentsoft.Exchange
 
     public class EmailAddress
     {
-        public EmailAddress() { }
-
         public string Address { get; set; }
         public string Name { get; set; }
     }
@@ -281,7 +279,6 @@ namespace Independentsoft.Exchange
 
     public class Category
     {
-        public string Name { get; set; }
     }
 
     public class Flag
@@ -329,16 +326,10 @@ namespace Independentsoft.Exchange
 
     public enum ConflictResolution
     {
-        NeverOverwrite,
-        AutoResolve,
-        AlwaysOverwrite
     }
 
     public enum SendMeetingRequestsAndCancellationsMode
     {
-        SendToNone,
-        SendOnlyToAll,
-        SendToAllAndSaveCopy
     }
 
     public enum MessageFlag
@@ -395,7 +386,6 @@ namespace Independentsoft.Exchange
         Purple,
         Orange,
         Green,
-        Yellow,
         Blue,
         Red,
         Pink
@@ -406,8 +396,7 @@ namespace Independentsoft.Exchange
         None,
         Free,
         Tentative,
-        Busy,
-        OutOfOffice
+        Busy
     }
 
     public enum NoteColor

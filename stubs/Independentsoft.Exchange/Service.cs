@@ -231,7 +231,6 @@ namespace Independentsoft.Exchange
 
     public enum RequestServerVersion
     {
-        Exchange2007,
         Exchange2007SP1,
         Exchange2007_SP1 = Exchange2007SP1,
         Exchange2010,

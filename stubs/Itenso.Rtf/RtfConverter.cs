@@ -38,7 +38,6 @@ namespace Itenso.Rtf.Converter.Html
 {
     public enum RtfHtmlConvertScope
     {
-        None = 0,
         Document = 1,
         Content = 2,
         All = Document | Content
@@ -46,7 +45,7 @@ namespace Itenso.Rtf.Converter.Html
 
     public class RtfHtmlConvertSettings
     {
-        public RtfHtmlConvertScope ConvertScope { get; set; } = RtfHtmlConvertScope.All;
+        public RtfHtmlConvertScope ConvertScope { get; set; }
     }
 
     public class RtfHtmlConverter
