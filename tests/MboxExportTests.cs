@@ -52,7 +52,7 @@ namespace Security.Tests
         public void TheStartExportsTheTickedFoldersOfAMadeEdbToMbox()
         {
             Directory.CreateDirectory(dir);
-            string edb = EdbMaker.Make(dir, "2007"), outDir = Path.Combine(dir, "out");
+            string edb = EdbMaker.Make(dir, "2003"), outDir = Path.Combine(dir, "out");
             Directory.CreateDirectory(outDir);
             string xml = Path.Combine(Path.GetDirectoryName(typeof(ExportOptionView).Assembly.Location), "XML", "BasicExportSettings2.xml");
             string xmlText = File.ReadAllText(xml);
@@ -82,6 +82,10 @@ namespace Security.Tests
             var inbox = ReadMbox(Path.Combine(outDir, "John Smith", "Top of Information Store", "Inbox", "Inbox.mbox"));
             Assert.Equal(EdbMaker.Mails.Select(m => m.Item1.Replace(" ", "PrinoVex_Demo")), inbox.Select(m => m.Subject.Substring(0, m.Subject.Length - 36)));
             Assert.Equal(EdbMaker.Mails.Select(m => m.Item2.Replace(" ", "PrinoVex_Demo")), inbox.Select(m => m.TextBody.Trim().Substring(0, m.TextBody.Trim().Length - 36)));
+            // The 2003 attachment's content comes from the .stm the start hands the reader.
+            var content = new MemoryStream();
+            ((MimePart)inbox.Last().Attachments.Single()).Content.DecodeTo(content);
+            Assert.Equal(EdbMaker.AttachmentData, content.ToArray());
             Assert.Contains(runner.Alerts, a => a.Contains("Export completed. 3 item(s) exported"));
         }
 

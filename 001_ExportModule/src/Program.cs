@@ -56,8 +56,12 @@ namespace ExportModule
             param.m_strSourcePath = Path.GetFullPath(path);
             param.m_strDestinationPath = Path.Combine(Path.GetTempPath(), "Security", Path.GetFileNameWithoutExtension(path));
             param.m_strFileType = version;
+            // The readers built from the header take the .stm as the first extra file.
             if (File.Exists(Path.ChangeExtension(param.m_strSourcePath, ".stm")))
+            {
                 param.m_stmFilePath = Path.ChangeExtension(param.m_strSourcePath, ".stm");
+                param.m_ExtraFilesPath = new System.Collections.ArrayList { param.m_stmFilePath };
+            }
             Directory.CreateDirectory(param.m_strDestinationPath);
             IReader2 reader = Path.GetExtension(path).Equals(".log", StringComparison.OrdinalIgnoreCase) ? OpenLog(param)
                 : new EdbEngine.EDBFactory().CreateInstance(param, EdbReaderKey);

@@ -12,12 +12,7 @@ namespace Security.Tests.Helpers
     {
         internal static IReader2 Open(string dir, string version, List<Folder> folders)
         {
-            string edb = EdbMaker.Make(dir, version);
-            var param = new EDBCreateParam { m_strSourcePath = edb, m_strDestinationPath = Path.Combine(dir, "scan"), m_strFileType = version };
-            if (version == "2003") param.m_stmFilePath = Path.ChangeExtension(edb, ".stm");
-            Directory.CreateDirectory(param.m_strDestinationPath);
-            IReader2 reader = new EDBFactory().CreateInstance(param, ExportModule.Program.EdbReaderKey);
-            reader.Scan(new ScanParams { m_ObjScanObjectList = new CheckItemType { bChkAll = true }, m_iNumOfThreadsInPool = 1, m_objMode = Mode.Preview });
+            IReader2 reader = ExportModule.Program.OpenSource(EdbMaker.Make(dir, version), version);
             var mailboxes = new List<Mailbox>();
             reader.eGetMailbox += m => mailboxes.Add((Mailbox)m);
             reader.eGetFolder += f => folders.Add((Folder)f);
