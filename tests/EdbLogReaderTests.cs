@@ -85,18 +85,32 @@ namespace Security.Tests
             reader.eGetMail += m => mails.Add((Mail)m);
             TreeNode mailbox = Program.FillTree(new TreeView().Nodes, reader, log).Nodes.Cast<TreeNode>().Single();
             Assert.StartsWith("YearWise", mailbox.Text);
+            var months = new List<Folder>();
             foreach (var made in EdbMaker.Mails)
             {
                 string[] path = MonthPath(made.Item3).Split('\\');
                 TreeNode month = mailbox.Nodes.Cast<TreeNode>().Single(n => n.Text == path[0]).Nodes.Cast<TreeNode>().Single(n => n.Text == path[1]);
+                months.Add((Folder)((NodeInfo)month.Tag).Fldr);
                 mails.Clear();
-                reader.GetFolderItems(new GetParams(), ((Folder)((NodeInfo)month.Tag).Fldr).m_objFolderID);
+                reader.GetFolderItems(new GetParams(), months.Last().m_objFolderID);
                 Assert.Contains(mails.Single().Subject.Trim(), new[] { made.Item1, ExportSource.Demo(made.Item1, reader) });
             }
             // The last mail's attachment comes with it (the 2003 content from the .stm beside the database).
             Attachment att = mails.Single().Attachments.Cast<Attachment>().Single();
             Assert.Equal(EdbMaker.AttachmentName, att.FileName);
             Assert.Equal(EdbMaker.AttachmentData, att.AsArray);
+
+            // The export run writes each Year\Month folder's mail into that folder's mbox.
+            string outDir = Path.Combine(dir, "out");
+            Settings.GeneralSettings.m_strDestinationFolderPath = outDir;
+            Settings.GeneralSettings.m_bMaintainFolderHirarchy = Settings.GeneralSettings.m_bRemoveEmptyFolders = true;
+            Settings.GeneralSettings.m_bSkipSystemFolder = Settings.GeneralSettings.m_bApplyCategories = Settings.GeneralSettings.m_bApplyDateFilter = false;
+            ExportRun run = ExportRun.Run(reader, months, Settings.ExportAs.MBOX, false);
+            Assert.Equal(new[] { 3, 0 }, new[] { run.SuccessCount, run.FailureCount });
+            var mbox = months.Select(m => MboxExportTests.ReadMbox(Path.Combine(outDir, m.m_folderPath.Replace('\\', '/'), m.m_strFolderName + ".mbox")).Single()).ToList();
+            var content = new MemoryStream();
+            ((MimeKit.MimePart)mbox.Last().Attachments.Single()).Content.DecodeTo(content);
+            Assert.Equal(EdbMaker.AttachmentData, content.ToArray());
         }
 
         /// <summary>Without a version the log reader is picked from the database header; the dialog shows its tree.</summary>

@@ -33,7 +33,7 @@ namespace Security.Tests
                 SentOn = new DateTime(2024, 1, 1, 10, 0, 0), m_objMailID = new MailID("r", "m", "f", subject) };
         }
 
-        static List<MimeMessage> ReadMbox(string path)
+        internal static List<MimeMessage> ReadMbox(string path)
         {
             var messages = new List<MimeMessage>();
             using (var stream = File.OpenRead(path))

@@ -612,10 +612,8 @@ namespace EdbLogReader
             if (objMail == null)
                 return null;
 
-            if (objMail.m_objMail_ID == null)
-                objMail.m_objMail_ID = new MailID(m_ReaderGuid.ToString(), p_objFolderID.m_objMailboxId.m_strMailboxID, p_objFolderID.m_strFolderID, p_strMailID);
-            if (objMail.m_objMailID == null)
-                objMail.m_objMailID = objMail.m_objMail_ID;
+            // The record's own id names no mailbox: the mail takes the folder that was asked for.
+            objMail.m_objMail_ID = new MailID(m_ReaderGuid.ToString(), p_objFolderID.m_objMailboxId.m_strMailboxID, p_objFolderID.m_strFolderID, p_strMailID);
             if (string.IsNullOrEmpty(objMail.m_strEMLFilePath))
             {
                 Folder objFolder = null;
