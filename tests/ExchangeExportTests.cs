@@ -58,15 +58,11 @@ namespace Security.Tests
         public void TheStartExportsTheTickedFoldersIntoTheMappedMailboxWithTheirItemsAndAttachments(int type, string host)
         {
             Server(host, "admin@contoso.com\tAdm1n!", "john@contoso.com\tJ0hn!");
-            var saved = new ExchangeUserCredentials { UserAdmin = new Credentials("admin@contoso.com", "Adm1n!"), UseImpersonation = true };
-            if (host == "127.0.0.1")
+            if (type == 3)
             {
-                saved.ExchangeServerIP = host;
-                GeneralSettings.m_objExchangeUserCredentials = saved;
+                GeneralSettings.m_objO365UserCredentials = new ExchangeUserCredentials { UserAdmin = new Credentials("admin@contoso.com", "Adm1n!"), UseImpersonation = true };
+                GeneralSettings.m_UseImpersonationO365 = true;
             }
-            else
-                GeneralSettings.m_objO365UserCredentials = saved;
-            GeneralSettings.m_useImpersonationExch = GeneralSettings.m_UseImpersonationO365 = true;
             string edb = EdbMaker.Make(dir, "2010");
             var checks = new List<string>();
             DialogRunner runner = DialogRunner.Run(r =>
@@ -75,6 +71,22 @@ namespace Security.Tests
                 {
                     typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
                         .Invoke(dialog, new object[] { null, new DataGridViewCellEventArgs(0, type) });
+                    if (type == 2)
+                    {
+                        // Live Exchange: the admin and the server entered in Adv. Settings and saved.
+                        DialogRunner.When<ExportSettings>(adv =>
+                        {
+                            DialogRunner.Find<CheckBox>(adv, "sysChkUseAdminCredential").Checked = true;
+                            DialogRunner.Find<TextBox>(adv, "sysTxtBxAdminName").Text = "admin@contoso.com";
+                            DialogRunner.Find<TextBox>(adv, "sysTxtBxAdminPass").Text = "Adm1n!";
+                            DialogRunner.Find<TextBox>(adv, "sysTxtServerIP").Text = host;
+                            typeof(LiveExchange).GetMethod("ValidateServerIp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(DialogRunner.Find<LiveExchange>(adv), new object[] { null, EventArgs.Empty });
+                            DialogRunner.Find<CheckBox>(adv, "sysChkBxSame").Checked = true;
+                            DialogRunner.Find<ComboBox>(adv, "comBxExchangeVersion").SelectedItem = "Exchange 2010";
+                            DialogRunner.Find<Button>(adv, "sysBtnSave").PerformClick();
+                        });
+                        DialogRunner.Find<Button>(dialog, "sysBtnAdvSettings").PerformClick();
+                    }
                     dialog.sysTreeView_ExportList.Nodes[0].Checked = true;
                     DialogRunner.Find<Button>(dialog, "sysBtnNext").PerformClick();
                     DialogRunner.Pump();

@@ -2771,8 +2771,12 @@ namespace ExportModule
                     string strValue = control.Attributes[Settings.ExportConfigKeys.ValueKey].Value;
                     switch (control.Attributes[Settings.ExportConfigKeys.NameKey].Value)
                     {
-                        // The password is saved encrypted and the program has no decrypt for it: the user enters it again.
-                        case "Admin SMTP": objCredentials.UserAdmin = new Credentials(strValue, string.Empty); break;
+                        // The password is saved encrypted and the program has no decrypt for it: the one typed in this run
+                        // for the same admin stays, a new start enters it again.
+                        case "Admin SMTP":
+                            Credentials objTyped = Settings.GeneralSettings.m_objExchangeUserCredentials?.UserAdmin;
+                            objCredentials.UserAdmin = new Credentials(strValue, objTyped != null && objTyped.UserName == strValue ? objTyped.Password : string.Empty);
+                            break;
                         case "Server IP": objCredentials.ExchangeServerIP = strValue; break;
                         case "Active Directory IP": objCredentials.ExchangeActDirIP = strValue; break;
                         case "Server Version": objCredentials.ExchangeVersion = (ExchangeVersion)Enum.Parse(typeof(ExchangeVersion), strValue.Replace(" ", "")); break;
