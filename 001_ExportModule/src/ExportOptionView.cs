@@ -1732,14 +1732,14 @@ namespace ExportModule
                         SysUtil.ShowAlert(m_strAlertTitle, ExportModuleState.ModuleName, "Please select destination folder.", Choice.Ok, IconType.InfoIcon);
                         return;
                     }
-                    if ((!Directory.Exists(txtbxDestinationPath.Text)) && ExpAs != ExportAs.Office365)
+                    if ((!Directory.Exists(txtbxDestinationPath.Text)) && ExpAs != ExportAs.PRINT && ExpAs != ExportAs.Office365)
                     {
                         SysUtil.ShowAlert(m_strAlertTitle, ExportModuleState.ModuleName, "\"" + txtbxDestinationPath.Text + "\"\n Path does not exist. \n Please check the path and try again.", Choice.Ok, IconType.InfoIcon);
                         return;
                     }
                     // The write probe creates and then deletes a subdirectory in the destination,
                     // so it needs create and delete rights, not only rights to write files.
-                    if (!HasWritePermissionOnDir(txtbxDestinationPath.Text))
+                    if (ExpAs != ExportAs.PRINT && !HasWritePermissionOnDir(txtbxDestinationPath.Text))
                     {
                         SysUtil.ShowAlert(m_strAlertTitle, ExportModuleState.ModuleName, "Access Denied on selected destination.", Choice.Ok, IconType.InfoIcon);
                         return;
@@ -1796,7 +1796,7 @@ namespace ExportModule
                             {
                                 if (!string.IsNullOrEmpty(item.Cells[3].Tag.ToString()))
                                 {
-                                    m_objMailboxMapping.mailboxGrid.Rows[j].Cells[3].Value = item.Cells[3].Tag;
+                                    item.Cells[3].Value = item.Cells[3].Tag;
                                     j += 1;
                                 }
                             }
@@ -2138,9 +2138,9 @@ namespace ExportModule
 
         private void ExportOptionView_Load(object sender, EventArgs e)
         {
-            // Loading runs the XML read again after the constructors that already called it. The
-            // grid columns and the export-type dictionary are added again on this second pass.
-            ReadPropertiesFromXml();
+            // Loading runs the XML read only when no constructor has already loaded it.
+            if (m_XmlDoc == null)
+                ReadPropertiesFromXml();
         }
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
