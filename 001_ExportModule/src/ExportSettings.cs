@@ -2500,7 +2500,7 @@ namespace ExportModule
                 UpdateDestinationFolderPathInXml(Settings.GeneralSettings.m_strDestinationFolderPath);
                 SaveSkipSystemFolderChkBxValuetoXML(Settings.GeneralSettings.m_bSkipSystemFolder);
                 SaveUseOutlookChkBxValuetoXML(Settings.GeneralSettings.m_bUseOutlook);
-                // Both branches pass true to UpdateExchangeFolderPath. Only the CSV path write
+                // Both branches pass the flag to UpdateExchangeFolderPath. Only the CSV path write
                 // depends on the flag.
                 if (Settings.GeneralSettings.m_strExchUseCSV)
                 {
@@ -2508,7 +2508,7 @@ namespace ExportModule
                     SetExchangeCsvFilePath(Settings.GeneralSettings.m_strExchCSVFilePath);
                 }
                 else
-                    UpdateExchangeFolderPath(!Settings.GeneralSettings.m_strExchUseCSV);
+                    UpdateExchangeFolderPath(Settings.GeneralSettings.m_strExchUseCSV);
                     
             }
             catch (Exception)
