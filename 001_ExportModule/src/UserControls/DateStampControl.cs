@@ -73,8 +73,8 @@ namespace ExportModule.UserControls
             }
             // The saved position and format are read from the first and second child of this
             // control's node, so the configuration must keep that child order.
-            positionComboBox.SelectedText = f_xmlCtrl.ChildNodes[0].Attributes[Settings.ExportConfigKeys.ValueKey].Value.ToString();
-            formatComboBox.SelectedText = f_xmlCtrl.ChildNodes[1].Attributes[Settings.ExportConfigKeys.ValueKey].Value.ToString();
+            positionComboBox.Text = f_xmlCtrl.ChildNodes[0].Attributes[Settings.ExportConfigKeys.ValueKey].Value.ToString();
+            formatComboBox.Text = f_xmlCtrl.ChildNodes[1].Attributes[Settings.ExportConfigKeys.ValueKey].Value.ToString();
          }
         #endregion
         #region Event Handlers
