@@ -45,6 +45,7 @@ namespace ExportModule.UserControls
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             StreamWriter sw = null;
+            string partialCsvPath = null;
             try
             {
                 // Generating a sample needs folders selected first; otherwise the status icon is
@@ -69,7 +70,8 @@ namespace ExportModule.UserControls
                     if (Settings.GeneralSettings.m_mailboxName_ReaderID_MapHash.Count != 0)
                     {
                         System.IO.FileStream file = new System.IO.FileStream(m_CSV_FilePath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
-                        StreamWriter text = new StreamWriter(file);
+                        partialCsvPath = m_CSV_FilePath;
+                        StreamWriter text = sw = new StreamWriter(file);
                         // Each row fills the first two of the three header columns and ends with a
                         // comma, leaving the destination column empty for the user to complete.
                         text.WriteLine("File Path,Source Mailbox Name,Destination Mailbox Name");
@@ -96,6 +98,7 @@ namespace ExportModule.UserControls
 
                         // Closing the writer also flushes the rows to the file.
                         text.Close();
+                        partialCsvPath = null;
 
                         m_sysPicBxGenerateCSV.Image = global::ExportModule.Properties.Resources.valid;
                         SysUtil.ShowAlert("PrinoVex ", Settings.ExportModuleState.ModuleName, "CSV file is generated at " + m_CSV_FilePath + " Location. \nPlease add destination mailbox names and browse the same CSV file.", Choice.OK, IconType.OK);                        
@@ -114,8 +117,21 @@ namespace ExportModule.UserControls
                     return;
                 }               
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                if (partialCsvPath != null)
+                {
+                    try
+                    {
+                        if (sw != null)
+                            sw.Close();
+                        File.Delete(partialCsvPath);
+                    }
+                    catch (Exception) { }
+                    sw = null;
+                }
+                m_sysPicBxGenerateCSV.Image = global::ExportModule.Properties.Resources.Invalid;
+                SysUtil.ShowAlert("PrinoVex ", Settings.ExportModuleState.ModuleName, "CSV file could not be generated.\n" + ex.Message, Choice.OK, IconType.Information);
                 return;              
             }
             finally
