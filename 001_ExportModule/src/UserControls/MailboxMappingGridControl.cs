@@ -61,6 +61,7 @@ namespace ExportModule.UserControls
             InitializeComponent();
             // The worker has to exist before the wait loop and RunWorkerAsync below read it.
             InitBgWrker();
+            _objMainTaskEvent = new System.Threading.AutoResetEvent(false);
 
             //Setup progress pop-up window.
             Thread progressForm_InitThread = new Thread(InitProgressView);
@@ -308,6 +309,8 @@ namespace ExportModule.UserControls
         private void bgWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             Init();
+            if (_objMainTaskEvent != null)
+                _objMainTaskEvent.Set();
         }
 
         /// <summary>
@@ -326,9 +329,14 @@ namespace ExportModule.UserControls
         private void CloseProgressView()
         {
             MethodInvoker _mInvoker = new MethodInvoker(CloseProgressForm);
+            // The window may still be starting on its own thread; one already closed (its
+            // DialogResult set) gets no handle again and is not waited for.
+            while (_objProgView == null || (!_objProgView.IsHandleCreated && _objProgView.DialogResult == DialogResult.None))
+                Thread.Sleep(10);
             // The window belongs to the thread that created it, so Close must run on that thread
             // through Invoke.
-            _objProgView.Invoke(_mInvoker);
+            if (_objProgView.IsHandleCreated)
+                _objProgView.Invoke(_mInvoker);
         }
         /// <summary>
         /// load data from CSV to DataTable.
@@ -337,6 +345,11 @@ namespace ExportModule.UserControls
         {
             try
             {
+                if (mailboxGrid.InvokeRequired)
+                {
+                    mailboxGrid.Invoke(new RefreshRowsHandler(Init));
+                    return;
+                }
                 // The credentials are re-read from settings because they may have changed since
                 // the control was constructed.
                 _objIWUserCredentialsExch = Settings.GeneralSettings.m_objExchangeUserCredentials;
