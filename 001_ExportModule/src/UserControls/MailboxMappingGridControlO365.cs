@@ -33,6 +33,7 @@ namespace ExportModule.UserControls
         private BackgroundWorker m_bgVal;
         private ProgressView m_ProgressView = null;
         private bool m_blRes = false;
+        private ManualResetEvent m_evProgressShown = new ManualResetEvent(false);
         #endregion
 
         #region --Constructor--
@@ -70,8 +71,8 @@ namespace ExportModule.UserControls
                     Thread loading = new Thread(InitProgressView);
                     loading.Start();
                     // The worker may finish before InitProgressView has assigned m_ProgressView.
-                    // RunWorkerCompleted calls Invoke on that field, so the order of these two
-                    // starts matters.
+                    // RunWorkerCompleted waits until the view has been shown before it calls
+                    // Invoke on that field.
                     m_bgVal.RunWorkerAsync();
                 }
             }
@@ -119,9 +120,11 @@ namespace ExportModule.UserControls
         private void m_bgVal_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             MethodInvoker StopProgressView = new MethodInvoker(LoadingComplete);
+            m_evProgressShown.WaitOne();
             // Closing is marshalled to the thread that owns the progress dialog, because that
             // thread is running its modal loop.
-            m_ProgressView.Invoke(StopProgressView);
+            if (m_ProgressView != null && m_ProgressView.IsHandleCreated)
+                m_ProgressView.Invoke(StopProgressView);
             return;
         }
 
@@ -189,13 +192,13 @@ namespace ExportModule.UserControls
                 dtRow[2] = strExchangeUesr;
                 if (m_blRes)
                 {
-                    // Column 3 is the Validate column only when the table has no password column,
-                    // that is, when impersonation is on. Otherwise index 3 is the password column.
-                    dtRow[3] = Resources.valid;
+                    // The Validate column is addressed by name, because its index depends on
+                    // whether the table has a password column.
+                    dtRow["Validate"] = Resources.valid;
                 }
                 else
                 {
-                    dtRow[3] = Resources.Invalid;
+                    dtRow["Validate"] = Resources.Invalid;
                 }
 
                 GeneralSettings.m_dtMailboxInfo.Rows.Add(dtRow);
@@ -314,7 +317,7 @@ namespace ExportModule.UserControls
                         // 3. Without it a password column comes first, so the mark goes in index
                         // 4.
                         if (ExportOptionView.ExpAs == ExportAs.EXCHANGE)
-                            dtRow[3] = Resources.Invalid;
+                            dtRow["Validate"] = Resources.Invalid;
                         else if (ExportOptionView.ExpAs == ExportAs.Office365)
                         {
                             if (GeneralSettings.m_UseImpersonationO365)
@@ -355,6 +358,7 @@ namespace ExportModule.UserControls
             try
             {
                 m_ProgressView = new ProgressView();
+                m_ProgressView.Shown += (s, a) => m_evProgressShown.Set();
                 m_ProgressView.StopRequested += new ProgressView.FilePathHandler(MessageSetEventHandler);
                 m_ProgressView.BringToFront();
                 m_ProgressView.ShowDialog();
@@ -362,6 +366,7 @@ namespace ExportModule.UserControls
             catch (Exception ex)
             {
                 m_objLogFile.LogError(nameof(MailboxMappingGridControlO365), "InitProgressView", ex);
+                m_evProgressShown.Set();
             }
         }
 
