@@ -168,9 +168,11 @@ namespace ExportModule.UserControls
                     }
                     catch (Exception)
                     {
-                        // On an exception, the stored validity flag and the mark's visibility are
-                        // left as they were.
+                        // On an exception, the credentials are marked invalid and the mark is shown.
+                        m_bValidaationStatus = false;
+                        Settings.GeneralSettings.m_bIsvalidAdminCredentials = false;
                         sysValidationPicBx.Image = ExportModule.Properties.Resources.Invalid;
+                        sysValidationPicBx.Visible = true;
                         sysLblPlzwait.Visible = false;
                     }
 
