@@ -89,6 +89,7 @@ namespace ExportModule.UserControls
             // sysTextBox2
             // 
             this.sysTextBox2.CueText = null;
+            this.sysTextBox2.UseSystemPasswordChar = true;
             this.sysTextBox2.Location = new System.Drawing.Point(177, 61);
             this.sysTextBox2.Name = "sysTextBox2";
             this.sysTextBox2.Size = new System.Drawing.Size(278, 20);
