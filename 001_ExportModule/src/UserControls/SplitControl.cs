@@ -47,6 +47,7 @@ namespace ExportModule.UserControls
             SplitTypeCombo.SelectedIndex = 0;
             if (xmlNode.HasChildNodes)
             {
+                decimal? storedSize = null;
                 foreach (XmlNode xmlChildNode in xmlNode)
                 {
                     if (xmlChildNode.Attributes[ExportConfigKeys.NameKey].Value.ToString() == "SplitPSTLable")
@@ -63,7 +64,7 @@ namespace ExportModule.UserControls
                         try
                         {
                             decimal nmrc = decimal.Parse(xmlChildNode.Attributes[ExportConfigKeys.ValueKey].Value);
-                            SplitLimitInput.Value = nmrc;
+                            storedSize = nmrc;
                         }
                         catch (Exception)
                         {
@@ -73,6 +74,17 @@ namespace ExportModule.UserControls
                     else if (xmlChildNode.Attributes[ExportConfigKeys.NameKey].Value.ToString() == "SplitType")
                     {
                         SplitTypeCombo.SelectedItem = xmlChildNode.Attributes[ExportConfigKeys.ValueKey].Value.ToString();
+                    }
+                }
+                if (storedSize.HasValue)
+                {
+                    try
+                    {
+                        SplitLimitInput.Value = storedSize.Value;
+                    }
+                    catch (Exception)
+                    {
+
                     }
                 }
             }
