@@ -161,10 +161,8 @@ namespace ExportModule.UserControls
         {
             try
             {
-                // The presenter is built once, from the credentials and export target of the first
-                // call, and is reused by every later validation of this control.
-                if (_impExchange == null)
-                    _impExchange = new UserValidationPresenter(p_objExchangeUserCredentials, ExportOptionView.ExpAs);
+                // The presenter is built on each call, from the current credentials and export target.
+                _impExchange = new UserValidationPresenter(p_objExchangeUserCredentials, ExportOptionView.ExpAs);
                 AsyncHelpers.AsyncState threadMessage = new AsyncHelpers.AsyncState();
                 threadMessage.IsCancelled = false;
                 threadMessage.CompletedEvent = new ManualResetEvent(false);
