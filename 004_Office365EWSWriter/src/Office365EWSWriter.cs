@@ -680,11 +680,10 @@ namespace Office365EWSWriter
                             // takes its parent only from m_objFolderColl.
                             ParentFolderId = null;
                         }
-                        // Success counts only the EWS folder, mail folder or calendar result. A
-                        // contact folder or task list on its own leaves bFlag false, so the loop
-                        // tries again.
+                        // Success counts the EWS folder, mail folder, calendar, contact folder or
+                        // task list result.
                         if (!(folder == null && destMailFolder == null) ||
-                            destCalendarFolder != null)
+                            destCalendarFolder != null || destContactFolder != null || destTaskList != null)
                         {
                             bFlag = true;
                         }
@@ -942,13 +941,13 @@ namespace Office365EWSWriter
                 }
                 else
                 {
-                    // The completion event is raised only from the failure branch, and only when
-                    // the count of finished deserialized items equals the expected number.
-                    if (m_objOffice365Engine.m_isItemDeSerialised && m_noOfExpoertedSerItem == m_noOfSerItem)
-                    {
-                        RaiseExportCompleted();
-                    }
                     RaiseOnExportFailure(objItemInfo);
+                }
+                // The completion event is raised only when the count of finished deserialized
+                // items equals the expected number.
+                if (m_objOffice365Engine.m_isItemDeSerialised && m_noOfExpoertedSerItem == m_noOfSerItem)
+                {
+                    RaiseExportCompleted();
                 }
             }
             catch (Exception e)
