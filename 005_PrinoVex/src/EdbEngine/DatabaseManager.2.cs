@@ -209,9 +209,15 @@ namespace EdbEngine
                     }
                     else
                     {
-                        // Non-string values go in unquoted; a null reference yields an empty slot
-                        // between commas.
-                        strInsertQuery.Append(row[f_fieldInfo[i].ColName]?.ToString() + ",");
+                        // Non-string values go in unquoted, except dates, which are quoted; a null
+                        // or DBNull cell is written as NULL.
+                        object cellValue = row[f_fieldInfo[i].ColName];
+                        if (cellValue == null || cellValue == DBNull.Value)
+                            strInsertQuery.Append("NULL,");
+                        else if (cellValue is DateTime)
+                            strInsertQuery.Append("'" + EscapeSqlText(cellValue.ToString()) + "',");
+                        else
+                            strInsertQuery.Append(cellValue.ToString() + ",");
                     }
                 }
                 // As in the create query, the last comma becomes the closing parenthesis; the
