@@ -56,6 +56,7 @@ namespace EdbEngine
         internal bool InsertToFolderTableInTransaction(DataTable f_dtabFolderRecords, string strFolderID)
         {
             bool isSucceed = false;
+            bool batchFailed = false;
             List<string> query_lst = new List<string>(BatchSize);
             DTField[] m_FieldInfo = null;
             try
@@ -82,18 +83,21 @@ namespace EdbEngine
                         }
                         catch (Exception ex)
                         {
+                            batchFailed = true;
                             ObjectHolder.m_objLogFile.Error("Within loop");
                             ObjectHolder.m_objLogFile.Error(ex.Message);
                             ObjectHolder.m_objLogFile.Error(ex.StackTrace);
                         }
                     }
                     // Writes the rows left after the last full batch. For 250 rows that is two
-                    // batches of 100 in the loop and 50 here. The return value reflects only the
-                    // last transaction run.
+                    // batches of 100 in the loop and 50 here. The return value is false if any
+                    // batch failed.
                     if (query_lst.Count > 0)
                     {
                         isSucceed = DAL.Run_TransAction(query_lst);
                     }
+                    if (batchFailed)
+                        isSucceed = false;
                 }
             }
             catch (Exception ex)
@@ -185,7 +189,7 @@ namespace EdbEngine
                     }
                     else
                     {
-                        strADO_Query.Append(row[f_fieldInfo[i].ColName]?.ToString() + ",");
+                        strADO_Query.Append((row[f_fieldInfo[i].ColName] == DBNull.Value ? "NULL" : row[f_fieldInfo[i].ColName]?.ToString()) + ",");
                     }
                 }
                 strADO_Query.Replace(',', ')', strADO_Query.Length - 1, 1);
