@@ -706,7 +706,7 @@ namespace EdbEngine
 							break;
 						}
 						leafNodeDictionaryCollection.Commit();
-						break;
+						continue;
 					}
 					result = true;
 				}
