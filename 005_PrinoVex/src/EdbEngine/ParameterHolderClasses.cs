@@ -562,7 +562,6 @@ namespace EdbEngine
                             break;
                         }
                         tmpCollection.Commit();
-                        break;
                     }
                     flag = true;
                 }
