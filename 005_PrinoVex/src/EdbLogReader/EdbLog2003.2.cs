@@ -98,7 +98,7 @@ namespace EdbLogReader
                 }
                 ClsFolderCompletion objCompletion = new ClsFolderCompletion();
                 objCompletion.m_objFolderID = p_objFolderIds;
-                objCompletion.m_uiFolderItemsCnt = (UInt32)(drows.Length);
+                objCompletion.m_uiFolderItemsCnt = (UInt32)(drows == null ? 0 : drows.Length);
                 if (eFolderItemsCompletion != null && !m_appVariables.isStopEventRaised)
                     eFolderItemsCompletion(objCompletion);
             }
@@ -110,7 +110,7 @@ namespace EdbLogReader
             finally
             {
             }
-            return (UInt32)(drows.Length);
+            return (UInt32)(drows == null ? 0 : drows.Length);
         }
 
         /// <summary>
@@ -289,6 +289,7 @@ namespace EdbLogReader
         public bool DeSerialize(string p_strDeSerialiseFilePath)
         {
             Stream streamObjStremWriter = null;
+            ApplicationVariables objPrevAppVariables = m_appVariables;
             try
             {
                 /// Set Hash value
@@ -325,6 +326,8 @@ namespace EdbLogReader
             {
                 ObjectHolder.m_objLogFile.Error(ex.Message);
                 ObjectHolder.m_objLogFile.Error(ex.StackTrace.ToString());
+                if (m_appVariables == null)
+                    m_appVariables = objPrevAppVariables;
                 return false;
             }
             finally
@@ -651,6 +654,7 @@ namespace EdbLogReader
                 m_appVariables.m_objVMDKStream = null;
                 m_appVariables.m_objHelper = null;
                 m_appVariables.dbManager = null;
+                bool bSerialized = true;
                 try
                 {
                     ObjectHolder.m_objLogFile.Error("Number of mailboxes : " + m_appVariables.hshMailbox.Count.ToString());
@@ -661,13 +665,14 @@ namespace EdbLogReader
                 {
                     ObjectHolder.m_objLogFile.Error(ex.Message);
                     ObjectHolder.m_objLogFile.Error(ex.StackTrace.ToString());
+                    bSerialized = false;
                 }
 
                 m_appVariables.m_objStream = new StreamObject();
                 m_appVariables.m_objHelper = new PrinoVex.Recovery.Edb.EdbHelper(m_appVariables);
                 m_appVariables.m_objDB = new DbObjects();
                 m_appVariables.dbManager = new DatabaseManager(m_appVariables.DBPath, StoreType.SQLite);
-                return true;
+                return bSerialized;
             }
             catch (Exception ex)
             {
@@ -1118,7 +1123,7 @@ namespace EdbLogReader
                 if (objEdbFile.STMOffsets != null)
                     m_appVariables.m_lngSTMOffsets = objEdbFile.STMOffsets;
                 if (objEdbFile.STMSizes != null)
-                    m_appVariables.m_lngSTMOffsets = objEdbFile.STMSizes;
+                    m_appVariables.m_lngSTMSizes = objEdbFile.STMSizes;
             }
             catch (Exception ex)
             {
