@@ -159,7 +159,7 @@ namespace EdbLogReader
                 }
                 ClsFolderCompletion f_objResults = new ClsFolderCompletion();
                 f_objResults.m_objFolderID = p_objFolderIds;
-                f_objResults.m_uiFolderItemsCnt = (uint)f_objResultSet.Length;
+                f_objResults.m_uiFolderItemsCnt = f_objResultSet == null ? 0 : (uint)f_objResultSet.Length;
                 if (eFolderItemsCompletion != null && !m_appVariables.isStopEventRaised)
                 {
                     eFolderItemsCompletion(f_objResults);
@@ -170,7 +170,7 @@ namespace EdbLogReader
                 ObjectHolder.m_objLogFile.Error(ex.Message);
                 ObjectHolder.m_objLogFile.Error(ex.StackTrace);
             }
-            return (uint)f_objResultSet.Length;
+            return f_objResultSet == null ? 0 : (uint)f_objResultSet.Length;
         }
 
         /// <summary>
@@ -385,6 +385,7 @@ namespace EdbLogReader
         public bool DeSerialize(string p_strDeSerialiseFilePath)
         {
             Stream f_objStream = null;
+            ApplicationVariables f_objPrevAppVariables = m_appVariables;
             try
             {
                 BinaryFormatter formatter = new BinaryFormatter();
@@ -422,6 +423,10 @@ namespace EdbLogReader
             }
             catch (Exception exp)
             {
+                if (m_appVariables == null)
+                {
+                    m_appVariables = f_objPrevAppVariables;
+                }
                 ObjectHolder.m_objLogFile.Error(exp.Message);
                 ObjectHolder.m_objLogFile.Error(exp.StackTrace.ToString());
                 return false;
