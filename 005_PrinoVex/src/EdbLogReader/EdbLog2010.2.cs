@@ -1121,7 +1121,7 @@ namespace EdbLogReader
                 if (objEDBFile.STMOffsets != null)
                     this.m_appVariables.m_lngSTMOffsets = objEDBFile.STMOffsets;
                 if (objEDBFile.STMSizes != null)
-                    this.m_appVariables.m_lngSTMOffsets = objEDBFile.STMSizes;
+                    this.m_appVariables.m_lngSTMSizes = objEDBFile.STMSizes;
             }
             catch (Exception ex)
             {
