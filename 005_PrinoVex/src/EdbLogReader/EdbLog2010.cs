@@ -1289,7 +1289,7 @@ namespace EdbLogReader
                 }
                 if (f_objItem.STMSizes != null)
                 {
-                    this.m_appVariables.m_lngSTMOffsets = f_objItem.STMSizes;
+                    this.m_appVariables.m_lngSTMSizes = f_objItem.STMSizes;
                 }
             }
             catch (Exception exp)
