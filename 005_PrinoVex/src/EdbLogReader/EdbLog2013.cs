@@ -191,7 +191,7 @@ namespace EdbLogReader
                 if (objEdbFile.STMOffsets != null)
                     m_appVariables.m_lngSTMOffsets = objEdbFile.STMOffsets;
                 if (objEdbFile.STMSizes != null)
-                    m_appVariables.m_lngSTMOffsets = objEdbFile.STMSizes;
+                    m_appVariables.m_lngSTMSizes = objEdbFile.STMSizes;
             }
             catch (Exception e)
             {
