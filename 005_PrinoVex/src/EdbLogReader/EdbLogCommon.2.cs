@@ -514,7 +514,7 @@ namespace EdbLogReader
 
                     {
 
-                        bool Found = true;
+                        bool Found = Needle.Length <= hEnd - hNext;
 
                         byte* hInc = hNext;
 
@@ -778,13 +778,17 @@ namespace EdbLogReader
 
                         {
 
-                            f_intEndPos = p_strHtmlBody.IndexOf("\"", f_intStartPos + 1);
+                            if (p_strHtmlBody[f_intStartPos] == '"')
+
+                                f_intStartPos++;
+
+                            f_intEndPos = p_strHtmlBody.IndexOf("\"", f_intStartPos);
 
                         }
 
                         else
 
-                            f_intEndPos = p_strHtmlBody.IndexOf("\n", f_intStartPos + 1);
+                            f_intEndPos = p_strHtmlBody.IndexOfAny(new char[] { '\n', '"', '\'', '>' }, f_intStartPos + 1);
 
 
 
