@@ -59,7 +59,7 @@ namespace EdbLogReader
         /// <returns></returns>
         internal static bool Compare(byte[] b1, byte[] b2)
         {
-            return Encoding.ASCII.GetString(b1) == Encoding.ASCII.GetString(b2);
+            return Convert.ToBase64String(b1) == Convert.ToBase64String(b2);
         }
 
         /// <summary>
@@ -83,13 +83,17 @@ namespace EdbLogReader
                     if (intCharSetStartPostion != -1)
                     {
                         intCharSetStartPostion = intCharSetStartPostion + strCharSet.Length;
+                        if (intCharSetStartPostion < p_strHtmlBody.Length && p_strHtmlBody[intCharSetStartPostion] == '"')
+                        {
+                            intCharSetStartPostion++;
+                        }
 
                         string strTest = p_strHtmlBody.Substring(intCharSetStartPostion);
                         // Quote is chosen as terminator if charset=" appears anywhere in the body
                         // (case-sensitive); otherwise newline, then ";", then space.
                         if (p_strHtmlBody.Contains("charset=\""))
                         {
-                            intNextPostion = p_strHtmlBody.IndexOf("\"", intCharSetStartPostion + 1);
+                            intNextPostion = p_strHtmlBody.IndexOf("\"", intCharSetStartPostion);
                         }
                         else
                         {
