@@ -208,6 +208,14 @@ namespace EdbLogReader
 
                 f_objInstanceParams.m_strkey = p_strKey;
 
+                f_objInstanceParams.m_objCreateParams = new CreateParam();
+
+                f_objInstanceParams.m_objCreateParams.m_strSourcePath = p_strSourcePath;
+
+                f_objInstanceParams.m_objCreateParams.m_strDestinationPath = p_strDestFolderPath;
+
+                f_objInstanceParams.m_objCreateParams.m_strFileType = p_strFileType;
+
                 f_objReader2 = CreateReaderInstance(f_objInstanceParams);
 
                 f_objInstanceParams = null;
