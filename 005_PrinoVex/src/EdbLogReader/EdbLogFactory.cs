@@ -69,9 +69,8 @@ namespace EdbLogReader
                 }
                 else //Processing Normal Instatiation process //
                 {
-                    // m_objCreateParams is set only here. The header branch of
-                    // CreateReaderInstance reads the file header from it when no file type is
-                    // given.
+                    // The header branch of CreateReaderInstance reads the file header from
+                    // m_objCreateParams when no file type is given.
                     p_oInstanceParams.m_strSourcePath = p_objCreateInstanceParams.m_strSourcePath;
                     p_oInstanceParams.m_DestFolderPath = p_objCreateInstanceParams.m_strDestinationPath;
                     p_oInstanceParams.m_strFileType = p_objCreateInstanceParams.m_strFileType;
@@ -100,9 +99,9 @@ namespace EdbLogReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override IReader CreateInstance(string p_strSourcePath, string p_strDestFolderPath, string p_strFileType, string p_strKey)
         {
-            // Neither m_objCreateParams nor m_objDeSerialiseParams is set here. With an empty
-            // source path, the deserialise branch reads the null m_objDeSerialiseParams; that
-            // error is logged and null is returned.
+            // m_objDeSerialiseParams is not set here. With an empty source path, the deserialise
+            // branch reads the null m_objDeSerialiseParams; that error is logged and null is
+            // returned.
             InstanceParams p_oInstanceParams = null; EdbLogReader objOutInstance = null;
             try
             {
@@ -111,6 +110,11 @@ namespace EdbLogReader
                 p_oInstanceParams.m_DestFolderPath = p_strDestFolderPath;
                 p_oInstanceParams.m_strFileType = p_strFileType;
                p_oInstanceParams.m_strkey = p_strKey;
+                CreateParam objCreateParams = new CreateParam();
+                objCreateParams.m_strSourcePath = p_strSourcePath;
+                objCreateParams.m_strDestinationPath = p_strDestFolderPath;
+                objCreateParams.m_strFileType = p_strFileType;
+                p_oInstanceParams.m_objCreateParams = objCreateParams;
                 objOutInstance = CreateReaderInstance(p_oInstanceParams);
                 p_oInstanceParams = null;
             }
