@@ -524,7 +524,7 @@ namespace PrinoVex.Recovery.Edb
                 // For these page sizes the flag is taken from the record's first two bytes and
                 // written back through the ref parameter. SearchLeafPage's later bit 0x4 test sees
                 // this value.
-                if(this.m_appVariables.m_intPageSize == 32768 || this.m_appVariables.m_intPageSize == 16318)
+                if(this.m_appVariables.m_intPageSize == 32768 || this.m_appVariables.m_intPageSize == 16384)
                 {
                    ushort tagFlagOffset = binReader.ReadUInt16();
                    p_i16TagFlg = (short)EdbTable.GetPageTagFlag(ref tagFlagOffset);
@@ -755,7 +755,7 @@ namespace PrinoVex.Recovery.Edb
             IntX local;
             try
             {
-                // Right-padding a shorter page key with zeros makes the numeric comparison run
+                // Right-padding the shorter key with zeros makes the numeric comparison run
                 // digit by digit from the left. Search "0A1B2C" against page key "0A1C" compares
                 // 0x0A1C00 with 0x0A1B2C and gives true.
                 if (p_strLocalPgKey.Length < p_strIndexKey.Length)
@@ -764,6 +764,10 @@ namespace PrinoVex.Recovery.Edb
                     {
                         
                     }
+                }
+                else if (p_strIndexKey.Length < p_strLocalPgKey.Length)
+                {
+                    p_strIndexKey = p_strIndexKey.PadRight(p_strLocalPgKey.Length, '0');
                 }
                 id = IntX.Parse(p_strIndexKey, 16);
                 local = IntX.Parse(p_strLocalPgKey, 16);
