@@ -175,7 +175,7 @@ namespace PrinoVex.Recovery.Edb
 				bool flag2 = edbfile.STMSizes != null;
 				if (flag2)
 				{
-					this.m_appVariables.m_lngSTMOffsets = edbfile.STMSizes;
+					this.m_appVariables.m_lngSTMSizes = edbfile.STMSizes;
 				}
 			}
 			catch (Exception ex)
