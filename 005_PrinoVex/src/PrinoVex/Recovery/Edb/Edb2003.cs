@@ -202,7 +202,7 @@ namespace PrinoVex.Recovery.Edb
                 }
                 if (objFile.STMSizes != null)
                 {
-                    this.m_appVariables.m_lngSTMOffsets = objFile.STMSizes;
+                    this.m_appVariables.m_lngSTMSizes = objFile.STMSizes;
                 }
             }
             catch (Exception ex)
@@ -2053,7 +2053,7 @@ namespace PrinoVex.Recovery.Edb
                     {
                         m_AttachFilter = p_oGetParams.AttachFilter;
                     }
-                    if (p_oGetParams.ObjectFilter != null)
+                    if (p_oGetParams != null && p_oGetParams.ObjectFilter != null)
                     {
                         oCommanMethods.GetScanObject(p_oGetParams.ObjectFilter.ObjChkItemType, ref oScanObject);
                         m_appVariables.m_oScanObject = oScanObject;
@@ -2077,9 +2077,9 @@ namespace PrinoVex.Recovery.Edb
                             }
                         }
                         ThreadParams f_threadParam = new ThreadParams(f_objFolder);
-                        f_threadParam.PreviewAll = p_oGetParams.PreviewAll;
                         if (p_oGetParams != null)
                         {
+                            f_threadParam.PreviewAll = p_oGetParams.PreviewAll;
                             f_threadParam.objGetParams = p_oGetParams;
                         }
                         uiNumberMsg = this.readFolderMessages(f_threadParam);
