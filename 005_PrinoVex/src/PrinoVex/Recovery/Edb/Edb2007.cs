@@ -4031,7 +4031,7 @@ namespace PrinoVex.Recovery.Edb
                         }
                         if (((TORTEZA.DalvoNix.Attachment)(p_GenericItem.Attachments[i])).IsEmbeded)
                         {
-                            Mail objTempMail = (Mail)(((TORTEZA.DalvoNix.Attachment)(p_GenericItem.Attachments[i])).EmbeddedMessage);
+                            Mail objTempMail = (((TORTEZA.DalvoNix.Attachment)(p_GenericItem.Attachments[i])).EmbeddedMessage) as Mail;
 
                             if (!(m_masterAttachmentOffsetHash.ContainsKey(((TORTEZA.DalvoNix.Attachment)(p_GenericItem.Attachments[i]))
                                         .Attachment_ID.m_strAttachmentID)))
