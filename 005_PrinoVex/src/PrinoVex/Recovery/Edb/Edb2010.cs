@@ -366,6 +366,7 @@ namespace PrinoVex.Recovery.Edb
         {
             Stream stream = null;
             bool bRetVal = false;
+            ApplicationVariables objPrevAppVariables = m_appVariables;
             try
             {
                 BinaryFormatter formatter = new BinaryFormatter();
@@ -424,6 +425,10 @@ namespace PrinoVex.Recovery.Edb
             {
                 ObjectHolder.m_objLogFile.Error(exc.Message);
                 ObjectHolder.m_objLogFile.Error(exc.StackTrace.ToString());
+                if (null == m_appVariables)
+                {
+                    m_appVariables = objPrevAppVariables;
+                }
                 return false;
             }
             finally
@@ -3385,7 +3390,7 @@ namespace PrinoVex.Recovery.Edb
                 {
                     return;
                 }
-                if (null != m_contactFound)
+                if (null != m_distListFound)
                 {
                     p_ContactItem.DistList_ID = new DistributionListID(m_ReaderGuid.ToString(), p_mailboxID, p_folderId, p_messageID);
                     p_ContactItem.FolderPath = p_folderPath;
