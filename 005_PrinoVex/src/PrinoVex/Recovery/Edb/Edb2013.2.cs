@@ -350,6 +350,7 @@ namespace PrinoVex.Recovery.Edb
         {
             Stream objStream = null;
             bool isAdvanceScanComplete = false;
+            ApplicationVariables objPrevAppVariables = m_appVariables;
             try
             {
                 BinaryFormatter binFormatter = new BinaryFormatter();
@@ -384,6 +385,8 @@ namespace PrinoVex.Recovery.Edb
             }
             catch (Exception ex)
             {
+                if (m_appVariables == null)
+                    m_appVariables = objPrevAppVariables;
                 ObjectHolder.m_objLogFile.Error(ex.Message);
                 ObjectHolder.m_objLogFile.Error(ex.StackTrace.ToString());
                 return false;
