@@ -598,7 +598,7 @@ namespace PrinoVex.Recovery.Edb
                                     p_attachment.Position = Convert.ToInt32(objColVal[0].ToString());
                                     break;
                                 case "ContentId":
-                                    p_attachment.Extension = m_strExtention = objColVal[0].ToString();
+                                    p_attachment.ContentID = m_strContentId = objColVal[0].ToString();
                                     break;
                                 case "PropertyBlob":
                                     byte[] attachmentPropertiesdata = null;
@@ -1480,6 +1480,17 @@ namespace PrinoVex.Recovery.Edb
                     if (p_Attachment != null && p_Attachment.AsArray != null)
                         p_Attachment.FileSize = p_Attachment.AsArray.Length;
                 }
+                else
+                {
+                    lock (m_appVariables.lock_hshAttachmentMap)
+                    {
+                        p_Attachment = (Attachment)m_appVariables.m_hshAttachmentMap[p_strAttachmentId + p_mailBoxId];
+                        m_appVariables.m_hshAttachmentMap.Remove(p_strAttachmentId + p_mailBoxId);
+                    }
+                    if (p_Attachment != null && p_Attachment.AsArray != null)
+                        p_Attachment.FileSize = p_Attachment.AsArray.Length;
+                    ret = true;
+                }
 
             }
             catch (Exception ex)
@@ -1852,9 +1863,9 @@ namespace PrinoVex.Recovery.Edb
                             }
                             else if (m_appVariables.m_hshEmbeddedAttachment.Contains(p_strAttachmentId)) 
                             {
-                                p_Attachment = (Attachment)m_appVariables.m_hshEmbeddedAttachment[p_strAttachmentId];
+                                p_Attachment = m_appVariables.m_hshEmbeddedAttachment[p_strAttachmentId] as Attachment;
                                 m_appVariables.m_hshEmbeddedAttachment.Remove(p_strAttachmentId);
-                                ret = true;
+                                ret = p_Attachment != null;
                             }
                             else
                             {
