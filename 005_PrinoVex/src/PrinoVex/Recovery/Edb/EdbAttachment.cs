@@ -786,7 +786,7 @@ namespace PrinoVex.Recovery.Edb
                                     }
                                 case "ContentId":
                                     {
-                                        p_attachment.Extension = m_strExtention = ColValue[0].ToString();
+                                        p_attachment.ContentID = m_strContentId = ColValue[0].ToString();
                                         break;
                                     }
                                 case "PropertyBlob":
@@ -2158,6 +2158,7 @@ namespace PrinoVex.Recovery.Edb
                                     // must add up to the signature length. The record size follows
                                     // at 998, and the record starts at 1000 plus that length, just
                                     // after the signature.
+                                    pos = f_ListAttachmentIDPos[iPos];
                                     recordPos = pos = pos - 14;
 
                                     bytesearch = EdbLogCommon.readData(p_objLogRecordParams.FilePath, pos, 8);
