@@ -472,7 +472,7 @@ namespace PrinoVex.Recovery.Edb
                     Int16 iResult = bin.ReadInt16();
                     while (iResult != 0 && ((mem.Position + 2) <= mem.Length))
                     {
-                        builder.Append(Char.ConvertFromUtf32(iResult));
+                        builder.Append((char)iResult);
                         iResult = bin.ReadInt16();
                     }
                     string strTemp = builder.ToString();
