@@ -313,7 +313,7 @@ namespace PrinoVex.Recovery.Edb
                 UnicodeEncoding unicode = new UnicodeEncoding(); //type 1
                 ASCIIEncoding asciiEnc = new ASCIIEncoding(); //type 2
                 byte[] encodedStr = unicode.GetBytes(strUnicode);
-                strAssciiString = asciiEnc.GetString(encodedStr);
+                strAssciiString = unicode.GetString(encodedStr);
             }
             catch (Exception ex)
             {
@@ -511,13 +511,12 @@ namespace PrinoVex.Recovery.Edb
                     p_strName = stb.ToString();
                     stb.Length = 0;
 
-                    // Each UTF-16 code unit is read as an Int16, so units of 0x8000 and above come
-                    // out negative. char.ConvertFromUtf32 throws for negative values, which ends
-                    // the parse through the outer catch with a false result.
+                    // Each UTF-16 code unit is read as an Int16 and appended as a char, so units
+                    // of 0x8000 and above keep their value.
                     Int16 i16Temp = binRead.ReadInt16();
                     while (i16Temp != 0 && memStrm.Position + 2 <= memStrm.Length)
                     {
-                        stb.Append(char.ConvertFromUtf32(i16Temp));
+                        stb.Append((char)i16Temp);
                         i16Temp = binRead.ReadInt16();
                     }
                     string strTemp = stb.ToString();
@@ -686,8 +685,10 @@ namespace PrinoVex.Recovery.Edb
                     bRetVal = true;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ObjectHolder.m_objLogFile.Error(ex.Message);
+                ObjectHolder.m_objLogFile.Error(ex.StackTrace);
             }
 
             return bRetVal;
@@ -805,6 +806,10 @@ namespace PrinoVex.Recovery.Edb
                     if (TraverseRecord(ref btData, ref btTemp, out name, out strEmail))
                     {
                         strTemp += strEmail + ";";
+                        Attendee objAttendee = new Attendee();
+                        objAttendee.Name = name;
+                        objAttendee.EmailID = strEmail;
+                        m_arrAttendees.Add(objAttendee);
                         bReturn = true;
                     }
                     #endregion
