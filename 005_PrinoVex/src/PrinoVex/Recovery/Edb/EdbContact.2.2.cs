@@ -344,31 +344,30 @@ namespace PrinoVex.Recovery.Edb
                                            oBinaryReader.BaseStream.Position = FirstStart + 1;
                                            Children = "";
                                            int length = 0;
-                                           int Lastlength = 0;
-                                           // Each prefix byte is read as hex digits and then
-                                           // parsed as a decimal number. For example 0x12 reads as
-                                           // "12" and becomes 12. A byte whose hex contains a-f,
-                                           // such as 0x0a, makes int.Parse throw, and the empty
-                                           // catch then drops the whole value.
+                                           int Lastlength = 1;
+                                           // Each prefix byte is read as a binary number. For
+                                           // example 0x12 becomes 18. An exception, such as from a
+                                           // negative length, is swallowed by the empty catch,
+                                           // which then drops the whole value.
                                            for (ChildrenCountByteUsed = 0; ChildrenCountByteUsed < FirstStart; ChildrenCountByteUsed++)
                                            {
                                                if (ChildrenCountByteUsed != 0)
                                                {
                                                    // Each length is this offset minus the previous
-                                                   // length, not minus the previous offset. Offsets 5
-                                                   // then 9 therefore give lengths 4 and 5.
-                                                   length = int.Parse(bArr[ChildrenCountByteUsed].ToString("x"));
+                                                   // offset. Offsets 5 then 9 therefore give lengths
+                                                   // 4 and 4.
+                                                   length = bArr[ChildrenCountByteUsed];
                                                    length = length - Lastlength;
                                                }
                                                else
                                                {
                                                    // The first offset is reduced by one. Offset 5
                                                    // becomes a first name length of 4.
-                                                   length = int.Parse(bArr[ChildrenCountByteUsed].ToString("x")) - 1;
+                                                   length = bArr[ChildrenCountByteUsed] - 1;
                                                }
                                                Children = Children + System.Text.Encoding.UTF8.GetString(oBinaryReader.ReadBytes(length));
                                                Children = Children + ",";
-                                               Lastlength = length;
+                                               Lastlength += length;
 
                                            }
                                            // Whatever remains after the counted names becomes the
@@ -585,11 +584,10 @@ namespace PrinoVex.Recovery.Edb
                                    
                                     break;
 
-                                // This writes OtherAddressCity even though the column is labelled
-                                // as the country. If it comes after S3a5f, it replaces the city.
+                                // This writes OtherAddressCountry, matching the column label.
                                 case "S3a60": //Other Address Country
                       
-                                    m_oContact.OtherAddressCity = objHtmlIDList1[0].ToString();
+                                    m_oContact.OtherAddressCountry = objHtmlIDList1[0].ToString();
                                    
                                     break;
 
