@@ -723,13 +723,12 @@ namespace PrinoVex.Recovery.Edb
                         objItem.Name = null;
                         objItem.EmailID = null;
                         // Each entry holds three zero-terminated strings of 16-bit units, read in
-                        // order as name, address type and address. ReadInt16 is signed, so any
-                        // unit of 0x8000 or above arrives negative and ConvertFromUtf32 throws. It
-                        // also throws for units from 0xD800 to 0xDFFF.
+                        // order as name, address type and address. Each unit is cast to char, so
+                        // units of 0x8000 or above and surrogate halves are kept as UTF-16 units.
                         single = bw.ReadInt16();
                         while (single != 0)
                         {
-                            objStringBuilder.Append(char.ConvertFromUtf32(single));
+                            objStringBuilder.Append((char)single);
                             single = bw.ReadInt16();
                         }
                         strEmailAddress = objStringBuilder.ToString();
@@ -738,7 +737,7 @@ namespace PrinoVex.Recovery.Edb
                         single = bw.ReadInt16();
                         while (single != 0)
                         {
-                            objStringBuilder.Append(char.ConvertFromUtf32(single));
+                            objStringBuilder.Append((char)single);
                             single = bw.ReadInt16();
                         }
                         strEmailType = objStringBuilder.ToString();
@@ -747,7 +746,7 @@ namespace PrinoVex.Recovery.Edb
                         single = bw.ReadInt16();
                         while (single != 0)
                         {
-                            objStringBuilder.Append(char.ConvertFromUtf32(single));
+                            objStringBuilder.Append((char)single);
                             single = bw.ReadInt16();
                         }
                         strEmailAdrr = objStringBuilder.ToString();
