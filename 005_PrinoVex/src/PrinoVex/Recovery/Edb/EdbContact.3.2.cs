@@ -211,9 +211,9 @@ namespace PrinoVex.Recovery.Edb
                                         {
                                             if (objValue[0].GetType().ToString().ToUpper() == "SYSTEM.BYTE[]")
                                             {
-                                                // ASCII decoding turns every byte above 127 into
-                                                // '?', so non-ASCII text in the body is not kept.
-                                                strHtmlBody = new ASCIIEncoding().GetString((byte[])arrColVal[0]);
+                                                // The bytes are decoded as UTF-8, so non-ASCII
+                                                // text in the body is kept.
+                                                strHtmlBody = new UTF8Encoding().GetString((byte[])arrColVal[0]);
                                             }
                                             else
                                                 strHtmlBody = arrColVal[0].ToString();
