@@ -650,7 +650,7 @@ namespace PrinoVex.Recovery.Edb
 
 
                                 case "S8013":
-                                    if (!((Email1Address == null || Email1Address.Contains("@")) && string.IsNullOrEmpty(Email1Address)))
+                                    if (!((Email1Address == null || Email1Address.Contains("@")) && !string.IsNullOrEmpty(Email1Address)))
                                     {
                                         Email1Address = aL[0].ToString();
                                         m_oContact.Email1Address = aL[0].ToString();
@@ -1149,7 +1149,7 @@ namespace PrinoVex.Recovery.Edb
                 {
                     if (!m_appVariables.isPublicFolderScan)
                     {
-                        if (BusinessAddressPostOfficeBox == null && "" == BusinessAddressPostOfficeBox)
+                        if (BusinessAddressPostOfficeBox == null || "" == BusinessAddressPostOfficeBox)
                         {
                             p_dictColVal.TryGetValue("S80c7", out aL1);
                             if (aL1 != null)
@@ -1158,7 +1158,7 @@ namespace PrinoVex.Recovery.Edb
                             }
                         }
 
-                        if (BusinessAddressPostalCode == null && "" == BusinessAddressPostalCode)
+                        if (BusinessAddressPostalCode == null || "" == BusinessAddressPostalCode)
                         {
                             p_dictColVal.TryGetValue("S80c6", out aL1);
                             if (aL1 != null)
@@ -1167,7 +1167,7 @@ namespace PrinoVex.Recovery.Edb
                             }
                         }
 
-                        if (strBusinessAddressState == null && "" == strBusinessAddressState)
+                        if (strBusinessAddressState == null || "" == strBusinessAddressState)
                         {
                             p_dictColVal.TryGetValue("S80cd", out aL1);
                             if (aL1 != null)
