@@ -300,11 +300,11 @@ namespace PrinoVex.Recovery.Edb
                                         {
                                             // arrValue and arrAl are the same list, since both
                                             // come from the "N1013" entry, so the type test
-                                            // applies to the value being decoded. ASCII decoding
-                                            // turns each byte above 0x7F into '?'.
+                                            // applies to the value being decoded. Binary bodies
+                                            // are decoded as UTF-8.
                                             if (arrValue[0].GetType().ToString().ToUpper() == "SYSTEM.BYTE[]")
                                             {
-                                                strHtmlBody = new ASCIIEncoding().GetString((byte[])arrAl[0]);
+                                                strHtmlBody = new UTF8Encoding().GetString((byte[])arrAl[0]);
                                             }
                                             else
                                             {
