@@ -216,34 +216,32 @@ namespace PrinoVex.Recovery.Edb
                                         binReader.BaseStream.Position = end + 1;
                                         Children = "";
                                         int value;
-                                        int countVal = 0;
+                                        int countVal = 1;
                                         for (pos = 0; pos < end; pos++)
                                         {
                                             //if you need to modify byte array here, do modify with count not with value
                                             if (pos != 0)
                                             {
-                                                // The byte's hex digits are parsed as a decimal
-                                                // number, so 0x15 reads as 15. A byte such as 0x0a
-                                                // gives "a", which throws into the empty catch below
-                                                // and leaves m_oContact.Children unset.
-                                                value = int.Parse(bytes[pos].ToString("x"));
+                                                // The byte's value is read as a number, so 0x15
+                                                // reads as 21.
+                                                value = bytes[pos];
                                                 // Each later length is reduced by the previous
-                                                // segment's length only, not by a running total. For
+                                                // offset, one plus the earlier segment lengths. For
                                                 // example, length bytes 0x04 and 0x09 give 4 - 1 = 3
-                                                // bytes for the first segment and 9 - 3 = 6 bytes
+                                                // bytes for the first segment and 9 - 4 = 5 bytes
                                                 // for the second.
                                                 value -= countVal;
                                             }
                                             else
                                             {
-                                                value = int.Parse(bytes[pos].ToString("x")) - 1;
+                                                value = bytes[pos] - 1;
                                             }
                                             // ReadBytes returns fewer bytes when it reaches the
                                             // end of the stream. A negative count throws into the
                                             // catch below.
                                             Children += Encoding.UTF8.GetString(binReader.ReadBytes(value));
                                             Children += ",";
-                                            countVal = value;
+                                            countVal += value;
                                         }
                                         int binReaderIndex = (int)binReader.BaseStream.Position;
                                         // Whatever follows the last counted segment becomes the
