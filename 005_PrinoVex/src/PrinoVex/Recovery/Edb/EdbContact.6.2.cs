@@ -416,7 +416,7 @@ namespace PrinoVex.Recovery.Edb
                             if (nType == 0x19)
                                 PropOffset = reader.ReadByte();
                             else if (nType == 0x1A)
-                                PropOffset = (UInt32)reader.ReadInt16();
+                                PropOffset = reader.ReadUInt16();
                             else if (nType == 0x1B)
                                 reader.ReadBytes(4);
                         }
@@ -642,6 +642,7 @@ namespace PrinoVex.Recovery.Edb
                         PropType = reader.ReadUInt16();
                         PropCntrIndex = reader.ReadUInt16();
                         PropIndOff = reader.ReadUInt32();
+                        UInt32 PropEntryOff = PropIndOff;
                         // For these small types the 32-bit field is the value itself, not an
                         // offset.
                         if (PropType == 0x1818 || PropType == 0x0808)
@@ -949,6 +950,7 @@ namespace PrinoVex.Recovery.Edb
                             case 0x37:
                                 // The subject is read again as UTF-8, whatever the contact's code
                                 // page, and replaces the text decoded by the type branch.
+                                PropIndOff = PropEntryOff;
                                 m_appVariables.m_objHelper.ReadRecord(p_btData, ref PropIndOff, Encoding.UTF8.CodePage, out strText);
                                 m_oContact.Subject = strText;
                                 break;
@@ -956,6 +958,7 @@ namespace PrinoVex.Recovery.Edb
                                 // 0xE1D is used only when 0x37 has not already supplied a subject.
                                 if (String.IsNullOrEmpty(m_oContact.Subject))
                                 {
+                                    PropIndOff = PropEntryOff;
                                     m_appVariables.m_objHelper.ReadRecord(p_btData, ref PropIndOff, Encoding.UTF8.CodePage, out strText);
                                     m_oContact.Subject = strText;
                                 }
