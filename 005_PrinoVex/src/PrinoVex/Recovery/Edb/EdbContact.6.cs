@@ -148,7 +148,7 @@ namespace PrinoVex.Recovery.Edb
                 drCustomStorageRow["Profession"] = strProfession;
                 drCustomStorageRow["Id"] = strContactId;
 
-                drCustomStorageRow["FolderID"] = strContactId;
+                drCustomStorageRow["FolderID"] = strFolderId;
 
                 // When strDate is null, Date stays DBNull.
                 if (strDate != null)
@@ -1301,7 +1301,7 @@ namespace PrinoVex.Recovery.Edb
                                 }
                             case 0x8015:
                                 {
-                                    if (offset == 1)
+                                    if (offset < p_btData.Length && p_btData[offset] == 1)
                                     {
                                         m_oContact.HasPicture = true;
                                     }
