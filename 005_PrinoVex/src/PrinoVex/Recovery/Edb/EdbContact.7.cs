@@ -707,6 +707,7 @@ namespace PrinoVex.Recovery.Edb
                         type = reader.ReadUInt16();
                         tag = reader.ReadUInt16();
                         j = reader.ReadUInt32();
+                        pc--;
 
                         if (type == 0x1818 || type == 0x808)
                         {
