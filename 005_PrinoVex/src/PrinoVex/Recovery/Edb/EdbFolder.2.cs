@@ -3055,6 +3055,7 @@ namespace PrinoVex.Recovery.Edb
             ArrayList alistViewTableName = new ArrayList();
 
             ManualResetEvent objWaitHandle = new ManualResetEvent(false);
+            EdbMailbox objPopulatingMailbox = null;
             try
             {
                 // Tells the table reader which mailbox the rows of this folder belong to while the
@@ -3102,6 +3103,7 @@ namespace PrinoVex.Recovery.Edb
                                 // mailbox wait instead of starting their own. It is cleared after
                                 // the read loop.
                                 objMailbox.m_isViewTablePopulation = true;
+                                objPopulatingMailbox = objMailbox;
                                 alistViewTableName.Add("Message_" + m_strMailboxId);
                                 alistViewTableName.Add("ExtendedPropertyNameMapping_" + m_strMailboxId);
                             }
@@ -3187,6 +3189,8 @@ namespace PrinoVex.Recovery.Edb
             }
             finally
             {
+                if (objPopulatingMailbox != null)
+                    objPopulatingMailbox.m_isViewTablePopulation = false;
                 #region OnlyOST
                 // Outside 2016 CU7, the result is cached on the folder only when it has rows. An
                 // empty or failed read leaves any earlier cache in place.
