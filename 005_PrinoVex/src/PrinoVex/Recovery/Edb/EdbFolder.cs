@@ -3437,6 +3437,7 @@ namespace PrinoVex.Recovery.Edb
             EdbTable objEdbTable = null;
             ArrayList alTableNames = new ArrayList();
             ManualResetEvent evTempMREvent = new ManualResetEvent(false);
+            EdbMailbox objPopulatingMailbox = null;
 
             try
             {
@@ -3500,6 +3501,7 @@ namespace PrinoVex.Recovery.Edb
                                 // mailbox wait above instead of reading the same two tables again.
                                 // It is cleared after the read below.
                                 objExEdbMailbox.m_isViewTablePopulation = true;
+                                objPopulatingMailbox = objExEdbMailbox;
                                 alTableNames.Add("Message_" + m_strMailboxId);
                                 alTableNames.Add("ExtendedPropertyNameMapping_" + m_strMailboxId);
                                 #endregion
@@ -3593,6 +3595,10 @@ namespace PrinoVex.Recovery.Edb
             }
             finally
             {
+                if (objPopulatingMailbox != null)
+                {
+                    objPopulatingMailbox.m_isViewTablePopulation = false;
+                }
                 // For formats other than 20, the table is kept on the folder only when it has
                 // rows. A null or empty result leaves any earlier m_dtabItems in place. Format 20
                 // keeps its table on the mailbox instead.
