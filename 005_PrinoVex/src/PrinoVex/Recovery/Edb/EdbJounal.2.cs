@@ -421,11 +421,14 @@ namespace PrinoVex.Recovery.Edb
                                         string l_strBCC = null;
                                         string l_strEntry = l_colVal[0].ToString();
                                         // Entries that start with "0000" are not parsed. In this
-                                        // layout the To, CC and BCC results are discarded after
-                                        // the call.
+                                        // layout the To, CC and BCC results are stored on the
+                                        // item after the call.
                                         if (!l_strEntry.StartsWith("0000") && l_strEntry != "")
                                         {
                                             EdbRecipient.GetRecepients(l_strEntry, ref l_strTo, ref l_strCC, ref l_strBCC, m_appVariables);
+                                            m_oJournal.To = l_strTo;
+                                            m_oJournal.CC = l_strCC;
+                                            m_oJournal.BCC = l_strBCC;
                                             l_strEntry = null;
                                             l_strTo = null;
                                             l_strCC = null;
