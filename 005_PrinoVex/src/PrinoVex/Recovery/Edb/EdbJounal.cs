@@ -624,6 +624,9 @@ namespace PrinoVex.Recovery.Edb
                                         if (!(l_strData.StartsWith("0000") || l_strData == ""))
                                         {
                                             EdbRecipient.GetRecepients(l_strData, ref l_strTo, ref l_strCC, ref l_strBCC,m_appVariables);
+                                            m_oJournal.To = l_strTo;
+                                            m_oJournal.CC = l_strCC;
+                                            m_oJournal.BCC = l_strBCC;
                                             l_strData = null;
                                             l_strTo = null;
                                             l_strCC = null;
@@ -1518,6 +1521,7 @@ namespace PrinoVex.Recovery.Edb
                     }
                 }
 
+                tmpBodyType = m_oJournal.BodyFormat;
                 foreach (string l_strKey in p_dictColVal.Keys)
                 {
                     ArrayList l_arrColVals = p_dictColVal[l_strKey];
@@ -1596,10 +1600,9 @@ namespace PrinoVex.Recovery.Edb
                                                 m_appVariables.m_objHelper.DecompressWin2k3(ref l_btPropertyBlob, out l_btUnCompressedBytes);
                                                 if (l_btUnCompressedBytes != null)
                                                 {
-                                                    // The decompressed bytes are kept as an uppercase
-                                                    // hex string with no dashes, so { 0x7B, 0x5C }
-                                                    // becomes "7B5C".
-                                                    l_strValue = BitConverter.ToString(l_btUnCompressedBytes).Replace("-", "");
+                                                    // The decompressed bytes are decoded as text with
+                                                    // the code page.
+                                                    l_strValue = System.Text.Encoding.GetEncoding(tmpCodePage).GetString(l_btUnCompressedBytes);
                                                 }
                                             }
                                             else
@@ -1626,10 +1629,10 @@ namespace PrinoVex.Recovery.Edb
                                             }
                                         }
                                     }
-                                    // BodyFormat is the BodyType column value unless an earlier
-                                    // body key already set it to 2 or 3. A second body key is
-                                    // routed by that value, and 2 sends it to RTFBody.
-                                    switch (m_oJournal.BodyFormat)
+                                    // Each body key is routed by the BodyFormat held before the
+                                    // loop, so a format set by an earlier body key does not change
+                                    // the routing.
+                                    switch (tmpBodyType)
                                     {
                                         case 0:
                                             // The match is case-insensitive, so "{\rtf1" anywhere
