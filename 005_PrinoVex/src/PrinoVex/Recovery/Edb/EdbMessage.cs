@@ -518,9 +518,9 @@ namespace PrinoVex.Recovery.Edb
                                 case "C12":
                                 case "Be1b":
                                     {
-                                        // The comparison is case-sensitive, so "True" counts as no
-                                        // attachment.
-                                        if (f_arrColumValue[0].ToString() == "true")
+                                        // The comparison ignores case, so "True" and "true" both
+                                        // count as an attachment.
+                                        if (string.Equals(f_arrColumValue[0].ToString(), "true", StringComparison.OrdinalIgnoreCase))
                                             boolHasAttachment = true;
                                         else
                                             boolHasAttachment = false;
@@ -801,7 +801,7 @@ namespace PrinoVex.Recovery.Edb
                                 case "C12":
                                 case "Be1b":
                                     {
-                                        if (f_arrColumValue[0].ToString() == "true")
+                                        if (string.Equals(f_arrColumValue[0].ToString(), "true", StringComparison.OrdinalIgnoreCase))
                                             boolHasAttachment = true;
                                         else
                                             boolHasAttachment = false;
