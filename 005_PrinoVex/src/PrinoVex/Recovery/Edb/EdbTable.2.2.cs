@@ -317,12 +317,16 @@ namespace PrinoVex.Recovery.Edb
                                                 IPMClassType.Contact);
                                     }
 
-                                    // Unlike messages, the contact, calendar, journal, task and
-                                    // note maps are updated here without a lock.
-                                    if (EdbContact.m_hshContactMap.ContainsKey(itemID))
-                                        EdbContact.m_hshContactMap[itemID] = objContact;
-                                    else
-                                        m_appVariables.m_hshAlternateMap[itemID] = objContact;
+                                    // Contacts are filed under the message-map lock, like messages.
+                                    // The calendar, journal, task and note maps are updated here
+                                    // without a lock.
+                                    lock (m_appVariables.lock_hshMessageMap)
+                                    {
+                                        if (EdbContact.m_hshContactMap.ContainsKey(itemID))
+                                            EdbContact.m_hshContactMap[itemID] = objContact;
+                                        else
+                                            m_appVariables.m_hshAlternateMap[itemID] = objContact;
+                                    }
                                 }
                                 break;
 
@@ -862,10 +866,13 @@ namespace PrinoVex.Recovery.Edb
                             {
                                 itemID = lst[0].ToString();
 
-                                // These special attachment cases write to the shared map without
-                                // taking lock_hshAttachmentMap.
+                                // These special attachment cases write to the shared map under
+                                // lock_hshAttachmentMap.
                                 if (itemID != "")
-                                    m_appVariables.m_hshAttachmentMap[itemID] = l_imAttachment;
+                                    lock (m_appVariables.lock_hshAttachmentMap)
+                                    {
+                                        m_appVariables.m_hshAttachmentMap[itemID] = l_imAttachment;
+                                    }
                             }
                             lst = null;
                         }
@@ -888,7 +895,10 @@ namespace PrinoVex.Recovery.Edb
                                 itemID = lst[0].ToString();
 
                                 if (itemID != "")
-                                    m_appVariables.m_hshAttachmentMap[itemID] = l_imAttachment;
+                                    lock (m_appVariables.lock_hshAttachmentMap)
+                                    {
+                                        m_appVariables.m_hshAttachmentMap[itemID] = l_imAttachment;
+                                    }
                             }
                             lst = null;
                         }
@@ -912,7 +922,10 @@ namespace PrinoVex.Recovery.Edb
                                 itemID = lst[0].ToString();
 
                                 if (itemID != "")
-                                    m_appVariables.m_hshAttachmentMap[itemID] = l_imAttachment;
+                                    lock (m_appVariables.lock_hshAttachmentMap)
+                                    {
+                                        m_appVariables.m_hshAttachmentMap[itemID] = l_imAttachment;
+                                    }
                             }
                             lst = null;
                         }
@@ -1007,16 +1020,13 @@ namespace PrinoVex.Recovery.Edb
                                     case "IPF.Contact":
                                         objContact = new EdbContact(m_appVariables);
 
-                                        // On 2013 this branch stores an EdbMessage in place of the
-                                        // contact fields, but objContact.AddItemToGlobalHash below
-                                        // still runs for the contact, which has no fields set on
-                                        // that path.
+                                        // On 2013 the contact fields are read with the 2013 parser
+                                        // before objContact.AddItemToGlobalHash below stores it
+                                        // under this row's folder, which that parser does not set.
                                         if (EdbEngine.FormatVersion.EXCHANGE2013.GetHashCode() == m_appVariables.m_formatVersion)
                                         {
-                                            objMessage = new EdbMessage(m_appVariables);
-                                            objMessage.strFolderId = strFolderID;
-
-                                            objMessage.AddItemToGlobalHash();
+                                            objContact.SetMessageTableFields_2013(ref p_dictColVal, strMailboxID, IPMClassType.Contact);
+                                            objContact.strFolderId = strFolderID;
                                         }
                                         else if (EdbEngine.FormatVersion.EXCHANGE2010.GetHashCode() == m_appVariables.m_formatVersion)
                                         {
@@ -1032,7 +1042,10 @@ namespace PrinoVex.Recovery.Edb
 
                                     case "IPF.StickyNote":
                                         objNote = new EdbNote(m_appVariables);
-                                        objNote.SetMessageTableFields(ref p_dictColVal, ref strStorePath);
+                                        if (m_appVariables.m_intPageSize == 32768)
+                                            objNote.SetMessageTableFields_2010(ref p_dictColVal, ref strStorePath);
+                                        else
+                                            objNote.SetMessageTableFields(ref p_dictColVal, ref strStorePath);
                                         objNote.AddItemToGlobalHash();
                                         break;
 
@@ -1045,12 +1058,18 @@ namespace PrinoVex.Recovery.Edb
 
                                     case "IPF.Journal":
                                         objJournal = new EdbJounal(m_appVariables);
-                                        objJournal.SetMessageTableFields(ref p_dictColVal, ref strStorePath);
+                                        if (m_appVariables.m_intPageSize == 32768)
+                                            objJournal.SetMessageTableFields_2010(ref p_dictColVal, ref strStorePath);
+                                        else
+                                            objJournal.SetMessageTableFields(ref p_dictColVal, ref strStorePath);
                                         objJournal.AddItemToGlobalHash();
                                         break;
                                     case "IPF.Task":
                                         objTask = new EdbTask(m_appVariables);
-                                        objTask.SetMessageTableFields(ref p_dictColVal, ref strStorePath);
+                                        if (m_appVariables.m_intPageSize == 32768)
+                                            objTask.SetMessageTableFields_2010(ref p_dictColVal, ref strStorePath);
+                                        else
+                                            objTask.SetMessageTableFields(ref p_dictColVal, ref strStorePath);
                                         objTask.AddItemToGlobalHash();
                                         break;
 
