@@ -71,7 +71,7 @@ namespace PrinoVex.Recovery.Edb
                     {
                         ObjectHolder.m_objLogFile.Info("L3705 present");
                         ArrayList listValue1 = p_dictColVal["L3705"];
-                        ObjectHolder.m_objLogFile.Info("L3705 Value " + listValue1[0].ToString());
+                        ObjectHolder.m_objLogFile.Info("L3705 Value " + listValue1[0]);
 
                         if (listValue1[0] != null && listValue1[0].ToString() == "1" && m_appVariables.m_intPageSize == 0x8000)
                         {
