@@ -250,8 +250,8 @@ internal partial class EdbTable
                                                 // An id that is already known replaces its entry
                                                 // with this newer build. An unknown id goes to the
                                                 // alternate map, so the main map never gains new
-                                                // keys here. The alternate map writes are made
-                                                // outside this lock in the other branches.
+                                                // keys here. Some other branches write the
+                                                // alternate map outside this lock.
                                                 if (this.m_appVariables.m_hshMessageMap.ContainsKey(strItemId))
                                                 {
                                                     this.m_appVariables.m_hshMessageMap[strItemId] = emailItem;
@@ -326,14 +326,17 @@ internal partial class EdbTable
                                     }
                                     // Contacts follow the same rule as mail: a known id is
                                     // replaced, an unknown id goes to the alternate map. This map
-                                    // is written without a lock.
-                                    if (Edb.EdbContact.m_hshContactMap.ContainsKey(strItemId))
+                                    // is written under lock_hshMessageMap.
+                                    lock (this.m_appVariables.lock_hshMessageMap)
                                     {
-                                        Edb.EdbContact.m_hshContactMap[strItemId] = eDBContact;
-                                    }
-                                    else
-                                    {
-                                        this.m_appVariables.m_hshAlternateMap[strItemId] = eDBContact;
+                                        if (Edb.EdbContact.m_hshContactMap.ContainsKey(strItemId))
+                                        {
+                                            Edb.EdbContact.m_hshContactMap[strItemId] = eDBContact;
+                                        }
+                                        else
+                                        {
+                                            this.m_appVariables.m_hshAlternateMap[strItemId] = eDBContact;
+                                        }
                                     }
                                 }
                                 break;
@@ -360,13 +363,16 @@ internal partial class EdbTable
                                     {
                                         eDBCalendar.SetMessageTableFields_2010(ref p_dictColVal, ref p_objTable.m_strTableName);
                                     }
-                                    if (EdbCalendar.m_hshCalendarMap.ContainsKey(strItemId))
+                                    lock (this.m_appVariables.lock_hshMessageMap)
                                     {
-                                        EdbCalendar.m_hshCalendarMap[strItemId] = eDBCalendar;
-                                    }
-                                    else
-                                    {
-                                        this.m_appVariables.m_hshAlternateMap[strItemId] = eDBCalendar;
+                                        if (EdbCalendar.m_hshCalendarMap.ContainsKey(strItemId))
+                                        {
+                                            EdbCalendar.m_hshCalendarMap[strItemId] = eDBCalendar;
+                                        }
+                                        else
+                                        {
+                                            this.m_appVariables.m_hshAlternateMap[strItemId] = eDBCalendar;
+                                        }
                                     }
                                 }
                                 break;
@@ -856,9 +862,12 @@ internal partial class EdbTable
                                 strItemId = arrayList4[0].ToString();
                                 if (strItemId != "")
                                 {
-                                    // These two cases write the attachment map without taking
-                                    // lock_hshAttachmentMap, unlike the other attachment cases.
-                                    this.m_appVariables.m_hshAttachmentMap[strItemId] = attachment;
+                                    // These two cases write the attachment map under
+                                    // lock_hshAttachmentMap, like the other attachment cases.
+                                    lock (this.m_appVariables.lock_hshAttachmentMap)
+                                    {
+                                        this.m_appVariables.m_hshAttachmentMap[strItemId] = attachment;
+                                    }
                                 }
                             }
                             arrayList4 = null;
@@ -881,7 +890,10 @@ internal partial class EdbTable
                                 strItemId = arrayList3[0].ToString();
                                 if (strItemId != "")
                                 {
-                                    this.m_appVariables.m_hshAttachmentMap[strItemId] = attachment;
+                                    lock (this.m_appVariables.lock_hshAttachmentMap)
+                                    {
+                                        this.m_appVariables.m_hshAttachmentMap[strItemId] = attachment;
+                                    }
                                 }
                             }
                             arrayList3 = null;
