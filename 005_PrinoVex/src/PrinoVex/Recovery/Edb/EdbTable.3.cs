@@ -59,7 +59,7 @@ namespace PrinoVex.Recovery.Edb
                         EdbEngine.ObjectHolder.m_objLogFile.Info("L3705 present");
                         ArrayList listValue = p_dictColVal["L3705"];
 
-                        EdbEngine.ObjectHolder.m_objLogFile.Info("L3705 Value " + listValue[0].ToString());
+                        EdbEngine.ObjectHolder.m_objLogFile.Info("L3705 Value " + listValue[0]);
                         // L3705 "1" selects the 2010 attachment layout only when the page size
                         // matches Exchange2010. On any other page size the row is treated as a
                         // message.
@@ -282,13 +282,16 @@ namespace PrinoVex.Recovery.Edb
                                 }
                                 // Same routing as for mail: an ID already known in the type's own
                                 // map replaces that entry, and an unknown ID goes to
-                                // m_hshAlternateMap. These writes take no lock.
-                                if (EdbNote.f_hshNoteMap.ContainsKey(strItemID))
+                                // m_hshAlternateMap. These writes take the same lock as mail.
+                                lock (m_appVariables.lock_hshMessageMap)
                                 {
-                                    EdbNote.f_hshNoteMap[strItemID] = objNote;
+                                    if (EdbNote.f_hshNoteMap.ContainsKey(strItemID))
+                                    {
+                                        EdbNote.f_hshNoteMap[strItemID] = objNote;
+                                    }
+                                    else
+                                        m_appVariables.m_hshAlternateMap[strItemID] = objNote;
                                 }
-                                else
-                                    m_appVariables.m_hshAlternateMap[strItemID] = objNote;
                                 break;
                             case "IPM.DistList":
                             case "IPM.Contact":
@@ -773,8 +776,8 @@ namespace PrinoVex.Recovery.Edb
                             }
                         }
                         break;
-                    // These three exact-name attachment cases store by "Q3f88" without taking
-                    // lock_hshAttachmentMap, unlike the cases above. A missing column is only
+                    // These three exact-name attachment cases store by "Q3f88" under
+                    // lock_hshAttachmentMap, like the cases above. A missing column is only
                     // logged at debug level.
                     case "1-78271C":
                         objAttach = new EdbAttachment(m_appVariables);
@@ -788,7 +791,8 @@ namespace PrinoVex.Recovery.Edb
                                 strItemID = colList[0].ToString();
                                 if (strItemID != "")
                                 {
-                                    m_appVariables.m_hshAttachmentMap[strItemID] = mailAttach;
+                                    lock (m_appVariables.lock_hshAttachmentMap)
+                                        m_appVariables.m_hshAttachmentMap[strItemID] = mailAttach;
                                 }
                             }
                             colList = null;
@@ -811,7 +815,8 @@ namespace PrinoVex.Recovery.Edb
                                 strItemID = colList[0].ToString();
                                 if (strItemID != "")
                                 {
-                                    m_appVariables.m_hshAttachmentMap[strItemID] = mailAttach;
+                                    lock (m_appVariables.lock_hshAttachmentMap)
+                                        m_appVariables.m_hshAttachmentMap[strItemID] = mailAttach;
                                 }
                             }
                             colList = null;
@@ -834,7 +839,8 @@ namespace PrinoVex.Recovery.Edb
                                 strItemID = colList[0].ToString();
                                 if (strItemID != "")
                                 {
-                                    m_appVariables.m_hshAttachmentMap[strItemID] = mailAttach;
+                                    lock (m_appVariables.lock_hshAttachmentMap)
+                                        m_appVariables.m_hshAttachmentMap[strItemID] = mailAttach;
                                 }
                             }
                             colList = null;
@@ -915,9 +921,8 @@ namespace PrinoVex.Recovery.Edb
                                 // calendar items below use the page size.
                                 if (m_appVariables.m_formatVersion == EdbEngine.FormatVersion.EXCHANGE2013.GetHashCode())
                                 {
-                                    EdbMessage objMessage = new EdbMessage(m_appVariables);
-                                    objMessage.strFolderId = strFolderID;
-                                    objMessage.AddItemToGlobalHash();
+                                    objContact.SetMessageTableFields_2013(ref p_dictColVal, strmailboxTableName, TORTEZA.DalvoNix.IPMClassType.Contact);
+                                    objContact.strFolderId = strFolderID;
                                 }
                                 else
                                     if (m_appVariables.m_formatVersion == EdbEngine.FormatVersion.EXCHANGE2010.GetHashCode())
