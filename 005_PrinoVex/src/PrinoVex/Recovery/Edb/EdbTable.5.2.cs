@@ -313,7 +313,7 @@ namespace PrinoVex.Recovery.Edb
                                         // Variable values are handed out in column order. Once the
                                         // count in the record is used up, the remaining variable
                                         // columns get "Null".
-                                        if (iMVColNo < bNumOfVaribleCols)
+                                        if (aMVColumnValues != null && iMVColNo < bNumOfVaribleCols)
                                         {
                                             arrColumnValues[i] = aMVColumnValues[iMVColNo];
                                             iMVColNo++;
@@ -655,7 +655,7 @@ namespace PrinoVex.Recovery.Edb
                                     }
                                     else
                                     {
-                                        if (iMVColNo < bNumOfVaribleCols)
+                                        if (aMVColumnValues != null && iMVColNo < bNumOfVaribleCols)
                                         {
                                             arrColumnValues[i] = aMVColumnValues[iMVColNo];
                                             iMVColNo++;
