@@ -259,12 +259,12 @@ namespace PrinoVex.Recovery.Edb
                                 break;
 
                             case "JET_coltypIEEESingle":
-                                float intVal = (float)bRecord.ReadInt32();
+                                float intVal = bRecord.ReadSingle();
                                 ScatteredDataArray[intCnt] = intVal.ToString();
                                 break;
 
                             case "JET_coltypIEEEDouble":
-                                Double lngVal = (Double)bRecord.ReadInt64();
+                                Double lngVal = bRecord.ReadDouble();
                                 ScatteredDataArray[intCnt] = lngVal.ToString();
                                 break;
 
@@ -339,7 +339,7 @@ namespace PrinoVex.Recovery.Edb
                                     // Variable values are handed out in the order these columns
                                     // appear. Once m_usnVariableColSize values are used up, the
                                     // rest get "Null".
-                                    if (intLimit < m_usnVariableColSize)
+                                    if (arlVarCols != null && intLimit < m_usnVariableColSize)
                                     {
                                         ScatteredDataArray[intCnt] = arlVarCols[intLimit];
                                         ++intLimit;
@@ -630,12 +630,12 @@ namespace PrinoVex.Recovery.Edb
                                 break;
 
                             case "JET_coltypIEEESingle":
-                                float intVal = (float)bRecord.ReadInt32();
+                                float intVal = bRecord.ReadSingle();
                                 ScatteredDataArray[intCnt] = intVal.ToString();
                                 break;
 
                             case "JET_coltypIEEEDouble":
-                                Double lngVal = (Double)bRecord.ReadInt64();
+                                Double lngVal = bRecord.ReadDouble();
                                 ScatteredDataArray[intCnt] = lngVal.ToString();
                                 break;
 
@@ -693,7 +693,7 @@ namespace PrinoVex.Recovery.Edb
                                 }
                                 else
                                 {
-                                    if (intLimit < m_usnVariableColSize)
+                                    if (arlVarCols != null && intLimit < m_usnVariableColSize)
                                     {
                                         ScatteredDataArray[intCnt] = arlVarCols[intLimit];
                                         ++intLimit;
