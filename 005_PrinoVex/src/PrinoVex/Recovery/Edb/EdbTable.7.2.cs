@@ -133,7 +133,20 @@ namespace PrinoVex.Recovery.Edb
                                     // again.
                                     strLongValue = "";
                                     btOptmisedLongBinaryColumn = GatherLongValueDataArray(ulTagVal, objColumn.m_strColType, isCompressed, objColumn.m_strColName);
-                                    hshTaggedColValues.Add((int)arrEdbTaggedColumn[iIter].m_ui16TagID, btOptmisedLongBinaryColumn);
+                                    if (blIsReset || hshTaggedColValues.ContainsKey((int)arrEdbTaggedColumn[iIter].m_ui16TagID))
+                                    {
+                                        try
+                                        {
+                                            p_hshOrgTable.Add((int)arrEdbTaggedColumn[iIter].m_ui16TagID, btOptmisedLongBinaryColumn);
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            EdbEngine.ObjectHolder.m_objLogFile.Error(ex.Message);
+                                            EdbEngine.ObjectHolder.m_objLogFile.Error(ex.StackTrace);
+                                        }
+                                    }
+                                    else
+                                        hshTaggedColValues.Add((int)arrEdbTaggedColumn[iIter].m_ui16TagID, btOptmisedLongBinaryColumn);
                                 }                                    
                                 else
                                 {
@@ -151,9 +164,9 @@ namespace PrinoVex.Recovery.Edb
                                             try
                                             {
                                                 EdbColumn objOrgColumn = (EdbColumn)m_hshAllColumns[(int)arrEdbTaggedColumn[iIter].m_ui16TagID];                                                
-                                                // This uses btColVal, which here is the four-byte
-                                                // long-value key rather than the rebuilt data.
-                                                p_hshOrgTable.Add((int)arrEdbTaggedColumn[iIter].m_ui16TagID, GetColumnValue(btColVal, objOrgColumn.m_strColType, isCompressed));
+                                                // This stores the rebuilt long-value text, not the
+                                                // four-byte long-value key in btColVal.
+                                                p_hshOrgTable.Add((int)arrEdbTaggedColumn[iIter].m_ui16TagID, strLongValue);
                                             }
                                             catch (Exception ex)
                                             {
@@ -960,6 +973,7 @@ namespace PrinoVex.Recovery.Edb
                         // tried once before giving up.
                         i32TmpPgNo = objEdbPage.m_pgHead.NextPageNumber;
                         objEdbPage = m_appVariables.m_objHelper.GetEdbPageInstance(i32TmpPgNo, m_appVariables);
+                        iPageNumber = i32TmpPgNo;
                         //Get data from next page
                         if (!GetLongLeafPageRecGivenIdxKey(ref objEdbPage, i32TmpPgNo, ref strSample, ref objLVBTree, ref p_strColType, ref f_blIsCompressed, p_strColName, out i32ReadN, out strReadVal1, out btReadVal, isCompressFail))
                         {
