@@ -158,7 +158,23 @@ namespace PrinoVex.Recovery.Edb
                                 {
                                     result = "";
                                     data = GatherLongValueDataArray(i64Temp, _objCol.m_strColType, is2010Windows, _objCol.m_strColName);
-                                    hshTab.Add((int)arrTaggedCol[iLoopCount].m_ui16TagID, data);
+                                    try
+                                    {
+                                        hshTab.Add((int)arrTaggedCol[iLoopCount].m_ui16TagID, data);
+                                    }
+                                    catch (ArgumentException)
+                                    {
+                                        // A repeated tag id keeps this value in p_hshOrgTable, as the other paths do.
+                                        try
+                                        {
+                                            p_hshOrgTable.Add((int)arrTaggedCol[iLoopCount].m_ui16TagID, data);
+                                        }
+                                        catch (Exception ex1)
+                                        {
+                                            EdbEngine.ObjectHolder.m_objLogFile.Info(ex1.Message);
+                                            EdbEngine.ObjectHolder.m_objLogFile.Info(ex1.StackTrace);
+                                        }
+                                    }
                                 }
                                 else
                                     result = GatherLongValueData(i64Temp, _objCol.m_strColType, is2010Windows, _objCol.m_strColName);
@@ -176,7 +192,7 @@ namespace PrinoVex.Recovery.Edb
                                             {
                                                 EdbColumn objCol = (EdbColumn)m_hshAllColumns[(int)arrTaggedCol[iLoopCount].m_ui16TagID];
                                                 p_hshOrgTable.Add((int)arrTaggedCol[iLoopCount].m_ui16TagID,
-                                                    GetColumnValue(newTemp, objCol.m_strColType, is2010Windows));
+                                                    result);
                                             }
                                             catch (Exception ex)
                                             {
@@ -203,7 +219,7 @@ namespace PrinoVex.Recovery.Edb
                                                 {
                                                     EdbColumn objCol = (EdbColumn)m_hshAllColumns[(int)arrTaggedCol[iLoopCount].m_ui16TagID];
                                                     p_hshOrgTable.Add((int)arrTaggedCol[iLoopCount].m_ui16TagID,
-                                                        GetColumnValue(newTemp, objCol.m_strColType, is2010Windows));
+                                                        result);
                                                 }
                                                 catch (Exception ex1)
                                                 {
