@@ -876,8 +876,9 @@ namespace PrinoVex.Recovery.Edb
                                             }
 
                                             //Encoding 
-                                            ASCIIEncoding encUnicode = new ASCIIEncoding();
-                                            // ASCII decoding turns every byte above 0x7F into '?'.
+                                            Encoding encUnicode = m_appVariables.m_objHelper.IsUnicode(ref m_btMessageBody) ? (Encoding)new UnicodeEncoding() : Encoding.Default;
+                                            // The body is decoded as UTF-16 when the helper detects
+                                            // Unicode, and otherwise with the system code page.
                                             // This strBody also decides whether the RTF fallback
                                             // below runs.
                                             strBody = encUnicode.GetString(bytArrMessageBody);
@@ -2164,7 +2165,16 @@ namespace PrinoVex.Recovery.Edb
                                                     byte[] btDecompressed = null;
                                                     m_appVariables.m_objHelper.DecompressWin2k3(ref btPropBlob, out btDecompressed);
                                                     if (btDecompressed != null)
-                                                        strBodyContent = BitConverter.ToString(btDecompressed).Replace("-", "");
+                                                    {
+                                                        try
+                                                        {
+                                                            strBodyContent = Encoding.GetEncoding(iPIDiCodePage).GetString(btDecompressed);
+                                                        }
+                                                        catch (Exception)
+                                                        {
+                                                            strBodyContent = Encoding.UTF8.GetString(btDecompressed);
+                                                        }
+                                                    }
                                                 }
                                                 else
                                                 {
