@@ -1658,7 +1658,7 @@ namespace PrinoVex.Recovery.Edb {
                             }
                             // Same fallback as the table variant: N67b6 unless its value is null,
                             // empty or "NULL", otherwise N67b5.
-                            if (FROMIDData[0] == null || string.IsNullOrEmpty(FROMIDData[0].ToString()) || FROMIDData[0].ToString().ToUpper() == "NULL")
+                            if (FROMIDData == null || FROMIDData[0] == null || string.IsNullOrEmpty(FROMIDData[0].ToString()) || FROMIDData[0].ToString().ToUpper() == "NULL")
                             {
                                 if (p_dictColVal.ContainsKey("N67b5"))
                                 {
@@ -2439,7 +2439,7 @@ namespace PrinoVex.Recovery.Edb {
                                 br.ReadBytes(8);
                             }
                         } else if(ipropDataType == 0x10) {
-                            dwValue = (uint)br.ReadInt16();
+                            dwValue = br.ReadUInt16();
                         } else if(ipropDataType == 0x18) {
                             // A one-byte marker selects a 1-, 2- or 4-byte value. Only the first
                             // two sizes are kept in dwValue. Any other marker consumes nothing
@@ -2448,7 +2448,7 @@ namespace PrinoVex.Recovery.Edb {
                             if(tag == 0x19) {                                
                                 dwValue = br.ReadByte();
                             } else if(tag == 0x1A) {                                
-                                dwValue = (uint)br.ReadInt16();
+                                dwValue = br.ReadUInt16();
                             } else if(tag == 0x1B) {                               
                                 br.ReadBytes(4);
                             }
