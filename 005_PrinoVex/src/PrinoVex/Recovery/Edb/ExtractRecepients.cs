@@ -1141,7 +1141,7 @@ namespace PrinoVex.Recovery.Edb
                             i16uni = l_brReader.ReadInt16();
                         while (i16uni != 0 && l_msStream.Position < l_msStream.Length - 1)
                         {
-                            l_sbBuilder.Append(Char.ConvertFromUtf32(i16uni));
+                            l_sbBuilder.Append((char)i16uni);
                             i16uni = l_brReader.ReadInt16();
                         }
                         p_strEmail = l_sbBuilder.ToString();
