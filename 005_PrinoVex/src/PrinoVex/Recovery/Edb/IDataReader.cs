@@ -282,17 +282,14 @@ namespace PrinoVex.Recovery.Edb
                 {
                     try
                     {
-                        int iResult = 0;
                         // Search and GetAllLeafPages later read m_iTableId, so they use the table
                         // of the most recent Add.
                         m_iTableId = tabId;
-                        bool blAdded = m_appVariables.dbManager.AddPageOffsetToDataBase(tabId, key, value);
+                        // The insert is only queued (AddPageOffsetToDataBase returns false until a
+                        // batch is written, and logs a failed batch itself), so it counts as added.
+                        m_appVariables.dbManager.AddPageOffsetToDataBase(tabId, key, value);
                         blResult = true;
-                        if (iResult != 1)
-                        {
-                            ObjectHolder.m_objLogFile.Info("Error in inserting record :");
-                            ObjectHolder.m_objLogFile.Info("Table : " + m_iTableId.ToString() + "\tkey : " + key.ToString() + "\tvalue : " + value.ToString());
-                        }
+                        m_iTotalCount++;
                     }
                     catch (Exception e1)
                     {
@@ -338,6 +335,7 @@ namespace PrinoVex.Recovery.Edb
                 // is never added to the list, which keeps the two in step.
                 m_DictArrList[m_iCurrentDictInUse].Add(key, value);
                 m_arlLocalKeys[m_iCurrentDictInUse].Add(key);
+                m_iTotalCount++;
                 blResult = true;
             }
             catch (Exception e1)
@@ -438,6 +436,7 @@ namespace PrinoVex.Recovery.Edb
                         // comes from 30 and value2 from 20.
                         tKey = (TKey)m_arlLocalKeys[iDict][iIndex];
                         value1 = m_DictArrList[iDict][tKey];
+                        blResult = true;
                         if (iIndex - 1 >= 0)
                         {
                             tKey = (TKey)m_arlLocalKeys[iDict][iIndex - 1];
@@ -498,8 +497,8 @@ namespace PrinoVex.Recovery.Edb
                     }
                     else
                     {
-                        strPrevKey = (string)m_objPrevLstCollection[iKeyIndex - 1];
-                        strNextKey = (string)m_objPrevLstCollection[iKeyIndex];
+                        strPrevKey = (string)m_objPrevLstCollection[iKeyIndex];
+                        strNextKey = (string)m_objPrevLstCollection[iKeyIndex - 1];
                     }
 
                     if (m_appVariables.isStopEventRaised)
@@ -509,6 +508,7 @@ namespace PrinoVex.Recovery.Edb
                         m_objPrevDictCollection.TryGetValue(IntX.Parse(strPrevKey, 16), out value1);
                     if (!string.IsNullOrEmpty(strNextKey))
                         m_objPrevDictCollection.TryGetValue(IntX.Parse(strNextKey, 16), out value2);
+                    blResult = true;
                 }
                 catch (Exception e1)
                 {
