@@ -358,6 +358,10 @@ namespace PrinoVex.Recovery.Edb
                 ObjectHolder.m_objLogFile.Info(excep.Message);
                 ObjectHolder.m_objLogFile.Info(excep.StackTrace);
             }
+            if (Result)
+            {
+                this.m_iTotalCount++;
+            }
             return Result;
         }
 
@@ -493,9 +497,9 @@ namespace PrinoVex.Recovery.Edb
                         // when none is. For example, keys 10, 20, 30 and key 25 give index 2:
                         // value1 from 30, value2 from 20.
                         MatchIndex = this.SearchKey(0, this.m_arlLocalKeys[iCnt].Count, this.m_arlLocalKeys[iCnt], key);
-                        // SearchKey gives -1 only on a stop request or an exception, so the first
-                        // dictionary normally ends this loop.
-                        if (MatchIndex != -1)
+                        // SearchKey gives -1 only on a stop request or an exception. A dictionary
+                        // ends this loop when the key is not above all its keys, or when it is the last.
+                        if (MatchIndex != -1 && (MatchIndex < this.m_arlLocalKeys[iCnt].Count || iCnt == m_iCurrentDictInUse))
                         {
                             break;
                         }
@@ -520,6 +524,7 @@ namespace PrinoVex.Recovery.Edb
                             // before it. value2 stays default when the match is at index 0.
                             TKey GetKey = (TKey)this.m_arlLocalKeys[iCnt][MatchIndex];
                             value1 = this.m_DictArrList[iCnt][GetKey];
+                            retVal = true;
                             if (MatchIndex - 1 >= 0)
                             {
                                 GetKey = (TKey)this.m_arlLocalKeys[iCnt][MatchIndex - 1];
@@ -596,7 +601,7 @@ namespace PrinoVex.Recovery.Edb
                     }
                     if (!string.IsNullOrEmpty(PrevKey))
                     {
-                        this.m_objPrevDictCollection.TryGetValue(Oyster.Math.IntX.Parse(PrevKey, 16), out value1);
+                        retVal = this.m_objPrevDictCollection.TryGetValue(Oyster.Math.IntX.Parse(PrevKey, 16), out value1);
                     }
                     if (!string.IsNullOrEmpty(NextKey))
                     {
