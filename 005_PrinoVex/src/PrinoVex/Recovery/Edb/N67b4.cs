@@ -705,9 +705,9 @@ namespace PrinoVex.Recovery.Edb
                     Int16 lpshort = reader.ReadInt16();
                     while (lpshort != 0 && ms.Position < ms.Length - 1)
                     {
-                        // A unit at or above 0x8000 reads as a negative Int16 and makes
-                        // ConvertFromUtf32 throw. The outer catch then returns false.
-                        strBld.Append(char.ConvertFromUtf32(lpshort));
+                        // A unit at or above 0x8000 reads as a negative Int16, so each unit is
+                        // appended as its 16-bit char value, surrogates included.
+                        strBld.Append(unchecked((char)lpshort));
                         lpshort = reader.ReadInt16();
                     }
                     string asci = strBld.ToString();
