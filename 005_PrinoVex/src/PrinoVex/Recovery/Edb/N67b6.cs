@@ -47,6 +47,7 @@ namespace PrinoVex.Recovery.Edb
                 int iFrom = 5;
                 iLength = (int)objReader.ReadByte();
 
+                objFrom = new EdbRecipient();
                 if (iLength > 0)
                 {
                     // Add display name -> 5 bytes
