@@ -59,10 +59,9 @@ namespace PrinoVex.Recovery.Edb
                 }
 
                 bIsSucceeded = m_IEnum.MoveNext();
-                // Advances at most one dictionary per call. An empty or null dictionary after the
-                // current one therefore ends the enumeration even if later dictionaries hold
-                // items.
-                if (bIsSucceeded == false)
+                // Advances past empty or null dictionaries until an item is found or the array
+                // is exhausted.
+                while (bIsSucceeded == false && (m_DictArrList.Length - (m_iCurrentdict)) > 1)
                 {
                     if ((m_DictArrList.Length - (m_iCurrentdict)) > 1)
                     {
@@ -104,6 +103,7 @@ namespace PrinoVex.Recovery.Edb
                         m_IEnum.Reset();
                     }
                 }
+                m_iCurrentdict = 0;
                 if (m_DictArrList.Length != 0 && m_DictArrList[0] != null)
                 {
                     m_IEnum = m_DictArrList[0].GetEnumerator();
