@@ -178,10 +178,20 @@ namespace PrinoVex.Recovery.Edb
                 }
                 else
                 {
-                   // When there is no stm file at the path, p_btData is replaced by the helper's
-                   // output rather than appended to. m_appVariables must be set before this call;
+                   // When there is no stm file at the path, the helper's output is appended to
+                   // p_btData. m_appVariables must be set before this call;
                    // otherwise the call throws and false is returned.
-                   m_appVariables.m_objHelper.GetBuffer(out p_btData, (long)p_ui64Offset, (int)p_ui64Size, m_appVariables);
+                   m_appVariables.m_objHelper.GetBuffer(out p_btDataTmp, (long)p_ui64Offset, (int)p_ui64Size, m_appVariables);
+                   if (p_btData == null)
+                   {
+                       p_btData = p_btDataTmp;
+                   }
+                   else
+                   {
+                       int iTempArrayLength = p_btData.Length;
+                       Array.Resize<byte>(ref p_btData, (int)((long)p_btData.Length + (long)p_ui64Size));
+                       Array.Copy(p_btDataTmp, 0, p_btData, iTempArrayLength, (int)p_btDataTmp.Length);
+                   }
                 }
 
                 bIsSuccessfull = true;
