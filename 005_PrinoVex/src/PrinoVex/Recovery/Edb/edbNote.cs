@@ -427,10 +427,9 @@ namespace PrinoVex.Recovery.Edb
                                                 {
                                                     bodyData = m_appVariables.m_objHelper.HexStringToByteArray(myVals[0].ToString());
                                                 }
-                                                // ASCIIEncoding turns every byte above 0x7F into
-                                                // '?', so only 7-bit text survives. The result is
+                                                // The bytes are read as UTF-8. The result is
                                                 // also stored as the HTML body.
-                                                ASCIIEncoding objEncoding = new ASCIIEncoding();
+                                                Encoding objEncoding = Encoding.UTF8;
                                                 m_strBody = objEncoding.GetString(bodyData);
                                                 m_oNoteItem.HTMLBody = m_strBody;
                                             }
@@ -822,7 +821,7 @@ namespace PrinoVex.Recovery.Edb
 
                                 case "N1013":
                                     {
-                                        ASCIIEncoding objEncoding = null;
+                                        Encoding objEncoding = null;
                                         try
                                         {
                                             if (myVals[0] != null)
@@ -836,7 +835,7 @@ namespace PrinoVex.Recovery.Edb
                                                 {
                                                     bodyData = m_appVariables.m_objHelper.HexStringToByteArray(myVals[0].ToString());
                                                 }
-                                                objEncoding = new ASCIIEncoding();
+                                                objEncoding = Encoding.UTF8;
                                                 m_strBody = objEncoding.GetString(bodyData);
                                                 m_oNoteItem.HTMLBody = m_strBody;
                                             }
@@ -1333,11 +1332,10 @@ namespace PrinoVex.Recovery.Edb
                                                     m_appVariables.m_objHelper.DecompressWin2k3(ref ba, out decompressedData);
                                                     if (decompressedData != null)
                                                     {
-                                                        // Decompressed bytes become uppercase hex without
-                                                        // dashes; for example {0x7B, 0x5C} gives "7B5C".
-                                                        // That text, not decoded characters, is what the
-                                                        // format switch below stores.
-                                                        strNoteBody = BitConverter.ToString(decompressedData).Replace("-", "");
+                                                        // Decompressed bytes are decoded in the row's code
+                                                        // page, and that text is what the format switch
+                                                        // below stores.
+                                                        strNoteBody = Encoding.GetEncoding(iCodePage).GetString(decompressedData);
                                                     }
                                                 }
                                                 else
