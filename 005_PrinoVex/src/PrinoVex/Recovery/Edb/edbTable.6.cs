@@ -27,9 +27,8 @@ namespace PrinoVex.Recovery.Edb
             BinaryReader binaryReader = null;
             long lngStartOfColumn = 0;
             byte[] buffer = null;
-            // blnSequence and sequenceCount are declared outside the outer loop. The one tolerated
-            // drop in tag order is therefore counted across every candidate in the scan, not reset
-            // for each candidate.
+            // blnSequence and sequenceCount are declared outside the outer loop and reset for each
+            // candidate, so the one tolerated drop in tag order is counted per candidate.
             bool blnSequence = false;
             int sequenceCount = 0;
 
@@ -79,6 +78,8 @@ namespace PrinoVex.Recovery.Edb
                             int sequenceCheck = 0;
                             int sequenceOrgnCheck = 0;
                             bool blnCheckForSequence = true;
+                            blnSequence = false;
+                            sequenceCount = 0;
 
                             // The buffer is walked as 4-byte entries: a 16-bit tag, then a 16-bit
                             // offset that is skipped.
@@ -363,9 +364,9 @@ namespace PrinoVex.Recovery.Edb
                                         {
                                             // get the binary array
                                             colValueInbytes = GatherLogLongValueDataArray((ulong)refValue, column.m_strColType, bSeparated, column.m_strColName, p_objLogRecordParams.FilePath);
-                                            // Add throws when the tag is already present. That
-                                            // exception also reaches only the outer handler.
-                                            hshTaggedColumns.Add((int)taggedColumns[i].m_ui16TagID, colValueInbytes); // store the byte array in Hash Table
+                                            // A tag that is already present keeps its earlier value.
+                                            if (!hshTaggedColumns.ContainsKey((int)taggedColumns[i].m_ui16TagID))
+                                                hshTaggedColumns.Add((int)taggedColumns[i].m_ui16TagID, colValueInbytes); // store the byte array in Hash Table
                                         }
                                     }
                                     else
@@ -375,7 +376,8 @@ namespace PrinoVex.Recovery.Edb
                                         {
                                             // get the long value data
                                             colValueInbytes = GatherLogLongValueDataArray((ulong)refValue, column.m_strColType, bSeparated, column.m_strColName, p_objLogRecordParams.FilePath);
-                                            hshTaggedColumns.Add((int)taggedColumns[i].m_ui16TagID, colValueInbytes); // store the long value data in Hash Table
+                                            if (!hshTaggedColumns.ContainsKey((int)taggedColumns[i].m_ui16TagID))
+                                                hshTaggedColumns.Add((int)taggedColumns[i].m_ui16TagID, colValueInbytes); // store the long value data in Hash Table
                                         }
                                     }
 
@@ -531,8 +533,8 @@ namespace PrinoVex.Recovery.Edb
                 }
 
                 // p_objBinRead is a ref parameter, so the caller ends up holding the fragment
-                // reader. The fragment's result replaces the table built above as the return
-                // value.
+                // reader. The fragment's values are merged into the table built above, which
+                // stays the return value.
                 p_objBinRead = ReadRecordScatterdData(p_objLogRecordParams);
                 if (p_objBinRead != null && (p_objBinRead.BaseStream.Position < p_objBinRead.BaseStream.Length))
                 {
@@ -540,7 +542,15 @@ namespace PrinoVex.Recovery.Edb
                     // -25536, which makes the last value's length negative, so it falls back to
                     // the rest of the stream.
                     short shortRecordSize = (short)p_objBinRead.BaseStream.Length;
-                    hshTaggedColumns = GetScatteredTaggedLogColumnValues(ref p_objBinRead, ref p_objTable, ref p_hshOrgTable, ref shortRecordSize, p_objLogRecordParams);
+                    Hashtable hshScattered = GetScatteredTaggedLogColumnValues(ref p_objBinRead, ref p_objTable, ref p_hshOrgTable, ref shortRecordSize, p_objLogRecordParams);
+                    if (hshScattered != null && hshScattered != hshTaggedColumns)
+                    {
+                        foreach (DictionaryEntry entry in hshScattered)
+                        {
+                            if (!hshTaggedColumns.ContainsKey(entry.Key))
+                                hshTaggedColumns.Add(entry.Key, entry.Value);
+                        }
+                    }
                 }
 
             }
