@@ -324,8 +324,11 @@ namespace TORTEZA.SysReader2Helper
                             stTemp1 = stTemp1.Replace(":", "");
                         }
 
-                        p_oCalendar.StartTimeZoneOffset = stTemp1;
-                        p_oCalendar.EndTimeZoneOffset = stTemp1;
+                        if (stTemp1.StartsWith("+") || stTemp1.StartsWith("-"))
+                        {
+                            p_oCalendar.StartTimeZoneOffset = stTemp1;
+                            p_oCalendar.EndTimeZoneOffset = stTemp1;
+                        }
                     }
                     catch (Exception)
                     { }
@@ -394,9 +397,9 @@ namespace TORTEZA.SysReader2Helper
 
                 // STP-55067
                 setTaskRecType(bytes, ref item);
-                // StartDate is used unless its text shows the 01-01-0001 default, in which case
+                // StartDate is used unless it holds the 0001-01-01 default, in which case
                 // DueDate takes its place. Later blob reads may still overwrite this start.
-                if (!item.StartDate.ToString().Contains("01-01-0001"))
+                if (item.StartDate.Date != DateTime.MinValue)
                 {
                     oRecurrence.RecurrenceStartDate = item.StartDate;
                 }
@@ -453,7 +456,7 @@ namespace TORTEZA.SysReader2Helper
                             oRecurrence.RecurrencePattern = TORTEZA.DalvoNix.RecType.yearly;
                             Yearly oYearly = new Yearly();
                             setYearlyRec(bytes, ref oYearly, item.DueDate, item.EndDate);
-                            setRecurrenceStartAndEndDate(ref oRecurrence, bytes);
+                            setRecurrenceStartAndEndDateForMonthlyRecurrence(ref oRecurrence, bytes);
                             oRecurrence.YearlyRecurrence = oYearly;
                             item.ObjectRecurrence = oRecurrence;
                             break;
@@ -609,9 +612,9 @@ namespace TORTEZA.SysReader2Helper
                     }
                     else if (f_oRecurrence.DailyRecurrence.EndAfter)
                     {
-                        // The end is counted in days from the start, whatever the interval.
-                        // Example: a start of 10 January with Occurrence 5 gives 15 January.
-                        oEndDate = f_oRecurrence.RecurrenceStartDate.AddDays(f_oRecurrence.DailyRecurrence.Occurrence);
+                        // The end is the start plus (Occurrence - 1) intervals in days.
+                        // Example: a start of 10 January with Occurrence 5 and Interval 1 gives 14 January.
+                        oEndDate = f_oRecurrence.RecurrenceStartDate.AddDays((double)(f_oRecurrence.DailyRecurrence.Occurrence - 1) * f_oRecurrence.DailyRecurrence.Interval);
                     }
 
                     m_EndBy = false;
