@@ -252,11 +252,12 @@ namespace CSVExport
             }
             else
             {
-                // A value with only a quote has it doubled but is not wrapped. For example, a"b
-                // becomes a""b.
+                // A value with only a quote has it doubled and is wrapped. For example, a"b
+                // becomes "a""b".
                 if (strTemp.Contains('"'))
                 {
                     strTemp = strTemp.Replace("\"", "\"\"");
+                    strTemp = "\"" + strTemp + "\"";
                 }
                 if (strTemp.Contains(','))
                 {
