@@ -566,17 +566,32 @@ namespace DocxWriter
             try
             {
                 DestPath = DocumentType(objParam, p_ExportType, DestPath);
+                bool destPathRenamed = false;
                 if (File.Exists(DestPath))
                 {
                     // Without this step an existing document of the same name would be overwritten
                     // by the Aspose save.
                     DestPath = GetNewFilePathIfFileAlreadyExists(DestPath, false);
+                    destPathRenamed = true;
                 }
 
                 Iscreated = ConverthtmlToDocument(DestPath, objParam, DestPath);
                 if (Iscreated)
                 {
-                    getAttachment(p_SourceFilePath, objMailItem, objParam, p_diskFullInfo);
+                    string originalFileNameWithoutExtension = objParam.DestinationFileNameWithoutExtension;
+                    try
+                    {
+                        // Attachments go into a folder named after the document actually written.
+                        if (destPathRenamed && !string.IsNullOrEmpty(DestPath))
+                        {
+                            objParam.DestinationFileNameWithoutExtension = Path.GetFileNameWithoutExtension(DestPath);
+                        }
+                        getAttachment(p_SourceFilePath, objMailItem, objParam, p_diskFullInfo);
+                    }
+                    finally
+                    {
+                        objParam.DestinationFileNameWithoutExtension = originalFileNameWithoutExtension;
+                    }
                 }
             }
             catch (Exception ex)
