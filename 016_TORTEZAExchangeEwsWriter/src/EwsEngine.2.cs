@@ -218,8 +218,11 @@ partial class EwsEngine
                 if (f_objHelper.convertEmailItemToEml(ref f_tempMail, f_tempMail.m_strEMLFilePath, m_tempPath))
                 {
 
-                    f_objChilkatMail.LoadEml(f_tempMail.m_strEMLFilePath);
-                    f_bIsEMLLoaded = true;
+                    f_bIsEMLLoaded = f_objChilkatMail.LoadEml(f_tempMail.m_strEMLFilePath);
+                    if (!f_bIsEMLLoaded)
+                    {
+                        return null;
+                    }
                 }
                 else
                 {
