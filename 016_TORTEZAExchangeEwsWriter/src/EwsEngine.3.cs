@@ -175,9 +175,11 @@ namespace TORTEZA.ExchangeEwsWriter
                 {
                     if (objEwsCalender.IsAllDayEvent)
                     {
-                        // All-day events end at midnight of the end date, so End 23:59 on a given
-                        // day becomes 00:00 that day.
-                        objEwsCalender.EndTime = p_sysAppointmentItem.End.Date;
+                        // All-day events end at the next midnight, so End 23:59 on a given day
+                        // becomes 00:00 the following day. An end already at midnight is kept.
+                        objEwsCalender.EndTime = p_sysAppointmentItem.End.TimeOfDay > TimeSpan.Zero
+                            ? p_sysAppointmentItem.End.Date.AddDays(1)
+                            : p_sysAppointmentItem.End;
                     }
                     else
                     {
