@@ -654,8 +654,9 @@ namespace TORTEZA.ExchangeEwsWriter
                         // attachments reach the outer catch.
                         try
                         {
-                            if (fileCont.AsArray != null)
-                                attachment = new FileAttachment(fileCont.AsArray, fileCont.FileName);
+                            if (fileCont.AsArray == null)
+                                continue;
+                            attachment = new FileAttachment(fileCont.AsArray, fileCont.FileName);
 
                             // The contact-photo flag is set only when the requested server version
                             // is neither Exchange2007_SP1 nor Exchange2010.
