@@ -72,6 +72,10 @@ namespace TORTEZA.ExchangeEwsWriter
                                             {
                                                 fileAttach = new FileAttachment(att.AsArray, att.FileName);
                                             }
+                                            else
+                                            {
+                                                continue;
+                                            }
 
                                             if (att.ContentID != null)
                                             {
@@ -374,8 +378,7 @@ namespace TORTEZA.ExchangeEwsWriter
                 else
                 {
                     // For a plain file attachment the parent is the ID argument, and p_ItemId is
-                    // not used. Callers that pass a null item ID, as addAttachment does, rely on
-                    // this branch.
+                    // not used. Callers that pass a null item ID rely on this branch.
                     fileAttach = new FileAttachment(p_attachment.AsArray, p_attachment.FileName);
                     fileAttach.ContentId = p_attachment.ContentID;
                     m_services.CreateAttachment(fileAttach, ID.ToString());
@@ -456,10 +459,10 @@ namespace TORTEZA.ExchangeEwsWriter
                                     // The retry counter is reset before every child, so each child
                                     // gets its own single retry in addEmbededAttachment.
                                     m_RetryCount = 1;
-                                    // A null item ID is passed here. A child that is a plain file
-                                    // uses attachmentID as its parent in addEmbededAttachment, so
-                                    // the item ID is not needed for it.
-                                    addEmbededAttachment(null, objAttachment1, attachmentID);
+                                    // The attachment ID is wrapped as an ItemId here. A child that
+                                    // is a plain file uses attachmentID as its parent in
+                                    // addEmbededAttachment, so the item ID is not needed for it.
+                                    addEmbededAttachment(new ItemId(attachmentID.ToString()), objAttachment1, attachmentID);
                                 }
                             }
                         }
@@ -477,7 +480,7 @@ namespace TORTEZA.ExchangeEwsWriter
                                 foreach (TORTEZA.DalvoNix.Attachment objAttachment1 in appointment.Attachments)
                                 {
                                     m_RetryCount = 1;
-                                    addEmbededAttachment(null, objAttachment1, attachmentID);
+                                    addEmbededAttachment(new ItemId(attachmentID.ToString()), objAttachment1, attachmentID);
                                 }
                             }
                         }
@@ -518,7 +521,7 @@ namespace TORTEZA.ExchangeEwsWriter
                                 foreach (TORTEZA.DalvoNix.Attachment objAttachment1 in tsk.Attachments)
                                 {
                                     m_RetryCount = 1;
-                                    addEmbededAttachment(null, objAttachment1, attachmentID);
+                                    addEmbededAttachment(new ItemId(attachmentID.ToString()), objAttachment1, attachmentID);
                                 }
                             }
                         }
@@ -536,7 +539,7 @@ namespace TORTEZA.ExchangeEwsWriter
                                 foreach (TORTEZA.DalvoNix.Attachment objAttachment1 in tsk.Attachments)
                                 {
                                     m_RetryCount = 1;
-                                    addEmbededAttachment(null, objAttachment1, attachmentID);
+                                    addEmbededAttachment(new ItemId(attachmentID.ToString()), objAttachment1, attachmentID);
                                 }
                             }
                         }
