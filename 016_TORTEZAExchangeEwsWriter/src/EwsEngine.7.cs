@@ -379,34 +379,11 @@ namespace TORTEZA.ExchangeEwsWriter
                 // left unset.
                 if ((f_sysContactItem.Birthday != DateTime.MaxValue) && (f_sysContactItem.Birthday != DateTime.MinValue))
                 {
-                    // The test reads the TimeOfDay of contact.Birthday, the value still on the new
-                    // contact, not the source date. Whenever that value's time is midnight, one
-                    // day is added to the source date. For example, a source date of 1990-05-10
-                    // 00:00 is stored as 1990-05-11.
-                    if (contact.Birthday.TimeOfDay == DateTime.MinValue.TimeOfDay)
-                    {
-                        contact.Birthday = f_sysContactItem.Birthday;
-                        contact.Birthday = contact.Birthday.AddDays(1);
-                    }
-                    else
-                    {
-                        contact.Birthday = f_sysContactItem.Birthday;
-                    }
+                    contact.Birthday = f_sysContactItem.Birthday;
                 }
                 if ((f_sysContactItem.Anniversary != DateTime.MaxValue) && (f_sysContactItem.Anniversary != DateTime.MinValue))
                 {
-                    // This follows the same rule as Birthday. The time of day is checked on
-                    // contact.WeddingAnniversary, the value already on the contact, and a midnight
-                    // time adds one day to the source anniversary.
-                    if (contact.WeddingAnniversary.TimeOfDay == DateTime.MinValue.TimeOfDay)
-                    {
-                        contact.WeddingAnniversary = f_sysContactItem.Anniversary;
-                        contact.WeddingAnniversary = contact.WeddingAnniversary.AddDays(1);
-                    }
-                    else
-                    {
-                        contact.WeddingAnniversary = f_sysContactItem.Anniversary;
-                    }
+                    contact.WeddingAnniversary = f_sysContactItem.Anniversary;
                 }
                 if ((f_sysContactItem.Email1Address != null) && (f_sysContactItem.Email1Address != ""))
                 {
