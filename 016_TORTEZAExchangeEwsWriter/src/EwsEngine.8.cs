@@ -49,7 +49,7 @@ namespace TORTEZA.ExchangeEwsWriter
                         if (p_tempMail.SenderEmailAddress.Contains("<"))
                         {
                             
-                            if (p_tempMail.SenderEmailAddress.IndexOf("<") != 1)
+                            if (p_tempMail.SenderEmailAddress.IndexOf("<") != -1)
                             {
                                 address = p_tempMail.SenderEmailAddress.Substring(p_tempMail.SenderEmailAddress.IndexOf("<") + 1, p_tempMail.SenderEmailAddress.Length - (p_tempMail.SenderEmailAddress.IndexOf("<") + 2));
                                 mapiName.Address = regEx.Replace(address, replacement);
@@ -269,12 +269,13 @@ namespace TORTEZA.ExchangeEwsWriter
                         if (sByteString.Contains("charset="))
                         {
                             int charsetindex = sByteString.IndexOf("charset=");
-                            // temp begins at "charset=", so the '>' index found in it is relative
+                            // temp begins at "charset=", so the end index found in it is relative
                             // to the start of that keyword.
                             String temp = sByteString.Substring(charsetindex, sByteString.Length - charsetindex);
                             charsetindex += 8;
 
-                            int endindex = temp.IndexOf(">");
+                            int endindex = temp.IndexOfAny(new char[] { '>', '/', ' ', ';' }, 8);
+                            if (endindex < 0) endindex = temp.Length;
                             endindex = endindex - 8;
 
                             String codepage = sByteString.Substring(charsetindex, endindex);
@@ -498,7 +499,7 @@ namespace TORTEZA.ExchangeEwsWriter
             try
             {
                 if (m_services.GetFolder(parentId) != null)
-                    m_DestinationFolderID = parentId;
+                    m_DestinationFolderID = rutDestinationFolderId = parentId;
             }
             catch (Exception)
             {
