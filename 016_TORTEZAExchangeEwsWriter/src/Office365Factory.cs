@@ -92,6 +92,7 @@ namespace TORTEZA.ExchangeEwsWriter
             {
                 m_objLogFile.LogError("ExchangeFactory", "CreateInstance", expCreate.Message);
                 m_objLogFile.LogError("ExchangeFactory", "CreateInstance", expCreate.StackTrace);
+                o365Instance = null;
             }
             // Returns the writer in every path that did not fail. A null parameter, an empty temp
             // path, any exception or a failed logon returns null. The create-mailbox branch and an
