@@ -21,6 +21,8 @@ namespace GalneVan.Tools.SysLabel
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
+            base.OnMouseMove(e);
+
             if (e.Button == MouseButtons.Left)
             {
                 if (m_parent != null)
