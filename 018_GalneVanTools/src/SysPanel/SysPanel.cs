@@ -102,6 +102,7 @@ namespace GalneVan.Tools.SysPanel
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
+            base.OnMouseMove(e);
             if (e.Button == MouseButtons.Left)
             {
                 if (m_parent != null)
