@@ -83,7 +83,7 @@ namespace GalneVan.Tools.SysGridView2
 
 			Show_SysSuperGridProgresEvent();
 
-			return true;
+			return m_retriever != null;
 		}
 
 		protected GridPanel panel;
@@ -206,28 +206,37 @@ namespace GalneVan.Tools.SysGridView2
 				// the same value when it rebuilds the cache.
 				memoryCache = new Cache(m_retriever, 16);
 
-				// set the datasource/rowcount for the panel to the virtual mode settings...
+				int rowCount = m_retriever.RowCount;
 
-				panel = (GridPanel)PrimaryGrid;
+				this.Invoke((MethodInvoker)delegate
+				{
+					// set the datasource/rowcount for the panel to the virtual mode settings...
 
-				panel.VirtualMode = true;
+					panel = (GridPanel)PrimaryGrid;
 
-				//create filter panel
-				this.PrimaryGrid.Filter.Visible = true;
+					panel.VirtualMode = true;
 
-				//Create All column with its property
-				SetColumnsOfGrid(m_retriever.Columns);
+					//create filter panel
+					this.PrimaryGrid.Filter.Visible = true;
 
-				// BeginUpdate and EndUpdate wrap the row count change so the grid repaints once.
-				BeginUpdate();
+					//Create All column with its property
+					panel.Columns.Clear();
+					SetColumnsOfGrid(m_retriever.Columns);
 
-				//total records count
-				PrimaryGrid.VirtualRowCount = m_retriever.RowCount;
+					// BeginUpdate and EndUpdate wrap the row count change so the grid repaints once.
+					BeginUpdate();
 
-				EndUpdate();
+					//total records count
+					PrimaryGrid.VirtualRowCount = rowCount;
+
+					EndUpdate();
+				});
 			}
 			catch(Exception ex)
 			{
+				m_objLogFile.LogError("SysDataGridView2", "InitializeGrid", ex);
+				m_retriever = null;
+				memoryCache = null;
 			}
 		}
 
@@ -284,10 +293,6 @@ namespace GalneVan.Tools.SysGridView2
 					this.PrimaryGrid.VirtualRows.Clear();
 				}
 
-				// The virtual row count is reset so the grid asks for no rows from the cleared
-				// source.
-				this.PrimaryGrid.VirtualRowCount = 0;
-
 				if(panel != null)
 				{
 					panel.ClearAll();
@@ -297,6 +302,10 @@ namespace GalneVan.Tools.SysGridView2
 				this.PrimaryGrid.Filter.Visible = false;
 
 				UpdateSysGridView();
+
+				// The virtual row count is reset so the grid asks for no rows from the cleared
+				// source.
+				this.PrimaryGrid.VirtualRowCount = 0;
 
 				this.Refresh();
 			}
@@ -476,9 +485,8 @@ namespace GalneVan.Tools.SysGridView2
 				if(e.MouseEventArgs.Button == MouseButtons.Right)
 				{
 					ContextMenuStrip oItemList = new ContextMenuStrip();
-					// The menu offers only the column at index 2, so the grid needs at least three
-					// columns or the exception is caught and no menu appears.
-					oItemList.Items.Add(PrimaryGrid.Columns[2].Name);
+					// The menu offers the clicked column for hiding.
+					oItemList.Items.Add(e.GridColumn.Name);
 
 					oItemList.Items.Add("More...");
 
@@ -861,13 +869,18 @@ namespace GalneVan.Tools.SysGridView2
 					memoryCache = new Cache(m_retriever, 16, m_objFilterParams);
 				}
 
-				BeginUpdate();
-
 				// The row count is re-read after the cache is rebuilt so the virtual row count
 				// matches the filtered result.
-				PrimaryGrid.VirtualRowCount = m_retriever.RowCount;
+				int rowCount = m_retriever.RowCount;
 
-				EndUpdate();
+				this.Invoke((MethodInvoker)delegate
+				{
+					BeginUpdate();
+
+					PrimaryGrid.VirtualRowCount = rowCount;
+
+					EndUpdate();
+				});
 			}
 			catch
 			{
