@@ -1836,7 +1836,7 @@ namespace ExportModule
                             {
                                 if (!string.IsNullOrEmpty(row.Cells[3].Tag.ToString()))
                                 {
-                                    m_objMailboxMapping.mailboxGrid.Rows[j].Cells[3].Value = row.Cells[3].Tag;
+                                    row.Cells[3].Value = row.Cells[3].Tag;
                                     j += 1;
                                     continue;
                                 }
