@@ -131,8 +131,8 @@ namespace ExportModule.UserControls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void m_bgVal_DoWork(object sender, DoWorkEventArgs e)
         {
-            // DoWork runs off the UI thread. PopulateEmailInfo checks InvokeRequired and re-enters
-            // itself on the grid's thread, so the rows are added there.
+            // DoWork runs off the UI thread. Init checks InvokeRequired and re-enters itself on
+            // the grid's thread, so the rows are added and the grid made editable there.
             Init();
             val_e.Set();
         }
@@ -145,6 +145,11 @@ namespace ExportModule.UserControls
         {
             try
             {
+                if (sysDataGridMailbox.InvokeRequired)
+                {
+                    sysDataGridMailbox.Invoke(new RefreshGridDelegate(Init));
+                    return;
+                }
                 m_objGlobalExportCredentials = GeneralSettings.m_objO365UserCredentials;
                 PopulateEmailInfo();
                 // The grid is created read-only in the designer and only becomes editable after
