@@ -156,6 +156,62 @@ namespace Security.Tests
             }
         }
 
+        [Fact]
+        public void DatabaseGridShowsOnlyTheColumnsOfTheTableLoadedLast()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid().ToString("N") + ".db");
+            try
+            {
+                using (var connection = new SqliteConnection("Data Source=" + file))
+                {
+                    connection.Open();
+                    foreach (string sql in new[] { "CREATE TABLE Mails (Subject TEXT, Received DATETIME, Unread BOOLEAN)", "INSERT INTO Mails VALUES ('Hello', '2023-05-09', 1)",
+                        "CREATE TABLE Contacts (Name TEXT, Email TEXT)", "INSERT INTO Contacts VALUES ('Ann', 'ann@test.local')" })
+                        using (var command = new SqliteCommand(sql, connection))
+                            command.ExecuteNonQuery();
+                }
+
+                OnUiThread(form =>
+                {
+                    var grid = new SysDataGridView2 { Dock = DockStyle.Fill };
+                    form.Controls.Add(grid);
+                    UseFormContext(form);
+                    grid.InitializeDatabaseMode(StoreType.SQLITE, "Data Source=" + file, "Mails");
+                    UseFormContext(form);
+                    grid.InitializeDatabaseMode(StoreType.SQLITE, "Data Source=" + file, "Contacts");
+
+                    Assert.Equal(new[] { "Name", "Email" }, grid.PrimaryGrid.Columns.Select(c => c.Name));
+                    Assert.Equal(1, grid.PrimaryGrid.VirtualRowCount);
+                    Assert.Equal("ann@test.local", grid.PrimaryGrid.VirtualRows[0].Cells[1].Value);
+                });
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ItemListIsEmptyAfterItIsCleared()
+        {
+            OnUiThread(form =>
+            {
+                var grid = new SysDataGridView2 { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                var table = new DataTable();
+                table.Columns.Add("Subject", typeof(string));
+                table.Rows.Add("Hello");
+                table.Rows.Add("Quote");
+                grid.VirtualMode = true;
+                grid.GridMode = Mode.DATA;
+                grid.SetVirtualDataSource(table);
+                Assert.Equal(2, grid.PrimaryGrid.VirtualRowCount);
+
+                grid.ClearSysGridView();
+                Assert.Equal(0, grid.PrimaryGrid.VirtualRowCount);
+            });
+        }
+
         internal class CalendarPresenter : ViewPresenter
         {
             internal override object InitViewDetails(object p_objectToView)
