@@ -71,6 +71,7 @@ namespace EdbEngine
         internal bool InsertToFolderTableInTransaction(DataTable f_dtabFolderRecords, string strFolderID)
         {
             bool status = false;
+            bool batchFailed = false;
             List<string> queryList = new List<string>(BatchSize);
             DTField[] objdtfield = null;
 
@@ -104,16 +105,18 @@ namespace EdbEngine
                         }
                         catch (Exception ex)
                         {
+                            batchFailed = true;
                             ObjectHolder.m_objLogFile.Error("Within loop");
                             ObjectHolder.m_objLogFile.Error(ex.Message);
                             ObjectHolder.m_objLogFile.Error(ex.StackTrace);
                         }
                     }
 
-                    // The returned status reflects only the last transaction run; an earlier
-                    // failed batch is logged but can be overwritten by a later success.
+                    // The returned status is false if any batch failed.
                     if (queryList.Count > 0)
                         status = DAL.Run_TransAction(queryList);
+                    if (batchFailed)
+                        status = false;
                 }
             }
             catch (Exception ex)
