@@ -90,14 +90,15 @@ namespace EdbLogReader
 
                         string strTest = p_strHtmlBody.Substring(intCharSetStartPostion);
                         // Quote is chosen as terminator if charset=" appears anywhere in the body
-                        // (case-sensitive); otherwise newline, then ";", then space.
+                        // (case-sensitive); otherwise newline, quote, apostrophe or '>', then ";",
+                        // then space.
                         if (p_strHtmlBody.Contains("charset=\""))
                         {
                             intNextPostion = p_strHtmlBody.IndexOf("\"", intCharSetStartPostion);
                         }
                         else
                         {
-                            intNextPostion = p_strHtmlBody.IndexOf("\n", intCharSetStartPostion + 1);
+                            intNextPostion = p_strHtmlBody.IndexOfAny(new char[] { '\n', '"', '\'', '>' }, intCharSetStartPostion + 1);
                         }
                         if (intNextPostion == -1)
                         {
