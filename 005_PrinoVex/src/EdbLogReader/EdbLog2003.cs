@@ -742,6 +742,7 @@ namespace EdbLogReader
         public bool Serialize(string p_strSerialiseFilePath)
         {            
             Stream f_objStream = null;
+            bool f_blnSerialized = true;
 
             try
             {
@@ -777,6 +778,7 @@ namespace EdbLogReader
                 {
                     ObjectHolder.m_objLogFile.Error(exxp.Message);
                     ObjectHolder.m_objLogFile.Error(exxp.StackTrace.ToString());
+                    f_blnSerialized = false;
                 }
                 m_appVariables.m_objStream = new StreamObject();
                 m_appVariables.m_objHelper = new EdbHelper(m_appVariables);
@@ -796,7 +798,7 @@ namespace EdbLogReader
                     f_objStream.Close();
                 }
             }
-            return true;
+            return f_blnSerialized;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
