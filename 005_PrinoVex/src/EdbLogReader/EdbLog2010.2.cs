@@ -360,6 +360,7 @@ namespace EdbLogReader
         public bool DeSerialize(string p_strDeSerialiseFilePath)
         {
             Stream s = null;
+            ApplicationVariables objPrevAppVariables = m_appVariables;
             try
             {
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
@@ -391,6 +392,8 @@ namespace EdbLogReader
             {
                 ObjectHolder.m_objLogFile.Error(ex.Message);
                 ObjectHolder.m_objLogFile.Error(ex.StackTrace.ToString());
+                if (m_appVariables == null)
+                    m_appVariables = objPrevAppVariables;
                 return false;
             }
             finally
@@ -783,6 +786,7 @@ namespace EdbLogReader
                 this.m_appVariables.m_objVMDKStream = null;
                 this.m_appVariables.m_objHelper = null;
                 this.m_appVariables.dbManager = null;
+                bool bSerialized = true;
                 try
                 {
                     ObjectHolder.m_objLogFile.Error("Number of mailboxes : " + m_appVariables.hshMailbox.Count);
@@ -792,12 +796,13 @@ namespace EdbLogReader
                 {
                     ObjectHolder.m_objLogFile.Error(ex.Message);
                     ObjectHolder.m_objLogFile.Error(ex.StackTrace.ToString());
+                    bSerialized = false;
                 }
                 this.m_appVariables.m_objStream = new StreamObject();
                 this.m_appVariables.m_objHelper = new EdbHelper(this.m_appVariables);
                 this.m_appVariables.m_objDB = new DbObjects();
                 this.m_appVariables.dbManager = new DatabaseManager(m_appVariables.DBPath, PrinoVex.Archiving.Engine.DataAccessLayer.StoreType.LITE);
-                return true;
+                return bSerialized;
             }
             catch (Exception ex)
             {
