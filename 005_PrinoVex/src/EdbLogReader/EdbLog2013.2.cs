@@ -262,6 +262,7 @@ namespace EdbLogReader
                 m_appVariables.m_objVMDKStream = null;
                 m_appVariables.m_objHelper = null;
                 m_appVariables.dbManager = null;
+                bool bSerialized = true;
                 try
                 {
                     f.Serialize(stream, m_appVariables);
@@ -270,12 +271,13 @@ namespace EdbLogReader
                 {
                     ObjectHolder.m_objLogFile.Error(ex.Message);
                     ObjectHolder.m_objLogFile.Error(ex.StackTrace);
+                    bSerialized = false;
                 }
                 m_appVariables.m_objStream = new StreamObject();
                 m_appVariables.m_objHelper = new EdbHelper(m_appVariables);
                 m_appVariables.m_objDB = new DbObjects();
                 m_appVariables.dbManager = new DatabaseManager(m_appVariables.DBPath, PrinoVex.Archiving.Engine.DataAccessLayer.StoreType.SQLite);
-                return true;
+                return bSerialized;
             }
             catch (Exception ex)
             {
