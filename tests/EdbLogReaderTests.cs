@@ -156,6 +156,25 @@ namespace Security.Tests
             AssertMailsFiled(Scanned(edb, version));
         }
 
+        /// <summary>A 2010 log that holds each mail's folder view row (MsgHeader) beside its body row
+        /// gives the mail with its body and attachment: the scan takes the view rows first and hangs
+        /// each body row on its view row.</summary>
+        [Fact]
+        public void LogMailWithItsViewRowKeepsBodyAndAttachment()
+        {
+            string edb = EdbLogMaker.Make(dir, "2010");
+            using (var w = new BinaryWriter(File.Open(Path.Combine(dir, "E00.log"), FileMode.Append)))
+            {
+                for (int i = 0; i < EdbMaker.Mails.Length; i++)
+                    EdbLogMaker.Write(w, EdbMaker.ViewTable, EdbMaker.MailKeys[i], EdbMaker.ViewRecords[i]);
+            }
+            IReader2 reader = Scanned(edb, "2010");
+            var made = EdbMaker.Mails.Last();
+            reader.GetFolderItems(new GetParams(), folders.Single(f => f.m_folderPath == MonthPath(made.Item3)).m_objFolderID);
+            Assert.Contains(mails.Single().Body.Trim(), new[] { made.Item2, ExportSource.Demo(made.Item2, reader) });
+            Assert.Equal(EdbMaker.AttachmentName, mails.Single().Attachments.Cast<Attachment>().Single().FileName);
+        }
+
         /// <summary>A mail date filter gives only the mails sent in its range (the 2003 reader filters its mails as mails).</summary>
         [Fact]
         public void MailDateFilterGivesOnlyTheMailsInItsRange()

@@ -78,6 +78,9 @@ namespace Security.Tests.Helpers
         /// (as the transaction logs hold them), set by the last Make.</summary>
         internal static Table MailTable;
         internal static byte[][] MailKeys, MailRecords;
+        /// <summary>The mails' folder view table and their view rows' records (2003-2010), set by the last Make.</summary>
+        internal static Table ViewTable;
+        internal static byte[][] ViewRecords;
         /// <summary>The attachment's table and data record (2003-2010), set by the last Make.</summary>
         internal static Table AttachmentTable;
         internal static byte[] AttachmentRecord;
@@ -106,6 +109,8 @@ namespace Security.Tests.Helpers
             MailTable = msg;
             MailKeys = new byte[Mails.Length][];
             MailRecords = new byte[Mails.Length][];
+            ViewTable = inboxView;
+            ViewRecords = new byte[Mails.Length][];
             for (int i = 0; i < Mails.Length + Items.Length; i++)
             {
                 bool mail = i < Mails.Length;
@@ -114,8 +119,9 @@ namespace Security.Tests.Helpers
                 string folder = mail ? InboxId : ItemsId, body = mail ? Mails[i].Item2 : null;
                 long sent = (mail ? Mails[i].Item3 : new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc)).ToFileTimeUtc();
                 bool hasAtt = i == Mails.Length - 1;
-                w.Row(mail ? inboxView : itemsView, null, "T39", sent, "Le08", 100 + i, "N67b0", id, "Q6748", Hex(folder),
-                    "S1a", cls, "S3d", subject, "S42", SenderName, "Be1b", hasAtt);
+                object[] viewRow = { "T39", sent, "Le08", 100 + i, "N67b0", id, "Q6748", Hex(folder),
+                    "S1a", cls, "S3d", subject, "S42", SenderName, "Be1b", hasAtt };
+                w.Row(mail ? inboxView : itemsView, null, viewRow);
                 var key = Cat(new byte[] { 0x7F }, id);
                 object[] row = { "T39", sent, "Le08", 100 + i, "N67b0", id, "Q6748", Hex(folder), "S1a", cls,
                     "S70", subject, "S1000", i == 0 ? (object)new Lv(body) : body, "S42", SenderName, "Be1b", hasAtt,
@@ -125,6 +131,7 @@ namespace Security.Tests.Helpers
                 row[13] = body;
                 MailKeys[i] = key;
                 MailRecords[i] = w.Record(msg, row);
+                ViewRecords[i] = w.Record(inboxView, viewRow);
                 if (!hasAtt) continue;
                 object[] attRow = { "L3705", 1, "Le08", AttachmentData.Length, "Q3f88", Hex(AttachmentId), "Q674a", Hex(AttachmentId),
                     "S3001", AttachmentName, "S3707", AttachmentName, version == "2003" ? "F3701" : "N3701", version == "2003" ? StmPointer() : AttachmentData };
