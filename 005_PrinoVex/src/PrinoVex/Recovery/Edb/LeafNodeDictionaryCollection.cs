@@ -332,18 +332,13 @@ namespace PrinoVex.Recovery.Edb
                 {
                     try
                     {
-						int data = 0;
                         // The last table id passed in is remembered. Search and GetAllLeafPages
                         // read from this table.
                         this.m_iTableId = tabId;
+                        // The insert is only queued (AddPageOffsetToDataBase returns false until a
+                        // batch is written, and logs a failed batch itself), so it counts as added.
                         this.m_appVariables.dbManager.AddPageOffsetToDataBase(tabId, key, value);
 						Result = true;
-
-                        if (data != 1)
-                        {
-                            ObjectHolder.m_objLogFile.Info("Error in inserting record :");
-                            ObjectHolder.m_objLogFile.Info("Table : " + m_iTableId.ToString() + "\tkey : " + key.ToString() + "\tvalue : " + value.ToString());
-                        }
                     }
                     catch (Exception excep)
                     {
