@@ -3478,7 +3478,7 @@ namespace PrinoVex.Recovery.Edb
                         if (m_appVariables.isStopEventRaised) { break; }
                         if (((Attachment)p_GenericItem.Attachments[i]).IsEmbeded)
                         {
-                            p_oMail = (Mail)((Attachment)p_GenericItem.Attachments[i]).EmbeddedMessage;
+                            p_oMail = ((Attachment)p_GenericItem.Attachments[i]).EmbeddedMessage as Mail;
                             if (!m_masterAttachmentOffsetHash.ContainsKey(((Attachment)p_GenericItem.Attachments[i]).Attachment_ID.m_strAttachmentID))
                                 m_masterAttachmentOffsetHash[((Attachment)p_GenericItem.Attachments[i]).Attachment_ID.m_strAttachmentID] = m_embededAttachmentOffset[((Attachment)p_GenericItem.Attachments[i]).Attachment_ID.m_strAttachmentID];
                         }
