@@ -4506,7 +4506,7 @@ namespace PrinoVex.Recovery.Edb
                         }
                         if (((Attachment)p_GenericItem.Attachments[nIndex]).IsEmbeded)
                         {
-                            Mail objMail = (Mail)((Attachment)p_GenericItem.Attachments[nIndex]).EmbeddedMessage;
+                            Mail objMail = ((Attachment)p_GenericItem.Attachments[nIndex]).EmbeddedMessage as Mail;
                             if (!m_masterAttachmentOffsetHash.ContainsKey(((Attachment)p_GenericItem.Attachments[nIndex]).Attachment_ID.m_strAttachmentID))
                             {
                                 m_masterAttachmentOffsetHash[((Attachment)p_GenericItem.Attachments[nIndex]).Attachment_ID.m_strAttachmentID] = m_embededAttachmentOffset[((Attachment)p_GenericItem.Attachments[nIndex]).Attachment_ID.m_strAttachmentID];
