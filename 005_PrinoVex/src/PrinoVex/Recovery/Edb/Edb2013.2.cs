@@ -3496,7 +3496,7 @@ namespace PrinoVex.Recovery.Edb
                         }
                         if (((Attachment)p_GenericItem.Attachments[i]).IsEmbeded)
                         {
-                            objTempMail = (Mail)((Attachment)p_GenericItem.Attachments[i]).EmbeddedMessage;
+                            objTempMail = ((Attachment)p_GenericItem.Attachments[i]).EmbeddedMessage as Mail;
                             if (!m_masterAttachmentOffsetHash.ContainsKey(((Attachment)p_GenericItem.Attachments[i]).Attachment_ID.m_strAttachmentID + p_mailBoxId))
                                 m_masterAttachmentOffsetHash[((Attachment)p_GenericItem.Attachments[i]).Attachment_ID.m_strAttachmentID + p_mailBoxId] = m_embededAttachmentOffset[((Attachment)p_GenericItem.Attachments[i]).Attachment_ID.m_strAttachmentID + p_mailBoxId];
                         }
