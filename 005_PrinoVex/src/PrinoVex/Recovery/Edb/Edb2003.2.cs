@@ -4507,7 +4507,7 @@ namespace PrinoVex.Recovery.Edb
 						bool isEmbeded = ((Attachment)p_GenericItem.Attachments[i]).IsEmbeded;
 						if (isEmbeded)
 						{
-							mail = (Mail)((Attachment)p_GenericItem.Attachments[i]).EmbeddedMessage;
+							mail = ((Attachment)p_GenericItem.Attachments[i]).EmbeddedMessage as Mail;
 							bool flag2 = !this.m_masterAttachmentOffsetHash.ContainsKey(((Attachment)p_GenericItem.Attachments[i]).Attachment_ID.m_strAttachmentID);
 							if (flag2)
 							{
