@@ -324,6 +324,7 @@ namespace PrinoVex.Recovery.Edb
         {
             Stream objStream = null;
             bool bSuccess = false;
+            ApplicationVariables objPrevAppVariables = m_appVariables;
             try
             {
                 BinaryFormatter objBinFormat = new BinaryFormatter();
@@ -373,6 +374,7 @@ namespace PrinoVex.Recovery.Edb
             {
                 EdbEngine.ObjectHolder.m_objLogFile.Error(e.Message);
                 EdbEngine.ObjectHolder.m_objLogFile.Error(e.StackTrace.ToString());
+                if (m_appVariables == null) m_appVariables = objPrevAppVariables;
                 return false;
             }
             finally
