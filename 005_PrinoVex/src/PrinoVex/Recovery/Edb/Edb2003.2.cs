@@ -302,6 +302,7 @@ namespace PrinoVex.Recovery.Edb
 		{
 			Stream stream = null;
 			bool result = false;
+			ApplicationVariables objPrevAppVariables = this.m_appVariables;
 			try
 			{
 				BinaryFormatter binaryFormatter = new BinaryFormatter();
@@ -355,6 +356,10 @@ namespace PrinoVex.Recovery.Edb
 			{
 				ObjectHolder.m_objLogFile.Error(ex.Message);
 				ObjectHolder.m_objLogFile.Error(ex.StackTrace.ToString());
+				if (this.m_appVariables == null)
+				{
+					this.m_appVariables = objPrevAppVariables;
+				}
 				result = false;
 			}
 			finally
