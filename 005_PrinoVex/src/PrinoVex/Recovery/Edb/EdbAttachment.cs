@@ -1841,8 +1841,8 @@ namespace PrinoVex.Recovery.Edb
         /// <summary>
         /// Looks up an attachment of the 2013 layout. FindRecord searches by attachment id, and the
         /// result is expected in m_hshAttachmentMap under the id followed by the mailbox id. If
-        /// that key is already present, nothing is searched or taken and false is returned. The
-        /// embedded map is cleared on every exit.
+        /// that key is already present, its entry is taken without a search. The embedded map is
+        /// cleared on every exit.
         /// </summary>
         internal static bool GetAttachment_2013(string p_strAttachmentId, string p_mailBoxId, bool p_blIsPartial, string p_strAttachmentTable, out TORTEZA.DalvoNix.Attachment p_Attachment, ApplicationVariables m_appVariables)
         {
@@ -1888,6 +1888,19 @@ namespace PrinoVex.Recovery.Edb
                         // value.
                         p_Attachment.FileSize = p_Attachment.AsArray.Length;
                     }
+                }
+                else
+                {
+                    lock (m_appVariables.lock_hshAttachmentMap)
+                    {
+                        p_Attachment = (TORTEZA.DalvoNix.Attachment)m_appVariables.m_hshAttachmentMap[p_strAttachmentId + p_mailBoxId];
+                        m_appVariables.m_hshAttachmentMap.Remove(p_strAttachmentId + p_mailBoxId);
+                    }
+                    if (p_Attachment != null && p_Attachment.AsArray != null)
+                    {
+                        p_Attachment.FileSize = p_Attachment.AsArray.Length;
+                    }
+                    blReturnValue = true;
                 }
             }
             catch (Exception p_Excep)
