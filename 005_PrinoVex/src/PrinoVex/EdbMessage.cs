@@ -551,10 +551,9 @@ namespace PrinoVex
                                                 break;
                                             case "C12": //HasAttachment
                                             case "Be1b": //HasAttachment
-                                                // The comparison is case-sensitive: only the exact
-                                                // text "true" sets the flag, and every other value
-                                                // clears it.
-                                                if (arrTemp[0].ToString() == "true")
+                                                // The comparison ignores case, so "True" and "true"
+                                                // both set the flag, and every other value clears it.
+                                                if (string.Equals(arrTemp[0].ToString(), "true", StringComparison.OrdinalIgnoreCase))
                                                 { boolHasAttachment = true; }
                                                 else
                                                 { boolHasAttachment = false; }
@@ -822,7 +821,7 @@ namespace PrinoVex
                                                 break;
                                             case "C12": //HasAttachment
                                             case "Be1b": //HasAttachment
-                                                if (arrTemp[0].ToString() == "true")
+                                                if (string.Equals(arrTemp[0].ToString(), "true", StringComparison.OrdinalIgnoreCase))
                                                 { boolHasAttachment = true; }
                                                 else
                                                 { boolHasAttachment = false; }
