@@ -457,9 +457,9 @@ namespace PrinoVex.Recovery.Edb
                                     }
                                     break;
                                 case "Be1b":
-                                    // The comparison is case-sensitive; only the exact text "true"
-                                    // sets the flag.
-                                    if (l_arrColVal[0].ToString() == "true") boolHasAttachment = true;
+                                    // The comparison ignores case, so "True" and "true" both set
+                                    // the flag.
+                                    if (l_arrColVal[0].ToString().ToLower().Equals("true")) boolHasAttachment = true;
                                     else boolHasAttachment = false;
                                     break;
                                 case "N1013":
@@ -1071,7 +1071,7 @@ namespace PrinoVex.Recovery.Edb
                                     m_oJournal.Categories = l_arrColVal[0].ToString();
                                     break;
                                 case "Be1b":
-                                    if (l_arrColVal[0].ToString() == "true")
+                                    if (l_arrColVal[0].ToString().ToLower().Equals("true"))
                                         boolHasAttachment = true;
                                     else
                                         boolHasAttachment = false;
@@ -1780,9 +1780,9 @@ namespace PrinoVex.Recovery.Edb
                                     m_oJournal.Size = int.Parse(l_arrColVals[0].ToString());
                                     break;
                                 case "HasAttachments":
-                                    // The comparison is case-sensitive; only the exact text "true"
-                                    // sets the flag.
-                                    if (l_arrColVals[0].ToString() == "true")
+                                    // The comparison ignores case, so "True" and "true" both set
+                                    // the flag.
+                                    if (l_arrColVals[0].ToString().ToLower().Equals("true"))
                                         boolHasAttachment = true;
                                     else
                                         boolHasAttachment = false;
