@@ -850,10 +850,9 @@ namespace PrinoVex.Recovery.Edb
                                     }
                                 case "Be1b":
                                     {
-                                        // Only the exact lowercase text "true" counts as having
-                                        // attachments. Any other value, such as "True" or "1",
-                                        // gives false.
-                                        if (values1[0].ToString() == "true")
+                                        // "true" in any case counts as having attachments. Any
+                                        // other value, such as "1", gives false.
+                                        if (values1[0].ToString().ToLower().Equals("true"))
                                             boolHasAttachment = true;
                                         else
                                             boolHasAttachment = false; break;
@@ -1245,7 +1244,7 @@ namespace PrinoVex.Recovery.Edb
                                     }
                                 case "Be1b":
                                     {
-                                        if (values1[0].ToString() == "true")
+                                        if (values1[0].ToString().ToLower().Equals("true"))
                                             boolHasAttachment = true;
                                         else
                                             boolHasAttachment = false; break;
@@ -2098,7 +2097,7 @@ namespace PrinoVex.Recovery.Edb
                                     }
                                 case "HasAttachments":
                                     {
-                                        if (values1[0].ToString() == "true")
+                                        if (values1[0].ToString().ToLower().Equals("true"))
                                             boolHasAttachment = true;
                                         else
                                             boolHasAttachment = false;
