@@ -347,7 +347,7 @@ namespace PrinoVex.Recovery.Edb
                                     break;
                                 case "Be1b":
                                     bool hasAttachment = false;
-                                    if (strRecord[0].ToString() == "true")
+                                    if (strRecord[0].ToString().ToLower().Equals("true"))
                                     {
                                         hasAttachment = true;
                                     }
@@ -640,7 +640,7 @@ namespace PrinoVex.Recovery.Edb
                                     strNoteId = strRecord[0].ToString();
                                     break;
                                 case "Be1b":
-                                    if (strRecord[0].ToString() == "true")
+                                    if (strRecord[0].ToString().ToLower().Equals("true"))
                                     {
                                         boolHasAttachment = true;
                                     }
