@@ -366,15 +366,14 @@ namespace PrinoVex.Recovery.Edb
                                             byte[] bt = null;
                                             // A byte array is used as it is. Any other value is
                                             // assumed to be a hex string and converted. In both
-                                            // cases the bytes are decoded as 7-bit ASCII, so any
-                                            // byte above 0x7F becomes '?'.
+                                            // cases the bytes are decoded as UTF-8.
                                             if (strRecord[0].GetType().ToString().ToUpper() == "SYSTEM.BYTE[]")
                                             {
                                                 bt = (byte[])strRecord[0];
                                             }
                                             else
                                                 bt = m_appVariables.m_objHelper.HexStringToByteArray(strRecord[0].ToString()); 
-                                            System.Text.ASCIIEncoding asciiEncode = new System.Text.ASCIIEncoding();
+                                            System.Text.Encoding asciiEncode = System.Text.Encoding.UTF8;
                                             strBody = asciiEncode.GetString(bt);
                                             m_oNoteItem.HTMLBody = strBody;
                                         }
@@ -663,7 +662,7 @@ namespace PrinoVex.Recovery.Edb
                                             else
                                                 bt = m_appVariables.m_objHelper.HexStringToByteArray(strRecord[0].ToString());
 
-                                            System.Text.ASCIIEncoding asciiEncode = new System.Text.ASCIIEncoding();
+                                            System.Text.Encoding asciiEncode = System.Text.Encoding.UTF8;
                                             strBody = asciiEncode.GetString(bt);
                                             m_oNoteItem.HTMLBody = strBody;
                                         }
