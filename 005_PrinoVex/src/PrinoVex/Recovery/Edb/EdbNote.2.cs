@@ -1060,8 +1060,8 @@ namespace PrinoVex.Recovery.Edb
                                             // Body decoding tries three formats in order. First
                                             // LZFu-compressed RTF, decoded with the codepage from
                                             // the property blob. Next, a leading byte of 0x18,
-                                            // which marks the Win2k3 compressed form and is kept
-                                            // as a hex string. Last, plain text in that codepage,
+                                            // which marks the Win2k3 compressed form, decoded in
+                                            // that codepage. Last, plain text in that codepage,
                                             // or UTF-16 when the helper detects Unicode.
                                             if (m_appVariables.m_objHelper.isLzfuDecoderVersion2Data(btContent))
                                                 m_appVariables.m_objHelper.LzfuDecoderVersion2(btContent, InternetCodepage, out strBody);
@@ -1070,7 +1070,7 @@ namespace PrinoVex.Recovery.Edb
                                                 byte[] btOutBody = null;
                                                 m_appVariables.m_objHelper.DecompressWin2k3(ref btContent, out btOutBody);
                                                 if (btOutBody != null)
-                                                    strBody = BitConverter.ToString(btOutBody).Replace("-", "");
+                                                    strBody = Encoding.GetEncoding(InternetCodepage).GetString(btOutBody);
                                             }
                                             else
                                             {
