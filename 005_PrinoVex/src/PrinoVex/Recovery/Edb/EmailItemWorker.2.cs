@@ -1755,7 +1755,7 @@ namespace PrinoVex.Recovery.Edb
                             ArrayList cellValueFrom = null;
                             if (p_dictColVal.ContainsKey("N67b6"))
                                 cellValueFrom = p_dictColVal["N67b6"];
-                            if (!(cellValueFrom[0] != null && !string.IsNullOrEmpty(cellValueFrom[0].ToString())) || cellValueFrom[0].ToString().ToUpper() == "NULL")
+                            if (cellValueFrom == null || !(cellValueFrom[0] != null && !string.IsNullOrEmpty(cellValueFrom[0].ToString())) || cellValueFrom[0].ToString().ToUpper() == "NULL")
                             {
                                 if (p_dictColVal.ContainsKey("N67b5"))
                                     cellValueFrom = p_dictColVal["N67b5"];
