@@ -2625,7 +2625,7 @@ namespace PrinoVex.Recovery.Edb
                         {
                             // For type 16, the UInt16 read here becomes uintType. That is the
                             // value stored as the code page for PR_INTERNET_CPID.
-                            uintType = (uint)mReader.ReadInt16();//WCHAR
+                            uintType = mReader.ReadUInt16();//WCHAR
                         }
                         else if (iPropertyType == 24)
                         {
@@ -2633,7 +2633,7 @@ namespace PrinoVex.Recovery.Edb
                             if (uintVal == 25)
                                 uintType = mReader.ReadByte();
                             else if (uintVal == 26)
-                                uintType = (uint)mReader.ReadInt16();
+                                uintType = mReader.ReadUInt16();
                             else if (uintVal == 27)
                                 mReader.ReadBytes(4);
                         }
