@@ -1944,9 +1944,8 @@ namespace PrinoVex.Recovery.Edb
                             }
                             else if (l_iBytesCount == 16)
                             {
-                                // ReadInt16 sign-extends into the uint, so 0xFFFF becomes
-                                // 0xFFFFFFFF and reads back as -1 when cast to int.
-                                l_uiDataInt = (uint)sr.ReadInt16();
+                                // Read unsigned, so 0xFDE9 stays 65001.
+                                l_uiDataInt = sr.ReadUInt16();
                             }
                             else if (l_iBytesCount == 64)
                             {
@@ -1964,7 +1963,7 @@ namespace PrinoVex.Recovery.Edb
                                 }
                                 else if (l_uiTmp2 == 0x1A)
                                 {
-                                    l_uiDataInt = (uint)sr.ReadInt16();
+                                    l_uiDataInt = sr.ReadUInt16();
                                 }
                                 else if (l_uiTmp2 == 0x1B)
                                 {
