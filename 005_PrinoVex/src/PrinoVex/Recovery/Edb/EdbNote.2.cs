@@ -1219,7 +1219,7 @@ namespace PrinoVex.Recovery.Edb
                         }
                         else if (iType == 0x0010)
                         {
-                            iRecValue = (UInt32)brHasMapRecords.ReadInt16();
+                            iRecValue = brHasMapRecords.ReadUInt16();
                         }
                         else if (iType == 0x0040)
                         {
@@ -1235,7 +1235,7 @@ namespace PrinoVex.Recovery.Edb
                             if (iTempVal == 0x19)
                                 iRecValue = (UInt32)brHasMapRecords.ReadByte();
                             else if (iTempVal == 0x1a)
-                                iRecValue = (UInt32)brHasMapRecords.ReadInt16();
+                                iRecValue = brHasMapRecords.ReadUInt16();
                             else if (iTempVal == 0x1b)
                                 brHasMapRecords.ReadBytes(4);
                         }
