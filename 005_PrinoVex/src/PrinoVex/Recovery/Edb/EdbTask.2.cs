@@ -2481,7 +2481,7 @@ namespace PrinoVex.Recovery.Edb
                             }
                             else if (type == 0x10)
                             {
-                                value = (uint)br.ReadInt16();
+                                value = br.ReadUInt16();
                             }
                             else if (type == 0x18)
                             {
@@ -2489,7 +2489,7 @@ namespace PrinoVex.Recovery.Edb
                                 if (r == 0x19)
                                     value = br.ReadByte();
                                 else if (r == 0x1A)
-                                    value = (uint)br.ReadInt16();
+                                    value = br.ReadUInt16();
                                 else if (r == 0x1B)
                                     br.ReadBytes(4);
                             }
