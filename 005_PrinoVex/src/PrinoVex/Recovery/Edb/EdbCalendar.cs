@@ -4245,13 +4245,13 @@ namespace PrinoVex.Recovery.Edb
                             }
                             else if (usPropertyType == 16)
                             {
-                                // Type 16 holds a plain Int16 value.
-                                uintPropertyValue = (uint)binRead.ReadInt16();
+                                // Type 16 holds a plain UInt16 value.
+                                uintPropertyValue = binRead.ReadUInt16();
                             }
                             else if (usPropertyType == 24)
                             {
                                 // Type 24 starts with a width tag: 25 means a one-byte value, 26
-                                // an Int16, and 27 a 4-byte value that is skipped and leaves 0.
+                                // a UInt16, and 27 a 4-byte value that is skipped and leaves 0.
                                 // Any other tag consumes nothing more.
                                 uint temp = (UInt32)binRead.ReadByte();
                                 if (temp == 25)
@@ -4260,7 +4260,7 @@ namespace PrinoVex.Recovery.Edb
                                 }
                                 else if (temp == 26)
                                 {
-                                    uintPropertyValue = (uint)binRead.ReadInt16();
+                                    uintPropertyValue = binRead.ReadUInt16();
                                 }
                                 else if (temp == 27)
                                 {
