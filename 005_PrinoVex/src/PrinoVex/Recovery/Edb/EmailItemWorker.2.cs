@@ -2151,6 +2151,7 @@ namespace PrinoVex.Recovery.Edb
                     else if (pblob != null)
                         SetProperties_2013(pblob, p_strMailBoxID, out offPageCodePage);
                 }
+                messageFormat = m_oMail.BodyFormat;
                 foreach (string CellName in p_dictColVal.Keys)
                 {
                     cellValue = p_dictColVal[CellName];
@@ -2249,8 +2250,9 @@ namespace PrinoVex.Recovery.Edb
 
                                             // Body type 0 and unknown types are guessed from
                                             // content: text containing {\rtf is treated as RTF,
-                                            // anything else as HTML.
-                                            switch (m_oMail.BodyFormat)
+                                            // anything else as HTML. Each body is routed by the
+                                            // format held before the loop.
+                                            switch (messageFormat)
                                             {
                                                 case 0:
                                                     try
