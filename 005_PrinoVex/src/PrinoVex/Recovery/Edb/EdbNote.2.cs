@@ -949,6 +949,7 @@ namespace PrinoVex.Recovery.Edb
                 // 0x0039 cases only fill ReceivedTime and SentOn while they are still MinValue.
                 // Parsing first lets the DateReceived and DateSent columns parsed here overwrite
                 // the blob values afterwards.
+                BodyType = m_oNoteItem.BodyFormat;
                 foreach (string strColName in p_dictColVal.Keys)
                 {
                     ArrayList strRecord = p_dictColVal[strColName];
@@ -1102,8 +1103,9 @@ namespace PrinoVex.Recovery.Edb
                                     // as HTML (2). 2 is stored as RTF (3). 0 and anything else are
                                     // sniffed for an "{\rtf" header. Because the BodyType column
                                     // is clamped to at most 3 above, the default case only sees 3
-                                    // or values below 0.
-                                    switch (m_oNoteItem.BodyFormat)
+                                    // or values below 0. Each body is routed by the format held
+                                    // before the loop.
+                                    switch (BodyType)
                                     {
                                         case 0:
                                             if (strBody.ToUpper().Contains("{\\RTF"))
