@@ -2046,6 +2046,7 @@ namespace PrinoVex.Recovery.Edb
                 }
                 // The plain columns are applied after the blobs, so a column that sets the same
                 // field overrides the blob value.
+                iBodyType = m_oTaskItem.BodyFormat;
                 foreach (string sColumnName in p_dictColVal.Keys)
                 {
 
@@ -2202,8 +2203,9 @@ namespace PrinoVex.Recovery.Edb
                                         }
 
                                         // After this switch BodyFormat is always 2 or 3. Plain
-                                        // text is wrapped in pre tags and stored as HTML.
-                                        switch (m_oTaskItem.BodyFormat)
+                                        // text is wrapped in pre tags and stored as HTML. Each
+                                        // body is routed by the format held before the loop.
+                                        switch (iBodyType)
                                         {
                                             case 1: //Plain Text format
                                                 strBodyContent = "<pre>" + strBodyContent + "</pre>";
