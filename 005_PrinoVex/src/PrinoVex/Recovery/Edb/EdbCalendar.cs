@@ -3331,6 +3331,7 @@ namespace PrinoVex.Recovery.Edb
                         this.SetProperties_2013(ref bytData, p_strMailBoxID, out intTemp);
                     }
                 }
+                ibodyType = m_oCalendar.BodyFormat;
                 foreach (string columnName in p_dictColVal.Keys)
                 {
                     ArrayList columnValue = p_dictColVal[columnName];
@@ -3477,11 +3478,11 @@ namespace PrinoVex.Recovery.Edb
                                             }
                                         }
 
-                                        // The body is routed by the BodyFormat set from the
-                                        // BodyType column. Content and NativeBody both come
-                                        // through here, so the one enumerated last wins, and a
-                                        // format updated by the first is what the second sees.
-                                        switch (m_oCalendar.BodyFormat)
+                                        // The body is routed by the BodyFormat held before the
+                                        // loop. Content and NativeBody both come through here,
+                                        // so the one enumerated last wins, and a format updated
+                                        // by the first does not change how the second is routed.
+                                        switch (ibodyType)
                                         {
                                             case 0: // - Unknown
                                             {
