@@ -2217,7 +2217,7 @@ namespace PrinoVex.Recovery.Edb
                                                             byte[] conCompressedBytes = null;
                                                             m_appVariables.m_objHelper.DecompressWin2k3(ref pblob, out conCompressedBytes);
                                                             if (conCompressedBytes != null)
-                                                                strCellValue = BitConverter.ToString(conCompressedBytes).Replace("-", "");
+                                                                strCellValue = System.Text.Encoding.GetEncoding(bodyCodePage).GetString(conCompressedBytes);
                                                         }
                                                         else
                                                         {
