@@ -3433,7 +3433,7 @@ namespace PrinoVex.Recovery.Edb
                                         {
                                             // Bodies are decoded in this order: LZFu-compressed
                                             // data first; then data whose first byte is 0x18,
-                                            // which is decompressed and kept as hex text;
+                                            // which is decompressed and decoded in the code page;
                                             // otherwise the bytes are decoded as text.
                                             if (m_appVariables.m_objHelper.isLzfuDecoderVersion2Data(bytData))
                                             {
@@ -3445,7 +3445,7 @@ namespace PrinoVex.Recovery.Edb
                                                 m_appVariables.m_objHelper.DecompressWin2k3(ref bytData, out objByte);
                                                 if (objByte != null)
                                                 {
-                                                    temp = System.BitConverter.ToString(objByte).Replace("-", "");
+                                                    temp = Encoding.GetEncoding(PidTagMessageCodepage).GetString(objByte);
                                                 }
                                             }
                                             else
