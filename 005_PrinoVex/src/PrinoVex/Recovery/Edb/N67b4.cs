@@ -751,7 +751,7 @@ namespace PrinoVex.Recovery.Edb
 
                             while (lpshort != 0 && ms.Position < ms.Length - 1)
                             {
-                                strBld.Append(char.ConvertFromUtf32(lpshort));
+                                strBld.Append((char)lpshort);
                                 lpshort = reader.ReadInt16();
                             }
                             p_strEmail = strBld.ToString();
@@ -763,7 +763,7 @@ namespace PrinoVex.Recovery.Edb
                                 lpshort = reader.ReadInt16();
                                 while (lpshort != 0 && ms.Position < ms.Length - 1)
                                 {
-                                    strBld.Append(char.ConvertFromUtf32(lpshort));
+                                    strBld.Append((char)lpshort);
                                     lpshort = reader.ReadInt16();
                                 }
                                 p_strEmail = strBld.ToString();
@@ -792,7 +792,7 @@ namespace PrinoVex.Recovery.Edb
                             strBld.Length = 0;
                             while (lpshort != 0 && ms.Position < ms.Length - 1)
                             {
-                                strBld.Append(char.ConvertFromUtf32(lpshort));
+                                strBld.Append((char)lpshort);
                                 lpshort = reader.ReadInt16();
                             }
 
@@ -823,7 +823,7 @@ namespace PrinoVex.Recovery.Edb
 
                     while (lpshort != 0 && ms.Position < ms.Length - 1)
                     {
-                        strBld.Append(char.ConvertFromUtf32(lpshort));
+                        strBld.Append((char)lpshort);
                         lpshort = reader.ReadInt16();
                     }
                     p_strEmail = strBld.ToString();
@@ -963,7 +963,7 @@ namespace PrinoVex.Recovery.Edb
                         lpshort = reader.ReadInt16();
                         while (lpshort != 0 && ms.Position < ms.Length - 1)
                         {
-                            strBld.Append(char.ConvertFromUtf32(lpshort));
+                            strBld.Append((char)lpshort);
                             lpshort = reader.ReadInt16();
                         }
                         p_strName = strBld.ToString();
@@ -1073,7 +1073,7 @@ namespace PrinoVex.Recovery.Edb
 
                             while (lpshort != 0 && ms.Position < ms.Length - 1)
                             {
-                                strBld.Append(char.ConvertFromUtf32(lpshort));
+                                strBld.Append((char)lpshort);
                                 lpshort = reader.ReadInt16();
                             }
                             p_strEmail = strBld.ToString();
@@ -1083,7 +1083,7 @@ namespace PrinoVex.Recovery.Edb
                                 lpshort = reader.ReadInt16();
                                 while (lpshort != 0 && ms.Position < ms.Length - 1)
                                 {
-                                    strBld.Append(char.ConvertFromUtf32(lpshort));
+                                    strBld.Append((char)lpshort);
                                     lpshort = reader.ReadInt16();
                                 }
                                 p_strEmail = strBld.ToString();
@@ -1109,7 +1109,7 @@ namespace PrinoVex.Recovery.Edb
                             strBld.Length = 0;
                             while (lpshort != 0 && ms.Position < ms.Length - 1)
                             {
-                                strBld.Append(char.ConvertFromUtf32(lpshort));
+                                strBld.Append((char)lpshort);
                                 lpshort = reader.ReadInt16();
                             }
 
@@ -1168,7 +1168,7 @@ namespace PrinoVex.Recovery.Edb
 
                         while (lpshort != 0 && ms.Position < ms.Length - 1)
                         {
-                            strBld.Append(char.ConvertFromUtf32(lpshort));
+                            strBld.Append((char)lpshort);
                             lpshort = reader.ReadInt16();
                         }
                         p_strEmail = strBld.ToString();
