@@ -558,7 +558,7 @@ namespace PrinoVex.Recovery.Edb
                             i16Temp = binRead.ReadInt16();
                             while (i16Temp != 0 && memStrm.Position + 2 <= memStrm.Length)
                             {
-                                stb.Append(char.ConvertFromUtf32(i16Temp));
+                                stb.Append((char)i16Temp);
                                 i16Temp = binRead.ReadInt16();
                             }
 
@@ -571,7 +571,7 @@ namespace PrinoVex.Recovery.Edb
                                 i16Temp = binRead.ReadInt16();
                                 while (i16Temp != 0 && memStrm.Position + 2 <= memStrm.Length)
                                 {
-                                    stb.Append(char.ConvertFromUtf32(i16Temp));
+                                    stb.Append((char)i16Temp);
                                     i16Temp = binRead.ReadInt16();
                                 }
 
@@ -603,7 +603,7 @@ namespace PrinoVex.Recovery.Edb
 
                                 while (i16Temp != 0 && memStrm.Position + 2 <= memStrm.Length)
                                 {
-                                    stb.Append(char.ConvertFromUtf32(i16Temp));
+                                    stb.Append((char)i16Temp);
                                     i16Temp = binRead.ReadInt16();
                                 }
 
@@ -632,7 +632,7 @@ namespace PrinoVex.Recovery.Edb
                     Int16 i16Temp = binRead.ReadInt16();
                     while (i16Temp != 0 && memStrm.Position + 2 <= memStrm.Length)
                     {
-                        stb.Append(char.ConvertFromUtf32(i16Temp));
+                        stb.Append((char)i16Temp);
                         i16Temp = binRead.ReadInt16();
                     }
                     p_strEmail = stb.ToString();
