@@ -1495,7 +1495,7 @@ namespace PrinoVex.Recovery.Edb
                                             }
 
                                             //Encoding 
-                                            ASCIIEncoding encUnicode = new ASCIIEncoding();
+                                            Encoding encUnicode = m_appVariables.m_objHelper.IsUnicode(ref bytArr) ? (Encoding)new UnicodeEncoding() : Encoding.Default;
                                             strBody = encUnicode.GetString(bytArr);
                                             m_oTaskItem.Body = encUnicode.GetString(bytArr);
                                         }
