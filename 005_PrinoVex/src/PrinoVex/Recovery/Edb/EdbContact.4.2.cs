@@ -221,25 +221,20 @@ namespace PrinoVex.Recovery.Edb
                                             Children = "";
 
                                             int readLen = 0;
-                                            int prevLen = 0;
+                                            int prevLen = 1;
                                             for (i = 0; i < len; i++)
                                             {
                                                 if (i != 0)
                                                 {
-                                                    // The byte's hex digits are read back as a decimal
-                                                    // number: 0x12 becomes "12" and then 12. A byte
-                                                    // whose hex form contains a to f throws
-                                                    // FormatException here. The catch below swallows it,
-                                                    // and m_oContact.Children is left unset.
-                                                    readLen = int.Parse(tempArr[i].ToString("x"));
+                                                    readLen = tempArr[i];
                                                     // Later lengths are taken relative to the previous
-                                                    // step's readLen. Example: length bytes 0x12 and
-                                                    // 0x15 give 12 - 1 = 11 for the first name and 15 -
-                                                    // 11 = 4 for the second.
+                                                    // offset. Example: length bytes 0x12 and 0x15 give
+                                                    // 18 - 1 = 17 for the first name and 21 - 18 = 3
+                                                    // for the second.
                                                     readLen -= prevLen;
                                                 }
                                                 else
-                                                    readLen = int.Parse(tempArr[i].ToString("x")) - 1;
+                                                    readLen = tempArr[i] - 1;
                                                 // ReadBytes returns fewer bytes near the end of the
                                                 // stream instead of throwing, so a short value
                                                 // yields a truncated name rather than an error.
@@ -249,7 +244,7 @@ namespace PrinoVex.Recovery.Edb
                                                 // The trailing part read after the loop is appended
                                                 // with no comma after it.
                                                 Children += ",";
-                                                prevLen = readLen;
+                                                prevLen += readLen;
                                             }
 
                                             int posi = (int)BinReader.BaseStream.Position;
