@@ -143,8 +143,7 @@ namespace PrinoVex.Recovery.Edb
                 l_newRow["Profession"] = this.strProfession;
 
                 l_newRow["Id"] = this.strContactId;
-                // The FolderID column is filled with the contact id.
-                l_newRow["FolderID"] = this.strContactId;
+                l_newRow["FolderID"] = this.strFolderId;
 
                 // A null date leaves the Date cell as DBNull.
                 if (this.strDate != null)
