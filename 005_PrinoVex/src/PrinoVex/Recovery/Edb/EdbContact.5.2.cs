@@ -642,7 +642,7 @@ namespace PrinoVex.Recovery.Edb
                             if (l_bytePropType == 0x19)
                                 l_intValue = (UInt32)l_brOutLook.ReadByte();
                             else if (l_bytePropType == 0x1A)
-                                l_intValue = (UInt32)l_brOutLook.ReadInt16();
+                                l_intValue = l_brOutLook.ReadUInt16();
                             else if (l_bytePropType == 0x1B)
                                 l_brOutLook.ReadBytes(4);
                         }
