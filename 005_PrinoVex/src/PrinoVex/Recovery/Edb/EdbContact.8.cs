@@ -48,6 +48,7 @@ namespace PrinoVex.Recovery.Edb
 						propertyType = binaryReader.ReadUInt16();
 						propertyTag = binaryReader.ReadUInt16();
 						valueOffset = binaryReader.ReadUInt32();
+						uint entryOffset = valueOffset;
 						if (propertyType == 6168 || propertyType == 2056)
 						{
 							// For these types the 4-byte field is the value itself, not an offset.
@@ -172,12 +173,14 @@ namespace PrinoVex.Recovery.Edb
 							break;
 						case 55:
 							// The subject is re-read as UTF-8, whatever the list codepage is.
+							valueOffset = entryOffset;
 							m_appVariables.m_objHelper.ReadRecord(p_btData, ref valueOffset, Encoding.UTF8.CodePage, out text);
 							m_oDistList.Subject = text;
 							break;
 						case 3613:
 							if (string.IsNullOrEmpty(m_oDistList.Subject))
 							{
+								valueOffset = entryOffset;
 								m_appVariables.m_objHelper.ReadRecord(p_btData, ref valueOffset, Encoding.UTF8.CodePage, out text);
 								m_oDistList.Subject = text;
 							}
