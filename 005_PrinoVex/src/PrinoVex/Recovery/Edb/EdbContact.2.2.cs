@@ -1433,9 +1433,7 @@ namespace PrinoVex.Recovery.Edb
                 {
                     ArrayList objHtmlIDList1 = null;
 
-                    // A string cannot be both null and "", so this block and the two below never
-                    // run. Their columns are not applied.
-                    if (null == BusinessAddressPostOfficeBox && "" == BusinessAddressPostOfficeBox)
+                    if (null == BusinessAddressPostOfficeBox || "" == BusinessAddressPostOfficeBox)
                     {
                         if (p_dictColVal.TryGetValue("S80c7", out objHtmlIDList1))
                         {
@@ -1443,7 +1441,7 @@ namespace PrinoVex.Recovery.Edb
                         }
                     }
 
-                    if (null == BusinessAddressPostalCode && "" == BusinessAddressPostalCode)
+                    if (null == BusinessAddressPostalCode || "" == BusinessAddressPostalCode)
                     {
                         if (p_dictColVal.TryGetValue("S80c6", out objHtmlIDList1))
                         {
@@ -1451,7 +1449,7 @@ namespace PrinoVex.Recovery.Edb
                         }
                     }
 
-                    if (null == strBusinessAddressState && "" == strBusinessAddressState)
+                    if (null == strBusinessAddressState || "" == strBusinessAddressState)
                     {
                         if (p_dictColVal.TryGetValue("S80cd", out objHtmlIDList1))
                         {
