@@ -176,5 +176,44 @@ namespace Security.Tests
             Assert.Equal(new[] { "Mailbox2007.edb", EdbMaker.MailboxName, "Top of Information Store", "Inbox", "Items" },
                 DialogRunner.StartTree(EdbMaker.Make(NewDir("main"), "2007")));
         }
+
+        [Fact]
+        public void ContactChildrenAndOtherAddressComeWhole()
+        {
+            // One contact in a 2007 (8 KB pages) and a 2010 database, laid out as EdbMaker's: its
+            // Children column holds two offset bytes (one plus the names' running length: 4, then
+            // 15 = 0x0F), 0x1A and the names back to back; its other address a city and a country.
+            foreach (string version in new[] { "2007", "2010" })
+            {
+                string dir = NewDir("contact" + version), edb = Path.Combine(dir, "Contacts" + version + ".edb");
+                var w = new EseWriter(EdbMaker.PageSize(version), version == "2007" ? 0x0c : 0x11);
+                string sfx = version == "2010" ? "-1-123" : "";
+                var mbx = w.AddTable("Mailbox", "T9 Q6764", "T10 S3001", "F4 L3602");
+                w.Row(mbx, null, "Q6764", EseWriter.Hex(EdbMaker.MailboxId), "S3001", EdbMaker.MailboxName, "L3602", 0);
+                var folders = w.AddTable("Folders" + sfx, "F4 L3601", "F4 L3602", "T9 Q6748", "T9 Q6749", "T9 Q6764", "T10 S3001", "T10 S3613");
+                w.Row(folders, null, "L3601", 1, "L3602", 0, "Q6748", EseWriter.Hex(EdbMaker.RootId), "Q6749", EseWriter.Hex(EdbMaker.MailboxId),
+                    "Q6764", EseWriter.Hex(EdbMaker.MailboxId), "S3001", EdbMaker.FolderNames[0]);
+                w.Row(folders, null, "L3601", 1, "L3602", 1, "Q6748", EseWriter.Hex(EdbMaker.ItemsId), "Q6749", EseWriter.Hex(EdbMaker.RootId),
+                    "Q6764", EseWriter.Hex(EdbMaker.MailboxId), "S3001", "Contacts", "S3613", "IPF.Note");
+                var view = w.AddTable(version == "2010" ? "MsgHeader" + sfx : "1-A03", "F5 T39", "F4 Le08", "T9 N67b0", "T9 Q6748", "T10 S1a", "T10 S3d", "T10 S42", "T1 Be1b");
+                var msg = w.AddTable(version == "2010" ? "Body" + sfx : "Msg", "F5 T39", "F4 Le08", "T9 N67b0", "T9 Q6748", "T10 S1a", "T10 S70",
+                    "T10 S3001", "T10 MS3a58", "T10 S3a5f", "T10 S3a60");
+                byte[] id = EseWriter.BE(1);
+                long date = new DateTime(2022, 1, 10, 8, 0, 0, DateTimeKind.Utc).ToFileTimeUtc();
+                w.Row(view, null, "T39", date, "Le08", 100, "N67b0", id, "Q6748", EseWriter.Hex(EdbMaker.ItemsId), "S1a", "IPM.Contact",
+                    "S3d", "Mary Major", "S42", EdbMaker.SenderName, "Be1b", false);
+                w.Row(msg, EseWriter.Cat(new byte[] { 0x7F }, id), "T39", date, "Le08", 100, "N67b0", id, "Q6748", EseWriter.Hex(EdbMaker.ItemsId),
+                    "S1a", "IPM.Contact", "S70", "Mary Major", "S3001", "Mary Major", "MS3a58", "\u0004\u000F\u001AAnnChristopherLee",
+                    "S3a5f", "Springfield", "S3a60", "Canada");
+                w.Save(edb);
+
+                IReader2 reader = Open(edb, version, Path.Combine(dir, "out"));
+                Assert.True(reader.Scan(Scan()));
+                ContactItem contact = new Read(reader).Items.OfType<ContactItem>().Single();
+                Assert.Equal("Ann,Christopher,Lee", contact.Children);
+                Assert.Equal("Springfield", contact.OtherAddressCity);
+                Assert.Equal("Canada", contact.OtherAddressCountry);
+            }
+        }
     }
 }
