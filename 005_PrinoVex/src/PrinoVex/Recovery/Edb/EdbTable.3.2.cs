@@ -424,13 +424,16 @@ internal partial class EdbTable
                                     {
                                         eDBTask.SetMessageTableFields(ref p_dictColVal, ref p_objTable.m_strTableName);
                                     }
-                                    if (EdbTask.m_hshTaskMap.ContainsKey(strItemId))
+                                    lock (this.m_appVariables.lock_hshMessageMap)
                                     {
-                                        EdbTask.m_hshTaskMap[strItemId] = eDBTask;
-                                    }
-                                    else
-                                    {
-                                        this.m_appVariables.m_hshAlternateMap[strItemId] = eDBTask;
+                                        if (EdbTask.m_hshTaskMap.ContainsKey(strItemId))
+                                        {
+                                            EdbTask.m_hshTaskMap[strItemId] = eDBTask;
+                                        }
+                                        else
+                                        {
+                                            this.m_appVariables.m_hshAlternateMap[strItemId] = eDBTask;
+                                        }
                                     }
                                 }
                                 break;
@@ -453,13 +456,16 @@ internal partial class EdbTable
                                     {
                                         eDBNote.SetMessageTableFields_2010(ref p_dictColVal, ref p_objTable.m_strTableName);
                                     }
-                                    if (EdbNote.f_hshNoteMap.ContainsKey(strItemId))
+                                    lock (this.m_appVariables.lock_hshMessageMap)
                                     {
-                                        EdbNote.f_hshNoteMap[strItemId] = eDBNote;
-                                    }
-                                    else
-                                    {
-                                        this.m_appVariables.m_hshAlternateMap[strItemId] = eDBNote;
+                                        if (EdbNote.f_hshNoteMap.ContainsKey(strItemId))
+                                        {
+                                            EdbNote.f_hshNoteMap[strItemId] = eDBNote;
+                                        }
+                                        else
+                                        {
+                                            this.m_appVariables.m_hshAlternateMap[strItemId] = eDBNote;
+                                        }
                                     }
                                 }
                                 break;
