@@ -975,14 +975,13 @@ internal partial class EdbTable
                                     break;
                                 case "IPF.Contact":
                                     eDBContact = new Edb.EdbContact(this.m_appVariables);
-                                    // For 2013 contacts, an EdbMessage that carries only the
-                                    // folder id is added. The contact itself is then added with no
-                                    // fields set.
+                                    // For 2013 contacts the fields are read with the 2013 parser,
+                                    // and the contact is filed under this row's folder id, which
+                                    // that parser does not set.
                                     if (EdbEngine.FormatVersion.EXCHANGE2013.GetHashCode() == this.m_appVariables.m_formatVersion)
                                     {
-                                        Edb.EdbMessage edbmessage = new Edb.EdbMessage(this.m_appVariables);
-                                        edbmessage.strFolderId = text6;
-                                        edbmessage.AddItemToGlobalHash();
+                                        eDBContact.SetMessageTableFields_2013(ref p_dictColVal, text, IPMClassType.PublicContact);
+                                        eDBContact.strFolderId = text6;
                                     }
                                     else if (EdbEngine.FormatVersion.EXCHANGE2010.GetHashCode() == this.m_appVariables.m_formatVersion)
                                     {
