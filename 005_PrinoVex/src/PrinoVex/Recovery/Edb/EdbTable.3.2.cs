@@ -995,7 +995,14 @@ internal partial class EdbTable
                                     break;
                                 case "IPF.StickyNote":
                                     eDBNote = new EdbNote(this.m_appVariables);
-                                    eDBNote.SetMessageTableFields(ref p_dictColVal, ref text7);
+                                    if (this.m_appVariables.m_intPageSize == 32768)
+                                    {
+                                        eDBNote.SetMessageTableFields_2010(ref p_dictColVal, ref text7);
+                                    }
+                                    else
+                                    {
+                                        eDBNote.SetMessageTableFields(ref p_dictColVal, ref text7);
+                                    }
                                     eDBNote.AddItemToGlobalHash();
                                     break;
                                 case "IPF.Note":
@@ -1017,12 +1024,26 @@ internal partial class EdbTable
                                     break;
                                 case "IPF.Journal":
                                     eDBJournal = new EdbJounal(this.m_appVariables);
-                                    eDBJournal.SetMessageTableFields(ref p_dictColVal, ref text7);
+                                    if (this.m_appVariables.m_intPageSize == 32768)
+                                    {
+                                        eDBJournal.SetMessageTableFields_2010(ref p_dictColVal, ref text7);
+                                    }
+                                    else
+                                    {
+                                        eDBJournal.SetMessageTableFields(ref p_dictColVal, ref text7);
+                                    }
                                     eDBJournal.AddItemToGlobalHash();
                                     break;
                                 case "IPF.Task":
                                     eDBTask = new EdbTask(this.m_appVariables);
-                                    eDBTask.SetMessageTableFields(ref p_dictColVal, ref text7);
+                                    if (this.m_appVariables.m_intPageSize == 32768)
+                                    {
+                                        eDBTask.SetMessageTableFields_2010(ref p_dictColVal, ref text7);
+                                    }
+                                    else
+                                    {
+                                        eDBTask.SetMessageTableFields(ref p_dictColVal, ref text7);
+                                    }
                                     eDBTask.AddItemToGlobalHash();
                                     break;
                                 default:
