@@ -190,7 +190,7 @@ namespace PrinoVex.Recovery.Edb
                                                 try
                                                 {
                                                     EdbColumn objOrgColumn = (EdbColumn)m_hshAllColumns[(int)arrEdbTaggedColumn[iIter].m_ui16TagID];
-                                                    p_hshOrgTable.Add((int)arrEdbTaggedColumn[iIter].m_ui16TagID, GetColumnValue(btColVal, objOrgColumn.m_strColType, isCompressed));
+                                                    p_hshOrgTable.Add((int)arrEdbTaggedColumn[iIter].m_ui16TagID, strLongValue);
                                                 }
                                                 catch (Exception ex1)
                                                 {
