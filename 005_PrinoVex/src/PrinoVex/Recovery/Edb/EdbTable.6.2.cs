@@ -24,8 +24,8 @@ namespace PrinoVex.Recovery.Edb
             UInt16 wordValue;
             long stopPosition = 0;
             bool isTagIdReversed = false;
-            // Counts how often a tag id was smaller than the one before it; only the first such
-            // drop is tolerated.
+            // Counts how often a tag id was smaller than the one before it within one candidate;
+            // only the first such drop is tolerated. Both are reset for each candidate.
             int errorCount = 0;
             try
             {
@@ -77,6 +77,8 @@ namespace PrinoVex.Recovery.Edb
                         int currentArgs = 0;
                         int nextArgs = 0;
                         bool foundError = true;
+                        isTagIdReversed = false;
+                        errorCount = 0;
 
                         // Walks the candidate array in 4-byte entries: a 2-byte tag id, then a
                         // 2-byte offset that is skipped.
