@@ -356,9 +356,9 @@ namespace PrinoVex.Recovery.Edb
                                     if (ulLogValueID != 0)
                                     {
                                         btLogValue = GatherLogLongValueDataArray(ulLogValueID, objColInfo.m_strColType, blSeparated, objColInfo.m_strColName, p_objLogRecordParams.FilePath);
-                                        // Add throws on a duplicate tag id, and that exception is
-                                        // caught only by the outer handler.
-                                        hshLogColVal.Add((int)(objarrTaggedCol[iTaIt].m_ui16TagID), btLogValue);
+                                        // A tag id that is already present keeps its earlier value.
+                                        if (!hshLogColVal.ContainsKey((int)(objarrTaggedCol[iTaIt].m_ui16TagID)))
+                                            hshLogColVal.Add((int)(objarrTaggedCol[iTaIt].m_ui16TagID), btLogValue);
                                     }
 
                                 }
@@ -369,7 +369,8 @@ namespace PrinoVex.Recovery.Edb
                                     {
                                         //gather the byte array of the known LV id
                                         btLogValue = GatherLogLongValueDataArray(ulLogValueID, objColInfo.m_strColType, blSeparated, objColInfo.m_strColName, p_objLogRecordParams.FilePath);
-                                        hshLogColVal.Add((int)(objarrTaggedCol[iTaIt].m_ui16TagID), btLogValue);
+                                        if (!hshLogColVal.ContainsKey((int)(objarrTaggedCol[iTaIt].m_ui16TagID)))
+                                            hshLogColVal.Add((int)(objarrTaggedCol[iTaIt].m_ui16TagID), btLogValue);
                                     }
 
                                 }
