@@ -215,5 +215,19 @@ namespace Security.Tests
                 Assert.Equal("Canada", contact.OtherAddressCountry);
             }
         }
+
+        [Fact]
+        public void MailsOfA2013MessageTableWithAVariableColumnAreRead()
+        {
+            // The 2013 reader does not parse the variable columns of a mailbox's tables; rows
+            // that have one must still be read.
+            string dir = NewDir("variable"), dest = Path.Combine(dir, "out");
+            IReader2 reader = Open(EdbMaker.Make(dir, "2013", variableColumn: true), "2013", dest);
+            Assert.True(reader.Scan(Scan()));
+            var read = new Read(reader);
+            Assert.Equal(EdbMaker.Mails.Length, read.Mails.Count());
+            foreach (var mail in EdbMaker.Mails)
+                Assert.Contains(read.Mails, m => m.Subject.StartsWith(mail.Item1.Split(' ')[0]) && m.SentOn == mail.Item3);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using static Security.Tests.Helpers.EseWriter;
 
 namespace Security.Tests.Helpers
@@ -32,14 +33,15 @@ namespace Security.Tests.Helpers
             return version == "2003" ? 0x0b : version == "2007" ? 0x0c : version == "2010" ? 0x11 : version == "2013" ? 0x14 : 0x3c;
         }
 
-        /// <summary>Writes the database (and for 2003 its .stm beside it) and returns its path.</summary>
-        internal static string Make(string folder, string version)
+        /// <summary>Writes the database (and for 2003 its .stm beside it) and returns its path.
+        /// variableColumn gives the 2013 message table a variable column (DisplayTo) as well.</summary>
+        internal static string Make(string folder, string version, bool variableColumn = false)
         {
             Directory.CreateDirectory(folder);
             var path = Path.Combine(folder, "Mailbox" + version + ".edb");
             var w = new EseWriter(PageSize(version), Revision(version));
             AttachmentTable = null;
-            if (version == "2013" || version == "2016") Make2013(w); else MakeClassic(w, version);
+            if (version == "2013" || version == "2016") Make2013(w, variableColumn); else MakeClassic(w, version);
             w.Save(path);
             if (version == "2003") File.WriteAllBytes(Path.ChangeExtension(path, ".stm"), Cat(new byte[StmOffset], AttachmentData));
             return path;
@@ -172,7 +174,7 @@ namespace Security.Tests.Helpers
             return Cat(head, data);
         }
 
-        static void Make2013(EseWriter w)
+        static void Make2013(EseWriter w, bool variableColumn)
         {
             var mbx = w.AddTable("Mailbox", "F4 MailboxNumber", "T10 DisplayName");
             w.Row(mbx, null, "MailboxNumber", MailboxNumber, "DisplayName", MailboxName);
@@ -182,8 +184,9 @@ namespace Security.Tests.Helpers
             w.Row(f, null, "SpecialFolderNumber", 9, "MessageCount", 0, "FolderId", Hex(Ipm13), "ParentFolderId", Hex(Root13), "DisplayName", FolderNames[0]);
             w.Row(f, null, "SpecialFolderNumber", 10, "MessageCount", Mails.Length, "FolderId", Hex(Inbox13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[1], "ContainerClass", "IPF.Note");
             w.Row(f, null, "SpecialFolderNumber", 0, "MessageCount", Items.Length, "FolderId", Hex(Items13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[2], "ContainerClass", "IPF.Note");
-            var msg = w.AddTable("Message_" + MailboxNumber, "F4 MessageDocumentId", "F4 MessageId", "F8 DateSent", "F8 DateReceived", "F1 IsRead",
-                "F4 Size", "F9.8 FolderId", "F4 CodePage", "T10 MessageClass", "T10 SubjectPrefix", "T11 Content", "T11 SubobjectsBlob", "T11 PropertyBlob");
+            var msg = w.AddTable("Message_" + MailboxNumber, new[] { "F4 MessageDocumentId", "F4 MessageId", "F8 DateSent", "F8 DateReceived", "F1 IsRead",
+                "F4 Size", "F9.8 FolderId", "F4 CodePage", "T10 MessageClass", "T10 SubjectPrefix", "T11 Content", "T11 SubobjectsBlob", "T11 PropertyBlob" }
+                .Concat(variableColumn ? new[] { "V10 DisplayTo" } : new string[0]).ToArray());
             var att = w.AddTable("Attachment_" + MailboxNumber, "F4 Inid", "F4 Size", "F4 AttachmentMethod", "F1 IsEmbeddedMessage",
                 "T10 Name", "T11 Content");
             MailTable = msg;
@@ -200,6 +203,7 @@ namespace Security.Tests.Helpers
                     // The attachment list: count 1, then 0x18 and a width nibble (1 byte) before attachment Inid 1.
                     "SubobjectsBlob", i == Mails.Length - 1 ? new byte[] { 0, 0, 1, 0x18, 0x21, 1 } : null,
                     "PropertyBlob", mail ? SenderBlob() : null };
+                if (variableColumn) row = row.Concat(new object[] { "DisplayTo", MailboxName }).ToArray();
                 // 2013 keys a message by its document id, sign bit flipped, big-endian.
                 var key = BE((i + 1) ^ int.MinValue);
                 w.Row(msg, key, row);
