@@ -132,6 +132,10 @@ namespace TORTEZA.ExchangeEwsWriter
                                             {
                                                 fileAttach = new FileAttachment(att.AsArray, att.FileName);
                                             }
+                                            else
+                                            {
+                                                continue;
+                                            }
 
                                             if (att.ContentID != null)
                                             {
@@ -178,6 +182,10 @@ namespace TORTEZA.ExchangeEwsWriter
                                             if (att.AsArray != null)
                                             {
                                                 fileAttach = new FileAttachment(att.AsArray, att.FileName);
+                                            }
+                                            else
+                                            {
+                                                continue;
                                             }
 
                                             if (att.ContentID != null)
@@ -226,6 +234,10 @@ namespace TORTEZA.ExchangeEwsWriter
                                             {
                                                 fileAttach = new FileAttachment(att.AsArray, att.FileName);
                                             }
+                                            else
+                                            {
+                                                continue;
+                                            }
 
                                             if (att.ContentID != null)
                                             {
@@ -272,6 +284,10 @@ namespace TORTEZA.ExchangeEwsWriter
                                             if (att.AsArray != null)
                                             {
                                                 fileAttach = new FileAttachment(att.AsArray, att.FileName);
+                                            }
+                                            else
+                                            {
+                                                continue;
                                             }
 
                                             if (att.ContentID != null)
@@ -326,6 +342,10 @@ namespace TORTEZA.ExchangeEwsWriter
                                             {
                                                 fileAttach = new FileAttachment(att.AsArray, att.FileName);
                                             }
+                                            else
+                                            {
+                                                continue;
+                                            }
 
                                             fileAttach.ContentId = att.ContentID;
                                             m_services.CreateAttachment(fileAttach, ID.ToString());
@@ -360,6 +380,10 @@ namespace TORTEZA.ExchangeEwsWriter
                                             if (att.AsArray != null)
                                             {
                                                 fileAttach = new FileAttachment(att.AsArray, att.FileName);
+                                            }
+                                            else
+                                            {
+                                                continue;
                                             }
 
                                             fileAttach.ContentId = att.ContentID;
