@@ -145,6 +145,16 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void AValueWithAQuoteIsQuotedWithItsQuoteDoubled()
+        {
+            var writer = Writer(Mode.New);
+            Assert.True(Add(writer, Mail("The \"final\" draft", "Hello")));
+            writer.Release();
+
+            Assert.StartsWith("\"The \"\"final\"\" draft\",Hello,", Lines("Inbox.csv")[1]);
+        }
+
+        [Fact]
         public void AppendModeAddsRowsToTheFileWithoutASecondHeader()
         {
             var writer = Writer(Mode.New);

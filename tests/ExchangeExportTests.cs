@@ -143,5 +143,31 @@ namespace Security.Tests
             Assert.Contains("logged on", run.Failures[0].ErrorMsg);
             Assert.False(Directory.Exists(Path.Combine(store, "127.0.0.1", "john@contoso.com")));
         }
+
+        [Fact]
+        public void AContactKeepsItsBirthdayAndAnniversaryInTheMailbox()
+        {
+            Server("127.0.0.1", "john@contoso.com\tJ0hn!");
+            Directory.CreateDirectory(dir);
+            GeneralSettings.m_objExchangeUserCredentials = new ExchangeUserCredentials { UserAdmin = new Credentials("john@contoso.com", "J0hn!"), ExchangeServerIP = "127.0.0.1" };
+            var table = new DataTable();
+            foreach (string column in new[] { "File Path", "Selected Mailbox Name", "Exchange Mailbox Name", "Account Password", "ReaderId_MailboxId" })
+                table.Columns.Add(column);
+            table.Rows.Add(dir, EdbMaker.MailboxName, "john@contoso.com", "J0hn!", "r_m");
+            GeneralSettings.m_dtMailboxInfo = table;
+            var folder = new Folder(new FolderID("r", "m", "f"), EdbMaker.MailboxName, "p", "Contacts", false)
+            {
+                m_folderPath = EdbMaker.MailboxName + "\\Contacts", m_FolderType = FolderType.Contact
+            };
+            var contact = new ContactItem { FullName = "Mary Major", Subject = "Mary Major", Birthday = new DateTime(1990, 5, 10), Anniversary = new DateTime(2015, 6, 20) };
+
+            var writer = new MailboxExportWriter(ExportAs.EXCHANGE, dir);
+            Assert.True(writer.AddItem(folder, new TORTEZA.Writer.CreateParams { objGenericMsgItem = contact, DestinationFolderPath = dir, TempStorageFolderPath = dir }));
+            writer.Release();
+
+            XElement stored = XElement.Load(Directory.GetFiles(Path.Combine(store, "127.0.0.1", "john@contoso.com", EdbMaker.MailboxName, "Contacts"), "*.xml").Single());
+            Assert.Equal("1990-05-10T00:00:00", (string)stored.Element("Birthday"));
+            Assert.Equal("2015-06-20T00:00:00", (string)stored.Element("WeddingAnniversary"));
+        }
     }
 }
