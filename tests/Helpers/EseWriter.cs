@@ -10,7 +10,7 @@ namespace Security.Tests.Helpers
     /// Writes a small ESE (Extensible Storage Engine) database file byte by byte: the file header
     /// and its shadow, the catalog (MSysObjects at page 4 and its shadow at page 24) and one leaf
     /// page per table (plus one per long-value tree), laid out as the reader in
-    /// 005_PrinoVex/src/PrinoVex/Recovery/Edb walks them (EdbTable, B_PlusTree) and as libesedb
+    /// PrinoVex/Recovery/Edb walks them (EdbTable, B_PlusTree) and as libesedb
     /// reads them. Column specs are "&lt;F|V|T&gt;&lt;JET coltyp&gt;[.len] Name": F fixed (ids 1..127),
     /// V variable (128..255), T tagged (256..). Text is UTF-16 (codepage 1200).
     /// </summary>
