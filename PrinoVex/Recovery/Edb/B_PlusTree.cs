@@ -652,7 +652,7 @@ namespace PrinoVex.Recovery.Edb
                         if (EdbTable.ScanPageTag(ref readBytes, out tagFlg, out recFlag, out size, m_appVariables.m_intPageSize))
                         {
                             // A record offset at or past the page size ends the scan of this page.
-                            if ((short)tagFlg >= this.m_appVariables.m_intPageSize)
+                            if (tagFlg >= this.m_appVariables.m_intPageSize)
                             {
                                 break;
                             }
@@ -669,7 +669,7 @@ namespace PrinoVex.Recovery.Edb
                             else
                             {
                                 string fullKey = "";
-                                branchRecord = this.GetBranchPageRecord(ref pageBody, (int)tagFlg, ref recFlag, (short)size);
+                                branchRecord = this.GetBranchPageRecord(ref pageBody, (int)tagFlg, ref recFlag, size);
                                 // An empty key on the final tag covers everything past the earlier
                                 // keys, so it is followed without comparing.
                                 if (branchRecord.m_strLocalPgKey == "" && tagCounter == pageEntity.m_pgHead.TagMicFree - 1)

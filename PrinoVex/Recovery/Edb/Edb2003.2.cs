@@ -608,7 +608,7 @@ namespace PrinoVex.Recovery.Edb
 				bool flag = p_oGetParams != null;
 				if (flag)
 				{
-					attachFilterOptions = (AttachFilterOptions)p_oGetParams.AttachFilter;
+					attachFilterOptions = p_oGetParams.AttachFilter;
 				}
 				bool flag2 = p_objJournalId != null;
 				if (flag2)
@@ -703,7 +703,7 @@ namespace PrinoVex.Recovery.Edb
 				bool flag = p_oGetParams != null;
 				if (flag)
 				{
-					attachFilterOptions = (AttachFilterOptions)p_oGetParams.AttachFilter;
+					attachFilterOptions = p_oGetParams.AttachFilter;
 				}
 				bool flag2 = p_objNoteId != null;
 				if (flag2)
@@ -793,7 +793,7 @@ namespace PrinoVex.Recovery.Edb
 					bool flag2 = p_oGetParams != null;
 					if (flag2)
 					{
-						attachFilterOptions = (AttachFilterOptions)p_oGetParams.AttachFilter;
+						attachFilterOptions = p_oGetParams.AttachFilter;
 					}
 					textMessage = p_objTaskId.strTaskID;
 					folder_id = p_objTaskId.m_objFolderID.m_strFolderID;
@@ -911,7 +911,7 @@ namespace PrinoVex.Recovery.Edb
 				bool flag = p_oGetParams != null;
 				if (flag)
 				{
-					attachFilterOptions = (AttachFilterOptions)p_oGetParams.AttachFilter;
+					attachFilterOptions = p_oGetParams.AttachFilter;
 				}
 				bool flag2 = p_objCalendarId != null;
 				if (flag2)
@@ -1060,7 +1060,7 @@ namespace PrinoVex.Recovery.Edb
 				bool flag = p_oGetParams != null;
 				if (flag)
 				{
-					attachFilterOptions = (AttachFilterOptions)p_oGetParams.AttachFilter;
+					attachFilterOptions = p_oGetParams.AttachFilter;
 				}
 				bool flag2 = p_objContactId != null;
 				if (flag2)
@@ -1155,7 +1155,7 @@ namespace PrinoVex.Recovery.Edb
 				bool flag = p_oGetParams != null;
 				if (flag)
 				{
-					attachFilterOptions = (AttachFilterOptions)p_oGetParams.AttachFilter;
+					attachFilterOptions = p_oGetParams.AttachFilter;
 				}
 				bool flag2 = p_objContactId != null;
 				if (flag2)
@@ -2845,7 +2845,7 @@ namespace PrinoVex.Recovery.Edb
 						ClsFolderCompletion clsFolderCompletion = new ClsFolderCompletion();
 						clsFolderCompletion.m_objFolderID = new FolderID(this.m_ReaderGuid.ToString(), p_edbFolder.strMailboxId, p_edbFolder.strFolderID);
 						clsFolderCompletion.m_uiFolderItemsCnt = num;
-						FolderID objFolderID = clsFolderCompletion.m_objFolderID as FolderID;
+						FolderID objFolderID = clsFolderCompletion.m_objFolderID;
 						this.m_appVariables.m_HashFolderIdNdItemCount.Add(p_edbFolder.strFolderID, clsFolderCompletion);
 						switch (p_edbFolder.strContainerClass)
 						{

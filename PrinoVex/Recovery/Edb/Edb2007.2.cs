@@ -112,8 +112,8 @@ namespace PrinoVex.Recovery.Edb
                 m_appVariables.DBPath = System.Configuration.ConfigurationManager.AppSettings["DBPath"].ToString();
 
             m_appVariables.m_objHelper = new EdbHelper(m_appVariables);
-            m_masterMessageOffsetHash = new DBHash(m_appVariables, (string)"EDBMESSAGEOFFSET");
-            m_masterAttachmentOffsetHash = new DBHash(m_appVariables, (string)"ATTACHMENTOFFSET");
+            m_masterMessageOffsetHash = new DBHash(m_appVariables, "EDBMESSAGEOFFSET");
+            m_masterAttachmentOffsetHash = new DBHash(m_appVariables, "ATTACHMENTOFFSET");
         }
 
         /// <summary>
@@ -159,8 +159,8 @@ namespace PrinoVex.Recovery.Edb
                 m_appVariables.DBPath = System.Configuration.ConfigurationManager.AppSettings["DBPath"].ToString();
 
             m_appVariables.m_objHelper = new EdbHelper(m_appVariables);
-            m_masterMessageOffsetHash = new DBHash(m_appVariables, (string)"EDBMESSAGEOFFSET");
-            m_masterAttachmentOffsetHash = new DBHash(m_appVariables, (string)"ATTACHMENTOFFSET");
+            m_masterMessageOffsetHash = new DBHash(m_appVariables, "EDBMESSAGEOFFSET");
+            m_masterAttachmentOffsetHash = new DBHash(m_appVariables, "ATTACHMENTOFFSET");
         }
 
         /// <summary>
@@ -202,8 +202,8 @@ namespace PrinoVex.Recovery.Edb
                 m_appVariables.DBPath = System.Configuration.ConfigurationManager.AppSettings["DBPath"].ToString();
 
             m_appVariables.m_objHelper = new EdbHelper(m_appVariables);
-            m_masterMessageOffsetHash = new DBHash(m_appVariables, (string)"EDBMESSAGEOFFSET");
-            m_masterAttachmentOffsetHash = new DBHash(m_appVariables, (string)"ATTACHMENTOFFSET");
+            m_masterMessageOffsetHash = new DBHash(m_appVariables, "EDBMESSAGEOFFSET");
+            m_masterAttachmentOffsetHash = new DBHash(m_appVariables, "ATTACHMENTOFFSET");
         }
 
         /// <summary>
@@ -251,8 +251,8 @@ namespace PrinoVex.Recovery.Edb
                 m_appVariables.DBPath = System.Configuration.ConfigurationManager.AppSettings["DBPath"].ToString();
 
             m_appVariables.m_objHelper = new EdbHelper(m_appVariables);
-            m_masterMessageOffsetHash = new DBHash(m_appVariables, (string)"EDBMESSAGEOFFSET");
-            m_masterAttachmentOffsetHash = new DBHash(m_appVariables, (string)"ATTACHMENTOFFSET");
+            m_masterMessageOffsetHash = new DBHash(m_appVariables, "EDBMESSAGEOFFSET");
+            m_masterAttachmentOffsetHash = new DBHash(m_appVariables, "ATTACHMENTOFFSET");
 
         }
 
@@ -1981,7 +1981,7 @@ namespace PrinoVex.Recovery.Edb
                     try
                     {
                         EdbEngine.ObjectHolder.m_objLogFile.Error("Reading Public Folders 2007");
-                        edbPublicFolder = (EDBPublicFolder)m_appVariables.hshEDBPublicFolder[(object)0];
+                        edbPublicFolder = (EDBPublicFolder)m_appVariables.hshEDBPublicFolder[0];
                         if (edbPublicFolder != null)
                         {
                             if (m_appVariables.isStopEventRaised) return;
@@ -2141,7 +2141,7 @@ namespace PrinoVex.Recovery.Edb
                 {
                     try
                     {
-                        EDBPublicFolder edbPublicFolder = (EDBPublicFolder)m_appVariables.hshEDBPublicFolder[(object)0];
+                        EDBPublicFolder edbPublicFolder = (EDBPublicFolder)m_appVariables.hshEDBPublicFolder[0];
                         if (edbPublicFolder != null)
                         {
                             if (!edbPublicFolder.PublicFolders.Contains("0100000000000006"))
@@ -2349,7 +2349,7 @@ namespace PrinoVex.Recovery.Edb
                         ClsFolderCompletion objFolderCompletion = new ClsFolderCompletion();
                         objFolderCompletion.m_objFolderID = new FolderID(m_ReaderGuid.ToString(), p_edbFolder.strMailboxId, p_edbFolder.strFolderID);
                         objFolderCompletion.m_uiFolderItemsCnt = msgCount;
-                        FolderID objFolderId = objFolderCompletion.m_objFolderID as FolderID;
+                        FolderID objFolderId = objFolderCompletion.m_objFolderID;
                         m_appVariables.m_HashFolderIdNdItemCount.Add(p_edbFolder.strFolderID, objFolderCompletion);
                         switch (p_edbFolder.strContainerClass)
                         {
@@ -3556,7 +3556,7 @@ namespace PrinoVex.Recovery.Edb
                                     {
                                         attachment.EmbeddedMessage = oEmailItemWorker.m_oMail;
                                         Mail oEmbededMail = (Mail)attachment.EmbeddedMessage;
-                                        p_attachmentSize += (int)oEmbededMail.Size;
+                                        p_attachmentSize += oEmbededMail.Size;
                                         p_attachmentSize = processEmbededAttachment(oEmbededMail, p_attachmentSize);
                                     }
                                     else

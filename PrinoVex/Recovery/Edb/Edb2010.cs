@@ -2256,14 +2256,14 @@ namespace PrinoVex.Recovery.Edb
                     {
                         if (!string.IsNullOrEmpty(edbFolder.strContainerClass))
                         {
-                            totalMails = (uint)ProcessMsgItems(edbFolder.m_dtabItems, edbFolder.strMailboxId
+                            totalMails = ProcessMsgItems(edbFolder.m_dtabItems, edbFolder.strMailboxId
                                                                   , edbFolder.strFolderID, p_oGetParams);
                         }
                         else
                         {
                             if ((null != m_appVariables.m_oScanObject) && (true == m_appVariables.m_oScanObject.m_bMail))
                             {
-                                totalMails = (uint)processMsgMail(edbFolder.m_dtabItems, edbFolder.strMailboxId
+                                totalMails = processMsgMail(edbFolder.m_dtabItems, edbFolder.strMailboxId
                                                                   , edbFolder.strFolderID, p_oGetParams);
                             }
                         }
@@ -3041,25 +3041,25 @@ namespace PrinoVex.Recovery.Edb
                         switch (p_edbFolder.strContainerClass)
                         {
                             case "IPF.Appointment":
-                                ((FolderID)objFolderCompletion.m_objFolderID).m_FolderType = (int)FolderType.Calendar;
+                                objFolderCompletion.m_objFolderID.m_FolderType = (int)FolderType.Calendar;
                                 break;
                             case "IPF.Contact":
-                                ((FolderID)objFolderCompletion.m_objFolderID).m_FolderType = (int)FolderType.Contacts;
+                                objFolderCompletion.m_objFolderID.m_FolderType = (int)FolderType.Contacts;
                                 break;
                             case "IPF.Journal":
-                                ((FolderID)objFolderCompletion.m_objFolderID).m_FolderType = (int)FolderType.Journals;
+                                objFolderCompletion.m_objFolderID.m_FolderType = (int)FolderType.Journals;
                                 break;
                             case "IPF.StickyNote":
-                                ((FolderID)objFolderCompletion.m_objFolderID).m_FolderType = (int)FolderType.Notes;
+                                objFolderCompletion.m_objFolderID.m_FolderType = (int)FolderType.Notes;
                                 break;
                             case "IPF.Task":
-                                ((FolderID)objFolderCompletion.m_objFolderID).m_FolderType = (int)FolderType.Tasks;
+                                objFolderCompletion.m_objFolderID.m_FolderType = (int)FolderType.Tasks;
                                 break;
                             case "IPF.Note":
-                                ((FolderID)objFolderCompletion.m_objFolderID).m_FolderType = (int)FolderType.Mail;
+                                objFolderCompletion.m_objFolderID.m_FolderType = (int)FolderType.Mail;
                                 break;
                             default:
-                                ((FolderID)objFolderCompletion.m_objFolderID).m_FolderType = (int)FolderType.Default;
+                                objFolderCompletion.m_objFolderID.m_FolderType = (int)FolderType.Default;
                                 break;
                         }
 
@@ -3581,7 +3581,7 @@ namespace PrinoVex.Recovery.Edb
                 }
                 else if ((null != dataTable) && (true == m_appVariables.isPublicFolderScan))
                 {
-                    ui32TotalItems = (int)(dataTable.Rows.Count / 2);
+                    ui32TotalItems = dataTable.Rows.Count / 2;
                 }
                 ObjectHolder.m_objLogFile.Error("Item Count : " + ui32TotalItems);
                 if (null != dataTable

@@ -510,7 +510,7 @@ namespace PrinoVex.Recovery.Edb
                             retAttach.Attachment_ID = p_attachmentID;
                             if (retAttach.IsEmbeded)
                             {
-                                EmailItemWorker objIEmail = (EmailItemWorker)((Attachment)retAttach).EmbeddedMessage;
+                                EmailItemWorker objIEmail = (EmailItemWorker)retAttach.EmbeddedMessage;
                                 retAttach.EmbeddedMessage = objIEmail.m_oMail;
                                 Mail objMail = (Mail)retAttach.EmbeddedMessage;
                                 GenericMessageItem objGenericItem = objMail;
@@ -2424,7 +2424,7 @@ namespace PrinoVex.Recovery.Edb
 
                         objFolderCompletion.m_uiFolderItemsCnt = uintMsgCnt;
 
-                        FolderID objFolderID = objFolderCompletion.m_objFolderID as FolderID;
+                        FolderID objFolderID = objFolderCompletion.m_objFolderID;
                         m_appVariables.m_HashFolderIdNdItemCount.Add(p_edbFolder.strFolderID, objFolderCompletion);
 
                         switch (p_edbFolder.strContainerClass)

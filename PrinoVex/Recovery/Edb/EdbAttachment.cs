@@ -198,7 +198,7 @@ namespace PrinoVex.Recovery.Edb
                     // N67b0 holds the key of the embedded message in the "Msg" table.
                     if (p_dictColVal.ContainsKey("N67b0"))
                     {
-                        ArrayList ColValue = (ArrayList)p_dictColVal["N67b0"];
+                        ArrayList ColValue = p_dictColVal["N67b0"];
 
                         if (ColValue != null && ColValue[0] != null)
                         {
@@ -213,7 +213,7 @@ namespace PrinoVex.Recovery.Edb
                             {
                                 if (p_dictColVal.ContainsKey("S3704"))
                                 {
-                                    ColValue = (ArrayList)p_dictColVal["S3704"];
+                                    ColValue = p_dictColVal["S3704"];
 
                                     if (ColValue != null && ColValue[0] != null)
                                     {
@@ -255,7 +255,7 @@ namespace PrinoVex.Recovery.Edb
                     {
                         if (p_dictColVal.ContainsKey("N3701"))
                         {
-                            ArrayList ColValue = (ArrayList)p_dictColVal["N3701"];
+                            ArrayList ColValue = p_dictColVal["N3701"];
                             if (ColValue != null && ColValue[0] != null)
                             {
                                 if (ColValue[0].GetType().ToString().ToUpper() == "SYSTEM.BYTE[]")
@@ -546,7 +546,7 @@ namespace PrinoVex.Recovery.Edb
                 {
                     if (p_dictColVal.ContainsKey("N67b0"))
                     {
-                        ArrayList ColValue = (ArrayList)p_dictColVal["N67b0"];
+                        ArrayList ColValue = p_dictColVal["N67b0"];
 
                         if (ColValue != null && ColValue[0] != null)
                         {
@@ -569,7 +569,7 @@ namespace PrinoVex.Recovery.Edb
                             {
                                 if (p_dictColVal.ContainsKey("S3704"))
                                 {
-                                    ColValue = (ArrayList)p_dictColVal["S3704"];
+                                    ColValue = p_dictColVal["S3704"];
 
                                     if (ColValue != null && ColValue[0] != null)
                                     {
@@ -581,7 +581,7 @@ namespace PrinoVex.Recovery.Edb
                                 // embedded mail's subject with NUL characters turned into spaces.
                                 if ((String.IsNullOrEmpty(m_strAttachmentFileName) && (p_dictColVal.ContainsKey("S3001"))))
                                 {
-                                    ColValue = (ArrayList)p_dictColVal["S3001"];
+                                    ColValue = p_dictColVal["S3001"];
 
                                     if (ColValue != null && ColValue[0] != null)
                                     {
@@ -624,7 +624,7 @@ namespace PrinoVex.Recovery.Edb
                     // used as they are, and other values are read as hex text.
                     if (m_btAttachmentData == null && p_dictColVal.ContainsKey("N3701"))
                     {
-                        ArrayList ColValue = (ArrayList)p_dictColVal["N3701"];
+                        ArrayList ColValue = p_dictColVal["N3701"];
                         if (ColValue != null && ColValue[0] != null)
                         {
                             if (ColValue[0].GetType().ToString().ToUpper() == "SYSTEM.BYTE[]")
@@ -1436,7 +1436,7 @@ namespace PrinoVex.Recovery.Edb
                 {
                     if (p_dictColVal.ContainsKey("N67b0"))
                     {
-                        ArrayList ColValue = (ArrayList)p_dictColVal["N67b0"];
+                        ArrayList ColValue = p_dictColVal["N67b0"];
                         if (ColValue != null && ColValue[0] != null)
                         {
                             string strKey = ColValue[0].ToString();
@@ -1469,7 +1469,7 @@ namespace PrinoVex.Recovery.Edb
                     {
                         if (p_dictColVal.ContainsKey("N3701"))
                         {
-                            ArrayList ColValue = (ArrayList)p_dictColVal["N3701"];
+                            ArrayList ColValue = p_dictColVal["N3701"];
                             if (ColValue != null && ColValue[0] != null)
                             {
                                 if (ColValue[0].GetType().ToString().ToUpper() == "SYSTEM.BYTE[]")
@@ -1726,7 +1726,7 @@ namespace PrinoVex.Recovery.Edb
                 {
                     if (p_dictColVal.ContainsKey("N67b0"))
                     {
-                        ArrayList ColValue = (ArrayList)p_dictColVal["N67b0"];
+                        ArrayList ColValue = p_dictColVal["N67b0"];
                         if (ColValue != null && ColValue[0] != null)
                         {
                             string strKey = ColValue[0].ToString();
@@ -1774,13 +1774,13 @@ namespace PrinoVex.Recovery.Edb
                 {
                     if (m_btAttachmentData == null && p_dictColVal.ContainsKey("N3701"))
                     {
-                        ArrayList ColValue = (ArrayList)p_dictColVal["N3701"];
+                        ArrayList ColValue = p_dictColVal["N3701"];
                         if (ColValue == null || ColValue[0] == null)
                         {
                             // O3701 is tried when N3701 holds nothing.
                             if(p_dictColVal.ContainsKey("O3701"))
                             {
-                                ColValue = (ArrayList)p_dictColVal["O3701"];
+                                ColValue = p_dictColVal["O3701"];
                             }
                         }
                         if (ColValue != null && ColValue[0] != null)
@@ -2071,7 +2071,7 @@ namespace PrinoVex.Recovery.Edb
                     EmailItemWorker msg = p_Attachment.EmbeddedMessage as EmailItemWorker;
                     if (msg != null && msg.m_oMail != null)
                     {
-                        p_Attachment.FileSize = (int)msg.m_oMail.Size;
+                        p_Attachment.FileSize = msg.m_oMail.Size;
                     }
                 }
             }
@@ -2387,7 +2387,7 @@ namespace PrinoVex.Recovery.Edb
                     EmailItemWorker msg = p_Attachment.EmbeddedMessage as EmailItemWorker;
                     if (msg != null && msg.m_oMail != null)
                     {
-                        p_Attachment.FileSize = (int)msg.m_oMail.Size;
+                        p_Attachment.FileSize = msg.m_oMail.Size;
                     }
                 }
             }
@@ -2472,7 +2472,7 @@ namespace PrinoVex.Recovery.Edb
                         p_attachIDList = new string[num1Val];
                         if (num1Val > 0)
                         {
-                            binaryReader1.BaseStream.Position = (Int32)(pos / 2 + 1);
+                            binaryReader1.BaseStream.Position = pos / 2 + 1;
                             // Worked example: bytes 18 21 3A at the match give indicator 0x21,
                             // whose low nibble is 1, so one key byte, 0x3A, is read and "3A" is
                             // passed to GetEdb2013RecordIndex.

@@ -429,11 +429,11 @@ namespace PrinoVex.Recovery.Edb
                     {
                         // The match offset is the start of the value just read: the position minus
                         // 2 for a word, minus 1 for a byte.
-                        p_searchParam.lPosfound[lzCharSearch] = (long)p_memStrm.Position - 2;
+                        p_searchParam.lPosfound[lzCharSearch] = p_memStrm.Position - 2;
                     }
                     else
                     {
-                        p_searchParam.lPosfound[lzCharSearch] = (long)p_memStrm.Position - 1;
+                        p_searchParam.lPosfound[lzCharSearch] = p_memStrm.Position - 1;
                     }
 
                     bCheck = false;
@@ -497,7 +497,7 @@ namespace PrinoVex.Recovery.Edb
 
                 // Layouts D1, B1 and 91 start with a NUL-terminated single-byte name, followed by
                 // a NUL-terminated UTF-16 name.
-                if (p_intFlag == (byte)0xD1 || p_intFlag == (byte)0xB1 || p_intFlag == (byte)0x91)
+                if (p_intFlag == 0xD1 || p_intFlag == 0xB1 || p_intFlag == 0x91)
                 {
                     StringBuilder stb = new StringBuilder();
 
@@ -536,7 +536,7 @@ namespace PrinoVex.Recovery.Edb
                     {
                         // This is the position just past both names; the fallback at the end of
                         // this block measures its offsets from here.
-                        long lTemp = (long)binRead.BaseStream.Position;
+                        long lTemp = binRead.BaseStream.Position;
                         i16Temp = binRead.ReadInt16();
                         // When the next word is not 0x000C, one more NUL-terminated UTF-16 run is
                         // skipped and the word after it is tested instead.
@@ -621,7 +621,7 @@ namespace PrinoVex.Recovery.Edb
                     }
 
                 }
-                else if (p_intFlag == (byte)0x18 || p_intFlag == (byte)0xBB || p_intFlag == 0xDB || p_intFlag == (byte)0x10 || p_intFlag == (byte)0x9B)
+                else if (p_intFlag == 0x18 || p_intFlag == 0xBB || p_intFlag == 0xDB || p_intFlag == 0x10 || p_intFlag == 0x9B)
                 {
                     // Layouts 18, BB, DB, 10 and 9B start directly with the address, which is
                     // first read as a NUL-terminated UTF-16 string. This branch returns true
@@ -763,7 +763,7 @@ namespace PrinoVex.Recovery.Edb
                         // ReadBytes then throws, and the catch leaves To unassigned.
                         btData = binRead.ReadBytes(i16DataSize - 3 - 1);
                     }
-                    else if (btTemp == (byte)0xBB || btTemp == 0xDB || btTemp == 0x10 || btTemp == 0x9B)
+                    else if (btTemp == 0xBB || btTemp == 0xDB || btTemp == 0x10 || btTemp == 0x9B)
                     {
                         binRead.BaseStream.Seek(1, SeekOrigin.Current);
                         btData = binRead.ReadBytes(i16DataSize - 1 - 1);
@@ -3965,7 +3965,7 @@ namespace PrinoVex.Recovery.Edb
                                     {
                                         // The subject record is read again as UTF-8, whatever the
                                         // item's code page.
-                                        m_appVariables.m_objHelper.ReadRecord(p_btData, ref uintPropertyValue, (int)Encoding.UTF8.CodePage, out strTemp);
+                                        m_appVariables.m_objHelper.ReadRecord(p_btData, ref uintPropertyValue, Encoding.UTF8.CodePage, out strTemp);
                                         m_oCalendar.Subject = strTemp;
                                     }; break;
                                 case 0x0E1D: //PidTagNormalizedSubject

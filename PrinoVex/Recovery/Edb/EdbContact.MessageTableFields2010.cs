@@ -929,7 +929,7 @@ namespace PrinoVex.Recovery.Edb
                                     {
                                         // The value is accepted as an e-mail address only if it
                                         // contains "@". Otherwise the column is ignored.
-                                        if (((string)arrColVal[0].ToString()).Contains("@"))
+                                        if (arrColVal[0].ToString().Contains("@"))
                                         {
                                             this.m_oContact.Email1Address = arrColVal[0].ToString();
                                         }
@@ -937,7 +937,7 @@ namespace PrinoVex.Recovery.Edb
                                     }
                                 case "S801b":
                                     {
-                                        if (((string)arrColVal[0].ToString()).Contains("@"))
+                                        if (arrColVal[0].ToString().Contains("@"))
                                         {
                                             this.m_oContact.Email2Address = arrColVal[0].ToString();
                                         }

@@ -680,7 +680,7 @@ namespace PrinoVex.Recovery.Edb
                                 {
                                     if (l_intValue == 0x38)
                                     {
-                                        l_iPropValue = (UInt64)l_brOutLook.ReadUInt64();
+                                        l_iPropValue = l_brOutLook.ReadUInt64();
                                         // The 8-byte form is a FILETIME and FromFileTime already
                                         // returns local time. A negative or out-of-range value
                                         // throws and is swallowed, leaving MinValue.
@@ -691,7 +691,7 @@ namespace PrinoVex.Recovery.Edb
                                         // This form counts minutes since 1601-01-01 and is then
                                         // shifted to local time. For example, 1440 gives
                                         // 1601-01-02 before conversion.
-                                        l_iPropValue = (UInt32)l_brOutLook.ReadUInt32();
+                                        l_iPropValue = l_brOutLook.ReadUInt32();
                                         DateTime l_dtOriDate = new DateTime(1601, 1, 1);
                                         l_dtOriDate = l_dtOriDate.AddMinutes((Int64)l_iPropValue);
                                         l_dtDate = l_dtOriDate.ToLocalTime();
@@ -827,37 +827,37 @@ namespace PrinoVex.Recovery.Edb
                                 m_oContact.HomeAddressCity = l_lpszPropValue;
                                 break;
                             case 0x3A5A://PidTagHomeAddressCountry
-                                m_oContact.HomeAddressCountry = ((string)l_lpszPropValue);
+                                m_oContact.HomeAddressCountry = l_lpszPropValue;
                                 break;
                             case 0x3A5B://PidTagHomeAddressPostalCode
-                                m_oContact.HomeAddressPostalCode = ((string)l_lpszPropValue);
+                                m_oContact.HomeAddressPostalCode = l_lpszPropValue;
                                 break;
                             case 0x3A5C://PidTagHomeAddressState
-                                m_oContact.HomeAddressState = ((string)l_lpszPropValue);
+                                m_oContact.HomeAddressState = l_lpszPropValue;
                                 break;
                             case 0x3A5D://PidTagHomeAddressStreet
-                                m_oContact.HomeAddressStreet = ((string)l_lpszPropValue);
+                                m_oContact.HomeAddressStreet = l_lpszPropValue;
                                 break;
                             case 0x3A5E://PidTagHomeAddressPostOfficeBox
-                                m_oContact.HomeAddressPostOfficeBox = ((string)l_lpszPropValue);
+                                m_oContact.HomeAddressPostOfficeBox = l_lpszPropValue;
                                 break;
                             case 0x3A5F://PidTagOtherAddressCity
-                                m_oContact.OtherAddressCity = ((string)l_lpszPropValue);
+                                m_oContact.OtherAddressCity = l_lpszPropValue;
                                 break;
                             case 0x3A60://PidTagOtherAddressCountry
-                                m_oContact.OtherAddressCountry = ((string)l_lpszPropValue);
+                                m_oContact.OtherAddressCountry = l_lpszPropValue;
                                 break;
                             case 0x3A61://PidTagOtherAddressPostalCode
-                                m_oContact.OtherAddressPostalCode = ((string)l_lpszPropValue);
+                                m_oContact.OtherAddressPostalCode = l_lpszPropValue;
                                 break;
                             case 0x3A62://PidTagOtherAddressState
-                                m_oContact.OtherAddressState = ((string)l_lpszPropValue);
+                                m_oContact.OtherAddressState = l_lpszPropValue;
                                 break;
                             case 0x3A63://PidTagOtherAddressStreet
-                                m_oContact.OtherAddressStreet = ((string)l_lpszPropValue);
+                                m_oContact.OtherAddressStreet = l_lpszPropValue;
                                 break;
                             case 0x3A64://PidTagOtherAddressPostOfficeBox
-                                m_oContact.OtherAddressPostOfficeBox = ((string)l_lpszPropValue);
+                                m_oContact.OtherAddressPostOfficeBox = l_lpszPropValue;
                                 break;
                             case 0x8080:
                                 m_oContact.Email1DisplayName = l_lpszPropValue;

@@ -1863,7 +1863,7 @@ namespace PrinoVex.Recovery.Edb
 
 
                         MsgParam objParam = new MsgParam();
-                        EdbContact.m_hshContactMap[(string)strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
+                        EdbContact.m_hshContactMap[strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
 
                         if (m_appVariables.m_formatVersion == (int)EdbEngine.FormatVersion.EXCHANGE2013 && !string.IsNullOrEmpty(strSearchString))
                         {
@@ -2003,7 +2003,7 @@ namespace PrinoVex.Recovery.Edb
 
 
                         MsgParam objParam = new MsgParam();
-                        EdbContact.m_hshContactMap[(string)strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
+                        EdbContact.m_hshContactMap[strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
 
                         if (m_appVariables.m_formatVersion == (int)EdbEngine.FormatVersion.EXCHANGE2013 && !string.IsNullOrEmpty(strSearchString))
                         {
@@ -2400,7 +2400,7 @@ namespace PrinoVex.Recovery.Edb
                         }
 
                         MsgParam objParam = new MsgParam();
-                        EdbNote.f_hshNoteMap[(string)strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
+                        EdbNote.f_hshNoteMap[strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
 
                         if (m_appVariables.m_formatVersion == (int)EdbEngine.FormatVersion.EXCHANGE2013 && !string.IsNullOrEmpty(strSearchString))
                         {
@@ -2559,7 +2559,7 @@ namespace PrinoVex.Recovery.Edb
                         }
 
                         MsgParam objParam = new MsgParam();
-                        EdbNote.f_hshNoteMap[(string)strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
+                        EdbNote.f_hshNoteMap[strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
 
                         if (m_appVariables.m_formatVersion == (int)EdbEngine.FormatVersion.EXCHANGE2013 && !string.IsNullOrEmpty(strSearchString))
                         {
@@ -2684,7 +2684,7 @@ namespace PrinoVex.Recovery.Edb
                         }
 
                         MsgParam objParam = new MsgParam();
-                        EdbTask.m_hshTaskMap[(string)strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
+                        EdbTask.m_hshTaskMap[strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
 
                         if (m_appVariables.m_formatVersion == (int)EdbEngine.FormatVersion.EXCHANGE2013 && !string.IsNullOrEmpty(strSearchString))
                         {
@@ -2831,7 +2831,7 @@ namespace PrinoVex.Recovery.Edb
                         }
 
                         MsgParam objParam = new MsgParam();
-                        EdbTask.m_hshTaskMap[(string)strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
+                        EdbTask.m_hshTaskMap[strIndex] = enmMessageRecoveryAs.RECOVER_AS_EDB_MESSAGE_OBJ;
 
                         if (m_appVariables.m_formatVersion == (int)EdbEngine.FormatVersion.EXCHANGE2013 && !string.IsNullOrEmpty(strSearchString))
                         {
@@ -2929,7 +2929,7 @@ namespace PrinoVex.Recovery.Edb
                     // registered with whatever was read so far.
                     if (m_appVariables.isStopEventRaised)
                         break;
-                    ArrayList alistColVal = (ArrayList)p_dictColVal[strKey];
+                    ArrayList alistColVal = p_dictColVal[strKey];
 
                     try
                     {
@@ -3088,7 +3088,7 @@ namespace PrinoVex.Recovery.Edb
                 {
                     if (m_appVariables.isStopEventRaised)
                         break;
-                    ArrayList alistColVal = (ArrayList)p_dictColVal[strKey];
+                    ArrayList alistColVal = p_dictColVal[strKey];
 
                     try
                     {

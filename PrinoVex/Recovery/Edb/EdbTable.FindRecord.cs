@@ -442,12 +442,12 @@ namespace PrinoVex.Recovery.Edb
                 if ((p_i16TagFlg & 0x4) == 0x4)
                 {
                     //key prefix decompression size
-                    strKeySuffixSize = (short)((short)(objPageTagReader.ReadInt16() & 0x1fff));
+                    strKeySuffixSize = (short)(objPageTagReader.ReadInt16() & 0x1fff);
                 }
                 #endregion
 
                 //Key Suffix, and it's size         
-                strKeySize = (short)((short)(objPageTagReader.ReadInt16() & 0x1fff));
+                strKeySize = (short)(objPageTagReader.ReadInt16() & 0x1fff);
 
                 if (strKeySize < 0)
                     throw new EdbException(Convert.ToUInt32("0xE0000004", 16), "Invalid key-size value in record");

@@ -134,8 +134,8 @@ namespace PrinoVex.Recovery.Edb
                     f_i16RecOff = (short)(f_i16RecOff | f_btTag[2]);           /*move it to lower 8 bit.*/
 
                     //Get the flag values
-                    f_i16ValFlg = (short)((int)f_btTag[3] & ((int)0xE0));
-                    f_i16ValFlg = (short)((int)f_i16ValFlg >> (int)0x05);
+                    f_i16ValFlg = (short)((int)f_btTag[3] & 0xE0);
+                    f_i16ValFlg = (short)((int)f_i16ValFlg >> 0x05);
 
                     //Byte 0 and Byte 1 of any tag are used to hold the size of tag.
                     f_i16Size = (short)f_btTag[1];              // left shift to make room for low byte

@@ -966,7 +966,7 @@ namespace PrinoVex.Recovery.Edb
                             // owns the folder.
                             if (m_appVariables.isPublicFolderScan)
                             {
-                                EDBPublicFolder objPublicFolder = (EDBPublicFolder)m_appVariables.hshEDBPublicFolder[(int)0];
+                                EDBPublicFolder objPublicFolder = (EDBPublicFolder)m_appVariables.hshEDBPublicFolder[0];
                                 objFolderTemp = (EdbFolder)objPublicFolder.PublicFolders[strFolderID];
                             }
                             else

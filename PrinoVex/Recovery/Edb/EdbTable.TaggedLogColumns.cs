@@ -306,7 +306,7 @@ namespace PrinoVex.Recovery.Edb
                     {
                         // The last value runs to the end of the record: size minus (array start
                         // plus offset).
-                        intLengthOfColValue = (int)(p_i16Size - (intInitialOffset + objarrTaggedCol[iTaIt].m_ui16Offset));
+                        intLengthOfColValue = p_i16Size - (intInitialOffset + objarrTaggedCol[iTaIt].m_ui16Offset);
                     }
 
                     //In case the log to page calculation does not work
@@ -654,7 +654,7 @@ namespace PrinoVex.Recovery.Edb
                     {
                         // The last value ends at p_i16Size, which the caller sets to the scattered
                         // stream's length.
-                        intLengthOfColValue = (int)(p_i16Size - (intInitialOffset + objarrTaggedCol[iTaIt].m_ui16Offset));
+                        intLengthOfColValue = p_i16Size - (intInitialOffset + objarrTaggedCol[iTaIt].m_ui16Offset);
                     }
                     //In case the log to page calculation does not work
                     if (intLengthOfColValue < 0) intLengthOfColValue = (int)(p_objBinRead.BaseStream.Length - p_objBinRead.BaseStream.Position);

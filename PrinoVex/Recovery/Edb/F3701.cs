@@ -47,7 +47,7 @@ namespace PrinoVex.Recovery.Edb
                     strtFragment[i].ui64FragmentOffset = brData.ReadUInt64();
                     // Each record is size, offset, then 8 skipped bytes. For example, fragment 2
                     // starts at byte 24 + 2 * 24 = 72.
-                    brData.BaseStream.Seek((long)8, System.IO.SeekOrigin.Current);
+                    brData.BaseStream.Seek(8, System.IO.SeekOrigin.Current);
                 }
                 blnRetval = true;
             }

@@ -66,7 +66,7 @@ namespace PrinoVex.Recovery.Edb
                 int iEmailLength = 0;
                 // A byte below 65 is read as the length of the address that follows. Any other
                 // value is read as the first character of a zero-terminated string.
-                if (bValue < (byte)65)
+                if (bValue < 65)
                 {
                     iEmailLength = bValue;
                     byte[] btEmail = objReader.ReadBytes(iEmailLength);
@@ -291,7 +291,7 @@ namespace PrinoVex.Recovery.Edb
                 int iEmailLength = 0;
 
                 // A byte below 65 is taken as a length prefix, as in GetFromValue.
-                if (bValue < (byte)65)
+                if (bValue < 65)
                 {
                     iEmailLength = bValue;
                     byte[] btEmail = objReader.ReadBytes(iEmailLength);

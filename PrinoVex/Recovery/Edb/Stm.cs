@@ -173,7 +173,7 @@ namespace PrinoVex.Recovery.Edb
                         int iTempArrayLength = p_btData.Length;
                         Array.Resize<byte>(ref p_btData, (int)((long)p_btData.Length + (long)p_ui64Size));
                         p_btDataTmp = fs.ReadBytes((int)p_ui64Size);
-                        Array.Copy(p_btDataTmp, 0, p_btData, iTempArrayLength, (int)p_btDataTmp.Length);
+                        Array.Copy(p_btDataTmp, 0, p_btData, iTempArrayLength, p_btDataTmp.Length);
                     }
                 }
                 else
@@ -190,7 +190,7 @@ namespace PrinoVex.Recovery.Edb
                    {
                        int iTempArrayLength = p_btData.Length;
                        Array.Resize<byte>(ref p_btData, (int)((long)p_btData.Length + (long)p_ui64Size));
-                       Array.Copy(p_btDataTmp, 0, p_btData, iTempArrayLength, (int)p_btDataTmp.Length);
+                       Array.Copy(p_btDataTmp, 0, p_btData, iTempArrayLength, p_btDataTmp.Length);
                    }
                 }
 
