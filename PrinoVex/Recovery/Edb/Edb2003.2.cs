@@ -500,8 +500,7 @@ namespace PrinoVex.Recovery.Edb
 					if (flag4)
 					{
 						attachment.Attachment_ID = p_attachmentID;
-						bool isEmbeded = attachment.IsEmbeded;
-						if (isEmbeded)
+						if (attachment.IsEmbeded)
 						{
 							attachment.EmbeddedMessage = ((EmailItemWorker)attachment.EmbeddedMessage).m_oMail;
 							GenericMessageItem genericMessageItem = attachment.EmbeddedMessage as GenericMessageItem;
@@ -661,8 +660,7 @@ namespace PrinoVex.Recovery.Edb
 								}
 								journalItem = (genericMessageItem as JournalItem);
 								journalItem.Journal_ID = p_objJournalId;
-								bool flag10 = edbFolder != null;
-								if (flag10)
+								if (edbFolder != null)
 								{
 									journalItem.FolderPath = edbFolder.FolderPath;
 								}
@@ -988,35 +986,29 @@ namespace PrinoVex.Recovery.Edb
 								bool flag13 = appointmentItem != null;
 								if (flag13)
 								{
-									bool flag14 = appointmentItem.RecurrenceState != null;
-									if (flag14)
+									if (appointmentItem.RecurrenceState != null)
 									{
 										appointmentItem.IsRecurring = true;
 										sysReader2CommanMethods.setRecuurence(appointmentItem);
 									}
 									sysReader2CommanMethods.setTimeZone(ref appointmentItem);
 								}
-								bool flag15 = edbFolder != null && arrayList != null;
-								if (flag15)
+								if (edbFolder != null && arrayList != null)
 								{
 									this.raiseAttachmentEventObj(appointmentItem, p_objCalendarId.m_objFolderID.m_objMailboxId.m_strMailboxID, edbFolder.strFolderID, textMessage, arrayList, IPMClassType.IPF_APPOINTMENT, attachFilterOptions);
 								}
-								bool flag16 = appointmentItem != null;
-								if (flag16)
+								if (appointmentItem != null)
 								{
 									appointmentItem.Appointment_ID = p_objCalendarId;
 								}
-								bool flag17 = edbFolder != null;
-								if (flag17)
+								if (edbFolder != null)
 								{
 									appointmentItem.FolderPath = edbFolder.FolderPath;
 								}
 								Edb2003.SetFolderTypeInFolderID(ref appointmentItem.Appointment_ID.m_objFolderID, edbFolder.strContainerClass);
-								bool flag18 = p_oGetParams != null && appointmentItem != null;
-								if (flag18)
+								if (p_oGetParams != null && appointmentItem != null)
 								{
-									bool flag19 = p_oGetParams.EnumMode.Equals(Mode.Preview);
-									if (flag19)
+									if (p_oGetParams.EnumMode.Equals(Mode.Preview))
 									{
 										sysReader2CommanMethods = new SysReader2CommanMethods();
 										sysReader2CommanMethods.CreateIcsFile(ref appointmentItem, this.m_strDestFolderPath);
@@ -1306,8 +1298,7 @@ namespace PrinoVex.Recovery.Edb
 										bool flag10 = false;
 										sysReader2CommanMethods = new SysReader2CommanMethods();
 										sysReader2CommanMethods.applyFilter(ref flag10, p_oGetParams, genericMessageItem, MailItemType.Mail);
-										bool flag11 = !flag10;
-										if (flag11)
+										if (!flag10)
 										{
 											mail = null;
 											return mail;
@@ -1332,8 +1323,7 @@ namespace PrinoVex.Recovery.Edb
 									mail_id,
 									".eml"
 								});
-								bool isStopEventRaised2 = this.m_appVariables.isStopEventRaised;
-								if (isStopEventRaised2)
+								if (this.m_appVariables.isStopEventRaised)
 								{
 									mail = null;
 								}
@@ -1361,8 +1351,7 @@ namespace PrinoVex.Recovery.Edb
 											break;
 									}
 									this.checkEmbededAttachment(ref genericMessageItem);
-									bool flag12 = arrayList != null;
-									if (flag12)
+									if (arrayList != null)
 									{
 										this.raiseAttachmentEvent(ref genericMessageItem, p_objMailId.m_objFolderID.m_objMailboxId.m_strMailboxID, edbFolder.strFolderID, mail_id, arrayList, attachFilterOptions);
 									}
@@ -1373,22 +1362,18 @@ namespace PrinoVex.Recovery.Edb
 										{
 											flag13 = true;
 										}
-										bool flag14 = p_oGetParams != null && p_oGetParams.EnumMode.Equals(Mode.Preview);
-										if (flag14)
+										if (p_oGetParams != null && p_oGetParams.EnumMode.Equals(Mode.Preview))
 										{
 											flag13 = true;
 										}
-										bool flag15 = flag13;
-										if (flag15)
+										if (flag13)
 										{
 											Mail mail2 = genericMessageItem as Mail;
 											MailManipulator mailManipulator2 = new MailManipulator();
-											bool flag16 = mail2 != null;
-											if (flag16)
+											if (mail2 != null)
 											{
 												this.m_appVariables.m_objHelper.ExtractEml(p_oGetParams, ref mail2, text, this.m_strDestFolderPath);
-												bool flag17 = mail2 != null;
-												if (flag17)
+												if (mail2 != null)
 												{
 													genericMessageItem = mail2;
 												}
@@ -1405,8 +1390,7 @@ namespace PrinoVex.Recovery.Edb
 									mail.m_strEMLFilePath = text;
 									mail.m_strFolderPath = edbFolder.FolderPath;
 									mailManipulator = new MailManipulator();
-									bool flag18 = mail != null;
-									if (flag18)
+									if (mail != null)
 									{
 										mail.MD5 = mailManipulator.GetMD5Value(mail);
 									}
@@ -1531,15 +1515,13 @@ namespace PrinoVex.Recovery.Edb
 				}
 				else
 				{
-					bool flag5 = this.m_appVariables.m_objVMDKStream != null;
-					if (flag5)
+					if (this.m_appVariables.m_objVMDKStream != null)
 					{
 						GC.SuppressFinalize(this.m_appVariables.m_objVMDKStream);
 					}
 					else
 					{
-						bool flag6 = this.m_appVariables.m_objE01Stream != null;
-						if (flag6)
+						if (this.m_appVariables.m_objE01Stream != null)
 						{
 							GC.SuppressFinalize(this.m_appVariables.m_objE01Stream);
 						}
@@ -1639,8 +1621,7 @@ namespace PrinoVex.Recovery.Edb
 					foreach (object obj in p_messagesFound.Rows)
 					{
 						DataRow dataRow = (DataRow)obj;
-						bool isStopEventRaised2 = this.m_appVariables.isStopEventRaised;
-						if (isStopEventRaised2)
+						if (this.m_appVariables.isStopEventRaised)
 						{
 							break;
 						}
@@ -1718,49 +1699,40 @@ namespace PrinoVex.Recovery.Edb
 					}
 					else
 					{
-						bool flag = p_oGetParams != null;
-						if (flag)
+						if (p_oGetParams != null)
 						{
-							bool flag2 = list != null;
-							if (flag2)
+							if (list != null)
 							{
 								num = this.GetMailList(p_oGetParams, list.ToArray());
 							}
-							bool flag3 = list2 != null;
-							if (flag3)
+							if (list2 != null)
 							{
 								num += this.GetCalendarList(p_oGetParams, list2.ToArray());
 							}
-							bool flag4 = list3 != null;
-							if (flag4)
+							if (list3 != null)
 							{
 								num += this.GetContactList(p_oGetParams, list3.ToArray());
 							}
-							bool flag5 = list7 != null;
-							if (flag5)
+							if (list7 != null)
 							{
 								num += this.GetDistributionItemsList(p_oGetParams, list7.ToArray());
 							}
-							bool flag6 = list4 != null;
-							if (flag6)
+							if (list4 != null)
 							{
 								num += this.GetTaskList(p_oGetParams, list4.ToArray());
 							}
-							bool flag7 = list6 != null;
-							if (flag7)
+							if (list6 != null)
 							{
 								num += this.GetJournalList(p_oGetParams, list6.ToArray());
 							}
-							bool flag8 = list5 != null;
-							if (flag8)
+							if (list5 != null)
 							{
 								num += this.GetNoteList(p_oGetParams, list5.ToArray());
 							}
 						}
 						else
 						{
-							bool flag9 = list != null;
-							if (flag9)
+							if (list != null)
 							{
 								num = this.GetMailList(list.ToArray());
 							}
@@ -2252,14 +2224,12 @@ namespace PrinoVex.Recovery.Edb
 						this.m_appVariables.m_bIsAdvanceScanInProgress = true;
 						this.m_appVariables.m_bIsAdvanceScan = true;
 						this.m_appVariables.m_objHelper.updateScanStatus += this.EdbEngine_UpdateScanStatus;
-						bool flag7 = this.m_appVariables.m_objHelper.ProcessAdvanceScan();
-						if (flag7)
+						if (this.m_appVariables.m_objHelper.ProcessAdvanceScan())
 						{
 							ObjectHolder.m_objLogFile.Info("Before folder operation in advance scan");
 							result = true;
 							this.readMailboxFolders(this.m_appVariables.isPublicFolderScan, true, false, null);
-							bool flag8 = this.eGetPercentage != null;
-							if (flag8)
+							if (this.eGetPercentage != null)
 							{
 								this.eGetPercentage(100);
 							}
@@ -2277,13 +2247,11 @@ namespace PrinoVex.Recovery.Edb
 						edbTable.m_strTableName = "MSysObjects";
 						edbTable.m_i32RootPgNo = 24;
 						edbTable.ReadTable(true);
-						bool flag9 = this.eGetPercentage != null;
-						if (flag9)
+						if (this.eGetPercentage != null)
 						{
 							this.eGetPercentage(40);
 						}
-						bool flag10 = !this.m_appVariables.m_hshTabNameMap.ContainsKey("Mailbox");
-						if (flag10)
+						if (!this.m_appVariables.m_hshTabNameMap.ContainsKey("Mailbox"))
 						{
 							this.m_appVariables.isPublicFolderScan = true;
 						}
@@ -2291,21 +2259,17 @@ namespace PrinoVex.Recovery.Edb
 						{
 							this.m_appVariables.isPublicFolderScan = false;
 						}
-						bool isPublicFolderScan2 = this.m_appVariables.isPublicFolderScan;
-						if (isPublicFolderScan2)
+						if (this.m_appVariables.isPublicFolderScan)
 						{
 							EDBPublicFolder value = new EDBPublicFolder(this.m_appVariables);
 							this.m_appVariables.hshEDBPublicFolder[0] = value;
 						}
-						bool flag11 = !this.m_appVariables.isPublicFolderScan;
-						if (flag11)
+						if (!this.m_appVariables.isPublicFolderScan)
 						{
-							bool flag12 = this.m_appVariables.m_hshTabNameMap.ContainsKey("Mailbox");
-							if (flag12)
+							if (this.m_appVariables.m_hshTabNameMap.ContainsKey("Mailbox"))
 							{
 								int index = (int)this.m_appVariables.m_hshTabNameMap["Mailbox"];
-								bool flag13 = this.m_appVariables.m_hshEDBTable.ContainsKey(index);
-								if (flag13)
+								if (this.m_appVariables.m_hshEDBTable.ContainsKey(index))
 								{
 									EdbTable edbTable2 = (EdbTable)this.m_appVariables.m_hshEDBTable[index];
 									edbTable2.ReadTable(true);
@@ -2315,8 +2279,7 @@ namespace PrinoVex.Recovery.Edb
 							{
 								throw new EdbException(3758096435U, "Could find Mailbox repository");
 							}
-							bool flag14 = this.m_appVariables.hshMailbox.Count == 0;
-							if (flag14)
+							if (this.m_appVariables.hshMailbox.Count == 0)
 							{
 								ObjectHolder.m_objLogFile.Error("No Mailboxes found");
 							}
@@ -2325,8 +2288,7 @@ namespace PrinoVex.Recovery.Edb
 								ObjectHolder.m_objLogFile.Error("Mailboxes " + this.m_appVariables.hshMailbox.Count.ToString());
 							}
 						}
-						bool flag15 = this.eGetPercentage != null;
-						if (flag15)
+						if (this.eGetPercentage != null)
 						{
 							this.eGetPercentage(60);
 						}
@@ -2334,14 +2296,12 @@ namespace PrinoVex.Recovery.Edb
 						StreamReader streamReader = null;
 						try
 						{
-							bool flag16 = Convert.ToBoolean(ConfigurationManager.AppSettings.Get("ReadFromCSV"));
-							if (flag16)
+							if (Convert.ToBoolean(ConfigurationManager.AppSettings.Get("ReadFromCSV")))
 							{
 								text = this.m_appVariables.m_strEdbPath;
 								text = text.Remove(text.LastIndexOf("."), 4);
 								text += ".CSV";
-								bool flag17 = File.Exists(text);
-								if (flag17)
+								if (File.Exists(text))
 								{
 									streamReader = new StreamReader(text);
 									while (!streamReader.EndOfStream)
@@ -2365,24 +2325,20 @@ namespace PrinoVex.Recovery.Edb
 						}
 						finally
 						{
-							bool flag18 = text != null;
-							if (flag18)
+							if (text != null)
 							{
 								text = null;
 							}
-							bool flag19 = streamReader != null;
-							if (flag19)
+							if (streamReader != null)
 							{
 								streamReader.Close();
 								streamReader.Dispose();
 							}
 						}
-						bool flag20 = this.m_appVariables.m_hshTabNameMap.ContainsKey("Folders");
-						if (flag20)
+						if (this.m_appVariables.m_hshTabNameMap.ContainsKey("Folders"))
 						{
 							int index2 = (int)this.m_appVariables.m_hshTabNameMap["Folders"];
-							bool flag21 = this.m_appVariables.m_hshEDBTable.ContainsKey(index2);
-							if (flag21)
+							if (this.m_appVariables.m_hshEDBTable.ContainsKey(index2))
 							{
 								EdbTable edbTable3 = (EdbTable)this.m_appVariables.m_hshEDBTable[index2];
 								edbTable3.ReadTable(true);
@@ -2393,8 +2349,7 @@ namespace PrinoVex.Recovery.Edb
 							throw new EdbException(3758096485U, "Could find Folder repository");
 						}
 						this.readMailboxFolders(this.m_appVariables.isPublicFolderScan, false, false, null);
-						bool flag22 = this.eGetPercentage != null;
-						if (flag22)
+						if (this.eGetPercentage != null)
 						{
 							this.eGetPercentage(100);
 						}
@@ -2437,8 +2392,7 @@ namespace PrinoVex.Recovery.Edb
 							bool flag3 = edbpublicFolder != null;
 							if (flag3)
 							{
-								bool isStopEventRaised2 = this.m_appVariables.isStopEventRaised;
-								if (isStopEventRaised2)
+								if (this.m_appVariables.isStopEventRaised)
 								{
 									return;
 								}
@@ -2458,21 +2412,18 @@ namespace PrinoVex.Recovery.Edb
 								{
 									ObjectHolder.m_objLogFile.Info("IPM Folder not found.");
 								}
-								bool flag7 = !edbpublicFolder.PublicFolders.Contains("0100000000000009");
-								if (flag7)
+								if (!edbpublicFolder.PublicFolders.Contains("0100000000000009"))
 								{
 									ObjectHolder.m_objLogFile.Info("NON_IPM Folder not found.");
 								}
-								bool flag8 = edbpublicFolder.PublicFolders.Contains("0100000000000006");
-								if (flag8)
+								if (edbpublicFolder.PublicFolders.Contains("0100000000000006"))
 								{
 									edbFolder = (EdbFolder)edbpublicFolder.PublicFolders["0100000000000006"];
 									edbFolder.FolderPath = "\\\\" + edbpublicFolder.Name + "\\" + edbFolder.strFolderName;
 									this.raiseFolderEvent(edbFolder, edbpublicFolder.strPublicFolderId, edbpublicFolder.Name, edbpublicFolder.strPublicFolderId);
 									this.addSubNodesForPublicFolders(edbFolder.FolderPath, ref edbFolder.alistSubFolderIds, edbFolder.strFolderID, ref edbpublicFolder, p_isAdvanceScan);
 								}
-								bool flag9 = edbpublicFolder.PublicFolders.Contains("0100000000000009");
-								if (flag9)
+								if (edbpublicFolder.PublicFolders.Contains("0100000000000009"))
 								{
 									edbFolder2 = (EdbFolder)edbpublicFolder.PublicFolders["0100000000000009"];
 									ObjectHolder.m_objLogFile.Error("Completed Reading Folders 1");
@@ -2493,27 +2444,23 @@ namespace PrinoVex.Recovery.Edb
 					{
 						string[] array = null;
 						string text = ConfigurationManager.AppSettings.Get("MailboxName");
-						bool flag10 = !string.IsNullOrEmpty(text);
-						if (flag10)
+						if (!string.IsNullOrEmpty(text))
 						{
 							array = text.Split(new char[]
 							{
 								','
 							});
 						}
-						bool flag11 = !p_isDeserializeCall;
-						if (flag11)
+						if (!p_isDeserializeCall)
 						{
-							bool flag12 = array != null;
-							if (flag12)
+							if (array != null)
 							{
 								foreach (string text2 in array)
 								{
 									foreach (string text3 in this.m_appVariables.hshMailbox.Keys)
 									{
 										EdbMailbox edbMailbox = (EdbMailbox)this.m_appVariables.hshMailbox[text3];
-										bool flag13 = edbMailbox.strMailBoxName.Equals(text2, StringComparison.OrdinalIgnoreCase);
-										if (flag13)
+										if (edbMailbox.strMailBoxName.Equals(text2, StringComparison.OrdinalIgnoreCase))
 										{
 											this.readPrivateStoreMailbox(text3, p_isAdvanceScan, p_isDeserializeCall);
 										}
@@ -3240,8 +3187,7 @@ namespace PrinoVex.Recovery.Edb
 					if (flag2)
 					{
 						this.m_appVariables.m_objHelper.ExtractEml(p_objGetParams, ref p_emailItem, p_emlFilePath, this.m_strDestFolderPath);
-						bool generateEmlFile = this.m_appVariables.m_generateEmlFile;
-						if (generateEmlFile)
+						if (this.m_appVariables.m_generateEmlFile)
 						{
 							p_emailItem.m_strEMLFilePath = p_emlFilePath;
 							p_emailItem.m_strFolderPath = p_folderPath;
@@ -3272,8 +3218,7 @@ namespace PrinoVex.Recovery.Edb
 										bool flag7 = flag;
 										if (flag7)
 										{
-											bool flag8 = this.eGetMail != null;
-											if (flag8)
+											if (this.eGetMail != null)
 											{
 												this.eGetMail(p_emailItem);
 											}
@@ -3281,8 +3226,7 @@ namespace PrinoVex.Recovery.Edb
 									}
 									else
 									{
-										bool flag9 = this.eGetMail != null;
-										if (flag9)
+										if (this.eGetMail != null)
 										{
 											this.eGetMail(p_emailItem);
 										}
@@ -3300,8 +3244,7 @@ namespace PrinoVex.Recovery.Edb
 							}
 							else
 							{
-								bool flag10 = this.eGetMail != null;
-								if (flag10)
+								if (this.eGetMail != null)
 								{
 									this.eGetMail(p_emailItem);
 								}
@@ -3386,8 +3329,7 @@ namespace PrinoVex.Recovery.Edb
 								bool flag4 = false;
 								try
 								{
-									bool isStopEventRaised2 = this.m_appVariables.isStopEventRaised;
-									if (isStopEventRaised2)
+									if (this.m_appVariables.isStopEventRaised)
 									{
 										break;
 									}
@@ -3433,8 +3375,7 @@ namespace PrinoVex.Recovery.Edb
 												case "IPF.CONTACT":
 												case "IPM.CONTACT":
 												{
-													bool flag8 = this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bContact;
-													if (flag8)
+													if (this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bContact)
 													{
 														flag4 = this.processContact(edbFolder, dataRow);
 														if (flag4)
@@ -3447,8 +3388,7 @@ namespace PrinoVex.Recovery.Edb
 												case "IPF.STICKYNOTE":
 												case "IPM.STICKYNOTE":
 												{
-													bool flag9 = this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bNote;
-													if (flag9)
+													if (this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bNote)
 													{
 														flag4 = this.processStickyNote(edbFolder, dataRow);
 														if (flag4)
@@ -3462,8 +3402,7 @@ namespace PrinoVex.Recovery.Edb
 												case "IPF.JOURNAL":
 												case "IPM.JOURNAL":
 												{
-													bool flag10 = this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bJournal;
-													if (flag10)
+													if (this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bJournal)
 													{
 														flag4 = this.processJournal(edbFolder, dataRow);
 														if (flag4)
@@ -3476,8 +3415,7 @@ namespace PrinoVex.Recovery.Edb
 												case "IPF.TASK":
 												case "IPM.TASK":
 												{
-													bool flag11 = this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bTask;
-													if (flag11)
+													if (this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bTask)
 													{
 														flag4 = this.processTask(edbFolder, dataRow);
 														if (flag4)
@@ -3489,8 +3427,7 @@ namespace PrinoVex.Recovery.Edb
 												}
 												default:
 												{
-													bool flag12 = this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bMail;
-													if (flag12)
+													if (this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bMail)
 													{
 														flag4 = this.processMail(edbFolder, dataRow, objGetParams);
 														if (flag4)
@@ -3504,8 +3441,7 @@ namespace PrinoVex.Recovery.Edb
 										}
 										else
 										{
-											bool flag13 = this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bMail;
-											if (flag13)
+											if (this.m_appVariables.m_oScanObject != null && this.m_appVariables.m_oScanObject.m_bMail)
 											{
 												flag4 = this.processMail(edbFolder, dataRow, objGetParams);
 												if (flag4)
@@ -3523,25 +3459,20 @@ namespace PrinoVex.Recovery.Edb
 								}
 							}
 						}
-						bool flag16 = this.m_appVariables.m_bIsLargeFile && this.m_appVariables.m_bIsAdvanceScan;
-						if (flag16)
+						if (this.m_appVariables.m_bIsLargeFile && this.m_appVariables.m_bIsAdvanceScan)
 						{
-							bool flag17 = this.m_appVariables.dbManager != null;
-							if (flag17)
+							if (this.m_appVariables.dbManager != null)
 							{
 								this.m_appVariables.dbManager.CommitTransaction();
 							}
 						}
-						bool isAdvanceScanInProgress = this.m_appVariables.m_bIsAdvanceScanInProgress;
-						if (isAdvanceScanInProgress)
+						if (this.m_appVariables.m_bIsAdvanceScanInProgress)
 						{
 							num = Convert.ToUInt16(num2);
 						}
-						bool isLargeFile = this.m_appVariables.m_bIsLargeFile;
-						if (isLargeFile)
+						if (this.m_appVariables.m_bIsLargeFile)
 						{
-							bool flag18 = edbFolder.m_dtabItems != null;
-							if (flag18)
+							if (edbFolder.m_dtabItems != null)
 							{
 								edbFolder.m_dtabItems.Rows.Clear();
 								edbFolder.m_dtabItems = null;
@@ -4211,26 +4142,21 @@ namespace PrinoVex.Recovery.Edb
 					bool flag5 = false;
 					EmailItemWorker emailItemWorker = new EmailItemWorker(this.m_appVariables);
 					p_edbFolder.SetMailProperties(text, msgParam, ref emailItemWorker, ref flag5);
-					bool flag6 = genericMessageItem != null;
-					if (flag6)
+					if (genericMessageItem != null)
 					{
-						bool isStopEventRaised4 = this.m_appVariables.isStopEventRaised;
-						if (isStopEventRaised4)
+						if (this.m_appVariables.isStopEventRaised)
 						{
 							return false;
 						}
-						bool flag7 = genericMessageItem != null;
-						if (flag7)
+						if (genericMessageItem != null)
 						{
 							this.checkEmbededAttachment(ref genericMessageItem);
 						}
-						bool flag8 = arrayList != null;
-						if (flag8)
+						if (arrayList != null)
 						{
 							this.raiseAttachmentEvent(ref genericMessageItem, p_edbFolder.strMailboxId, p_edbFolder.strFolderID, p_DataRow.ItemArray[0].ToString(), arrayList, this.m_AttachFilter);
 						}
-						bool isStopEventRaised5 = this.m_appVariables.isStopEventRaised;
-						if (isStopEventRaised5)
+						if (this.m_appVariables.isStopEventRaised)
 						{
 							return false;
 						}
@@ -4478,8 +4404,7 @@ namespace PrinoVex.Recovery.Edb
 						}
 						else
 						{
-							bool flag10 = !this.m_masterAttachmentOffsetHash.ContainsKey(attachmentOffset.m_attachmentId);
-							if (flag10)
+							if (!this.m_masterAttachmentOffsetHash.ContainsKey(attachmentOffset.m_attachmentId))
 							{
 								this.m_masterAttachmentOffsetHash[attachmentOffset.m_attachmentId] = attachmentOffset;
 							}
@@ -4876,8 +4801,7 @@ namespace PrinoVex.Recovery.Edb
 					bool flag = mail != null;
 					if (flag)
 					{
-						bool flag2 = this.eGetMail != null;
-						if (flag2)
+						if (this.eGetMail != null)
 						{
 							this.eGetMail(mail);
 							result += 1U;
