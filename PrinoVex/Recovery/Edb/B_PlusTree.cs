@@ -591,8 +591,7 @@ namespace PrinoVex.Recovery.Edb
         private EdbPage GetEdbPageInstance(int p_intPgNum)
         {
 
-            EdbPage pageEntity = new EdbPage();
-            return pageEntity;
+            return new EdbPage();
 
         }
 

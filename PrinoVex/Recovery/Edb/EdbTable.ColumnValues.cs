@@ -535,8 +535,7 @@ namespace PrinoVex.Recovery.Edb
                             if (p_btColVal[0] == 24)
                             {
                                 m_appVariables.m_objHelper.DecompressWin2k3(ref p_btColVal, out btOrg);                                
-                                string strCompressedBinery = BitConverter.ToString(btOrg).Replace("-", "");
-                                return strCompressedBinery;
+                                return BitConverter.ToString(btOrg).Replace("-", "");
                             }
                             else
                             {
@@ -585,8 +584,7 @@ namespace PrinoVex.Recovery.Edb
                             if (p_btColVal[0] == 24)
                             {
                                 m_appVariables.m_objHelper.DecompressWin2k3(ref p_btColVal, out btOrg);                                
-                                string strCompressedBinery = BitConverter.ToString(btOrg).Replace("-", "");
-                                return strCompressedBinery;
+                                return BitConverter.ToString(btOrg).Replace("-", "");
                             }
                             else
                             {
