@@ -23,7 +23,7 @@ namespace PrinoVex.Recovery.Edb
 
             string recepients = "";
             ushort recipientDataSize = 0;
-            short sheepResult = 0;
+            short recipientType = 0;
             byte[] MessageRecipientData = null;
 
             System.IO.BinaryReader binReader = null;
@@ -65,15 +65,15 @@ namespace PrinoVex.Recovery.Edb
                 // IndexOutOfRangeException here.
                 if (MessageRecipientData != null && MessageRecipientData[5] == 4)
                 {
-                    sheepResult = ReadRecipient_2016(MessageRecipientData, out recepients, p_objAppVar);
+                    recipientType = ReadRecipient_2016(MessageRecipientData, out recepients, p_objAppVar);
                 }
                 else
                 {
-                    sheepResult = ReadRecipient_2013(MessageRecipientData, out recepients, p_objAppVar);
+                    recipientType = ReadRecipient_2013(MessageRecipientData, out recepients, p_objAppVar);
                 }
 
                 // Results 1, 2 and 3 go to To, CC and BCC. Any other result drops the recipient.
-                switch (sheepResult)
+                switch (recipientType)
                 {
                     case 1:
                         p_strTo += recepients + ";";
@@ -1184,35 +1184,35 @@ namespace PrinoVex.Recovery.Edb
                         {
                             lPos1 = reader.BaseStream.Position;
                             byte[] BArray_email = Encoding.Unicode.GetBytes(p_strEmail);
-                            string S_support = BitConverter.ToString(p_btRec).Replace("-", "");
-                            string S_Data1 = BitConverter.ToString(BArray_email).Replace("-", "");
+                            string strRecordHex = BitConverter.ToString(p_btRec).Replace("-", "");
+                            string strEmailHex = BitConverter.ToString(BArray_email).Replace("-", "");
                             // IndexOf works on the hex dump, which has two characters per byte, so
                             // halving turns the match into a byte offset. A missing marker gives
                             // -1, and -1 / 2 is 0 in integer division, so the scan then starts at
                             // byte 0.
-                            int Ip = S_support.IndexOf("2B1FA4BEA310");//As in every can constatn
-                            Ip = Ip / 2;
-                            reader.BaseStream.Position = Ip;
-                            byte[] B_support = reader.ReadBytes(p_btRec.Length - (int)reader.BaseStream.Position);
+                            int markerOffset = strRecordHex.IndexOf("2B1FA4BEA310");//As in every can constatn
+                            markerOffset = markerOffset / 2;
+                            reader.BaseStream.Position = markerOffset;
+                            byte[] btFromMarker = reader.ReadBytes(p_btRec.Length - (int)reader.BaseStream.Position);
                             reader.BaseStream.Position = lPos1;
-                            System.IO.BinaryReader BRead = new BinaryReader(new MemoryStream(B_support));
+                            System.IO.BinaryReader BRead = new BinaryReader(new MemoryStream(btFromMarker));
                             // The address is searched for as its UTF-16 bytes. For example, "a@b"
                             // becomes 6 bytes and 12 hex characters.
-                            int Ip1 = BitConverter.ToString(B_support).Replace("-", "").IndexOf(S_Data1);
-                            Ip1 = Ip1 / 2;
-                            BRead.BaseStream.Position = Ip1;
+                            int emailOffset = BitConverter.ToString(btFromMarker).Replace("-", "").IndexOf(strEmailHex);
+                            emailOffset = emailOffset / 2;
+                            BRead.BaseStream.Position = emailOffset;
                             // Moves past the first copy of the address and then 2 more bytes. With
                             // "a@b" found at byte 10, the type text starts at byte 18.
-                            BRead.BaseStream.Position = BRead.BaseStream.Position + S_Data1.Length / 2;
+                            BRead.BaseStream.Position = BRead.BaseStream.Position + strEmailHex.Length / 2;
                             BRead.BaseStream.Position = BRead.BaseStream.Position + 2;
-                            long Bload_LP = BRead.BaseStream.Position;
+                            long typeStart = BRead.BaseStream.Position;
                             // The bytes between here and the next copy of the same address become
                             // p_strType. Without a second copy, IndexOf gives -1, which halves to
                             // 0, so the type is empty.
-                            int S1p = BitConverter.ToString(BRead.ReadBytes(B_support.Length - (int)BRead.BaseStream.Position)).Replace("-", "").IndexOf(S_Data1);
-                            S1p = S1p / 2;
-                            BRead.BaseStream.Position = Bload_LP;
-                            p_strType = Encoding.Unicode.GetString(BRead.ReadBytes(S1p));
+                            int typeLength = BitConverter.ToString(BRead.ReadBytes(btFromMarker.Length - (int)BRead.BaseStream.Position)).Replace("-", "").IndexOf(strEmailHex);
+                            typeLength = typeLength / 2;
+                            BRead.BaseStream.Position = typeStart;
+                            p_strType = Encoding.Unicode.GetString(BRead.ReadBytes(typeLength));
                             if (p_strType.Contains("\0"))
                             {
                                 p_strType = p_strType.Replace("\0", "");
