@@ -542,8 +542,8 @@ namespace PrinoVex.Recovery.Edb
                                 string strComRed = m_appVariables.m_objHelper.AsciiDeCompressionAlgorithm(ref p_btColVal);
                                 // Decompressed text is re-encoded as ASCII before it is turned
                                 // into hex, so characters outside ASCII become '?'.
-                                byte[] asd = new ASCIIEncoding().GetBytes(strComRed);
-                                return BitConverter.ToString(asd).Replace("-", "");
+                                byte[] encodedBytes = new ASCIIEncoding().GetBytes(strComRed);
+                                return BitConverter.ToString(encodedBytes).Replace("-", "");
                             }
                         }
                         else
@@ -589,16 +589,16 @@ namespace PrinoVex.Recovery.Edb
                             else
                             {
                                 string strComRed = m_appVariables.m_objHelper.AsciiDeCompressionAlgorithm(ref p_btColVal);
-                                byte[] asd = null;
+                                byte[] encodedBytes = null;
                                 // The UTF-8 bytes are only used to test for Unicode. The hex
                                 // output is then taken from either the UTF-16 or the ASCII
                                 // encoding.
                                 byte[] btstrComRed = System.Text.Encoding.UTF8.GetBytes(strComRed);
                                 if (m_appVariables.m_objHelper.IsUnicode(ref btstrComRed))
-                                    asd = new UnicodeEncoding().GetBytes(strComRed);
+                                    encodedBytes = new UnicodeEncoding().GetBytes(strComRed);
                                 else
-                                    asd = new ASCIIEncoding().GetBytes(strComRed);
-                                return BitConverter.ToString(asd).Replace("-", "");
+                                    encodedBytes = new ASCIIEncoding().GetBytes(strComRed);
+                                return BitConverter.ToString(encodedBytes).Replace("-", "");
                             }
                            
                         }
