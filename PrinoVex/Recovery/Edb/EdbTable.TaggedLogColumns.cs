@@ -52,10 +52,10 @@ namespace PrinoVex.Recovery.Edb
                         wordValue = (UInt16)(wordValue & 0x3FFF);
                         int count = wordValue / 4;
                         // The tag array size rounded down to whole 4-byte entries.
-                        int Checkerstopper = count * 4;
+                        int tagArraySize = count * 4;
 
                         ///Added to avoid Error/Invalid Tag Record
-                        if (Checkerstopper >=p_iSizeOfScatteredData || Checkerstopper == 0)
+                        if (tagArraySize >=p_iSizeOfScatteredData || tagArraySize == 0)
                         {
                             // Four bytes were read, so stepping back three moves the candidate
                             // start on by one byte.
@@ -68,7 +68,7 @@ namespace PrinoVex.Recovery.Edb
 
                         // The tag array is re-read from the log file at the absolute offset, not
                         // from the buffer.
-                        byte[] data = EdbLogReader.EdbLogCommon.readData(p_strLogFilePath, (int)(p_iStartOfScatteredData + objBinRead.BaseStream.Position), Checkerstopper);
+                        byte[] data = EdbLogReader.EdbLogCommon.readData(p_strLogFilePath, (int)(p_iStartOfScatteredData + objBinRead.BaseStream.Position), tagArraySize);
 
 
 
