@@ -1185,7 +1185,7 @@ namespace PrinoVex.Recovery.Edb
             byte[] btMatchProp = null;
             Dictionary<UInt16, Int32> hsMp = new Dictionary<UInt16, Int32>();
             p_PidTagInternetCodepage = m_oNoteItem.InternetCodepage;
-            string strHexHotMail = BitConverter.ToString(p_btData).Replace("-", "");
+            string strHexData = BitConverter.ToString(p_btData).Replace("-", "");
             try
             {
                 EdbMailbox objMailbox = m_appVariables.hshMailbox[p_strMailboxId] as EdbMailbox;
