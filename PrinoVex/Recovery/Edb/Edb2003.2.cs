@@ -1332,22 +1332,22 @@ namespace PrinoVex.Recovery.Edb
 									switch (edbFolder.strContainerClass)
 									{
 										case "IPF.Appointment":
-											p_objMailId.m_objFolderID.m_FolderType = 1;
+											p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Calendar;
 											break;
 										case "IPF.Contact":
-											p_objMailId.m_objFolderID.m_FolderType = 7;
+											p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Contacts;
 											break;
 										case "IPF.Journal":
-											p_objMailId.m_objFolderID.m_FolderType = 3;
+											p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Journals;
 											break;
 										case "IPF.StickyNote":
-											p_objMailId.m_objFolderID.m_FolderType = 5;
+											p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Notes;
 											break;
 										case "IPF.Task":
-											p_objMailId.m_objFolderID.m_FolderType = 6;
+											p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Tasks;
 											break;
 										default:
-											p_objMailId.m_objFolderID.m_FolderType = 4;
+											p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Default;
 											break;
 									}
 									this.checkEmbededAttachment(ref genericMessageItem);
@@ -2797,25 +2797,25 @@ namespace PrinoVex.Recovery.Edb
 						switch (p_edbFolder.strContainerClass)
 						{
 							case "IPF.Appointment":
-								objFolderID.m_FolderType = 1;
+								objFolderID.m_FolderType = (int)FolderType.Calendar;
 								break;
 							case "IPF.Contact":
-								objFolderID.m_FolderType = 7;
+								objFolderID.m_FolderType = (int)FolderType.Contacts;
 								break;
 							case "IPF.Journal":
-								objFolderID.m_FolderType = 3;
+								objFolderID.m_FolderType = (int)FolderType.Journals;
 								break;
 							case "IPF.StickyNote":
-								objFolderID.m_FolderType = 5;
+								objFolderID.m_FolderType = (int)FolderType.Notes;
 								break;
 							case "IPF.Task":
-								objFolderID.m_FolderType = 6;
+								objFolderID.m_FolderType = (int)FolderType.Tasks;
 								break;
 							case "IPF.Note":
-								objFolderID.m_FolderType = 4;
+								objFolderID.m_FolderType = (int)FolderType.Mail;
 								break;
 							default:
-								objFolderID.m_FolderType = 9;
+								objFolderID.m_FolderType = (int)FolderType.Other;
 								break;
 						}
 						bool flag2 = this.eFolderItemsCompletion != null;
@@ -2868,27 +2868,27 @@ namespace PrinoVex.Recovery.Edb
 						{
 							case "IPF.Appointment":
 								folder.m_FolderType = FolderType.Calendar;
-								folder.m_objFolderID.m_FolderType = 1;
+								folder.m_objFolderID.m_FolderType = (int)FolderType.Calendar;
 								break;
 							case "IPF.Contact":
 								folder.m_FolderType = FolderType.Contacts;
-								folder.m_objFolderID.m_FolderType = 7;
+								folder.m_objFolderID.m_FolderType = (int)FolderType.Contacts;
 								break;
 							case "IPF.Journal":
 								folder.m_FolderType = FolderType.Journal;
-								folder.m_objFolderID.m_FolderType = 3;
+								folder.m_objFolderID.m_FolderType = (int)FolderType.Journal;
 								break;
 							case "IPF.StickyNote":
 								folder.m_FolderType = FolderType.Notes;
-								folder.m_objFolderID.m_FolderType = 5;
+								folder.m_objFolderID.m_FolderType = (int)FolderType.Notes;
 								break;
 							case "IPF.Task":
 								folder.m_FolderType = FolderType.Tasks;
-								folder.m_objFolderID.m_FolderType = 6;
+								folder.m_objFolderID.m_FolderType = (int)FolderType.Tasks;
 								break;
 							default:
 								folder.m_FolderType = FolderType.Mail;
-								folder.m_objFolderID.m_FolderType = 4;
+								folder.m_objFolderID.m_FolderType = (int)FolderType.Mail;
 								break;
 						}
 						this.eGetFolder(folder);
@@ -3267,22 +3267,22 @@ namespace PrinoVex.Recovery.Edb
 				switch (p_containerClass)
 				{
 					case "IPF.Appointment":
-						p_objFolderID.m_FolderType = 1;
+						p_objFolderID.m_FolderType = (int)FolderType.Calendar;
 						break;
 					case "IPF.Contact":
-						p_objFolderID.m_FolderType = 7;
+						p_objFolderID.m_FolderType = (int)FolderType.Contacts;
 						break;
 					case "IPF.Journal":
-						p_objFolderID.m_FolderType = 3;
+						p_objFolderID.m_FolderType = (int)FolderType.Journals;
 						break;
 					case "IPF.StickyNote":
-						p_objFolderID.m_FolderType = 5;
+						p_objFolderID.m_FolderType = (int)FolderType.Notes;
 						break;
 					case "IPF.Task":
-						p_objFolderID.m_FolderType = 6;
+						p_objFolderID.m_FolderType = (int)FolderType.Tasks;
 						break;
 					default:
-						p_objFolderID.m_FolderType = 4;
+						p_objFolderID.m_FolderType = (int)FolderType.Default;
 						break;
 				}
 			}

@@ -1132,22 +1132,22 @@ namespace PrinoVex.Recovery.Edb
                         switch (edbFolderContainingMessage.strContainerClass)
                         {
                             case "IPF.Appointment":
-                                p_objMailId.m_objFolderID.m_FolderType = 1;
+                                p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Calendar;
                                 break;
                             case "IPF.Contact":
-                                p_objMailId.m_objFolderID.m_FolderType = 7;
+                                p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Contacts;
                                 break;
                             case "IPF.Journal":
-                                p_objMailId.m_objFolderID.m_FolderType = 3;
+                                p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Journals;
                                 break;
                             case "IPF.StickyNote":
-                                p_objMailId.m_objFolderID.m_FolderType = 5;
+                                p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Notes;
                                 break;
                             case "IPF.Task":
-                                p_objMailId.m_objFolderID.m_FolderType = 6;
+                                p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Tasks;
                                 break;
                             default:
-                                p_objMailId.m_objFolderID.m_FolderType = 4;
+                                p_objMailId.m_objFolderID.m_FolderType = (int)FolderType.Default;
                                 break;
                         }
                         checkEmbededAttachment(ref p_genericMessageItem);
@@ -2354,25 +2354,25 @@ namespace PrinoVex.Recovery.Edb
                         switch (p_edbFolder.strContainerClass)
                         {
                             case "IPF.Appointment":
-                                objFolderId.m_FolderType = 1;
+                                objFolderId.m_FolderType = (int)FolderType.Calendar;
                                 break;
                             case "IPF.Contact":
-                                objFolderId.m_FolderType = 7;
+                                objFolderId.m_FolderType = (int)FolderType.Contacts;
                                 break;
                             case "IPF.Journal":
-                                objFolderId.m_FolderType = 3;
+                                objFolderId.m_FolderType = (int)FolderType.Journals;
                                 break;
                             case "IPF.StickyNote":
-                                objFolderId.m_FolderType = 5;
+                                objFolderId.m_FolderType = (int)FolderType.Notes;
                                 break;
                             case "IPF.Task":
-                                objFolderId.m_FolderType = 6;
+                                objFolderId.m_FolderType = (int)FolderType.Tasks;
                                 break;
                             case "IPF.Note":
-                                objFolderId.m_FolderType = 4;
+                                objFolderId.m_FolderType = (int)FolderType.Mail;
                                 break;
                             default:
-                                objFolderId.m_FolderType = 9;
+                                objFolderId.m_FolderType = (int)FolderType.Other;
                                 break;
                         }
                         if (eFolderItemsCompletion != null)
@@ -2424,27 +2424,27 @@ namespace PrinoVex.Recovery.Edb
                     {
                         case "IPF.Appointment":
                             objFolder.m_FolderType = FolderType.Calendar;
-                            objFolder.m_objFolderID.m_FolderType = 1;
+                            objFolder.m_objFolderID.m_FolderType = (int)FolderType.Calendar;
                             break;
                         case "IPF.Contact":
                             objFolder.m_FolderType = FolderType.Contacts;
-                            objFolder.m_objFolderID.m_FolderType = 7;
+                            objFolder.m_objFolderID.m_FolderType = (int)FolderType.Contacts;
                             break;
                         case "IPF.Journal":
                             objFolder.m_FolderType = FolderType.Journal;
-                            objFolder.m_objFolderID.m_FolderType = 3;
+                            objFolder.m_objFolderID.m_FolderType = (int)FolderType.Journal;
                             break;
                         case "IPF.StickyNote":
                             objFolder.m_FolderType = FolderType.Note;
-                            objFolder.m_objFolderID.m_FolderType = 5;
+                            objFolder.m_objFolderID.m_FolderType = (int)FolderType.Note;
                             break;
                         case "IPF.Task":
                             objFolder.m_FolderType = FolderType.Task;
-                            objFolder.m_objFolderID.m_FolderType = 6;
+                            objFolder.m_objFolderID.m_FolderType = (int)FolderType.Task;
                             break;
                         default:
                             objFolder.m_FolderType = FolderType.Mail;
-                            objFolder.m_objFolderID.m_FolderType = 4;
+                            objFolder.m_objFolderID.m_FolderType = (int)FolderType.Mail;
                             break;
                     }
                     eGetFolder(objFolder);
@@ -2757,22 +2757,22 @@ namespace PrinoVex.Recovery.Edb
                 switch (p_containerClass)
                 {
                     case "IPF.Appointment":
-                        p_objFolderID.m_FolderType = 1;
+                        p_objFolderID.m_FolderType = (int)FolderType.Calendar;
                         break;
                     case "IPF.Contact":
-                        p_objFolderID.m_FolderType = 7;
+                        p_objFolderID.m_FolderType = (int)FolderType.Contacts;
                         break;
                     case "IPF.Journal":
-                        p_objFolderID.m_FolderType = 3;
+                        p_objFolderID.m_FolderType = (int)FolderType.Journals;
                         break;
                     case "IPF.StickyNote":
-                        p_objFolderID.m_FolderType = 5;
+                        p_objFolderID.m_FolderType = (int)FolderType.Notes;
                         break;
                     case "IPF.Task":
-                        p_objFolderID.m_FolderType = 6;
+                        p_objFolderID.m_FolderType = (int)FolderType.Tasks;
                         break;
                     default:
-                        p_objFolderID.m_FolderType = 4;
+                        p_objFolderID.m_FolderType = (int)FolderType.Default;
                         break;
                 }
             }
