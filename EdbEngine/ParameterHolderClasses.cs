@@ -132,7 +132,7 @@ namespace EdbEngine
                 // fills the base table, so this check never blocks a repeated key there.
                 if (!base.ContainsKey(key))
                 {
-                    addToDB(key, (object)value);
+                    addToDB(key, value);
                 }
             }
         }

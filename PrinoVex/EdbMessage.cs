@@ -1053,7 +1053,7 @@ namespace PrinoVex
                         l_iMagic = l_objBinReader.ReadInt32();
                         int l_iCRC32 = 0;
                         l_iCRC32 = l_objBinReader.ReadInt32();
-                        if (l_iMagic == ((int)((Int32)(uint)0x75465a4c)))//0x75465a4c LZFu Mangic
+                        if (l_iMagic == 0x75465a4c)//0x75465a4c LZFu Mangic
                         {
                             // The output size is the header's uncompressed size, capped by what
                             // the input could possibly produce. For a 116-byte buffer that claims
@@ -1142,7 +1142,7 @@ namespace PrinoVex
                         }
                         // This second recognised magic marks data stored without compression:
                         // everything after the 16-byte header is returned as is.
-                        if (l_iMagic == ((int)((Int32)(uint)0x414C454D)))
+                        if (l_iMagic == 0x414C454D)
                         {
                             l_bytDecmprssd = new byte[p_InBufferArr.Length - 16];
                             System.Array.Copy(p_InBufferArr, 16, l_bytDecmprssd, 0, p_InBufferArr.Length - 16);
@@ -1215,7 +1215,7 @@ namespace PrinoVex
                     hdr.dwCRC = BitConverter.ToUInt32(p_InBufferArr, 12);
                     // 207 matches the length of the seeded starter text, so the first decoded byte
                     // goes into the dictionary just past it.
-                    uint currentDictionarySize = (uint)207; /* Current amount of data stored in the dictionary */
+                    uint currentDictionarySize = 207; /* Current amount of data stored in the dictionary */
                     try
                     {
                         fixed (byte* e = p_InBufferArr)
@@ -1293,8 +1293,8 @@ namespace PrinoVex
 
                             // Two closing braces ('}' is 125) and a zero terminator are appended
                             // after the decoded body.
-                            outBuffer[outBufferIndex++] = (byte)125;
-                            outBuffer[outBufferIndex++] = (byte)125;
+                            outBuffer[outBufferIndex++] = 125;
+                            outBuffer[outBufferIndex++] = 125;
                             outBuffer[outBufferIndex++] = 0;
                             // Reading the bytes as ISO-8859-1 maps every byte to exactly one
                             // character before re-encoding as UTF-8, so no byte is dropped as
