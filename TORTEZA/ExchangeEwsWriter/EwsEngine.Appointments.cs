@@ -452,11 +452,11 @@ namespace TORTEZA.ExchangeEwsWriter
                         {
                             // An Interval of 0 or less falls back to every 1 day.
                             r.Pattern =
-                                new DailyRecurrencePattern((int)p_sysAppointmentItem.RecurrenceObject.DailyRecurrence.Interval);
+                                new DailyRecurrencePattern(p_sysAppointmentItem.RecurrenceObject.DailyRecurrence.Interval);
                         }
                         else
                         {
-                            r.Pattern = new DailyRecurrencePattern((int)1);
+                            r.Pattern = new DailyRecurrencePattern(1);
                         }
 
                         // A start date later than the end date is treated like an open series. It

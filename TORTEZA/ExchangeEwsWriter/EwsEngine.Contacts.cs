@@ -77,7 +77,7 @@ namespace TORTEZA.ExchangeEwsWriter
                         // breaks in it are not shown as HTML breaks. The control is disposed right
                         // after, but an exception on the Rtf setter skips the Dispose.
                         RichTextBox objHelper = new RichTextBox();
-                        objHelper.Rtf = (string)f_sysContactItem.RTFBody;
+                        objHelper.Rtf = f_sysContactItem.RTFBody;
                         contact.Body = new Body(objHelper.Text, BodyType.HTML);
                         objHelper.Dispose();
                     }
@@ -91,7 +91,7 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.BusinessAddress != null) && (f_sysContactItem.BusinessAddress != ""))
                 {
-                    contact.BusinessAddress = (string)f_sysContactItem.BusinessAddress;
+                    contact.BusinessAddress = f_sysContactItem.BusinessAddress;
                     // Each text field is copied and then passed through regEx, which swaps matched
                     // characters for the replacement string. The overview describes this as
                     // stripping characters that are invalid in XML, so the value can be serialised
@@ -132,7 +132,7 @@ namespace TORTEZA.ExchangeEwsWriter
                 {
                     // Spaces are removed before validation, so an address such as "www example
                     // com" becomes a single token before Uri.TryCreate sees it.
-                    string tmpwebpage = (string)f_sysContactItem.BusinessHomePage;
+                    string tmpwebpage = f_sysContactItem.BusinessHomePage;
                     if (tmpwebpage.Contains(" "))
                     {
                         tmpwebpage = tmpwebpage.Replace(" ", "");
@@ -157,7 +157,7 @@ namespace TORTEZA.ExchangeEwsWriter
                 // above.
                 if (f_sysContactItem.BusinessTelephoneNumber != null && f_sysContactItem.BusinessTelephoneNumber != "")
                 {
-                    contact.BusinessPhone = (string)f_sysContactItem.BusinessTelephoneNumber;
+                    contact.BusinessPhone = f_sysContactItem.BusinessTelephoneNumber;
                 }
                 if (f_sysContactItem.Business2TelephoneNumber != null && f_sysContactItem.Business2TelephoneNumber != "")
                 {
@@ -223,7 +223,7 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.HomeAddress != null) && (f_sysContactItem.HomeAddress != ""))
                 {
-                    contact.HomeAddress = (string)f_sysContactItem.HomeAddress;
+                    contact.HomeAddress = f_sysContactItem.HomeAddress;
                     contact.HomeAddress = regEx.Replace(contact.HomeAddress, replacement);
                 }
                 if ((f_sysContactItem.HomeAddressCity != null) && (f_sysContactItem.HomeAddressCity != ""))
@@ -253,12 +253,12 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.HomeFaxNumber != null) && (f_sysContactItem.HomeFaxNumber != ""))
                 {
-                    contact.HomeFax = (string)f_sysContactItem.HomeFaxNumber;
+                    contact.HomeFax = f_sysContactItem.HomeFaxNumber;
                     contact.HomeFax = regEx.Replace(contact.HomeFax, replacement);
                 }
                 if ((f_sysContactItem.HomeTelephoneNumber != null) && (f_sysContactItem.HomeTelephoneNumber != ""))
                 {
-                    contact.HomePhone = (string)f_sysContactItem.HomeTelephoneNumber;
+                    contact.HomePhone = f_sysContactItem.HomeTelephoneNumber;
                 }
                 if ((f_sysContactItem.Home2TelephoneNumber != null) && (f_sysContactItem.Home2TelephoneNumber != ""))
                 {
@@ -295,7 +295,7 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.OtherAddress != null) && (f_sysContactItem.OtherAddress != ""))
                 {
-                    contact.OtherAddress = (string)f_sysContactItem.OtherAddress;
+                    contact.OtherAddress = f_sysContactItem.OtherAddress;
                     contact.OtherAddress = regEx.Replace(contact.OtherAddress, replacement);
                 }
                 if ((f_sysContactItem.OtherAddressCity != null) && (f_sysContactItem.OtherAddressCity != ""))
@@ -325,12 +325,12 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.OtherFaxNumber != null) && (f_sysContactItem.OtherFaxNumber != ""))
                 {
-                    contact.OtherFax = (string)f_sysContactItem.OtherFaxNumber;
+                    contact.OtherFax = f_sysContactItem.OtherFaxNumber;
                     contact.OtherFax = regEx.Replace(contact.OtherFax, replacement);
                 }
                 if ((f_sysContactItem.OtherTelephoneNumber != null) && (f_sysContactItem.OtherTelephoneNumber != ""))
                 {
-                    contact.OtherPhone = (string)f_sysContactItem.OtherTelephoneNumber;
+                    contact.OtherPhone = f_sysContactItem.OtherTelephoneNumber;
                 }
                 if ((f_sysContactItem.PagerNumber != null) && (f_sysContactItem.PagerNumber != ""))
                 {
@@ -338,22 +338,22 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.FirstName != null) && (f_sysContactItem.FirstName != ""))
                 {
-                    contact.GivenName = (string)f_sysContactItem.FirstName;
+                    contact.GivenName = f_sysContactItem.FirstName;
                     contact.GivenName = regEx.Replace(contact.GivenName, replacement);
                 }
                 if ((f_sysContactItem.LastName != null) && (f_sysContactItem.LastName != ""))
                 {
-                    contact.Surname = (string)f_sysContactItem.LastName;
+                    contact.Surname = f_sysContactItem.LastName;
                     contact.Surname = regEx.Replace(contact.Surname, replacement);
                 }
                 if ((f_sysContactItem.MiddleName != null) && (f_sysContactItem.MiddleName != ""))
                 {
-                    contact.MiddleName = (string)f_sysContactItem.MiddleName;
+                    contact.MiddleName = f_sysContactItem.MiddleName;
                     contact.MiddleName = regEx.Replace(contact.MiddleName, replacement);
                 }
                 if ((f_sysContactItem.NickName != null) && (f_sysContactItem.NickName != ""))
                 {
-                    contact.Nickname = (string)f_sysContactItem.NickName;
+                    contact.Nickname = f_sysContactItem.NickName;
                     contact.Nickname = regEx.Replace(contact.Nickname, replacement);
                 }
                 if ((f_sysContactItem.FileAs != null) && (f_sysContactItem.FileAs != ""))
@@ -363,12 +363,12 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.OfficeLocation != null) && (f_sysContactItem.OfficeLocation != ""))
                 {
-                    contact.OfficeLocation = (string)f_sysContactItem.OfficeLocation;
+                    contact.OfficeLocation = f_sysContactItem.OfficeLocation;
                     contact.OfficeLocation = regEx.Replace(contact.OfficeLocation, replacement);
                 }
                 if ((f_sysContactItem.Profession != null) && (f_sysContactItem.Profession != ""))
                 {
-                    contact.Profession = (string)f_sysContactItem.Profession;
+                    contact.Profession = f_sysContactItem.Profession;
                     contact.Profession = regEx.Replace(contact.Profession, replacement);
                 }
                 if (f_sysContactItem.RadioTelephoneNumber != null && f_sysContactItem.RadioTelephoneNumber != "")
@@ -389,7 +389,7 @@ namespace TORTEZA.ExchangeEwsWriter
                 {
                     // emailAddress is only a scratch holder shared by the three e-mail slots and
                     // the assistant name. It is never attached to the contact.
-                    emailAddress.Address = (string)f_sysContactItem.Email1Address;
+                    emailAddress.Address = f_sysContactItem.Email1Address;
 
                     // The characters matched in e-mail 1 are swapped for the replacement string,
                     // while e-mail 2 and 3 have them removed outright. The same source text can
@@ -398,7 +398,7 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.Email1DisplayName != null) && (f_sysContactItem.Email1DisplayName != ""))
                 {
-                    emailAddress.Name = (string)f_sysContactItem.Email1DisplayName;
+                    emailAddress.Name = f_sysContactItem.Email1DisplayName;
 
                     contact.Email1DisplayName = regEx.Replace(emailAddress.Name, "");
                     // DisplayName and DisplayAs both receive the same cleaned display name.
@@ -410,13 +410,13 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.Email2Address != null) && (f_sysContactItem.Email2Address != ""))
                 {
-                    emailAddress.Address = (string)f_sysContactItem.Email2Address;
+                    emailAddress.Address = f_sysContactItem.Email2Address;
 
                     contact.Email2Address = regEx.Replace(emailAddress.Address, "");
                 }
                 if ((f_sysContactItem.Email2DisplayName != null) && (f_sysContactItem.Email2DisplayName != ""))
                 {
-                    emailAddress.Name = (string)f_sysContactItem.Email2DisplayName;
+                    emailAddress.Name = f_sysContactItem.Email2DisplayName;
 
                     contact.Email2DisplayName = regEx.Replace(emailAddress.Name, "");
                     contact.Email2DisplayAs = regEx.Replace(f_sysContactItem.Email2DisplayName, "");
@@ -427,13 +427,13 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.Email3Address != null) && (f_sysContactItem.Email3Address != ""))
                 {
-                    emailAddress.Address = (string)f_sysContactItem.Email3Address;
+                    emailAddress.Address = f_sysContactItem.Email3Address;
 
                     contact.Email3Address = regEx.Replace(emailAddress.Address, "");
                 }
                 if ((f_sysContactItem.Email3DisplayName != null) && (f_sysContactItem.Email3DisplayName != ""))
                 {
-                    emailAddress.Name = (string)f_sysContactItem.Email3DisplayName;
+                    emailAddress.Name = f_sysContactItem.Email3DisplayName;
 
                     contact.Email3DisplayName = regEx.Replace(emailAddress.Name, "");
                     contact.Email3DisplayAs = regEx.Replace(f_sysContactItem.Email3DisplayName, "");
@@ -444,13 +444,13 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.AssistantName != null) && (f_sysContactItem.AssistantName != ""))
                 {
-                    emailAddress.Name = (string)f_sysContactItem.AssistantName;
+                    emailAddress.Name = f_sysContactItem.AssistantName;
 
                     contact.AssistantName = regEx.Replace(emailAddress.Name, "");
                 }
                 if ((f_sysContactItem.AssistantTelephoneNumber != null) && (f_sysContactItem.AssistantTelephoneNumber != ""))
                 {
-                    contact.AssistantPhone = (string)f_sysContactItem.AssistantTelephoneNumber;
+                    contact.AssistantPhone = f_sysContactItem.AssistantTelephoneNumber;
                 }
                 // Children is taken as one string and added as a single entry. It is not split
                 // into several names.
@@ -502,7 +502,7 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if (f_sysContactItem.MobileTelephoneNumber != null && f_sysContactItem.MobileTelephoneNumber != "")
                 {
-                    contact.MobilePhone = (string)f_sysContactItem.MobileTelephoneNumber;
+                    contact.MobilePhone = f_sysContactItem.MobileTelephoneNumber;
                 }
                 if ((f_sysContactItem.PrimaryTelephoneNumber != null)
                         && (f_sysContactItem.PrimaryTelephoneNumber != ""))
@@ -528,17 +528,17 @@ namespace TORTEZA.ExchangeEwsWriter
                 }
                 if ((f_sysContactItem.Title != null) && (f_sysContactItem.Title != ""))
                 {
-                    contact.Title = (string)f_sysContactItem.Title;
+                    contact.Title = f_sysContactItem.Title;
                     contact.Title = regEx.Replace(contact.Title, replacement);
                 }
                 if (f_sysContactItem.Subject != null && f_sysContactItem.Subject != "")
                 {
-                    contact.Subject = (string)f_sysContactItem.Subject;
+                    contact.Subject = f_sysContactItem.Subject;
                     contact.Subject = regEx.Replace(contact.Subject, replacement);
                 }
                 if ((f_sysContactItem.Spouse != null) && (f_sysContactItem.Spouse != ""))
                 {
-                    contact.SpouseName = (string)f_sysContactItem.Spouse;
+                    contact.SpouseName = f_sysContactItem.Spouse;
                     contact.SpouseName = regEx.Replace(contact.SpouseName, replacement);
                 }
                 // WebPage writes to the same BusinessHomePage as the source BusinessHomePage
@@ -550,7 +550,7 @@ namespace TORTEZA.ExchangeEwsWriter
                     {
                         // Writes the cleaned value back into the source item, which changes the
                         // caller's ContactItem.
-                        f_sysContactItem.WebPage = (string)f_sysContactItem.WebPage.Replace(" ", "");
+                        f_sysContactItem.WebPage = f_sysContactItem.WebPage.Replace(" ", "");
                     }
                     f_sysContactItem.WebPage = regEx.Replace(f_sysContactItem.WebPage, replacement);
                     Uri uriResult = null;
