@@ -554,8 +554,7 @@ namespace EdbLogReader
         [MethodImpl(MethodImplOptions.NoInlining)]
         public uint GetFolderItems(FolderID p_objFolderIds)
         {
-            uint f_ObjectCount = 0;
-            return f_ObjectCount;
+            return 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1527,9 +1527,7 @@ namespace EdbLogReader
         #endregion
         public object Clone()
         {
-            EdbLog2010 objEdbLog2010 = this.MemberwiseClone() as EdbLog2010;
-
-            return objEdbLog2010;
+            return this.MemberwiseClone() as EdbLog2010;
         }
     }
 }

@@ -333,8 +333,7 @@ namespace EdbLogReader
 
         internal static byte[] HtmlStartData()
         {
-            byte[] htmlStartPattern = new byte[5] { 0x3C, 0x68, 0x74, 0x6D, 0x6C };
-            return htmlStartPattern;
+            return new byte[5] { 0x3C, 0x68, 0x74, 0x6D, 0x6C };
             
         }
 
