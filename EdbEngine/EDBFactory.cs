@@ -240,17 +240,17 @@ namespace EdbEngine
                                     // Only the 2003 parser receives the STM path. Each version
                                     // passes its own fixed numeric argument, and 2010, 2013 and
                                     // 2016 share 32768.
-                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2003(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_strSTMPath, p_oInstanceParams.m_DestFolderPath, 4096, p_oInstanceParams.m_strkey);
+                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2003(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_strSTMPath, p_oInstanceParams.m_DestFolderPath, (int)PageSize.EXCHANGE2003, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2003");
                                     break;
 
                                 case "2007":
-                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2007(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, 8192, p_oInstanceParams.m_strkey);
+                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2007(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, (int)PageSize.EXCHANGE2007, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2007");
                                     break;
 
                                 case "2010":
-                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2010(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, 32768, p_oInstanceParams.m_strkey);
+                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2010(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, (int)PageSize.EXCHANGE2010_32K, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2010");
                                     break;
 
@@ -260,14 +260,14 @@ namespace EdbEngine
                                     break;
 
                                 case "2013":
-                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2013(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, 32768, p_oInstanceParams.m_strkey);
+                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2013(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, (int)PageSize.EXCHANGE2013, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2013");
                                     break;
 
                                 default:
                                     // This branch has no header value, so the number in the
                                     // message is always 0.
-                                    throw new EdbException(0xE000000A, "Unknown EDB file format with Size " + 0.ToString());
+                                    throw new EdbException((uint)EdbErrorCodes.UNKNOWN_FORMAT, "Unknown EDB file format with Size " + 0.ToString());
                             }
                         }
                     }
@@ -318,7 +318,7 @@ namespace EdbEngine
                         }
                         else
                         {
-                            throw new EdbException(0xE000000A, "Unknown EDB file format with Size " + intformat.ToString());
+                            throw new EdbException((uint)EdbErrorCodes.UNKNOWN_FORMAT, "Unknown EDB file format with Size " + intformat.ToString());
                         }
                     }
                     catch (Exception ex)
@@ -351,17 +351,17 @@ namespace EdbEngine
                             switch (m_strType.ToUpper())
                             {
                                 case "2003":
-                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2003(p_oInstanceParams.m_objDeSerialiseParams, 4096, p_oInstanceParams.m_strkey);
+                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2003(p_oInstanceParams.m_objDeSerialiseParams, (int)PageSize.EXCHANGE2003, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2003");
                                     break;
 
                                 case "2007":
-                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2007(p_oInstanceParams.m_objDeSerialiseParams, 8192, p_oInstanceParams.m_strkey);
+                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2007(p_oInstanceParams.m_objDeSerialiseParams, (int)PageSize.EXCHANGE2007, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2007");
                                     break;
 
                                 case "2010":
-                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2010(p_oInstanceParams.m_objDeSerialiseParams, 32768, p_oInstanceParams.m_strkey);
+                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2010(p_oInstanceParams.m_objDeSerialiseParams, (int)PageSize.EXCHANGE2010_32K, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2010");
                                     break;
 
@@ -371,12 +371,12 @@ namespace EdbEngine
                                     break;
 
                                 case "2013":
-                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2013(p_oInstanceParams.m_objDeSerialiseParams, 32768, p_oInstanceParams.m_strkey);
+                                    m_objFactory = new PrinoVex.Recovery.Edb.Edb2013(p_oInstanceParams.m_objDeSerialiseParams, (int)PageSize.EXCHANGE2013, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2013");
                                     break;
 
                                 default:
-                                    throw new EdbException(0xE000000A, "Unknown EDB file format with Size " + 0.ToString());
+                                    throw new EdbException((uint)EdbErrorCodes.UNKNOWN_FORMAT, "Unknown EDB file format with Size " + 0.ToString());
                             }
                         }
                     }
