@@ -151,26 +151,26 @@ namespace EdbLogReader
                             switch (p_oInstanceParams.m_strFileType.ToUpper())
                             {
                                 case "2003":
-                                    objOutInstance = new EdbLog2003(p_oInstanceParams.m_objCreateParams, 4096, p_oInstanceParams.m_strkey);
+                                    objOutInstance = new EdbLog2003(p_oInstanceParams.m_objCreateParams, (int)PageSize.EXCHANGE2003, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2003");
                                     break;
 
                                 case "2007":
-                                    objOutInstance = new EdbLog2003(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, 8192, p_oInstanceParams.m_strkey);
+                                    objOutInstance = new EdbLog2003(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, (int)PageSize.EXCHANGE2007, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2007");
                                     break;
 
                                 case "2010":
-                                    objOutInstance = new EdbLog2010(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, 32768, p_oInstanceParams.m_strkey);
+                                    objOutInstance = new EdbLog2010(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, (int)PageSize.EXCHANGE2010_32K, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2010");
                                     break;
 
                                 case "2013":
-                                    objOutInstance = new EdbLog2013(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, 32768, p_oInstanceParams.m_strkey);
+                                    objOutInstance = new EdbLog2013(p_oInstanceParams.m_strSourcePath, p_oInstanceParams.m_DestFolderPath, (int)PageSize.EXCHANGE2013, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2013");
                                     break;
                                 default:
-                                    throw new EdbException(3758096394u, "Unknown EDB file format with Size 0");
+                                    throw new EdbException((uint)EdbErrorCodes.UNKNOWN_FORMAT, "Unknown EDB file format with Size 0");
                             }
                         }
 
@@ -213,7 +213,7 @@ namespace EdbLogReader
 
                         else
                         {
-                            throw new EdbException(3758096394u, "Unknown EDB file format with Size " + iPgSize.ToString());
+                            throw new EdbException((uint)EdbErrorCodes.UNKNOWN_FORMAT, "Unknown EDB file format with Size " + iPgSize.ToString());
                         }
                     }
                     catch (Exception ex)
@@ -243,26 +243,26 @@ namespace EdbLogReader
                             switch (strType.ToUpper())
                             {
                                 case "2003":
-                                    objOutInstance = new EdbLog2003(p_oInstanceParams.m_objDeSerialiseParams, 4096, p_oInstanceParams.m_strkey);
+                                    objOutInstance = new EdbLog2003(p_oInstanceParams.m_objDeSerialiseParams, (int)PageSize.EXCHANGE2003, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2003");
                                     break;
 
                                 case "2007":
-                                    objOutInstance = new EdbLog2003(p_oInstanceParams.m_objDeSerialiseParams, 8192, p_oInstanceParams.m_strkey);
+                                    objOutInstance = new EdbLog2003(p_oInstanceParams.m_objDeSerialiseParams, (int)PageSize.EXCHANGE2007, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2007");
                                     break;
 
                                 case "2010":
-                                    objOutInstance = new EdbLog2010(p_oInstanceParams.m_objDeSerialiseParams, 32768, p_oInstanceParams.m_strkey);
+                                    objOutInstance = new EdbLog2010(p_oInstanceParams.m_objDeSerialiseParams, (int)PageSize.EXCHANGE2010_32K, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2010");
                                     break;
 
                                 case "2013":
-                                    objOutInstance = new EdbLog2013(p_oInstanceParams.m_objDeSerialiseParams, 32768, p_oInstanceParams.m_strkey);
+                                    objOutInstance = new EdbLog2013(p_oInstanceParams.m_objDeSerialiseParams, (int)PageSize.EXCHANGE2013, p_oInstanceParams.m_strkey);
                                     ObjectHolder.m_objLogFile.Error("Exchange version : 2013");
                                     break;
                                 default:
-                                    throw new EdbException(3758096394u, "Unknown EDB file format with Size 0");
+                                    throw new EdbException((uint)EdbErrorCodes.UNKNOWN_FORMAT, "Unknown EDB file format with Size 0");
                             }
                         }
                     }
