@@ -245,13 +245,13 @@ partial class EwsEngine
             {
                 switch (f_tempMail.Importance)
                 {
-                    case 2:
+                    case (int)MessagingHelper.Constants.OutlookImportance.HIGH:
                         mailMessage.Importance = Importance.High;
                         break;
-                    case 1:
+                    case (int)MessagingHelper.Constants.OutlookImportance.NORMAL:
                         mailMessage.Importance = Importance.Normal;
                         break;
-                    case 0:
+                    case (int)MessagingHelper.Constants.OutlookImportance.LOW:
                         mailMessage.Importance = Importance.Low;
                         break;
                     default:
@@ -384,16 +384,16 @@ partial class EwsEngine
             {
                 switch (f_tempMail.Sensitivity)
                 {
-                    case 0:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.NORMAL:
                         mailMessage.Sensitivity = Independentsoft.Exchange.Sensitivity.Normal;
                         break;
-                    case 1:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.PERSONAL:
                         mailMessage.Sensitivity = Independentsoft.Exchange.Sensitivity.Personal;
                         break;
-                    case 2:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.PRIVATE:
                         mailMessage.Sensitivity = Independentsoft.Exchange.Sensitivity.Private;
                         break;
-                    case 3:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.CONFIDENTIAL:
                         mailMessage.Sensitivity = Independentsoft.Exchange.Sensitivity.Confidential;
                         break;
                 }
@@ -467,10 +467,10 @@ partial class EwsEngine
             {
                 switch (f_tempMail.FlagStatus)
                 {
-                    case 1:
+                    case (int)MessagingHelper.Constants.FlagStatus.COMPLETE:
                         mailMessage.FlagStatus = FlagStatus.Complete;
                         break;
-                    case 2:
+                    case (int)MessagingHelper.Constants.FlagStatus.MARKED:
                         mailMessage.FlagStatus = FlagStatus.Flagged;
                         break;
                     default:
@@ -533,13 +533,13 @@ partial class EwsEngine
             {
                 switch (f_tempMail.Importance)
                 {
-                    case 2:
+                    case (int)MessagingHelper.Constants.OutlookImportance.HIGH:
                         mailMessage.Importance = Importance.High;
                         break;
-                    case 1:
+                    case (int)MessagingHelper.Constants.OutlookImportance.NORMAL:
                         mailMessage.Importance = Importance.Normal;
                         break;
-                    case 0:
+                    case (int)MessagingHelper.Constants.OutlookImportance.LOW:
                         mailMessage.Importance = Importance.Low;
                         break;
                     default:
@@ -552,16 +552,16 @@ partial class EwsEngine
             {
                 switch (f_tempMail.Sensitivity)
                 {
-                    case 0:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.NORMAL:
                         mailMessage.Sensitivity = Independentsoft.Exchange.Sensitivity.Normal;
                         break;
-                    case 1:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.PERSONAL:
                         mailMessage.Sensitivity = Independentsoft.Exchange.Sensitivity.Personal;
                         break;
-                    case 2:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.PRIVATE:
                         mailMessage.Sensitivity = Independentsoft.Exchange.Sensitivity.Private;
                         break;
-                    case 3:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.CONFIDENTIAL:
                         mailMessage.Sensitivity = Independentsoft.Exchange.Sensitivity.Confidential;
                         break;
                 }
@@ -600,10 +600,10 @@ partial class EwsEngine
             {
                 switch (f_tempMail.FlagStatus)
                 {
-                    case 1:
+                    case (int)MessagingHelper.Constants.FlagStatus.COMPLETE:
                         mailMessage.FlagStatus = FlagStatus.Complete;
                         break;
-                    case 2:
+                    case (int)MessagingHelper.Constants.FlagStatus.MARKED:
                         mailMessage.FlagStatus = FlagStatus.Flagged;
                         break;
                     default:

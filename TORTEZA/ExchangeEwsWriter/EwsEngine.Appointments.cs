@@ -251,13 +251,13 @@ namespace TORTEZA.ExchangeEwsWriter
                 {
                     switch (p_sysAppointmentItem.Importance)
                     {
-                        case 2:
+                        case (int)MessagingHelper.Constants.OutlookImportance.HIGH:
                             objEwsCalender.Importance = global::Independentsoft.Exchange.Importance.High;
                             break;
-                        case 1:
+                        case (int)MessagingHelper.Constants.OutlookImportance.NORMAL:
                             objEwsCalender.Importance = global::Independentsoft.Exchange.Importance.Normal;
                             break;
-                        case 0:
+                        case (int)MessagingHelper.Constants.OutlookImportance.LOW:
                             objEwsCalender.Importance = global::Independentsoft.Exchange.Importance.Low;
                             break;
 
@@ -286,16 +286,16 @@ namespace TORTEZA.ExchangeEwsWriter
                 // Sensitivity values other than 0 to 3 leave the property unchanged.
                 switch (p_sysAppointmentItem.Sensitivity)
                 {
-                    case 0:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.NORMAL:
                         objEwsCalender.Sensitivity = global::Independentsoft.Exchange.Sensitivity.Normal;
                         break;
-                    case 1:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.PERSONAL:
                         objEwsCalender.Sensitivity = global::Independentsoft.Exchange.Sensitivity.Personal;
                         break;
-                    case 2:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.PRIVATE:
                         objEwsCalender.Sensitivity = global::Independentsoft.Exchange.Sensitivity.Private;
                         break;
-                    case 3:
+                    case (int)MessagingHelper.Constants.OutlookSensitivity.CONFIDENTIAL:
                         objEwsCalender.Sensitivity = global::Independentsoft.Exchange.Sensitivity.Confidential;
                         break;
                 }
@@ -335,10 +335,10 @@ namespace TORTEZA.ExchangeEwsWriter
                 {
                     switch (p_sysAppointmentItem.FlagStatus)
                     {
-                        case 1:
+                        case (int)MessagingHelper.Constants.FlagStatus.COMPLETE:
                             flag.Status = FlagStatus.Complete;
                             break;
-                        case 2:
+                        case (int)MessagingHelper.Constants.FlagStatus.MARKED:
                             flag.Status = FlagStatus.Flagged;
                             break;
                         default:

@@ -578,10 +578,10 @@ namespace TORTEZA.ExchangeEwsWriter
                 {
                     switch (f_sysContactItem.FlagStatus)
                     {
-                        case 1:
+                        case (int)MessagingHelper.Constants.FlagStatus.COMPLETE:
                             flag.Status = FlagStatus.COMPLETED;
                             break;
-                        case 2:
+                        case (int)MessagingHelper.Constants.FlagStatus.MARKED:
                             flag.Status = FlagStatus.FLAGGED;
                             break;
                         default:

@@ -542,10 +542,10 @@ namespace TORTEZA.ExchangeEwsWriter
                 {
                     switch (p_sysNoteItem.FlagStatus)
                     {
-                        case 1:
+                        case (int)MessagingHelper.Constants.FlagStatus.COMPLETE:
                             objEwsFlag.Status = global::Independentsoft.Exchange.FlagStatus.Complete;
                             break;
-                        case 2:
+                        case (int)MessagingHelper.Constants.FlagStatus.MARKED:
                             objEwsFlag.Status = global::Independentsoft.Exchange.FlagStatus.Flagged;
                             break;
                         default:
@@ -675,10 +675,10 @@ namespace TORTEZA.ExchangeEwsWriter
                 {
                     switch (p_sysJournalItem.FlagStatus)
                     {
-                        case 1:
+                        case (int)MessagingHelper.Constants.FlagStatus.COMPLETE:
                             objEwsFlag.Status = global::Independentsoft.Exchange.FlagStatus.Complete;
                             break;
-                        case 2:
+                        case (int)MessagingHelper.Constants.FlagStatus.MARKED:
                             objEwsFlag.Status = global::Independentsoft.Exchange.FlagStatus.Flagged;
                             break;
                         default:

@@ -66,13 +66,13 @@ namespace TORTEZA.ExchangeEwsWriter
                 {
                     switch (p_sysTaskItem.Importance)
                     {
-                        case 0:
+                        case (int)MessagingHelper.Constants.OutlookImportance.LOW:
                             tskItem.Importance = Independentsoft.Exchange.Importance.Low;
                             break;
-                        case 1:
+                        case (int)MessagingHelper.Constants.OutlookImportance.NORMAL:
                             tskItem.Importance = Independentsoft.Exchange.Importance.Normal;
                             break;
-                        case 2:
+                        case (int)MessagingHelper.Constants.OutlookImportance.HIGH:
                             tskItem.Importance = Independentsoft.Exchange.Importance.High;
                             break;
                         default:
