@@ -242,7 +242,7 @@ namespace EdbEngine
 
         internal DataSet SearchLocalKeytoTheDataBase(int m_iTableId)
         {
-            DataSet f_dstSheetDetails = null;
+            DataSet f_dstRecords = null;
             try
             {
                 // The table must have a LocalKey column, as tables made by AddPageOffsetToDataBase
@@ -250,7 +250,7 @@ namespace EdbEngine
                 StringBuilder strBuilder =
                     new StringBuilder("select * from Tab" + m_iTableId.ToString() +
                         " ORDER BY LocalKey");
-                f_dstSheetDetails = DAL.ExecuteRead(strBuilder);
+                f_dstRecords = DAL.ExecuteRead(strBuilder);
                 strBuilder.Remove(0, strBuilder.Length);
                 strBuilder = null;
             }
@@ -259,17 +259,17 @@ namespace EdbEngine
                 ObjectHolder.m_objLogFile.Error(ex.Message);
                 ObjectHolder.m_objLogFile.Error(ex.StackTrace);
             }
-            return f_dstSheetDetails;
+            return f_dstRecords;
         }
 
         internal DataSet GetAllLeafPagesForTabIdFromDataBase(int m_iTableId)
         {
-            DataSet f_dstSheetDetails = null;
+            DataSet f_dstRecords = null;
             try
             {
                 StringBuilder strBuilder =
                 new StringBuilder("select * from Tab" + m_iTableId.ToString());
-                f_dstSheetDetails = DAL.ExecuteRead(strBuilder);
+                f_dstRecords = DAL.ExecuteRead(strBuilder);
                 strBuilder.Remove(0, strBuilder.Length);
                 strBuilder = null;
             }
@@ -278,7 +278,7 @@ namespace EdbEngine
                 ObjectHolder.m_objLogFile.Error(ex.Message);
                 ObjectHolder.m_objLogFile.Error(ex.StackTrace);
             }
-            return f_dstSheetDetails;
+            return f_dstRecords;
         }
 
         #endregion
@@ -496,7 +496,7 @@ namespace EdbEngine
 
         internal DataSet getRowFromDB(string m_strFolderID, string p_strMessageIndex)
         {
-            DataSet dstSheetDetails = null;
+            DataSet dstRecords = null;
             try
             {
                 // Folder tables store the Id column as Id1 because getCreateFolderTableQuery
@@ -504,7 +504,7 @@ namespace EdbEngine
                 string query = "select * from Tab" + m_strFolderID + " where Id1 = '" + EscapeSqlText(p_strMessageIndex) + "'";
 
                 StringBuilder strBuilder = new StringBuilder(query);
-                dstSheetDetails = DAL.ExecuteRead(strBuilder);
+                dstRecords = DAL.ExecuteRead(strBuilder);
                 strBuilder.Remove(0, strBuilder.Length);
                 strBuilder = null;
             }
@@ -513,7 +513,7 @@ namespace EdbEngine
                 ObjectHolder.m_objLogFile.Error(ex.Message);
                 ObjectHolder.m_objLogFile.Error(ex.StackTrace);
             }
-            return dstSheetDetails;
+            return dstRecords;
         }
 
         #endregion
