@@ -414,12 +414,12 @@ namespace CSVWriter
                             if (classType.FullName.Contains("Mail"))
                             {
                                 SMI.Mail msg = (SMI.Mail)p_objParams.objGenericMsgItem;
-                                m_objLogFile.LogError("", "", "source path: " + ((SMI.GenericMessageItem)msg).SourceFilePath + " Folder path : " + msg.FolderPath + " md5 : " + msg.MD5);
+                                m_objLogFile.LogError("", "", "source path: " + msg.SourceFilePath + " Folder path : " + msg.FolderPath + " md5 : " + msg.MD5);
                             }
                             else if (classType.FullName.Contains("AppointmentItem"))
                             {
                                 SMI.AppointmentItem msg = (SMI.AppointmentItem)p_objParams.objGenericMsgItem;
-                                m_objLogFile.LogError("", "", "source path: " + ((SMI.GenericMessageItem)msg).SourceFilePath + " Folder path : " + msg.FolderPath + " md5 : " + msg.MD5);
+                                m_objLogFile.LogError("", "", "source path: " + msg.SourceFilePath + " Folder path : " + msg.FolderPath + " md5 : " + msg.MD5);
                             }
 
                             return false;

@@ -63,13 +63,13 @@ namespace ExportModule.UserControls
             XmlNode n_dates = nl_noames[0];
             foreach (XmlNode node_dates in n_dates)
             {
-                formatComboBox.Items.Add((object)node_dates.Attributes[Settings.ExportConfigKeys.DIVISION].Value.ToString());
+                formatComboBox.Items.Add(node_dates.Attributes[Settings.ExportConfigKeys.DIVISION].Value.ToString());
             }
             nl_noames = Settings.ExportConfigKeys.SettingsDocument.GetElementsByTagName("DateStamp");
             n_dates = nl_noames[0];
             foreach (XmlNode node_dates in n_dates)
             {
-                positionComboBox.Items.Add((object)node_dates.Attributes[Settings.ExportConfigKeys.DIVISION].Value.ToString());
+                positionComboBox.Items.Add(node_dates.Attributes[Settings.ExportConfigKeys.DIVISION].Value.ToString());
             }
             // The saved position and format are read from the first and second child of this
             // control's node, so the configuration must keep that child order.

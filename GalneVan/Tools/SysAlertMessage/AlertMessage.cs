@@ -99,7 +99,7 @@ namespace GalneVan.Tools.SysAlertMessage
                     break;
                 default:
                     AcceptButton = AddButton("&OK", DialogResult.OK);
-                    CancelButton = (IButtonControl)AcceptButton;
+                    CancelButton = AcceptButton;
                     break;
             }
         }

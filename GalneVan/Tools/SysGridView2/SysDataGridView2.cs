@@ -212,7 +212,7 @@ namespace GalneVan.Tools.SysGridView2
 				{
 					// set the datasource/rowcount for the panel to the virtual mode settings...
 
-					panel = (GridPanel)PrimaryGrid;
+					panel = PrimaryGrid;
 
 					panel.VirtualMode = true;
 
@@ -261,7 +261,7 @@ namespace GalneVan.Tools.SysGridView2
 
 				PrimaryGrid.VirtualMode = true;
 
-				panel = (GridPanel)PrimaryGrid;
+				panel = PrimaryGrid;
 
 				panel.DataSource = m_dtCacheSource;
 
@@ -695,7 +695,7 @@ namespace GalneVan.Tools.SysGridView2
 			{
 				if(GridMode == Mode.DATABASE && VirtualMode)
 				{
-					GridPanel panel = ((GridEventArgs)e).GridPanel;
+					GridPanel panel = e.GridPanel;
 
 					//check vals if not present throw exception
 					if(string.IsNullOrEmpty(connectionString) || string.IsNullOrEmpty(mTableName))
@@ -780,7 +780,7 @@ namespace GalneVan.Tools.SysGridView2
 		{
 			try
 			{
-				GridPanel gridPanel = ((GridEventArgs)e).GridPanel;
+				GridPanel gridPanel = e.GridPanel;
 
 				if(gridPanel.SortColumns.Count > 0)
 				{

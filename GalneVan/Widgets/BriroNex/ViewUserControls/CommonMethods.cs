@@ -225,7 +225,7 @@ namespace GalneVan.Widgets.BriroNex.ViewUserControls
                 GridPanel p_objDataGridView = e.GridPanel;
                 // Counts every DataTable column, including those with no grid column, so index 0
                 // always means the table's first column.
-                int index = (int)(-1);
+                int index = -1;
                 // Single quotes in the mail id are doubled so that the value stays one string
                 // literal in the Select filter. For example, O'Neil becomes 'O''Neil'.
                 DataRow[] dRow = p_dataTable.Select("[Mail Id] = '" + Convert.ToString(gridRow["Mail Id"].Value).Replace("'", "''") + "'");
@@ -439,9 +439,9 @@ namespace GalneVan.Widgets.BriroNex.ViewUserControls
         {
             try
             {
-                if (((DevComponents.DotNetBar.SuperGrid.SuperGridControl)this.sysDataGridView2).PrimaryGrid != null && ((DevComponents.DotNetBar.SuperGrid.SuperGridControl)this.sysDataGridView2).PrimaryGrid.Columns != null && ((DevComponents.DotNetBar.SuperGrid.SuperGridControl)this.sysDataGridView2).PrimaryGrid.Columns.Count > 0)
+                if (this.sysDataGridView2.PrimaryGrid != null && this.sysDataGridView2.PrimaryGrid.Columns != null && this.sysDataGridView2.PrimaryGrid.Columns.Count > 0)
                 {
-                    GridColumn firstColumn = ((DevComponents.DotNetBar.SuperGrid.SuperGridControl)this.sysDataGridView2).PrimaryGrid.Columns[1];
+                    GridColumn firstColumn = this.sysDataGridView2.PrimaryGrid.Columns[1];
 
                     if (firstColumn.HeaderText == "Icon")
                     {
@@ -450,7 +450,7 @@ namespace GalneVan.Widgets.BriroNex.ViewUserControls
                         firstColumn.HeaderStyles.Default.ImageAlignment = DevComponents.DotNetBar.SuperGrid.Style.Alignment.MiddleRight;
                     }
                     
-                    firstColumn = ((DevComponents.DotNetBar.SuperGrid.SuperGridControl)this.sysDataGridView2).PrimaryGrid.Columns[2];
+                    firstColumn = this.sysDataGridView2.PrimaryGrid.Columns[2];
 
                     if (firstColumn.HeaderText == "Image")
                     {
