@@ -171,8 +171,7 @@ namespace ExportModule.UserControls
                             {
                                 foreach (XmlNode xmlNode1 in xmlNode.ChildNodes)
                                 {
-                                    object objitems = xmlNode1.Attributes[ExportConfigKeys.DisplyValueKey].Value.ToString();
-                                    ExchangeVersionBox.Items.Add(objitems);
+                                    ExchangeVersionBox.Items.Add(xmlNode1.Attributes[ExportConfigKeys.DisplyValueKey].Value.ToString());
                                 }
                                 // Selecting index 0 raises SelectedIndexChanged. Index 0 shows
                                 // "Invalid server version." and sets IsLogEnabled to true.

@@ -63,8 +63,7 @@ namespace ExportModule.UserControls
                         // dropped, and the control keeps its value.
                         try
                         {
-                            decimal nmrc = decimal.Parse(xmlChildNode.Attributes[ExportConfigKeys.ValueKey].Value);
-                            storedSize = nmrc;
+                            storedSize = decimal.Parse(xmlChildNode.Attributes[ExportConfigKeys.ValueKey].Value);
                         }
                         catch (Exception)
                         {
