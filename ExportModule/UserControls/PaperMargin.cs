@@ -96,7 +96,7 @@ namespace ExportModule.UserControls
         {
             try
             {
-                decimal[] m_myVatTax = new decimal[4];
+                decimal[] margins = new decimal[4];
                 #region update 04/07/2008
                
                 // Empty boxes are filled with "1" before parsing, so Convert.ToDecimal is not
@@ -110,20 +110,20 @@ namespace ExportModule.UserControls
                 if (string.IsNullOrEmpty(RightMarginBox.Text))
                     RightMarginBox.Text = "1";
 
-                m_myVatTax[0] = Convert.ToDecimal(TopMarginBox.Text);
-                m_myVatTax[1] = Convert.ToDecimal(BottomMarginBox.Text);
-                m_myVatTax[2] = Convert.ToDecimal(LeftMarginBox.Text);
-                m_myVatTax[3] = Convert.ToDecimal(RightMarginBox.Text);
+                margins[0] = Convert.ToDecimal(TopMarginBox.Text);
+                margins[1] = Convert.ToDecimal(BottomMarginBox.Text);
+                margins[2] = Convert.ToDecimal(LeftMarginBox.Text);
+                margins[3] = Convert.ToDecimal(RightMarginBox.Text);
 
                 #endregion
 
                 // The scan stops at the first margin above 10.0, so the result is true if any of
                 // the four exceeds the limit.
                 bool boolFound = false;
-                foreach (decimal myValue in m_myVatTax)
+                foreach (decimal myValue in margins)
                 {
                     if (boolFound == false)
-                        myEspionDecimal(myValue, ref boolFound);
+                        checkMarginAboveLimit(myValue, ref boolFound);
                     else
                         break;
                 }
@@ -150,7 +150,7 @@ namespace ExportModule.UserControls
         /// Sets boolFound to true only when the value is strictly greater than 10.0. A value of
         /// exactly 10.0 is valid.
         /// </summary>
-        private void myEspionDecimal(decimal dceValue, ref bool boolFound)
+        private void checkMarginAboveLimit(decimal dceValue, ref bool boolFound)
         {
             int i = decimal.Compare(dceValue, 10.0M);
             if (i > 0)
@@ -188,7 +188,7 @@ namespace ExportModule.UserControls
             }
         }
 
-        private void transactionPayment_KeyPress(object sender, KeyPressEventArgs e)
+        private void marginBox_KeyPress(object sender, KeyPressEventArgs e)
         {
         }
 
@@ -309,7 +309,7 @@ namespace ExportModule.UserControls
             this.RightMarginBox.Size = new System.Drawing.Size(78, 21);
             this.RightMarginBox.TabIndex = 16;
             this.RightMarginBox.Value = new decimal(new int[] { 20, 0, 0, 65536 });
-            this.RightMarginBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.transactionPayment_KeyPress);
+            this.RightMarginBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.marginBox_KeyPress);
             this.RightMarginBox.Validated += new System.EventHandler(this.tbxRightMargin_Validated);
             // 
             // LeftMarginBox
@@ -325,7 +325,7 @@ namespace ExportModule.UserControls
             this.LeftMarginBox.Size = new System.Drawing.Size(78, 21);
             this.LeftMarginBox.TabIndex = 15;
             this.LeftMarginBox.Value = new decimal(new int[] { 20, 0, 0, 65536 });
-            this.LeftMarginBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.transactionPayment_KeyPress);
+            this.LeftMarginBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.marginBox_KeyPress);
             this.LeftMarginBox.Validated += new System.EventHandler(this.tbxLeftMargin_Validated);
             // 
             // BottomMarginBox
@@ -341,7 +341,7 @@ namespace ExportModule.UserControls
             this.BottomMarginBox.Size = new System.Drawing.Size(78, 21);
             this.BottomMarginBox.TabIndex = 14;
             this.BottomMarginBox.Value = new decimal(new int[] { 20, 0, 0, 65536 });
-            this.BottomMarginBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.transactionPayment_KeyPress);
+            this.BottomMarginBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.marginBox_KeyPress);
             this.BottomMarginBox.Validated += new System.EventHandler(this.tbxBottomMargin_Validated);
             // 
             // TopMarginBox
@@ -357,7 +357,7 @@ namespace ExportModule.UserControls
             this.TopMarginBox.Size = new System.Drawing.Size(78, 21);
             this.TopMarginBox.TabIndex = 13;
             this.TopMarginBox.Value = new decimal(new int[] { 20, 0, 0, 65536 });
-            this.TopMarginBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.transactionPayment_KeyPress);
+            this.TopMarginBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.marginBox_KeyPress);
             this.TopMarginBox.Validated += new System.EventHandler(this.tbxTopMargin_Validated);
             // 
             // lblError
