@@ -1536,8 +1536,8 @@ namespace ExportModule
                 {
                     GrpO365Impersonation = (O365ImpersonationControl)ctrlObject;
                     xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                    XmlNode docupArticle = xNodelist[0];
-                    foreach (XmlNode child in docupArticle.ChildNodes)
+                    XmlNode settingsNode = xNodelist[0];
+                    foreach (XmlNode child in settingsNode.ChildNodes)
                     {
                         // When checked, the loop skips children until the one named
                         // UserImpersonationControl. Shared Office 365 credentials are rebuilt with
@@ -1602,8 +1602,8 @@ namespace ExportModule
                 if (f_TempExportType == "PDF" || f_TempExportType == "PRINT")
                     f_TempExportType += "Advance";
                 xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                XmlNode docupArticle = xNodelist[0];
-                foreach (XmlNode child in docupArticle.ChildNodes)
+                XmlNode settingsNode = xNodelist[0];
+                foreach (XmlNode child in settingsNode.ChildNodes)
                 {
                     if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == "InternetMessageHeader")
                     {
@@ -1637,8 +1637,8 @@ namespace ExportModule
                     if (f_TempExportType == "PDF" || f_TempExportType == "PRINT")
                         f_TempExportType += "Advance";
                     xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                    XmlNode docupArticle = xNodelist[0];
-                    foreach (XmlNode child in docupArticle.ChildNodes)
+                    XmlNode settingsNode = xNodelist[0];
+                    foreach (XmlNode child in settingsNode.ChildNodes)
                     {
                         if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value == "DateStamp")
                         {
@@ -1675,8 +1675,8 @@ namespace ExportModule
                     if (f_TempExportType == "PDF" || f_TempExportType == "PRINT")
                         f_TempExportType += "Advance";
                     xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                    XmlNode docupArticle = xNodelist[0];
-                    foreach (XmlNode child in docupArticle.ChildNodes)
+                    XmlNode settingsNode = xNodelist[0];
+                    foreach (XmlNode child in settingsNode.ChildNodes)
                     {
                         if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value == "BatesNumberFormat")
                         {
@@ -1726,13 +1726,13 @@ namespace ExportModule
                     if (f_TempExportType == "Office365")
                         f_TempExportType = "Office365Advance";
                     xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                    XmlNode docupArticle = xNodelist[0];
+                    XmlNode settingsNode = xNodelist[0];
 
                     // The first child of the section always holds the admin-credential flag. The
                     // XML must keep that element first.
-                    docupArticle.ChildNodes[0].Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpExchLoginControl.UseAdminCredentialCheck.Checked.ToString();
+                    settingsNode.ChildNodes[0].Attributes[Settings.ExportConfigKeys.ValueKey].Value = m_sysGrpExchLoginControl.UseAdminCredentialCheck.Checked.ToString();
 
-                    foreach (XmlNode child in docupArticle.ChildNodes)
+                    foreach (XmlNode child in settingsNode.ChildNodes)
                     {
                         if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == "LiveExchangeControl")
                         {
@@ -1859,9 +1859,9 @@ namespace ExportModule
                     if (f_TempExportType == "Office365")
                         f_TempExportType = "Office365Advance";
                     xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                    XmlNode docupArticle = xNodelist[0];
-                    docupArticle.ChildNodes[0].Attributes[Settings.ExportConfigKeys.ValueKey].Value = "true";
-                    foreach (XmlNode child in docupArticle.ChildNodes)
+                    XmlNode settingsNode = xNodelist[0];
+                    settingsNode.ChildNodes[0].Attributes[Settings.ExportConfigKeys.ValueKey].Value = "true";
+                    foreach (XmlNode child in settingsNode.ChildNodes)
                     {
                         if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == "Office365Control")
                         {
@@ -1921,8 +1921,8 @@ namespace ExportModule
                 {
                     m_sysGrpSplitPST_Control = (SplitControl)m_objValue;
                     xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                    XmlNode docupArticle = xNodelist[0];
-                    foreach (XmlNode child in docupArticle.ChildNodes)
+                    XmlNode settingsNode = xNodelist[0];
+                    foreach (XmlNode child in settingsNode.ChildNodes)
                     {
                         if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == "SplitPSTControl")
                         {
@@ -1988,8 +1988,8 @@ namespace ExportModule
                     if (f_TempExportType == "PDF" || f_TempExportType == "PRINT")
                         f_TempExportType += "Advance";
                     xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                    XmlNode docupArticle = xNodelist[0];
-                    foreach (XmlNode child in docupArticle.ChildNodes)
+                    XmlNode settingsNode = xNodelist[0];
+                    foreach (XmlNode child in settingsNode.ChildNodes)
                     {
                         if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == "PageSettings" && child.HasChildNodes)
                         {
@@ -2045,8 +2045,8 @@ namespace ExportModule
                     if (f_TempExportType == "PDF" || f_TempExportType == "PRINT")
                         f_TempExportType += "Advance";
                     xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                    XmlNode docupArticle = xNodelist[0];
-                    foreach (XmlNode child in docupArticle.ChildNodes)
+                    XmlNode settingsNode = xNodelist[0];
+                    foreach (XmlNode child in settingsNode.ChildNodes)
                     {
                         if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == "PaperMargin" && child.HasChildNodes)
                         {
@@ -2114,8 +2114,8 @@ namespace ExportModule
                     if (f_TempExportType == "Office365")
                         f_TempExportType = "Office365Advance";
                     xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                    XmlNode docupArticle = xNodelist[0];
-                    foreach (XmlNode child in docupArticle.ChildNodes)
+                    XmlNode settingsNode = xNodelist[0];
+                    foreach (XmlNode child in settingsNode.ChildNodes)
                     {
                         if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == "CategoriesFilterControl")
                         {
@@ -2216,8 +2216,8 @@ namespace ExportModule
                     if (f_TempExportType == "Office365")
                         f_TempExportType = "Office365Advance";
                     xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                    XmlNode docupArticle = xNodelist[0];
-                    foreach (XmlNode child in docupArticle.ChildNodes)
+                    XmlNode settingsNode = xNodelist[0];
+                    foreach (XmlNode child in settingsNode.ChildNodes)
                     {
                         if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == "DateFilterControl")
                         {
@@ -2289,11 +2289,11 @@ namespace ExportModule
                         f_TempExportType += "Advance";
 
                     xNodelist = m_ReadXmlDoc.GetElementsByTagName(f_TempExportType + Settings.ExportConfigKeys.SettingsKey);
-                    XmlNode docupArticle = xNodelist[0];
+                    XmlNode settingsNode = xNodelist[0];
 
-                    if (docupArticle.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == f_TempExportType && docupArticle.HasChildNodes)
+                    if (settingsNode.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == f_TempExportType && settingsNode.HasChildNodes)
                     {
-                        foreach (XmlNode child in docupArticle.ChildNodes)
+                        foreach (XmlNode child in settingsNode.ChildNodes)
                         {
                             if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value.ToString() == "NamingConvention")
                             {
@@ -2329,8 +2329,8 @@ namespace ExportModule
             {
                 XmlNodeList m_szArrTmpSetting = m_ReadXmlDoc.GetElementsByTagName(Settings.ExportConfigKeys.GeneralKey + Settings.ExportConfigKeys.SettingsKey);
 
-                XmlNode docupArticle = m_szArrTmpSetting[0];
-                foreach (XmlNode child in docupArticle.ChildNodes)
+                XmlNode settingsNode = m_szArrTmpSetting[0];
+                foreach (XmlNode child in settingsNode.ChildNodes)
                 {
                     if (child.Attributes[Settings.ExportConfigKeys.NameKey].Value == "SelectedExportType")
                     {
@@ -2351,10 +2351,10 @@ namespace ExportModule
         public void SaveUseOutlookChkBxValuetoXML(bool f_IsChkbxChecked)
         {
             xNodelist = m_ReadXmlDoc.GetElementsByTagName(Settings.ExportConfigKeys.GeneralKey + Settings.ExportConfigKeys.SettingsKey);
-            XmlNode docupArticle = xNodelist[0];
-            if (docupArticle.HasChildNodes)
+            XmlNode settingsNode = xNodelist[0];
+            if (settingsNode.HasChildNodes)
             {
-                foreach (XmlNode subChld in docupArticle.ChildNodes)
+                foreach (XmlNode subChld in settingsNode.ChildNodes)
                 {
                     if (subChld.Attributes[Settings.ExportConfigKeys.NameKey].Value == "UseOutlook")
                     {
@@ -2372,10 +2372,10 @@ namespace ExportModule
         public void SaveSkipSystemFolderChkBxValuetoXML(bool f_IsChkbxChecked)
         {
             xNodelist = m_ReadXmlDoc.GetElementsByTagName(Settings.ExportConfigKeys.GeneralKey + Settings.ExportConfigKeys.SettingsKey);
-            XmlNode docupArticle = xNodelist[0];
-            if (docupArticle.HasChildNodes)
+            XmlNode settingsNode = xNodelist[0];
+            if (settingsNode.HasChildNodes)
             {
-                foreach (XmlNode subChld in docupArticle.ChildNodes)
+                foreach (XmlNode subChld in settingsNode.ChildNodes)
                 {
                     if (subChld.Attributes[Settings.ExportConfigKeys.NameKey].Value == "SkipSystemFolder")
                     {
@@ -2393,10 +2393,10 @@ namespace ExportModule
         public void UpdateDestinationFolderPathInXml(string p_DestinationFolderPath)
         {
             xNodelist = m_ReadXmlDoc.GetElementsByTagName(Settings.ExportConfigKeys.GeneralKey + Settings.ExportConfigKeys.SettingsKey);
-            XmlNode docupArticle = xNodelist[0];
-            if (docupArticle.HasChildNodes)
+            XmlNode settingsNode = xNodelist[0];
+            if (settingsNode.HasChildNodes)
             {
-                foreach (XmlNode subChld in docupArticle.ChildNodes)
+                foreach (XmlNode subChld in settingsNode.ChildNodes)
                 {
                     if (subChld.Attributes[Settings.ExportConfigKeys.NameKey].Value == "DestinationPath")
                     {
@@ -2414,8 +2414,8 @@ namespace ExportModule
         internal void SetExchangeCsvFilePath(string m_strCsvPath)
         {
             XmlNodeList xmlNodelist = m_ReadXmlDoc.GetElementsByTagName("EXCHANGE" + Settings.ExportConfigKeys.SettingsKey);
-            XmlNode docupArticle = xmlNodelist[0];
-            foreach (XmlNode subChld in docupArticle.ChildNodes)
+            XmlNode settingsNode = xmlNodelist[0];
+            foreach (XmlNode subChld in settingsNode.ChildNodes)
             {
                 if (subChld.Attributes[Settings.ExportConfigKeys.NameKey].Value == "ExportExchangeControl")
                 {
@@ -2441,8 +2441,8 @@ namespace ExportModule
         internal void UpdateExchangeFolderPath(bool m_ExchFolderpathUsed)
         {
             XmlNodeList xmlNodelist = m_ReadXmlDoc.GetElementsByTagName("EXCHANGE" + Settings.ExportConfigKeys.SettingsKey);
-            XmlNode docupArticle = xmlNodelist[0];
-            foreach (XmlNode subChld in docupArticle.ChildNodes)
+            XmlNode settingsNode = xmlNodelist[0];
+            foreach (XmlNode subChld in settingsNode.ChildNodes)
             {
                 if (subChld.Attributes[Settings.ExportConfigKeys.NameKey].Value == "ExportExchangeControl")
                 {
@@ -2553,9 +2553,9 @@ namespace ExportModule
                 else
                     xmlNodelist = m_ReadXmlDoc.GetElementsByTagName(p_ExportAs.ToString() + Settings.ExportConfigKeys.SettingsKey);
 
-                XmlNode docupArticle = xmlNodelist[0];
+                XmlNode settingsNode = xmlNodelist[0];
                 // Elements are dispatched by their name attribute. Names not listed are ignored.
-                foreach (XmlNode chldNode in docupArticle)
+                foreach (XmlNode chldNode in settingsNode)
                 {
                     switch (chldNode.Attributes[Settings.ExportConfigKeys.NameKey].Value)
                     {
