@@ -40,7 +40,7 @@ namespace ExportModule
         public static Logger.ExceptionLogger m_objLogFile = new Logger.ExceptionLogger("");
         private Dictionary<string, string> m_DictExportType;
 
-        private ExportSettings m_objFrmEMLOption;
+        private ExportSettings m_objFrmExportSettings;
         private MailboxMappingGridControl m_objMailboxMapping = null;
         private Dictionary<string, UserCredentials> m_dictCsvUsrInfo = new Dictionary<string, UserCredentials>();
         private bool m_blnShowTreeView = false;
@@ -88,7 +88,7 @@ namespace ExportModule
             m_XmlList = null;
             m_lstExportType = new List<string>();
             m_DictExportType = new Dictionary<string, string>();
-            m_objFrmEMLOption = null;
+            m_objFrmExportSettings = null;
             m_objMailboxMapping = null;
             m_dictCsvUsrInfo = new Dictionary<string, UserCredentials>();
             m_blnShowTreeView = false;
@@ -145,7 +145,7 @@ namespace ExportModule
             m_XmlList = null;
             m_lstExportType = new List<string>();
             m_DictExportType = new Dictionary<string, string>();
-            m_objFrmEMLOption = null;
+            m_objFrmExportSettings = null;
             m_objMailboxMapping = null;
             m_dictCsvUsrInfo = new Dictionary<string, UserCredentials>();
             m_blnShowTreeView = false;
@@ -180,7 +180,7 @@ namespace ExportModule
             m_XmlList = null;
             m_lstExportType = new List<string>();
             m_DictExportType = new Dictionary<string, string>();
-            m_objFrmEMLOption = null;
+            m_objFrmExportSettings = null;
             m_objMailboxMapping = null;
             m_dictCsvUsrInfo = new Dictionary<string, UserCredentials>();
             m_blnShowTreeView = false;
@@ -215,7 +215,7 @@ namespace ExportModule
             m_XmlList = null;
             m_lstExportType = new List<string>();
             m_DictExportType = new Dictionary<string, string>();
-            m_objFrmEMLOption = null;
+            m_objFrmExportSettings = null;
             m_objMailboxMapping = null;
             m_dictCsvUsrInfo = new Dictionary<string, UserCredentials>();
             m_blnShowTreeView = false;
@@ -805,14 +805,14 @@ namespace ExportModule
 
                 // The settings form is created once and refreshed for each type.
                 // sysBtnAdvSettings_Click replaces it with a non-default instance.
-                if (m_objFrmEMLOption == null)
+                if (m_objFrmExportSettings == null)
                 {
-                    m_objFrmEMLOption = new ExportSettings(true, null);
-                    m_objFrmEMLOption.GetAllExportSettings(ExpAs);
+                    m_objFrmExportSettings = new ExportSettings(true, null);
+                    m_objFrmExportSettings.GetAllExportSettings(ExpAs);
                 }
                 else
                 {
-                    m_objFrmEMLOption.GetAllExportSettings(ExpAs);
+                    m_objFrmExportSettings.GetAllExportSettings(ExpAs);
                 }
 
                 // Categories are switched off for these export types, even if an earlier type had
@@ -1421,9 +1421,9 @@ namespace ExportModule
                         {
                             if (!GeneralSettings.m_mailboxName_ReaderID_MapHash.ContainsKey(strKey))
                             {
-                                FolderNameEntry objstnmap = new FolderNameEntry(nodeInfo.FilePath, flder.m_strMailboxName, (strReaderID + "_" + strMailboxID));
+                                FolderNameEntry objMapEntry = new FolderNameEntry(nodeInfo.FilePath, flder.m_strMailboxName, (strReaderID + "_" + strMailboxID));
 
-                                GeneralSettings.m_mailboxName_ReaderID_MapHash.Add(strKey, objstnmap);
+                                GeneralSettings.m_mailboxName_ReaderID_MapHash.Add(strKey, objMapEntry);
                             }
                         }
                     }
@@ -1570,9 +1570,9 @@ namespace ExportModule
             {
                 // A new settings form is built on each click, replacing the one created by the
                 // type selection.
-                m_objFrmEMLOption = new ExportSettings(false, GeneralSettings.m_strSelectedExportType);
-                m_objFrmEMLOption.SelectTabByName(GeneralSettings.m_strSelectedExportType);
-                m_objFrmEMLOption.ShowDialog();
+                m_objFrmExportSettings = new ExportSettings(false, GeneralSettings.m_strSelectedExportType);
+                m_objFrmExportSettings.SelectTabByName(GeneralSettings.m_strSelectedExportType);
+                m_objFrmExportSettings.ShowDialog();
                 // The view refresh below resets the hierarchy checkbox, so the user's choice is
                 // saved here and restored afterwards.
                 bool b = sysChkBxMaintainFolderHirarchy.Checked;
@@ -1745,9 +1745,9 @@ namespace ExportModule
                         return;
                     }
                 }
-                if (m_objFrmEMLOption == null)
+                if (m_objFrmExportSettings == null)
                 {
-                    m_objFrmEMLOption = new ExportSettings(true, null);
+                    m_objFrmExportSettings = new ExportSettings(true, null);
                 }
 
                 if (ExpAs == ExportAs.EXCHANGE)
@@ -1885,7 +1885,7 @@ namespace ExportModule
                 // The general settings are saved before the form closes, so the caller that reads
                 // them after closing sees this dialog's choices, the destination checked above too.
                 txtbxDestinationPath_Validated(txtbxDestinationPath, EventArgs.Empty);
-                m_objFrmEMLOption.SaveGeneralSettings();
+                m_objFrmExportSettings.SaveGeneralSettings();
                 // Reaching this line means every check above passed, and the settings have been
                 // saved before the form closes.
                 ExportCanceled = false;
@@ -2016,8 +2016,8 @@ namespace ExportModule
 
         public void ReadAllExportSettings(ExportAs ExpAs)
         {
-            if (m_objFrmEMLOption != null)
-                m_objFrmEMLOption.LoadExportSettingsFor(ExpAs);
+            if (m_objFrmExportSettings != null)
+                m_objFrmExportSettings.LoadExportSettingsFor(ExpAs);
         }
 
         public PDFSettings2 GetPdfSettings()
