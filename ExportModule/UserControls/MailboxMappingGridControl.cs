@@ -24,7 +24,7 @@ namespace ExportModule.UserControls
         private ExchangeUserCredentials _objIWUserCredentialsExch = null;
         private ExchangeUserCredentials _objIWUserCredentialsO365 = null;
         private DataColumn _newColumn = null;
-        private UserValidationPresenter _objAutomater = null;
+        private UserValidationPresenter _objValidationPresenter = null;
         private System.Threading.AutoResetEvent _objMainTaskEvent = null;
         private BackgroundWorker _bgWorker;
         private ProgressView _objProgView = null;
@@ -238,7 +238,7 @@ namespace ExportModule.UserControls
                 // The dialog is created before RunWorkerAsync, so _objProgView is set by the time
                 // the worker's completion handler closes it.
                 _objProgView = new ProgressView();
-                _objProgView.StopRequested += new ProgressView.FilePathHandler(pbInvisible);
+                _objProgView.StopRequested += new ProgressView.FilePathHandler(progressView_StopRequested);
                 _objProgView.BringToFront();
                 _bgWorker.RunWorkerAsync();
                 _objProgView.ShowDialog();
@@ -266,7 +266,7 @@ namespace ExportModule.UserControls
         private void InitProgressView()
         {
             _objProgView = new ProgressView();
-            _objProgView.StopRequested += new ProgressView.FilePathHandler(pbInvisible);
+            _objProgView.StopRequested += new ProgressView.FilePathHandler(progressView_StopRequested);
             _objProgView.BringToFront();
             _objProgView.ShowDialog();
         }
@@ -276,7 +276,7 @@ namespace ExportModule.UserControls
         /// LoadDataGridView_O365 stop before the next row. The link is disabled so stop cannot be
         /// requested twice.
         /// </summary>
-        private void pbInvisible(string strSelectedExportType)
+        private void progressView_StopRequested(string strSelectedExportType)
         {
             Settings.ExportModuleState.IsRetryEnabled = true;
             _objProgView.sysLnkStop.Enabled = false;
@@ -585,26 +585,26 @@ namespace ExportModule.UserControls
                     // One presenter is reused across rows, and only SamAccountName changes between
                     // calls. The first call also writes the name into the stored credentials
                     // object.
-                    if (_objAutomater == null)
+                    if (_objValidationPresenter == null)
                     {
                         _objIWUserCredentialsExch.SamAccountName = p_strMailboxName;
-                        _objAutomater = new UserValidationPresenter(_objIWUserCredentialsExch, ExportOptionView.ExpAs);
+                        _objValidationPresenter = new UserValidationPresenter(_objIWUserCredentialsExch, ExportOptionView.ExpAs);
                     }
                     else
                     {
-                        _objAutomater.ExchangeCredentials.SamAccountName = p_strMailboxName;
+                        _objValidationPresenter.ExchangeCredentials.SamAccountName = p_strMailboxName;
                     }
                 }
                 else
                 {
-                    if (_objAutomater == null)
+                    if (_objValidationPresenter == null)
                     {
                         _objIWUserCredentialsO365.SamAccountName = p_strMailboxName;
-                        _objAutomater = new UserValidationPresenter(_objIWUserCredentialsO365, ExportOptionView.ExpAs);
+                        _objValidationPresenter = new UserValidationPresenter(_objIWUserCredentialsO365, ExportOptionView.ExpAs);
                     }
                     else
                     {
-                        _objAutomater.Office365Credentials.SamAccountName = p_strMailboxName;
+                        _objValidationPresenter.Office365Credentials.SamAccountName = p_strMailboxName;
                     }
                 }
 
@@ -613,7 +613,7 @@ namespace ExportModule.UserControls
 
                 // ValidateUser runs on a pool thread while this thread waits. If the handler runs
                 // on the UI thread, the UI stays frozen for the length of the check.
-                ThreadPool.QueueUserWorkItem(new WaitCallback(_objAutomater.ValidateUser), l_objMBval);
+                ThreadPool.QueueUserWorkItem(new WaitCallback(_objValidationPresenter.ValidateUser), l_objMBval);
                 l_objMBval.CompletedEvent.WaitOne();
             }
             catch (Exception)
@@ -632,33 +632,33 @@ namespace ExportModule.UserControls
             {
                 if (ExportOptionView.ExpAs == Settings.ExportAs.EXCHANGE)
                 {
-                    if (_objAutomater == null)
+                    if (_objValidationPresenter == null)
                     {
                         _objIWUserCredentialsExch.SamAccountName = p_strMailboxName;
-                        _objAutomater = new UserValidationPresenter(_objIWUserCredentialsExch, ExportOptionView.ExpAs);
+                        _objValidationPresenter = new UserValidationPresenter(_objIWUserCredentialsExch, ExportOptionView.ExpAs);
                     }
                     else
                     {
-                        _objAutomater.ExchangeCredentials.SamAccountName = p_strMailboxName;
+                        _objValidationPresenter.ExchangeCredentials.SamAccountName = p_strMailboxName;
                     }
                 }
                 else
                 {
-                    if (_objAutomater == null)
+                    if (_objValidationPresenter == null)
                     {
                         _objIWUserCredentialsO365.SamAccountName = p_strMailboxName;
-                        _objAutomater = new UserValidationPresenter(_objIWUserCredentialsO365, ExportOptionView.ExpAs);
+                        _objValidationPresenter = new UserValidationPresenter(_objIWUserCredentialsO365, ExportOptionView.ExpAs);
                     }
                     else
                     {
-                        _objAutomater.Office365Credentials.SamAccountName = p_strMailboxName;
+                        _objValidationPresenter.Office365Credentials.SamAccountName = p_strMailboxName;
                     }
                 }
 
                 l_objMBval.IsCancelled = false;
                 l_objMBval.CompletedEvent = new ManualResetEvent(false);
                 l_objMBval.RetryCount = index;
-                ThreadPool.QueueUserWorkItem(new WaitCallback(_objAutomater.ValidateUser), l_objMBval);
+                ThreadPool.QueueUserWorkItem(new WaitCallback(_objValidationPresenter.ValidateUser), l_objMBval);
                 l_objMBval.CompletedEvent.WaitOne();
             }
             catch (Exception ex)
@@ -676,16 +676,16 @@ namespace ExportModule.UserControls
             AsyncState l_objMBval = new AsyncState();
             try
             {
-                _objAutomater = new UserValidationPresenter(p_objIWUserCredentialsO365, ExportOptionView.ExpAs);
+                _objValidationPresenter = new UserValidationPresenter(p_objIWUserCredentialsO365, ExportOptionView.ExpAs);
                 if (ExportOptionView.ExpAs == Settings.ExportAs.EXCHANGE)
-                    _objAutomater.ExchangeCredentials.SamAccountName = p_strMailboxName;
+                    _objValidationPresenter.ExchangeCredentials.SamAccountName = p_strMailboxName;
                 else
                 {
                     try
                     {
                         // An exception while setting the name is ignored, so validation still
                         // runs.
-                        _objAutomater.Office365Credentials.SamAccountName = p_strMailboxName;
+                        _objValidationPresenter.Office365Credentials.SamAccountName = p_strMailboxName;
                     }
                     catch(Exception)
                     {
@@ -695,7 +695,7 @@ namespace ExportModule.UserControls
                 l_objMBval.IsCancelled = false;
                 l_objMBval.CompletedEvent = new ManualResetEvent(false);
                 ADOperations l_objADOps = new ADOperations();
-                _objAutomater.ValidateUser(l_objMBval);
+                _objValidationPresenter.ValidateUser(l_objMBval);
                 return l_objMBval.IsCancelled;
             }
             catch (Exception ex)
