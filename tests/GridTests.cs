@@ -102,8 +102,10 @@ namespace Security.Tests
                 using (var connection = new SqliteConnection("Data Source=" + file))
                 {
                     connection.Open();
-                    using (var command = new SqliteCommand("CREATE TABLE Mails (Subject TEXT, Received DATETIME, Unread BOOLEAN)", connection))
-                        command.ExecuteNonQuery();
+                    foreach (string sql in new[] { "CREATE TABLE Mails (Subject TEXT, Received DATETIME, Unread BOOLEAN)",
+                        "CREATE TABLE Contacts (Name TEXT, Email TEXT)", "INSERT INTO Contacts VALUES ('Ann', 'ann@test.local')" })
+                        using (var command = new SqliteCommand(sql, connection))
+                            command.ExecuteNonQuery();
                     for (int i = 0; i < 41; i++)
                     {
                         using (var command = new SqliteCommand("INSERT INTO Mails VALUES (@s, @r, @u)", connection))
@@ -148,38 +150,10 @@ namespace Security.Tests
                     typeof(Control).GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
                     Assert.Equal(1, grid.PrimaryGrid.VirtualRowCount);
                     Assert.Equal("Ann O'Brien", grid.PrimaryGrid.VirtualRows[0].Cells[0].Value);
-                });
-            }
-            finally
-            {
-                File.Delete(file);
-            }
-        }
 
-        [Fact]
-        public void DatabaseGridShowsOnlyTheColumnsOfTheTableLoadedLast()
-        {
-            string file = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid().ToString("N") + ".db");
-            try
-            {
-                using (var connection = new SqliteConnection("Data Source=" + file))
-                {
-                    connection.Open();
-                    foreach (string sql in new[] { "CREATE TABLE Mails (Subject TEXT, Received DATETIME, Unread BOOLEAN)", "INSERT INTO Mails VALUES ('Hello', '2023-05-09', 1)",
-                        "CREATE TABLE Contacts (Name TEXT, Email TEXT)", "INSERT INTO Contacts VALUES ('Ann', 'ann@test.local')" })
-                        using (var command = new SqliteCommand(sql, connection))
-                            command.ExecuteNonQuery();
-                }
-
-                OnUiThread(form =>
-                {
-                    var grid = new SysDataGridView2 { Dock = DockStyle.Fill };
-                    form.Controls.Add(grid);
-                    UseFormContext(form);
-                    grid.InitializeDatabaseMode(StoreType.SQLITE, "Data Source=" + file, "Mails");
+                    // Loading another table shows only that table's columns and rows.
                     UseFormContext(form);
                     grid.InitializeDatabaseMode(StoreType.SQLITE, "Data Source=" + file, "Contacts");
-
                     Assert.Equal(new[] { "Name", "Email" }, grid.PrimaryGrid.Columns.Select(c => c.Name));
                     Assert.Equal(1, grid.PrimaryGrid.VirtualRowCount);
                     Assert.Equal("ann@test.local", grid.PrimaryGrid.VirtualRows[0].Cells[1].Value);
