@@ -26,7 +26,7 @@ namespace PrinoVex.Recovery.Edb
                 eml.EmailDate = p_objMessage.SentOn;
 
                 eml.AddHeaderField("FlagRequest", p_objMessage.FlagRequest);
-                // Importance 0, 1 and 2 map to X-Priority 5, 1 and 3. Any other value adds no
+                // Importance 0, 1 and 2 map to X-Priority 5, 3 and 1. Any other value adds no
                 // X-Priority header.
                 switch (p_objMessage.Importance.ToString())
                 {
@@ -35,10 +35,10 @@ namespace PrinoVex.Recovery.Edb
                         eml.AddHeaderField("X-Priority", "5");
                         break;
                     case "1":
-                        eml.AddHeaderField("X-Priority", "1");
+                        eml.AddHeaderField("X-Priority", "3");
                         break;
                     case "2":
-                        eml.AddHeaderField("X-Priority", "3");
+                        eml.AddHeaderField("X-Priority", "1");
                         break;
 
 
