@@ -300,8 +300,8 @@ namespace PrinoVex.Recovery.Edb
         }
 
         /// <summary>
-        /// Encodes as UTF-16LE and then decodes the bytes as ASCII, so every character comes out
-        /// followed by '\0'. For example, "Hi" becomes "H\0i\0".
+        /// Encodes as UTF-16LE and then decodes the bytes as UTF-16LE, so the text comes back
+        /// unchanged. For example, "Hi" stays "Hi".
         /// </summary>
         string ConvertAssciStringFromUnicode(string strUnicode)
         {
@@ -311,7 +311,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 byte[] constBytes = uniEncoding.GetBytes(strUnicode);
-                returnString = asciiEncoding.GetString(constBytes);
+                returnString = uniEncoding.GetString(constBytes);
             }
             catch (Exception ex)
             {
@@ -1048,8 +1048,8 @@ namespace PrinoVex.Recovery.Edb
                                 case "S70":
                                     m_oCalendar.Subject = objValues[0].ToString();
                                     // A subject with no character above U+00FF is re-encoded
-                                    // through UTF-16 bytes read as ASCII. Each character therefore
-                                    // turns into itself followed by a NUL.
+                                    // through UTF-16 bytes read back as UTF-16, so it stays as it
+                                    // is.
                                     if (!IsUnicodeEncodingAlternate(m_oCalendar.Subject))
                                     {
                                         m_oCalendar.Subject = ConvertAssciStringFromUnicode(objValues[0].ToString());
