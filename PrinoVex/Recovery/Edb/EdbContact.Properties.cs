@@ -237,9 +237,10 @@ namespace PrinoVex.Recovery.Edb
             /// <summary>
             /// Encodes the text as ASCII and writes the bytes as one hex string with no separators.
             /// For example, "AB" becomes "41-42" from BitConverter and "4142" after the replace.
-            /// Returns true when that hex does not match the pattern built from the byte count. An
-            /// empty string gives empty hex, which cannot match, so it returns true. A null string
-            /// throws in GetBytes, is logged, and returns false.
+            /// Returns true when that hex does not match the pattern built from the byte count, that
+            /// is, unless every byte is '?' (3F). An empty string gives empty hex, which (3F){0}
+            /// matches, so it returns false. A null string throws in GetBytes, is logged, and
+            /// returns false.
             /// </summary>
             private bool IsUnicodeEncoding( string p_strText)
             {
@@ -250,8 +251,8 @@ namespace PrinoVex.Recovery.Edb
                     byte[] asciiData = objAscii.GetBytes(p_strText);
                     string strAsciiData = BitConverter.ToString(asciiData);
                     strAsciiData = strAsciiData.Replace("-", "");
-                    // The repeat count is the byte count, so 5 bytes give the pattern text 63{5}.
-                    string strAsciiDataPattern = "63{" + asciiData.Length.ToString() + "}";
+                    // The repeat count is the byte count, so 5 bytes give the pattern text (3F){5}.
+                    string strAsciiDataPattern = "(3F){" + asciiData.Length.ToString() + "}";
                     if (!System.Text.RegularExpressions.Regex.IsMatch(strAsciiData, strAsciiDataPattern))
                         blnIsUnicode = true;
                 }
