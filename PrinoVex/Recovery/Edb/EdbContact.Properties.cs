@@ -293,10 +293,9 @@ namespace PrinoVex.Recovery.Edb
             }
 
             /// <summary>
-            /// Reads the UTF-16 little-endian bytes back as ASCII, one character per byte, so the
-            /// result is twice as long. For example, "AB" gives 41 00 42 00 and then "A", NUL, "B",
-            /// NUL. Bytes above 0x7F come back as '?'. A null input is logged and yields an empty
-            /// string.
+            /// Reads the UTF-16 little-endian bytes back as UTF-16, so the text comes back
+            /// unchanged. For example, "AB" gives 41 00 42 00 and then "AB" again. A null input is
+            /// logged and yields an empty string.
             /// </summary>
             private string ConvertAssciStringFromUnicode(string strUnicode)
             {
@@ -306,7 +305,7 @@ namespace PrinoVex.Recovery.Edb
                 try
                 {
                     byte[] unicodeData = objUnicode.GetBytes(strUnicode);
-                    strReturn = objAscii.GetString(unicodeData);
+                    strReturn = objUnicode.GetString(unicodeData);
                 }
                 catch (Exception ex)
                 {
