@@ -541,14 +541,14 @@ namespace PrinoVex.Recovery.Edb
                 byte[] iso_8859_1_bytes = l_objEncoding.GetBytes(p_strText);
 
                 // Once the dashes are removed, each byte takes exactly two hex digits. For "ab"
-                // the bytes 61 62 give "6162", and the pattern built below becomes "63{2}".
+                // the bytes 61 62 give "6162", and the pattern built below becomes "(3F){2}".
                 string strHex = BitConverter.ToString(iso_8859_1_bytes);
                 strHex = strHex.Replace("-", "");
-                string strSearchExpress = "63{" + iso_8859_1_bytes.Length.ToString() + "}";
+                string strSearchExpress = "(3F){" + iso_8859_1_bytes.Length.ToString() + "}";
                 if (!System.Text.RegularExpressions.Regex.IsMatch(strHex, strSearchExpress))
                 {
-                    // Any input without a match returns true. An empty string gives the hex text
-                    // "", which nothing matches, so it also returns true.
+                    // Any input without a match, that is, not all '?' (3F), returns true. An empty
+                    // string gives the hex text "", which (3F){0} matches, so it returns false.
                     l_bRetVal = true;
                 }
             }
