@@ -620,11 +620,10 @@ namespace PrinoVex.Recovery.Edb
             ASCIIEncoding objAsciiEncoder = new ASCIIEncoding();
             try
             {
-                // Each character becomes two bytes, low byte first. ASCII decoding then turns
-                // every byte into its own character. "AB" comes back as four characters, 'A', NUL,
-                // 'B', NUL, and any byte above 127 becomes '?'.
+                // Each character becomes two bytes, low byte first. UTF-16 decoding then gives
+                // the same text back, so "AB" comes back as "AB".
                 byte[] l_unicode = objUnicodeEncoder.GetBytes(strUnicode);
-                l_objRetVal = objAsciiEncoder.GetString(l_unicode);
+                l_objRetVal = objUnicodeEncoder.GetString(l_unicode);
             }
             catch (Exception objException)
             {
