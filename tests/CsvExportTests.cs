@@ -145,6 +145,17 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void AnRtfBodyGoesIntoItsCellAsPlainText()
+        {
+            var writer = Writer(Mode.New);
+            Assert.True(Add(writer, new Mail { Subject = "Rtf", RTFBody = @"{\rtf1\ansi Hi \b there\b0}", m_objMailID = new MailID("r", "m", "f", "1") }));
+            writer.Release();
+
+            var lines = Lines("Inbox.csv");
+            Assert.Equal("Hi there", lines[1].Split(',')[lines[0].Split(',').ToList().IndexOf("RTFBody")]);
+        }
+
+        [Fact]
         public void AValueWithAQuoteIsQuotedWithItsQuoteDoubled()
         {
             var writer = Writer(Mode.New);
