@@ -648,7 +648,7 @@ namespace CSVWriter
                     m_source_stream_writer.WriteLine(p_strMessageBody);
                     m_source_stream_writer.Dispose();
                     m_source_stream_writer.Close();
-                    m_objOffice.ConvertFile(m_source_rtf_file, m_destination_text_file_for_rtf, SautinSoft.UseOffice.eDirection.RTF_to_DOCX);
+                    m_objOffice.ConvertFile(m_source_rtf_file, m_destination_text_file_for_rtf, SautinSoft.UseOffice.eDirection.RTF_to_TEXT);
                     m_destination_file_stream = new FileStream(m_destination_text_file_for_rtf, FileMode.Open, FileAccess.Read);
                     m_destination_stream_reader = new StreamReader(m_destination_file_stream);
                     p_strMessageBody = m_destination_stream_reader.ReadToEnd(); // string obtained
@@ -712,7 +712,7 @@ namespace CSVWriter
                 m_source_stream_writer.Close();
                 m_source_file_stream.Dispose();
                 m_source_file_stream.Close();
-                m_objOffice.ConvertFile(m_source_html_file, m_destination_text_file_for_html, SautinSoft.UseOffice.eDirection.pdf_to_text);
+                m_objOffice.ConvertFile(m_source_html_file, m_destination_text_file_for_html, SautinSoft.UseOffice.eDirection.HTML_to_TEXT);
 
                 m_destination_file_stream = new FileStream(m_destination_text_file_for_html, FileMode.Open, FileAccess.Read);
                 m_destination_stream_reader = new StreamReader(m_destination_file_stream);
