@@ -232,37 +232,34 @@ namespace TORTEZA.ExchangeEwsWriter
             m_bExchLogon = false;
             try
             {
-                if (p_ISOffice365UserImpersonation == false)
+                string AdminUserName = p_ExchangeUserCredentials.UserAdmin.UserName;
+                string Password = p_ExchangeUserCredentials.UserAdmin.Password;
+                m_networkCredentials = new System.Net.NetworkCredential(AdminUserName, Password);
+
+                AutodiscoverService f_objAutoDiscover = new AutodiscoverService(@"https://autodiscover-s.outlook.com/Autodiscover/Autodiscover.xml", m_networkCredentials);
+                IList<UserSettingName> m_userSettingsLIst = new List<UserSettingName>();
+                m_userSettingsLIst.Add(UserSettingName.InternalEwsUrl);
+                GetUserSettingsResponse f_userSettingResult = f_objAutoDiscover.GetUserSettings(AdminUserName, m_userSettingsLIst);
+                if (f_userSettingResult.UserResponses.Count > 0)
                 {
-                    string AdminUserName = p_ExchangeUserCredentials.UserAdmin.UserName;
-                    string Password = p_ExchangeUserCredentials.UserAdmin.Password;
-                    m_networkCredentials = new System.Net.NetworkCredential(AdminUserName, Password);
-
-                    AutodiscoverService f_objAutoDiscover = new AutodiscoverService(@"https://autodiscover-s.outlook.com/Autodiscover/Autodiscover.xml", m_networkCredentials);
-                    IList<UserSettingName> m_userSettingsLIst = new List<UserSettingName>();
-                    m_userSettingsLIst.Add(UserSettingName.InternalEwsUrl);
-                    GetUserSettingsResponse f_userSettingResult = f_objAutoDiscover.GetUserSettings(AdminUserName, m_userSettingsLIst);
-                    if (f_userSettingResult.UserResponses.Count > 0)
+                    if (f_userSettingResult.UserResponses[0].UserSettings[UserSettingName.InternalEwsUrl] != null)
                     {
-                        if (f_userSettingResult.UserResponses[0].UserSettings[UserSettingName.InternalEwsUrl] != null)
-                        {
-                            m_services = new Service(@"https://outlook.office365.com/EWS/Exchange.asmx", m_networkCredentials);
+                        m_services = new Service(@"https://outlook.office365.com/EWS/Exchange.asmx", m_networkCredentials);
 
-                            if (p_ISOffice365UserImpersonation == true)
-                            {
-                                m_services.ExchangeImpersonation = new Identity(AdminUserName);
-                            }
-                            m_services.RequestServerVersion = Independentsoft.Exchange.RequestServerVersion.Exchange2013;
-                            try
-                            {
-                                Independentsoft.Exchange.FindFolderResponse RootFolder = null;
-                                RootFolder = m_services.FindFolder(Independentsoft.Exchange.StandardFolder.MailboxRoot, Independentsoft.Exchange.FolderQueryTraversal.Shallow);
-                                m_bExchLogon = true;
-                            }
-                            catch (Exception)
-                            {
-                                m_bExchLogon = false;
-                            }
+                        if (p_ISOffice365UserImpersonation == true)
+                        {
+                            m_services.ExchangeImpersonation = new Identity(p_ExchangeUserCredentials.SamAccountName);
+                        }
+                        m_services.RequestServerVersion = Independentsoft.Exchange.RequestServerVersion.Exchange2013;
+                        try
+                        {
+                            Independentsoft.Exchange.FindFolderResponse RootFolder = null;
+                            RootFolder = m_services.FindFolder(Independentsoft.Exchange.StandardFolder.MailboxRoot, Independentsoft.Exchange.FolderQueryTraversal.Shallow);
+                            m_bExchLogon = true;
+                        }
+                        catch (Exception)
+                        {
+                            m_bExchLogon = false;
                         }
                     }
                 }
