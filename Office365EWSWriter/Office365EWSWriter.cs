@@ -137,10 +137,10 @@ namespace Office365EWSWriter
             try
             {
                 // A missing or non-numeric MaxThreadCount falls back to 1, which means sequential
-                // upload. Values above 5 are capped at 5.
+                // upload. Values above 2 are capped at 2, the number of ThreadParams slots.
                 m_MaxThreadCount = Convert.ToInt32(ConfigurationManager.AppSettings["MaxThreadCount"].ToString());
-                if (m_MaxThreadCount > 5)
-                    m_MaxThreadCount = 5;
+                if (m_MaxThreadCount > 2)
+                    m_MaxThreadCount = 2;
             }
             catch (Exception)//just for safety if some mistake in config file or knwon value has been entered
             {
