@@ -78,6 +78,9 @@ namespace EdbEngine
                 m_objInstanceParams.m_strSourcePath = p_strEdbPath;
                 m_objInstanceParams.m_DestFolderPath = p_strDestFolderPath;
                 m_objInstanceParams.m_strkey = p_strkey;
+                m_objInstanceParams.m_objCreateParams = new CreateParam();
+                m_objInstanceParams.m_objCreateParams.m_strSourcePath = p_strEdbPath;
+                m_objInstanceParams.m_objCreateParams.m_strDestinationPath = p_strDestFolderPath;
                 m_objEdb = GenerateInstance(m_objInstanceParams);
 
                 m_objInstanceParams = null;
