@@ -153,8 +153,10 @@ namespace Security.Tests
         [InlineData("2016", "Edb2013")]
         public void WithoutAVersionTheHeaderPicksTheReader(string version, string reader)
         {
-            string dir = NewDir("header");
-            Assert.Equal(reader, Open(EdbMaker.Make(dir, version), null, Path.Combine(dir, "out")).GetType().Name);
+            string dir = NewDir("header"), edb = EdbMaker.Make(dir, version);
+            Assert.Equal(reader, Open(edb, null, Path.Combine(dir, "out")).GetType().Name);
+            // The same from the factory's overload of the two paths alone.
+            Assert.Equal(reader, new EDBFactory().CreateInstance(edb, Path.Combine(dir, "out2"), Key)?.GetType().Name);
         }
 
         [Fact]
