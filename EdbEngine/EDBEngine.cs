@@ -274,6 +274,9 @@ namespace EdbEngine
 				generateInstanceParams.m_strSourcePath = p_strEdbPath;
 				generateInstanceParams.m_DestFolderPath = p_strDestFolderPath;
 				generateInstanceParams.m_strkey = p_strkey;
+				generateInstanceParams.m_objCreateParams = new CreateParam();
+				generateInstanceParams.m_objCreateParams.m_strSourcePath = p_strEdbPath;
+				generateInstanceParams.m_objCreateParams.m_strDestinationPath = p_strDestFolderPath;
 				iEDBEngine = GenerateInstance(generateInstanceParams);
 				generateInstanceParams = null;
 				return iEDBEngine;
