@@ -92,6 +92,7 @@ namespace ExportUserValidation
             GeneralSettings.m_dtMailboxInfo.Rows[objParam.RetryCount]["User SMTP Address"] = ExchangeCredentials.UserSMTPAdd;
           ExchangeCredentials.UserAdmin.UserName = strDomainName;
           bRetVal = adOperations.ValidateExchangeEmailID(ExchangeCredentials.ExchangeServerIP, mailBoxNameWithoutAlias, strDomainName, ExchangeCredentials.UserAdmin.Password, ExportModule.Settings.GeneralSettings.m_useImpersonationExch);
+          TokenInfo = adOperations.GetTokenInfo();
         }
         else if (ExportModule.ExportOptionView.ExpAs == ExportModule.Settings.ExportAs.Office365)
         {
