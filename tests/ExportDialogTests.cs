@@ -189,5 +189,26 @@ namespace Security.Tests
             Assert.True(GeneralSettings.m_UseImpersonationO365);
         }
 
+        [Fact]
+        public void WithoutTheTreeALiveExchangeMailboxThatPassesItsCheckKeepsItsName()
+        {
+            Accounts("127.0.0.1", "john@test.local\tpw\n");
+            GeneralSettings.m_objExchangeUserCredentials = new ExchangeUserCredentials { ExchangeServerIP = "127.0.0.1" };
+            DialogRunner.Run(r =>
+            {
+                var dialog = new ExportOptionView(false, false);
+                dialog.Show();
+                DialogRunner.Pump();
+                typeof(ExportOptionView).GetMethod("sysDataGridViewExportOptionHolder_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(dialog, new object[] { null, new DataGridViewCellEventArgs(0, 2) });
+                var check = DialogRunner.Find<UserValidationControl>(dialog);
+                TextBox name = DialogRunner.Find<TextBox>(check, "sysTextBoxSamActName");
+                name.Text = "john@test.local";
+                DialogRunner.Find<TextBox>(check, "sysTxtPass").Text = "pw";
+                Click(check, "sysBtnValidate");
+                Assert.True(DialogRunner.Find<Button>(dialog, "sysBtnExport").Enabled);
+                Assert.Equal("john@test.local", name.Text);
+            });
+        }
     }
 }
