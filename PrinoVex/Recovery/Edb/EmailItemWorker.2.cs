@@ -2687,6 +2687,7 @@ namespace PrinoVex.Recovery.Edb
                         else if (iPropertyType == 200) // Multivalue
                         {
                             m_appVariables.m_objHelper.ReadMultivaluedData_2013(p_btData, ref ulOffSet, out strVal);
+                            mReader.BaseStream.Position = ulOffSet;
 
                         }
                         else if (iPropertyType == 72)
@@ -2934,6 +2935,7 @@ namespace PrinoVex.Recovery.Edb
                                 case 0x0037://PR_SUBJECT
                                     // The subject is re-read at its offset as UTF-8, replacing
                                     // whatever the generic type handling decoded.
+                                    ulOffSet = BitConverter.ToUInt32(p_btData, (int)mReader.BaseStream.Position - 4);
                                     m_appVariables.m_objHelper.ReadRecord(p_btData, ref ulOffSet, Encoding.UTF8.CodePage, out strVal);
                                     m_oMail.Subject = strVal;
                                     break;
