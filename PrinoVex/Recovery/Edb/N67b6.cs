@@ -206,6 +206,7 @@ namespace PrinoVex.Recovery.Edb
                     iCurlyLenght = (int)objReader.ReadByte();
                     s_DisplayName = objEncoding.GetString(p_btData, iFrom, (iCurlyLenght - 1));
                     objFrom.strName = s_DisplayName;
+                    return true;
                 }
                 else if (iLoc == 13488)
                 {
@@ -255,8 +256,8 @@ namespace PrinoVex.Recovery.Edb
                 // Get From Name 
 
                 int iNameOffset = 5;
-                // The length byte at offset 4 is read only when no name was decoded above.
-                // Otherwise iLength stays 0.
+                // No name was decoded above (the layouts that decode one have returned), so the
+                // length byte at offset 4 is read here.
                 if (s_DisplayName == "")
                 {
                     iLength = (int)objReader.ReadByte();
@@ -276,8 +277,7 @@ namespace PrinoVex.Recovery.Edb
                 }
                 else if (iLength == 0)
                 {
-                    // Reached with a zero length byte, or after a name was decoded above. In both
-                    // cases the method returns false, and objFrom may already hold a name.
+                    // Reached with a zero length byte: the method returns false.
                     return bIsSucceessfull;
                 }
 
