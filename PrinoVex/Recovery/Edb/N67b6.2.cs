@@ -37,12 +37,10 @@ namespace PrinoVex.Recovery.Edb
 
                 m_intDisplayName = brReader.ReadByte();
                     
-                // objFrom is created only when the name length is non-zero. With a zero length,
-                // the address branches below dereference null, and the catch turns that into a
-                // false result.
+                // A zero name length leaves the name empty; the address is still read below.
+                objFrom = new EdbRecipient();
                 if (m_intDisplayName > 0)
                 {
-                    objFrom = new EdbRecipient();
                     objFrom.strName = objAscii.GetString(p_btData, startpos, m_intDisplayName);
                 }
 
@@ -127,8 +125,8 @@ namespace PrinoVex.Recovery.Edb
         /// <summary>
         /// Variant of GetFromValue that chooses an encoding from the first two bytes and the
         /// internet code page. A code page of 0 or less falls back to ASCII. The prefix 13488
-        /// selects UTF-16 and any negative prefix selects UTF-8, and both return as soon as the
-        /// name is read.
+        /// selects UTF-16 and any negative prefix selects UTF-8; these, like the prefixes 13489
+        /// and 1252, return as soon as the name is read.
         /// </summary>
         internal static bool GetFromValueWithCodePage (byte[] p_btData, out EdbRecipient objFrom, int p_intInternetCodePageId)
         {
@@ -172,6 +170,7 @@ namespace PrinoVex.Recovery.Edb
                     number = brReader.ReadByte();
                     emname = objType.GetString(p_btData, startpos2, number - 1);
                     objFrom.strName = emname;
+                    return true;
                 }
                 else if(prefix == 13488)
                 {
@@ -218,9 +217,7 @@ namespace PrinoVex.Recovery.Edb
 
                 int startpos = 5;
 
-                // emname is still empty only when the prefix matched none of the branches above.
-                // After 13489 or 1252, m_intDisplayName stays 0, so the method returns false even
-                // though the name was already set.
+                // emname is still empty here: every prefix that decodes a name above has returned.
                 if (emname == "")
                      m_intDisplayName = brReader.ReadByte();
 
