@@ -2485,6 +2485,7 @@ namespace PrinoVex.Recovery.Edb {
                             }
                         } else if(ipropDataType == 0xC8) {                           
                             m_appVariables.m_objHelper.ReadMultivaluedData_2013(p_btData, ref iCurrentOffset, out Value);
+                            br.BaseStream.Position = iCurrentOffset;
                         } else if(ipropDataType == 0x48) {
                             // ReadRecord takes the offset by reference. The stream is moved to the
                             // offset it leaves behind, so the next value is read from there.
@@ -2692,6 +2693,7 @@ namespace PrinoVex.Recovery.Edb {
                             case 0x0037:
                                 // This tag's record is decoded as UTF-8, whatever the mail
                                 // codepage is.
+                                iCurrentOffset = BitConverter.ToUInt32(p_btData, (int)br.BaseStream.Position - 4);
                                 m_appVariables.m_objHelper.ReadRecord(p_btData, ref iCurrentOffset, System.Text.Encoding.UTF8.CodePage, out Value);
                                 m_oMail.Subject = Value;
                                 break;
