@@ -218,6 +218,49 @@ namespace Security.Tests
             }
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void PropertyBlobValuesAfterASubjectOrACategoryListComeWhole(bool newerLayout)
+        {
+            // The 2013 mails' PropertyBlob starts with a subject (older layout: 8-byte entries
+            // pointing at type, length and text) or a category list (newer layout, byte 5 = 4:
+            // 3-byte entries, then the values in their order; a list is its type, count and
+            // length-prefixed texts); the sender's name and address follow.
+            string[] texts = { "Figures", EdbMaker.SenderName, EdbMaker.SenderAddress };
+            ushort[] ids = { (ushort)(newerLayout ? 0x8002 : 0x0037), 0x0C1A, 0x0C1F };
+            byte[] head = EseWriter.Cat(new byte[] { 0, 0, 0, 0, 0, (byte)(newerLayout ? 4 : 0) }, BitConverter.GetBytes((ushort)3)), data = new byte[0];
+            for (int i = 0; i < texts.Length; i++)
+            {
+                byte[] text = System.Text.Encoding.UTF8.GetBytes(texts[i]);
+                byte[] value = EseWriter.Cat(newerLayout && i == 0 ? new byte[] { 0xC8, 1 } : new byte[] { 0x48 }, new[] { (byte)text.Length }, text);
+                head = newerLayout ? EseWriter.Cat(head, new[] { value[0] }, BitConverter.GetBytes(ids[i]))
+                    : EseWriter.Cat(head, BitConverter.GetBytes((ushort)0x4848), BitConverter.GetBytes(ids[i]), BitConverter.GetBytes(32 + data.Length));
+                data = EseWriter.Cat(data, value);
+            }
+            string dir = NewDir("blob"), dest = Path.Combine(dir, "out");
+            IReader2 reader = Open(EdbMaker.Make(dir, "2013", propertyBlob: EseWriter.Cat(head, data)), "2013", dest);
+            Assert.True(reader.Scan(Scan()));
+            var mails = new Read(reader).Mails.ToList();
+            Assert.Equal(EdbMaker.Mails.Length, mails.Count);
+            Assert.All(mails, m => Assert.Equal(EdbMaker.SenderName + EdbMaker.SenderAddress, m.SenderName + m.SenderEmailAddress));
+            if (!newerLayout) Assert.All(mails, m => Assert.EndsWith(" Figures", m.Subject));
+        }
+
+        [Fact]
+        public void SenderRecordOfTheLayoutWithTheLengthAtOffset2GivesItsName()
+        {
+            // A 2010 mail's N67b6 sender record whose first two bytes (B1 34) select the layout
+            // with the name's length (one more than its bytes) at offset 2 and the name from offset 3.
+            byte[] sender = EseWriter.Cat(new byte[] { 0xB1, 0x34, 11 }, System.Text.Encoding.ASCII.GetBytes("Mary Major"), new byte[1]);
+            string dir = NewDir("sender"), dest = Path.Combine(dir, "out");
+            IReader2 reader = Open(EdbMaker.Make(dir, "2010", sender: sender), "2010", dest);
+            Assert.True(reader.Scan(Scan()));
+            var mails = new Read(reader).Mails.ToList();
+            Assert.Equal(EdbMaker.Mails.Length, mails.Count);
+            Assert.All(mails, m => Assert.Equal("Mary Major", m.SenderName));
+        }
+
         [Fact]
         public void MailsOfA2013MessageTableWithAVariableColumnAreRead()
         {
