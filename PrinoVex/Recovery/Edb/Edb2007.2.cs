@@ -328,6 +328,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 BinaryFormatter objBinFormat = new BinaryFormatter();
+                objBinFormat.Binder = new SavedStateBinder();
                 if (string.IsNullOrEmpty(f_filePath)) return false;
                 if (!File.Exists(f_filePath)) return false;
                 m_appVariables = null;
