@@ -354,6 +354,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 BinaryFormatter binFormatter = new BinaryFormatter();
+                binFormatter.Binder = new SavedStateBinder();
                 if (string.IsNullOrEmpty(f_filePath))
                     return false;
                 if (!File.Exists(f_filePath))
