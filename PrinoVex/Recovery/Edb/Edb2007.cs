@@ -352,6 +352,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 BinaryFormatter objFomatter = new BinaryFormatter();
+                objFomatter.Binder = new SavedStateBinder();
                 if (string.IsNullOrEmpty(f_filePath))
                 {
                     return false;
