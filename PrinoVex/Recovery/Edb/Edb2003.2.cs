@@ -306,6 +306,7 @@ namespace PrinoVex.Recovery.Edb
 			try
 			{
 				BinaryFormatter binaryFormatter = new BinaryFormatter();
+				binaryFormatter.Binder = new SavedStateBinder();
 				bool flag = string.IsNullOrEmpty(f_filePath);
 				if (flag)
 				{
