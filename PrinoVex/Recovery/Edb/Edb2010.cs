@@ -370,6 +370,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 BinaryFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new SavedStateBinder();
                 if (string.IsNullOrEmpty(f_filePath))
                 {
                     return false;
