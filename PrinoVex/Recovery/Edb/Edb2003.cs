@@ -328,6 +328,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 BinaryFormatter m_formatter = new BinaryFormatter();
+                m_formatter.Binder = new EdbEngine.SavedStateBinder();
                 if (string.IsNullOrEmpty(f_filePath))
                 {
                     return false;
