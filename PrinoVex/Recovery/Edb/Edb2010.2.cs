@@ -312,6 +312,7 @@ namespace PrinoVex.Recovery.Edb
 
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter l_objBinaryFormatter
                                 = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                l_objBinaryFormatter.Binder = new SavedStateBinder();
 
                 if (string.IsNullOrEmpty(f_filePath))
                     return false;
