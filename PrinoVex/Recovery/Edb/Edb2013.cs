@@ -543,6 +543,7 @@ namespace PrinoVex.Recovery.Edb
             {
 
                 BinaryFormatter _binFormatter = new BinaryFormatter();
+                _binFormatter.Binder = new SavedStateBinder();
 
                 //Validate the File Path
                 if (string.IsNullOrEmpty(f_filePath))
