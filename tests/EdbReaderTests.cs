@@ -133,6 +133,31 @@ namespace Security.Tests
             Assert.Equal(EdbMaker.Mails.Length, read.Mails.Count());
         }
 
+        [Theory]
+        [InlineData("2003")]
+        [InlineData("2007")]
+        [InlineData("2010")]
+        [InlineData("2013")]
+        public void SavedScanResumesOnlyWithTheTypesTheReaderSaves(string version)
+        {
+            string dir = NewDir("saved"), dest = Path.Combine(dir, "out");
+            string edb = EdbMaker.Make(dir, version), session = Path.Combine(dir, "scan.ses");
+            IReader2 reader = Open(edb, version, dest);
+            Assert.True(reader.Scan(Scan()));
+            new Read(reader);
+            Assert.True(reader.Serialize(session));
+            var param = new DeSerialiseParams { m_strDeserialiseFilePath = session, m_strDestinationPath = dest, m_strSourcePath = edb };
+            Assert.Equal(EdbMaker.MailboxName, new Read((IReader2)new EDBFactory().CreateInstance(param, Key)).Mailboxes.Single().m_strMailboxName);
+
+            // The same file with one value of a type no reader saves (in the scan state, its fifth part) is not read.
+            var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            object[] parts;
+            using (var s = File.OpenRead(session)) parts = Enumerable.Range(0, 5).Select(_ => formatter.Deserialize(s)).ToArray();
+            ((ApplicationVariables)parts[4]).m_publicFolderParamsMap["note"] = new System.Text.StringBuilder("note");
+            using (var s = File.Create(session)) foreach (object part in parts) formatter.Serialize(s, part);
+            Assert.Empty(new Read((IReader2)new EDBFactory().CreateInstance(param, Key)).Mailboxes);
+        }
+
         [Fact]
         public void AdvanceScanFindsTablesByTheirLeafPages()
         {
