@@ -364,6 +364,7 @@ namespace EdbLogReader
             try
             {
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                f.Binder = new SavedStateBinder();
                 if (String.IsNullOrEmpty(p_strDeSerialiseFilePath))
                     return false;
                 if (!File.Exists(p_strDeSerialiseFilePath))
