@@ -300,6 +300,7 @@ namespace EdbLogReader
                 if (string.IsNullOrEmpty(p_strDeSerialiseFilePath) || !File.Exists(p_strDeSerialiseFilePath))
                     return false;
                 BinaryFormatter f = new BinaryFormatter();
+                f.Binder = new SavedStateBinder();
                 stream = File.Open(p_strDeSerialiseFilePath, FileMode.Open);
                 f.Deserialize(stream);
                 m_ReaderGuid = (Guid)f.Deserialize(stream);
