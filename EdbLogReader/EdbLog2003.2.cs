@@ -294,6 +294,7 @@ namespace EdbLogReader
             {
                 /// Set Hash value
                 IFormatter Binaryformatter = new BinaryFormatter();
+                Binaryformatter.Binder = new SavedStateBinder();
 
                 if (String.IsNullOrEmpty(p_strDeSerialiseFilePath))
                     return false;
