@@ -549,6 +549,7 @@ namespace EdbLogReader
             try
             {
                 BinaryFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new SavedStateBinder();
                 if (string.IsNullOrEmpty(p_strDeSerialiseFilePath))
                 {
                     return false;
