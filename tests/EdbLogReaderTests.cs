@@ -142,6 +142,31 @@ namespace Security.Tests
             AssertMailsFiled(resumed);
         }
 
+        /// <summary>A saved scan with one value of a type no reader saves (in its scan state, the eighth part) is not read: no mail comes from it.</summary>
+        [Theory]
+        [InlineData("2003")]
+        [InlineData("2010")]
+        [InlineData("2013")]
+        public void SavedScanHoldingATypeNoReaderSavesIsNotRead(string version)
+        {
+            string session = Path.Combine(dir, "scan.bin");
+            Assert.True(Scanned(EdbLogMaker.Make(dir, version), version).Serialize(session));
+            var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            object[] parts;
+            using (var s = File.OpenRead(session)) parts = Enumerable.Range(0, 8).Select(_ => formatter.Deserialize(s)).ToArray();
+            ((EdbEngine.ApplicationVariables)parts[7]).m_publicFolderParamsMap["note"] = new System.Text.StringBuilder("note");
+            using (var s = File.Create(session)) foreach (object part in parts) formatter.Serialize(s, part);
+            mailboxes.Clear();
+            folders.Clear();
+            mails.Clear();
+
+            IReader2 resumed = Reader(new CreateParam { m_strDeSerialiseFilePath = session, m_strDestinationPath = dir });
+            resumed.GetAllMailBoxes();
+            foreach (Mailbox mailbox in mailboxes) resumed.GetAllFolders(mailbox.m_objMailboxID);
+            foreach (Folder folder in folders) resumed.GetFolderItems(new GetParams(), folder.m_objFolderID);
+            Assert.Empty(mails);
+        }
+
         /// <summary>A marker hit whose key does not start 7F is no record: the copy of the first mail behind one is skipped.</summary>
         [Theory]
         [InlineData("2003")]
