@@ -164,6 +164,8 @@ namespace EdbEngine
                 }
                 else
                 {
+                    if (m_tableName == "EDBMESSAGEOFFSET")
+                        dSet = m_appVariables.dbManager.GetMessageOffsetById(key);
                     if (dSet != null)
                     {
                         foreach (DataRow tmpRow in dSet.Tables[0].Rows)
@@ -181,6 +183,8 @@ namespace EdbEngine
                     }
                     else
                     {
+                        if (m_tableName == "ATTACHMENTOFFSET")
+                            dSet = m_appVariables.dbManager.GetAttachmentOffsetById(key);
                         if (dSet != null)
                         {
                             foreach (DataRow tmpRow in dSet.Tables[0].Rows)
