@@ -74,8 +74,8 @@ namespace EdbEngine
 		}
 
 		/// <summary>
-		/// Returns null after a stop request and whenever persistence is on. Only the in-memory
-		/// mode reads back entries.
+		/// Returns null after a stop request. With persistence on, the entry is read back from this
+		/// table's database table.
 		/// </summary>
 		public object GetObject(string key)
 		{
@@ -93,6 +93,14 @@ namespace EdbEngine
 						result = base[key];
 					}
 					return result;
+				}
+				System.Data.DataSet dataSet = (m_tableName == "EDBMESSAGEOFFSET") ? m_appVariables.dbManager.GetMessageOffsetById(key) : ((m_tableName == "ATTACHMENTOFFSET") ? m_appVariables.dbManager.GetAttachmentOffsetById(key) : null);
+				if (dataSet != null)
+				{
+					foreach (System.Data.DataRow row in dataSet.Tables[0].Rows)
+					{
+						result = (m_tableName == "EDBMESSAGEOFFSET") ? ((object)new EdbMessageOffset(Convert.ToInt32(row[2]), Convert.ToInt16(row[3]), Convert.ToInt16(row[6]), Convert.ToInt16(row[4]), row[1] as string, row[5] as string)) : new AttachmentOffset(row[2] as string, key, row[1] as string, null);
+					}
 				}
 				return result;
 			}
