@@ -2318,9 +2318,9 @@ namespace PrinoVex.Recovery.Edb
                             }
                             else if (m_appVariables.m_hshEmbeddedAttachment.Contains(p_strAttachmentId))
                             {
-                                p_Attachment = (TORTEZA.DalvoNix.Attachment)m_appVariables.m_hshEmbeddedAttachment[p_strAttachmentId];
+                                p_Attachment = m_appVariables.m_hshEmbeddedAttachment[p_strAttachmentId] as TORTEZA.DalvoNix.Attachment;
                                 m_appVariables.m_hshEmbeddedAttachment.Remove(p_strAttachmentId);
-                                blReturnValue = true;
+                                blReturnValue = p_Attachment != null;
                             }
                             else //Extract attachment from 1-24 table as it is not present in the first table
                             {
