@@ -3892,6 +3892,7 @@ namespace PrinoVex.Recovery.Edb
                                     {
                                         bytTemp = null;
 
+                                        uintPropertyValue = BitConverter.ToUInt32(p_btData, (int)binRead.BaseStream.Position - 4);
                                         this.m_appVariables.m_objHelper.ReadRecord(p_btData, ref uintPropertyValue,  out bytTemp);
                                         if (bytTemp != null)
                                         {
@@ -3904,6 +3905,7 @@ namespace PrinoVex.Recovery.Edb
                                 case 0x825F: //TimeZoneStruct
                                     {
                                         bytTemp = null;
+                                        uintPropertyValue = BitConverter.ToUInt32(p_btData, (int)binRead.BaseStream.Position - 4);
                                         this.m_appVariables.m_objHelper.ReadRecord(p_btData, ref uintPropertyValue, out bytTemp);
                                         if (bytTemp != null)
                                         {
@@ -3965,6 +3967,7 @@ namespace PrinoVex.Recovery.Edb
                                     {
                                         // The subject record is read again as UTF-8, whatever the
                                         // item's code page.
+                                        uintPropertyValue = BitConverter.ToUInt32(p_btData, (int)binRead.BaseStream.Position - 4);
                                         m_appVariables.m_objHelper.ReadRecord(p_btData, ref uintPropertyValue, Encoding.UTF8.CodePage, out strTemp);
                                         m_oCalendar.Subject = strTemp;
                                     }; break;
