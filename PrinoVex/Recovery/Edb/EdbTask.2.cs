@@ -2998,6 +2998,7 @@ namespace PrinoVex.Recovery.Edb
                                 case 0x8116: // recurring (boolean) for tasks
                                 {
                                     recuRec = null;
+                                    uiTags = BitConverter.ToUInt32(p_btData, (int)br.BaseStream.Position - 4);
                                     m_appVariables.m_objHelper.ReadRecord(p_btData, ref uiTags, out recuRec);
                                     if (recuRec != null && recuRec.Length != 0)
                                     {
@@ -3081,6 +3082,7 @@ namespace PrinoVex.Recovery.Edb
                                 case 0x8216://Recurrence
                                 {
                                     recuRec = null;
+                                    uiTags = BitConverter.ToUInt32(p_btData, (int)br.BaseStream.Position - 4);
                                     m_appVariables.m_objHelper.ReadRecord(p_btData, ref uiTags, out recuRec);
                                     if (recuRec != null && recuRec.Length != 0)
                                     {
