@@ -3279,6 +3279,7 @@ namespace PrinoVex.Recovery.Edb
                                     break;
                                 case 0x825E:
                                     temp = null;
+                                    flagValue = BitConverter.ToUInt32(p_btData, (int)bin.BaseStream.Position - 4);
                                     m_appVariables.m_objHelper.ReadRecord(p_btData, ref flagValue, out temp);
                                     if (temp != null)
                                     {
@@ -3287,6 +3288,7 @@ namespace PrinoVex.Recovery.Edb
                                     break;
                                 case 0x825F:
                                     temp = null;
+                                    flagValue = BitConverter.ToUInt32(p_btData, (int)bin.BaseStream.Position - 4);
                                     m_appVariables.m_objHelper.ReadRecord(p_btData, ref flagValue, out temp);
                                     if (temp != null)
                                     {
@@ -3332,6 +3334,7 @@ namespace PrinoVex.Recovery.Edb
                                 case 0x0037:
                                     // 0x0037 is re-read as UTF-8 from its offset, instead of using
                                     // the code-page decoding done above.
+                                    flagValue = BitConverter.ToUInt32(p_btData, (int)bin.BaseStream.Position - 4);
                                     m_appVariables.m_objHelper.ReadRecord(p_btData, ref flagValue, System.Text.Encoding.UTF8.CodePage, out strData);
                                     m_oCalendar.Subject = strData;
                                     break;
