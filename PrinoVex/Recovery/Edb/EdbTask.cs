@@ -3496,6 +3496,7 @@ namespace PrinoVex.Recovery.Edb
                                         // {0x0A, 0x1B} becomes "0A1B". An empty or null result
                                         // leaves RecurrenceState as it was. Column 33302 stores
                                         // into the same field, so the later of the two wins.
+                                        located = BitConverter.ToUInt32(p_btData, (int)objBinRdr.BaseStream.Position - 4);
                                         m_appVariables.m_objHelper.ReadRecord(p_btData, ref located, out byteData);
                                         if (byteData != null && byteData.Length != 0)
                                         {
@@ -3592,6 +3593,7 @@ namespace PrinoVex.Recovery.Edb
                                 case 33302:// Recurring pattern
                                     {
                                         byteData = null;
+                                        located = BitConverter.ToUInt32(p_btData, (int)objBinRdr.BaseStream.Position - 4);
                                         m_appVariables.m_objHelper.ReadRecord(p_btData, ref located, out byteData);
                                         if (byteData != null && byteData.Length != 0)
                                         {
