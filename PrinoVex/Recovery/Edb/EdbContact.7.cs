@@ -1098,6 +1098,7 @@ namespace PrinoVex.Recovery.Edb
                             // The subject is read again from j using UTF-8, whatever the contact's
                             // code page is.
                             case 0x0037:
+                                j = BitConverter.ToUInt32(p_btData, (int)reader.BaseStream.Position - 4);
                                 m_appVariables.m_objHelper.ReadRecord(p_btData, ref j, Encoding.UTF8.CodePage, out strPlainSring);
                                 m_oContact.Subject = strPlainSring;
                                 break;
@@ -1106,6 +1107,7 @@ namespace PrinoVex.Recovery.Edb
                             case 0x0E1D:
                                 if (string.IsNullOrEmpty(m_oContact.Subject))
                                 {
+                                    j = BitConverter.ToUInt32(p_btData, (int)reader.BaseStream.Position - 4);
                                     m_appVariables.m_objHelper.ReadRecord(p_btData, ref j, Encoding.UTF8.CodePage, out strPlainSring);
                                     m_oContact.Subject = strPlainSring;
                                 }
