@@ -202,6 +202,7 @@ namespace PrinoVex.Recovery.Edb
 
                             case 0x37:
                                 //PidTagSubject
+                                PropValue = BitConverter.ToUInt32(p_btData, (int)br.BaseStream.Position - 4);
                                 (m_appVariables.m_objHelper as EdbEngine.HelperMethods).ReadRecord(p_btData, ref PropValue, System.Text.UTF8Encoding.UTF8.CodePage, out ek);
                                 m_oDistList.Subject = ek;
                                 break;
@@ -209,6 +210,7 @@ namespace PrinoVex.Recovery.Edb
                                 //Normalize Subject
                                 if (string.IsNullOrEmpty(m_oDistList.Subject))
                                 {
+                                    PropValue = BitConverter.ToUInt32(p_btData, (int)br.BaseStream.Position - 4);
                                     (m_appVariables.m_objHelper as EdbEngine.HelperMethods).ReadRecord(p_btData, ref PropValue, System.Text.UTF8Encoding.UTF8.CodePage, out ek);
                                     m_oDistList.Subject = ek;
                                 }
