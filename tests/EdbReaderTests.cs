@@ -251,25 +251,32 @@ namespace Security.Tests
             // The 2013 mails' PropertyBlob starts with a subject (older layout: 8-byte entries
             // pointing at type, length and text) or a category list (newer layout, byte 5 = 4:
             // 3-byte entries, then the values in their order; a list is its type, count and
-            // length-prefixed texts); the sender's name and address follow.
-            string[] texts = { "Figures", EdbMaker.SenderName, EdbMaker.SenderAddress };
-            ushort[] ids = { (ushort)(newerLayout ? 0x8002 : 0x0037), 0x0C1A, 0x0C1F };
-            byte[] head = EseWriter.Cat(new byte[] { 0, 0, 0, 0, 0, (byte)(newerLayout ? 4 : 0) }, BitConverter.GetBytes((ushort)3)), data = new byte[0];
+            // length-prefixed texts); the sender's name and address, the appointment's start time
+            // zone and the task's recurrence follow (the other items get the same blob).
+            string[] texts = { "Figures", EdbMaker.SenderName, EdbMaker.SenderAddress, "Zone", "Pattern" };
+            ushort[] ids = { (ushort)(newerLayout ? 0x8002 : 0x0037), 0x0C1A, 0x0C1F, 0x825E, 0x8116 };
+            byte[] head = EseWriter.Cat(new byte[] { 0, 0, 0, 0, 0, (byte)(newerLayout ? 4 : 0) }, BitConverter.GetBytes((ushort)texts.Length)), data = new byte[0];
             for (int i = 0; i < texts.Length; i++)
             {
                 byte[] text = System.Text.Encoding.UTF8.GetBytes(texts[i]);
                 byte[] value = EseWriter.Cat(newerLayout && i == 0 ? new byte[] { 0xC8, 1 } : new byte[] { 0x48 }, new[] { (byte)text.Length }, text);
                 head = newerLayout ? EseWriter.Cat(head, new[] { value[0] }, BitConverter.GetBytes(ids[i]))
-                    : EseWriter.Cat(head, BitConverter.GetBytes((ushort)0x4848), BitConverter.GetBytes(ids[i]), BitConverter.GetBytes(32 + data.Length));
+                    : EseWriter.Cat(head, BitConverter.GetBytes((ushort)0x4848), BitConverter.GetBytes(ids[i]), BitConverter.GetBytes(8 + 8 * texts.Length + data.Length));
                 data = EseWriter.Cat(data, value);
             }
             string dir = NewDir("blob"), dest = Path.Combine(dir, "out");
             IReader2 reader = Open(EdbMaker.Make(dir, "2013", propertyBlob: EseWriter.Cat(head, data)), "2013", dest);
             Assert.True(reader.Scan(Scan()));
-            var mails = new Read(reader).Mails.ToList();
+            var read = new Read(reader);
+            var mails = read.Mails.ToList();
             Assert.Equal(EdbMaker.Mails.Length, mails.Count);
             Assert.All(mails, m => Assert.Equal(EdbMaker.SenderName + EdbMaker.SenderAddress, m.SenderName + m.SenderEmailAddress));
-            if (!newerLayout) Assert.All(mails, m => Assert.EndsWith(" Figures", m.Subject));
+            if (newerLayout) return;
+            Assert.All(mails, m => Assert.EndsWith(" Figures", m.Subject));
+            AppointmentItem appointment = read.Items.OfType<AppointmentItem>().Single();
+            Assert.EndsWith(" Figures", appointment.Subject);
+            Assert.Equal("5A6F6E65", appointment.StartTimeZone);
+            Assert.Equal("5061747465726E", read.Items.OfType<TaskItem>().Single().RecurrenceState);
         }
 
         [Fact]

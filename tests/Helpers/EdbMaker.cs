@@ -35,8 +35,9 @@ namespace Security.Tests.Helpers
 
         /// <summary>Writes the database (and for 2003 its .stm beside it) and returns its path.
         /// variableColumn gives the 2013 message table a variable column (DisplayTo) as well;
-        /// propertyBlob replaces the 2013 mails' PropertyBlob (SenderBlob); sender gives the
-        /// 2003-2010 mails an N67b6 sender record, with the code page 1252 in L3fde.</summary>
+        /// propertyBlob replaces the 2013 mails' PropertyBlob (SenderBlob) and gives the other
+        /// items one, with the BodyType their readers (contact, task, note, journal) need; sender
+        /// gives the 2003-2010 mails an N67b6 sender record, with the code page 1252 in L3fde.</summary>
         internal static string Make(string folder, string version, bool variableColumn = false, byte[] propertyBlob = null, byte[] sender = null)
         {
             Directory.CreateDirectory(folder);
@@ -190,7 +191,7 @@ namespace Security.Tests.Helpers
             w.Row(f, null, "SpecialFolderNumber", 0, "MessageCount", Items.Length, "FolderId", Hex(Items13), "ParentFolderId", Hex(Ipm13), "DisplayName", FolderNames[2], "ContainerClass", "IPF.Note");
             var msg = w.AddTable("Message_" + MailboxNumber, new[] { "F4 MessageDocumentId", "F4 MessageId", "F8 DateSent", "F8 DateReceived", "F1 IsRead",
                 "F4 Size", "F9.8 FolderId", "F4 CodePage", "T10 MessageClass", "T10 SubjectPrefix", "T11 Content", "T11 SubobjectsBlob", "T11 PropertyBlob" }
-                .Concat(variableColumn ? new[] { "V10 DisplayTo" } : new string[0]).ToArray());
+                .Concat(variableColumn ? new[] { "V10 DisplayTo" } : new string[0]).Concat(propertyBlob != null ? new[] { "F4 BodyType" } : new string[0]).ToArray());
             var att = w.AddTable("Attachment_" + MailboxNumber, "F4 Inid", "F4 Size", "F4 AttachmentMethod", "F1 IsEmbeddedMessage",
                 "T10 Name", "T11 Content");
             MailTable = msg;
@@ -206,8 +207,9 @@ namespace Security.Tests.Helpers
                     "Content", mail ? System.Text.Encoding.Unicode.GetBytes(Mails[i].Item2) : null,
                     // The attachment list: count 1, then 0x18 and a width nibble (1 byte) before attachment Inid 1.
                     "SubobjectsBlob", i == Mails.Length - 1 ? new byte[] { 0, 0, 1, 0x18, 0x21, 1 } : null,
-                    "PropertyBlob", mail ? propertyBlob ?? SenderBlob() : null };
+                    "PropertyBlob", mail ? propertyBlob ?? SenderBlob() : propertyBlob };
                 if (variableColumn) row = row.Concat(new object[] { "DisplayTo", MailboxName }).ToArray();
+                if (propertyBlob != null && !mail) row = row.Concat(new object[] { "BodyType", 1 }).ToArray();
                 // 2013 keys a message by its document id, sign bit flipped, big-endian.
                 var key = BE((i + 1) ^ int.MinValue);
                 w.Row(msg, key, row);
