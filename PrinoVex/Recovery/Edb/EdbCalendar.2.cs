@@ -3202,15 +3202,15 @@ namespace PrinoVex.Recovery.Edb
                             // For these datatypes the 32-bit field is the value itself. For the
                             // other datatypes it is an offset into the blob, which the helper
                             // readers resolve.
-                            if (datatype == 0x1808 || datatype == 0x0808)
+                            if (datatype == 0x1818 || datatype == 0x0808)
                             {
                                 length = flagValue;//Small entry value
                             }
-                            else if (datatype == 0xC808)
+                            else if (datatype == 0xC8C8)
                             {
                                 m_appVariables.m_objHelper.ReadMultivaluedData_2013(p_btData, ref flagValue, out strData);
                             }
-                            else if (datatype == 0x3808)
+                            else if (datatype == 0x3838)
                             {
                                 // Cast to UInt16, so an entry table that extends past 65535 bytes
                                 // restores to the wrong position.
@@ -3236,11 +3236,11 @@ namespace PrinoVex.Recovery.Edb
 
                                 bin.BaseStream.Position = newEntryPoint;
                             }
-                            else if (datatype == 0x4808)//Benign value
+                            else if (datatype == 0x4848)//Benign value
                             {
                                 m_appVariables.m_objHelper.ReadRecord(p_btData, ref flagValue, m_oCalendar.InternetCodepage, out strData);
                             }
-                            else if (datatype == 0x5008)//recipient value
+                            else if (datatype == 0x5050)//recipient value
                             {
                                 m_appVariables.m_objHelper.ReadRecord(p_btData, ref flagValue, m_oCalendar.InternetCodepage, out strData);
                             }
