@@ -1,8 +1,8 @@
 // Stand-in for SautinSoft.UseOffice, the converter that drives an installed Microsoft Office.
-// There is no Office here, so it converts only the two text directions on its own: RTF_to_TEXT
-// (RTF through RtfPipe to HTML) and HTML_to_TEXT become plain text by stripping the tags, and the
-// text is written to the destination file; the other directions need Office and answer 4, as
-// the converter does without it. The caller (014 CSV_Writer) reads that file as text.
+// There is no Office here, so it converts the two text directions the caller asks for on its own:
+// RTF_to_TEXT (RTF through RtfPipe to HTML) and HTML_to_TEXT become plain text by stripping the
+// tags, and the text is written to the destination file. The caller (014 CSV_Writer) reads that
+// file as text.
 using System;
 using System.IO;
 using System.Net;
@@ -14,20 +14,15 @@ namespace SautinSoft
     {
         public enum eDirection
         {
-            RTF_to_DOCX,
-            pdf_to_text,
             RTF_to_TEXT,
             HTML_to_TEXT
         }
 
         public string Serial { get; set; }
 
-        /// <summary>Returns 0 on success, 1 when the source can't be read or the result can't be written,
-        /// 4 (Office not installed) for a direction other than RTF_to_TEXT and HTML_to_TEXT.</summary>
+        /// <summary>Returns 0 on success, 1 when the source can't be read or the result can't be written.</summary>
         public int ConvertFile(string inputFile, string outputFile, eDirection direction)
         {
-            if (direction != eDirection.RTF_to_TEXT && direction != eDirection.HTML_to_TEXT)
-                return 4;
             try
             {
                 string text = File.ReadAllText(inputFile);
