@@ -279,14 +279,17 @@ namespace Security.Tests
             Assert.Equal("5061747465726E", read.Items.OfType<TaskItem>().Single().RecurrenceState);
         }
 
-        [Fact]
-        public void SenderRecordOfTheLayoutWithTheLengthAtOffset2GivesItsName()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void SenderRecordOfTheLayoutWithTheLengthAtOffset2GivesItsName(bool codePageColumn)
         {
             // A 2010 mail's N67b6 sender record whose first two bytes (B1 34) select the layout
             // with the name's length (one more than its bytes) at offset 2 and the name from offset 3.
+            // Without the code page column (L3fde) the name is read as ASCII.
             byte[] sender = EseWriter.Cat(new byte[] { 0xB1, 0x34, 11 }, System.Text.Encoding.ASCII.GetBytes("Mary Major"), new byte[1]);
             string dir = NewDir("sender"), dest = Path.Combine(dir, "out");
-            IReader2 reader = Open(EdbMaker.Make(dir, "2010", sender: sender), "2010", dest);
+            IReader2 reader = Open(EdbMaker.Make(dir, "2010", sender: sender, codePage: codePageColumn), "2010", dest);
             Assert.True(reader.Scan(Scan()));
             var mails = new Read(reader).Mails.ToList();
             Assert.Equal(EdbMaker.Mails.Length, mails.Count);

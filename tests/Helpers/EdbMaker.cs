@@ -37,14 +37,15 @@ namespace Security.Tests.Helpers
         /// variableColumn gives the 2013 message table a variable column (DisplayTo) as well;
         /// propertyBlob replaces the 2013 mails' PropertyBlob (SenderBlob) and gives the other
         /// items one, with the BodyType their readers (contact, task, note, journal) need; sender
-        /// gives the 2003-2010 mails an N67b6 sender record, with the code page 1252 in L3fde.</summary>
-        internal static string Make(string folder, string version, bool variableColumn = false, byte[] propertyBlob = null, byte[] sender = null)
+        /// gives the 2003-2010 mails an N67b6 sender record, with the code page 1252 in L3fde unless
+        /// codePage is false.</summary>
+        internal static string Make(string folder, string version, bool variableColumn = false, byte[] propertyBlob = null, byte[] sender = null, bool codePage = true)
         {
             Directory.CreateDirectory(folder);
             var path = Path.Combine(folder, "Mailbox" + version + ".edb");
             var w = new EseWriter(PageSize(version), Revision(version));
             AttachmentTable = null;
-            if (version == "2013" || version == "2016") Make2013(w, variableColumn, propertyBlob); else MakeClassic(w, version, sender);
+            if (version == "2013" || version == "2016") Make2013(w, variableColumn, propertyBlob); else MakeClassic(w, version, sender, codePage);
             w.Save(path);
             if (version == "2003") File.WriteAllBytes(Path.ChangeExtension(path, ".stm"), Cat(new byte[StmOffset], AttachmentData));
             return path;
@@ -90,7 +91,7 @@ namespace Security.Tests.Helpers
         internal static Table AttachmentTable;
         internal static byte[] AttachmentRecord;
 
-        static void MakeClassic(EseWriter w, string version, byte[] sender)
+        static void MakeClassic(EseWriter w, string version, byte[] sender, bool codePage)
         {
             var mbx = w.AddTable("Mailbox", "T9 Q6764", "T10 S3001", "F4 L3602");
             w.Row(mbx, null, "Q6764", Hex(MailboxId), "S3001", MailboxName, "L3602", 0);
@@ -108,7 +109,7 @@ namespace Security.Tests.Helpers
             // The message table, keyed 7F + N67b0 (the readers look records up by that key).
             var msg = w.AddTable(version == "2010" ? "Body" + sfx : "Msg", new[] { "F5 T39", "F4 Le08", "F4 L3705", "T9 N67b0",
                 "T9 Q6748", "T10 S1a", "T10 S70", "T12 S1000", "T10 S42", "T1 Be1b", "T9 N67b3", "T9 Q674a", "T10 S3001", "T10 S3707", "T11 N3701" }
-                .Concat(sender != null ? new[] { "T9 N67b6", "F4 L3fde" } : new string[0]).ToArray());
+                .Concat(sender != null ? new[] { "T9 N67b6", "F4 L3fde" }.Take(codePage ? 2 : 1) : new string[0]).ToArray());
             // Attachments: 2003/2007 keep them in table 1-23 (2003 with the content in the .stm, found
             // through the F3701 fragment list), 2010 in the body table; the mail's N67b3 lists their keys.
             var att = version == "2010" ? msg : w.AddTable("1-23", "F4 L3705", "F4 Le08", "T9 Q3f88", "T10 S3707", "T9 F3701", "T11 N3701");
@@ -132,7 +133,7 @@ namespace Security.Tests.Helpers
                 object[] row = { "T39", sent, "Le08", 100 + i, "N67b0", id, "Q6748", Hex(folder), "S1a", cls,
                     "S70", subject, "S1000", i == 0 ? (object)new Lv(body) : body, "S42", SenderName, "Be1b", hasAtt,
                     "N67b3", hasAtt ? Cat(Hex(AttachmentId), new byte[4]) : null };
-                if (mail && sender != null) row = row.Concat(new object[] { "N67b6", sender, "L3fde", 1252 }).ToArray();
+                if (mail && sender != null) row = row.Concat(new object[] { "N67b6", sender, "L3fde", 1252 }.Take(codePage ? 4 : 2)).ToArray();
                 w.Row(msg, key, row);
                 if (!mail) continue;
                 row[13] = body;

@@ -986,9 +986,8 @@ namespace PrinoVex.Recovery.Edb
                                     fromValue = m_appVariables.m_objHelper.HexStringToByteArray(cellValueFrom[0].ToString());
 
 
-                                // A missing L3fde key throws here and ends the sender block before
-                                // decoding.
-                                cellValuecoe = p_dictColVal["L3fde"];
+                                // Without an L3fde column the code page stays as it is.
+                                p_dictColVal.TryGetValue("L3fde", out cellValuecoe);
                                 if (cellValuecoe != null)
                                 {
                                     if (cellValuecoe[0] != null)
@@ -1772,7 +1771,7 @@ namespace PrinoVex.Recovery.Edb
                                     fromValue = m_appVariables.m_objHelper.HexStringToByteArray(cellValueFrom[0].ToString());
 
 
-                                cellValuecoe = p_dictColVal["L3fde"];
+                                p_dictColVal.TryGetValue("L3fde", out cellValuecoe);
                                 if (cellValuecoe != null)
                                 {
                                     if (cellValuecoe[0] != null)

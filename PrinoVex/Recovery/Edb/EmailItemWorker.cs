@@ -851,9 +851,8 @@ namespace PrinoVex.Recovery.Edb {
                                     bArr = m_appVariables.m_objHelper.HexStringToByteArray(FROMIDData[0].ToString());
                                 }
 
-                                // The L3fde lookup uses the indexer, so a missing key throws and
-                                // the rest of this block, including the NUL trim, is skipped.
-                                arrCodePage = p_dictColVal["L3fde"];
+                                // Without an L3fde column the code page stays as it is.
+                                p_dictColVal.TryGetValue("L3fde", out arrCodePage);
                                 if(arrCodePage != null && arrCodePage[0] != null) {
                                     p_emailItem.InternetCodepage = Int32.Parse(arrCodePage[0].ToString());
                                 }
@@ -1682,9 +1681,8 @@ namespace PrinoVex.Recovery.Edb {
                                     bArr = m_appVariables.m_objHelper.HexStringToByteArray(FROMIDData[0].ToString());
                                 }
 
-                                // A missing L3fde throws here and skips the rest of the sender
-                                // block.
-                                arrCodePage = p_dictColVal["L3fde"];
+                                // Without an L3fde column the code page stays as it is.
+                                p_dictColVal.TryGetValue("L3fde", out arrCodePage);
                                 if (arrCodePage != null && arrCodePage[0] != null)
                                 {
                                     p_emailItem.InternetCodepage = Int32.Parse(arrCodePage[0].ToString());
