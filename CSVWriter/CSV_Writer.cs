@@ -122,9 +122,9 @@ namespace CSVWriter
                     {
                         m_export_csv.appendCSVFile();
                     }
-                    // Dictionary.Add throws if the key already exists. The outer catch swallows
-                    // that, so calling this twice for one key keeps the first instance.
-                    exportInstance.Add(pString_key, m_export_csv);
+                    // A second call for one key (contacts of another destination folder) replaces
+                    // the stored instance with the new file's.
+                    exportInstance[pString_key] = m_export_csv;
                 }
             }
             catch (Exception)
@@ -350,8 +350,8 @@ namespace CSVWriter
                             }
                             else
                             {
-                                // Re-entry uses the same Contact key. If an instance is already
-                                // stored under that key, createCSVFiles keeps the old instance.
+                                // Re-entry uses the same Contact key: createCSVFiles stores the
+                                // new file's instance in place of the old one.
                                 createCSVFiles(SMI.IPMClassType.Contact.ToString());
                                 exportInstance.TryGetValue(SMI.IPMClassType.Contact.ToString(), out m_add_item_csv_export);
                                 filePath.Add(m_header_content[SMI.IPMClassType.Contact.ToString()].csv_file_name);

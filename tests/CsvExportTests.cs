@@ -156,6 +156,26 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void ContactsOfAnotherFolderGoIntoThatFoldersOwnFile()
+        {
+            var writer = Writer(Mode.New);
+            foreach (string name in new[] { "Friends", "Work" })
+                Assert.True(writer.AddItem(inbox, new TORTEZA.Writer.CreateParams
+                {
+                    objGenericMsgItem = new ContactItem { FullName = name + " contact", m_objIPMClassType = IPMClassType.Contact, Contact_ID = new ContactID("r", "m", "f", name) },
+                    DestinationFolderPath = dir + "\\" + name, TempStorageFolderPath = dir
+                }));
+            writer.Release();
+
+            foreach (string name in new[] { "Friends", "Work" })
+            {
+                var lines = Lines(Path.Combine(name, name + ".csv"));
+                Assert.Equal(2, lines.Length);
+                Assert.Contains(name + " contact", lines[1]);
+            }
+        }
+
+        [Fact]
         public void AValueWithAQuoteIsQuotedWithItsQuoteDoubled()
         {
             var writer = Writer(Mode.New);
