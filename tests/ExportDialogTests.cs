@@ -204,7 +204,11 @@ namespace Security.Tests
                 var check = DialogRunner.Find<UserValidationControl>(dialog);
                 TextBox name = DialogRunner.Find<TextBox>(check, "sysTextBoxSamActName");
                 name.Text = "john@test.local";
-                DialogRunner.Find<TextBox>(check, "sysTxtPass").Text = "pw";
+                // Without impersonation the user enters the mailbox's own password.
+                TextBox password = DialogRunner.Find<TextBox>(check, "sysTxtPass");
+                Assert.True(password.Visible);
+                Assert.Equal("", password.Text);
+                password.Text = "pw";
                 Click(check, "sysBtnValidate");
                 Assert.True(DialogRunner.Find<Button>(dialog, "sysBtnExport").Enabled);
                 Assert.Equal("john@test.local", name.Text);

@@ -371,9 +371,9 @@ namespace ExportModule.UserControls
             this.passwordTextBox.Name = "sysTxtPass";
             this.passwordTextBox.Size = new System.Drawing.Size(218, 22);
             this.passwordTextBox.TabIndex = 5;
-            this.passwordTextBox.Text = "test";
+            this.passwordTextBox.Text = string.Empty;
             this.passwordTextBox.UseSystemPasswordChar = true;
-            this.passwordTextBox.Visible = false;
+            this.passwordTextBox.Visible = true;
             this.passwordTextBox.KeyDown += new System.Windows.Forms.KeyEventHandler(this.sysTextBoxSamActName_KeyDown_1);
             // 
             // sysLblPass
@@ -385,12 +385,12 @@ namespace ExportModule.UserControls
             this.sysLblPass.Size = new System.Drawing.Size(63, 13);
             this.sysLblPass.TabIndex = 4;
             this.sysLblPass.Text = "Password :";
-            this.sysLblPass.Visible = false;
+            this.sysLblPass.Visible = true;
             // 
             // sysLblUserName
             // 
             this.sysLblUserName.AutoSize = true;
-            this.sysLblUserName.Location = new System.Drawing.Point(15, 71);
+            this.sysLblUserName.Location = new System.Drawing.Point(15, 37);
             this.sysLblUserName.Movable = false;
             this.sysLblUserName.Name = "sysLblUserName";
             this.sysLblUserName.Size = new System.Drawing.Size(70, 13);
@@ -429,7 +429,7 @@ namespace ExportModule.UserControls
             this.sysTextBoxSamActName.AutoCompleteMode = System.Windows.Forms.AutoCompleteMode.Append;
             this.sysTextBoxSamActName.CueText = "User@Domain.com(User Principal Name)";
             this.sysTextBoxSamActName.Font = new System.Drawing.Font("Segoe UI", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.sysTextBoxSamActName.Location = new System.Drawing.Point(84, 68);
+            this.sysTextBoxSamActName.Location = new System.Drawing.Point(84, 34);
             this.sysTextBoxSamActName.Name = "sysTextBoxSamActName";
             this.sysTextBoxSamActName.Size = new System.Drawing.Size(218, 22);
             this.sysTextBoxSamActName.TabIndex = 0;
