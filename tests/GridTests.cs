@@ -151,6 +151,13 @@ namespace Security.Tests
                     Assert.Equal(1, grid.PrimaryGrid.VirtualRowCount);
                     Assert.Equal("Ann O'Brien", grid.PrimaryGrid.VirtualRows[0].Cells[0].Value);
 
+                    // A second column's filter is applied together with the first one.
+                    var unread = (ComboBox)grid.Controls.OfType<Panel>().First().Controls[2];
+                    unread.SelectedItem = "Checked";
+                    UseFormContext(form);
+                    typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(unread, new object[] { EventArgs.Empty });
+                    Assert.Equal(1, grid.PrimaryGrid.VirtualRowCount);
+
                     // Loading another table shows only that table's columns and rows.
                     UseFormContext(form);
                     grid.InitializeDatabaseMode(StoreType.SQLITE, "Data Source=" + file, "Contacts");

@@ -110,6 +110,7 @@ namespace GalneVan.Tools.SysGridView2
 		#region PRIVATE_VARIABLES
 
 		string filter;
+		Dictionary<string, string> m_dictColumnFilters = new Dictionary<string, string>();
 		DataRetriever m_retriever;
 		FilterParams m_objFilterParams;
 		Cache memoryCache;
@@ -197,6 +198,7 @@ namespace GalneVan.Tools.SysGridView2
 			{
 				//Create Filter Param
 				m_objFilterParams = new FilterParams();                      //Filter Property and TableName Is Define in FilterParam Model
+				m_dictColumnFilters.Clear();
 				m_objFilterParams.TableName = mTableName;
 				//Create Sql Helper class for execute query and get response from sqlite
 
@@ -326,6 +328,7 @@ namespace GalneVan.Tools.SysGridView2
 		{
 			try
 			{
+				m_dictColumnFilters.Clear();
 				if((this.PrimaryGrid.Columns != null) && (this.PrimaryGrid.Columns.Count > 0))
 				{
 					foreach(GridColumn gridColumn in this.PrimaryGrid.Columns)
@@ -586,7 +589,7 @@ namespace GalneVan.Tools.SysGridView2
 				// from FilterHeaderClick instead.
 				if(superGrid.ActiveFilterPanel != null && superGrid.ActiveFilterPanel.GridColumn.DataType.Name == "String")
 				{
-					filter = prepareFilter(superGrid.ActiveFilterPanel.GridColumn);
+					filter = combineFilter(superGrid.ActiveFilterPanel.GridColumn.Name, prepareFilter(superGrid.ActiveFilterPanel.GridColumn));
 					m_objFilterParams.Filter = filter;
 
 					// A filter edit made while the worker is busy is stored in the params but does
@@ -656,6 +659,7 @@ namespace GalneVan.Tools.SysGridView2
 					if(string.IsNullOrEmpty(filter))
 						return;
 
+					filter = combineFilter(objDateFilter.ColumnName, filter);
 					m_objFilterParams.Filter = filter;
 
 					m_backGroundWorker_FilterProgress.RunWorkerAsync(m_objFilterParams);
@@ -667,7 +671,7 @@ namespace GalneVan.Tools.SysGridView2
 				{
 					if(superGrid.ActiveFilterPanel != null)
 					{
-						filter = prepareFilter(superGrid.ActiveFilterPanel.GridColumn);
+						filter = combineFilter(superGrid.ActiveFilterPanel.GridColumn.Name, prepareFilter(superGrid.ActiveFilterPanel.GridColumn));
 					}
 
 					m_objFilterParams.Filter = filter;
@@ -927,6 +931,22 @@ namespace GalneVan.Tools.SysGridView2
 			}
 
 			return filter;
+		}
+
+		/// <summary>
+		/// Keeps one column's filter beside those of the other filtered columns and returns them
+		/// all joined with AND. An empty filter takes the column's away.
+		/// </summary>
+		private String combineFilter(string p_strColumnName, string p_strFilter)
+		{
+			m_dictColumnFilters[p_strColumnName] = p_strFilter;
+			List<string> lstFilters = new List<string>();
+			foreach(string strFilter in m_dictColumnFilters.Values)
+			{
+				if(!string.IsNullOrEmpty(strFilter))
+					lstFilters.Add("(" + strFilter + ")");
+			}
+			return string.Join(" AND ", lstFilters);
 		}
 
 		/// <summary>
