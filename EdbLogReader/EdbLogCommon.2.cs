@@ -719,10 +719,9 @@ namespace EdbLogReader
 
         {
 
-            // Equality is judged on ASCII-decoded text. Every byte above 0x7F becomes '?', so
-            // arrays that differ only in such bytes compare equal. A null argument throws to the
-            // caller.
-            return System.Text.Encoding.ASCII.GetString(b1) == System.Text.Encoding.ASCII.GetString(b2);
+            // Equality is judged on the Base64 text of the bytes, so every byte counts. A null
+            // argument throws to the caller.
+            return Convert.ToBase64String(b1) == Convert.ToBase64String(b2);
 
         }
 
