@@ -153,6 +153,14 @@ namespace ExportModule.UserControls
             // when the grid control is built.
             Settings.GeneralSettings.m_dtMailboxInfo = this.getEmptyDataTable();
             _dictMbNameToFilePath = m_dictMailboxNames_FilePath;
+            // LoadDataGridView_O365 reads the hashtable: one entry per folder ID with its file
+            // path and mailbox name, as the hashtable constructor is given.
+            foreach (KeyValuePair<string, string> objEntry in p_FolderID_MailBoxName)
+            {
+                string strFilePath = null;
+                _dictMbNameToFilePath.TryGetValue(objEntry.Value, out strFilePath);
+                _objMbNameReaderID[objEntry.Key] = new Settings.FolderNameEntry(strFilePath, objEntry.Value, objEntry.Key);
+            }
             InitializeComponent();
 
             // The server addresses and version are copied here because every new per-row Exchange
