@@ -311,8 +311,9 @@ namespace EdbEngine
                 // A null value gives an empty second value slot in the statement.
                 query = "insert into Tab" + tabId.ToString() + " values('" + EscapeSqlText(key.ToString()) + "'," + ((value != null) ? value.ToString() : null) + ")";
                 queryLst.Add(query);
-                // Returns false for every call that only queues a statement; true means a batch of
-                // 100 was written.
+                // Returns true once the statement is queued; false when it could not be, or when
+                // the batch of 100 it completed failed to be written.
+                status = true;
                 if (queryLst.Count == BatchSize)
                 {
                     status = DAL.Run_TransAction(queryLst);

@@ -264,9 +264,10 @@ namespace EdbEngine
                 strQuery = "insert into Tab" + tabId.ToString() + " values('" + EscapeSql(key.ToString()) + "'," + value?.ToString() + ")";
                 queryLst.Add(strQuery);
                 // queryLst is shared with AddAttachmentNdMessageOfsetToDB, so one batch can mix
-                // page rows with message and attachment rows. This method returns true only when
-                // this call ran a batch that succeeded. An insert that is only queued returns
-                // false.
+                // page rows with message and attachment rows. This method returns true once the
+                // insert is queued, and false when it could not be, or when the batch it completed
+                // failed.
+                isSucceed = true;
                 if (queryLst.Count == BatchSize)
                 {
                     isSucceed = DAL.Run_TransAction(queryLst);

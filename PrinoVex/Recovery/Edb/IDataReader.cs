@@ -285,11 +285,11 @@ namespace PrinoVex.Recovery.Edb
                         // Search and GetAllLeafPages later read m_iTableId, so they use the table
                         // of the most recent Add.
                         m_iTableId = tabId;
-                        // The insert is only queued (AddPageOffsetToDataBase returns false until a
-                        // batch is written, and logs a failed batch itself), so it counts as added.
-                        m_appVariables.dbManager.AddPageOffsetToDataBase(tabId, key, value);
-                        blResult = true;
-                        m_iTotalCount++;
+                        // The insert is queued and written in batches. AddPageOffsetToDataBase
+                        // returns false when it, or the batch it completed, failed.
+                        blResult = m_appVariables.dbManager.AddPageOffsetToDataBase(tabId, key, value);
+                        if (blResult)
+                            m_iTotalCount++;
                     }
                     catch (Exception e1)
                     {

@@ -335,10 +335,9 @@ namespace PrinoVex.Recovery.Edb
                         // The last table id passed in is remembered. Search and GetAllLeafPages
                         // read from this table.
                         this.m_iTableId = tabId;
-                        // The insert is only queued (AddPageOffsetToDataBase returns false until a
-                        // batch is written, and logs a failed batch itself), so it counts as added.
-                        this.m_appVariables.dbManager.AddPageOffsetToDataBase(tabId, key, value);
-						Result = true;
+                        // The insert is queued and written in batches. AddPageOffsetToDataBase
+                        // returns false when it, or the batch it completed, failed.
+                        Result = this.m_appVariables.dbManager.AddPageOffsetToDataBase(tabId, key, value);
                     }
                     catch (Exception excep)
                     {
