@@ -25,6 +25,8 @@ namespace TORTEZA.ExchangeEwsWriter
             // content.
             FileAttachment fileAttach = null;
             ItemAttachment item = null;
+            // Once the item attachment is created, ID names it instead of this parent.
+            AttachmentId objParentID = ID;
 
             try
             {
@@ -424,19 +426,19 @@ namespace TORTEZA.ExchangeEwsWriter
                     // itself. A failed retry therefore costs another 60 seconds before the method
                     // returns.
                     Thread.Sleep(60000);
-                    // The retry is allowed only while the counter is 1. The counter is raised to 2
+                    // The retry is allowed only while the counter is 1, and only when no item
+                    // attachment was created yet (ID still names the parent): otherwise it and its
+                    // children added so far would be created twice. The counter is raised to 2
                     // before the recursive call, so that call cannot retry again. Each top-level
                     // attempt gets at most one retry, provided the caller resets the counter to 1
                     // first, as addAttachment does for every child.
-                    if (m_RetryCount == 1)
+                    if (m_RetryCount == 1 && ID == objParentID)
                     {
                         try
                         {
                             m_RetryCount = m_RetryCount + 1;
                             m_objLogFile.LogError("EwsEngine", "addEmbededAttachment", "==========TRYING AGAIN=========");
                             // The retry starts over from the beginning with the same arguments.
-                            // Attachments already created before the failure are created again
-                            // under the parent.
                             addEmbededAttachment(p_ItemId, p_attachment, ID);
                         }
                         catch (Exception)
